@@ -1,0 +1,273 @@
+using System;
+
+namespace OffsetPath
+{
+    /// <summary>
+    /// Circular segment: an arc with its chord, giving area, centroid, containment and distance for
+    /// the closed region between them.
+    /// </summary>
+    public class ClassAn : OffsetPath.ClassAk
+    {
+        public ClassAn()
+        {
+            Arc = new OffsetPath.ForseArco2ClassQ();
+        }
+
+        public ClassAn(OffsetPath.ForseArco2ClassQ arc)
+        {
+            Arc = new OffsetPath.ForseArco2ClassQ();
+            GetArc().MethodA(arc);
+        }
+
+        public ClassAn(OffsetPath.ForseLineaClassA line, double radius, bool clockwise, bool reversed)
+        {
+            Arc = new OffsetPath.ForseArco2ClassQ();
+            GetArc().MethodA(line, radius, clockwise, reversed);
+        }
+
+        public ClassAn(OffsetPath.PuntoDueD start, OffsetPath.ClassAtPuntoIncrementale offset, double radius, bool clockwise, bool reversed)
+        {
+            Arc = new OffsetPath.ForseArco2ClassQ();
+            GetArc().MethodA(start, offset, radius, clockwise, reversed);
+        }
+
+        public ClassAn(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
+        {
+            Arc = new OffsetPath.ForseArco2ClassQ();
+            GetArc().MethodA(start, end, radius, clockwise, reversed);
+        }
+
+        public void MethodA(OffsetPath.ClassAn target)
+        {
+            // Writes the same arc with the reversed flag flipped into the target, giving the
+            // complementary segment on the same chord.
+            target.MethodA(GetArc().GetLinea(), GetArc().Radius, GetArc().IsClockwise, !GetArc().IsReversed);
+        }
+
+        /// <summary>
+        /// A point inside the circle is in the segment when its side of the chord matches the
+        /// reversed flag; points beyond the radius are always outside.
+        /// </summary>
+        public bool MethodA(OffsetPath.PuntoDueD point)
+        {
+            OffsetPath.PuntoDueD center = new OffsetPath.PuntoDueD(GetCenter());
+            if (point.MethodC(center) > GetArc().Radius)
+            {
+                return false;
+            }
+            if (GetArc().GetLinea().MethodB(point))
+            {
+                return GetArc().IsReversed;
+            }
+            return !GetArc().IsReversed;
+        }
+
+        public void MethodA(OffsetPath.ForseLineaClassA line, double radius, bool clockwise, bool reversed)
+        {
+            GetArc().MethodA(line, radius, clockwise, reversed);
+        }
+
+        public void MethodA(OffsetPath.PuntoDueD start, OffsetPath.ClassAtPuntoIncrementale offset, double radius, bool clockwise, bool reversed)
+        {
+            GetArc().MethodA(start, offset, radius, clockwise, reversed);
+        }
+
+        public void MethodA(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
+        {
+            GetArc().MethodA(start, end, radius, clockwise, reversed);
+        }
+
+        public bool IsCircular()
+        {
+            return GetArc().MethodD();
+        }
+
+        /// <summary>
+        /// Perimeter of the closed segment: chord length plus arc length.
+        /// </summary>
+        public double GetLength()
+        {
+            return GetArc().GetLinea().Direction.Length() + GetArc().GetLength();
+        }
+
+        /// <summary>
+        /// Zero for points inside the segment, otherwise the nearer of arc and chord distance.
+        /// </summary>
+        public override double MethodC(OffsetPath.PuntoDueD point)
+        {
+            if (MethodA(point))
+            {
+                return 0.0;
+            }
+            double arcDistance = GetArc().MethodC(point);
+            double lineDistance = GetArc().GetLinea().MethodC(point);
+            return Math.Min(arcDistance, lineDistance);
+        }
+
+        public OffsetPath.PuntoDueD GetLineStart()
+        {
+            return GetArc().GetLinea().GetFirstPoint();
+        }
+
+        public OffsetPath.PuntoDueD GetCenter()
+        {
+            return GetArc().GetCenter();
+        }
+
+        /// <summary>
+        /// Minor segment area is r^2 (t - sin t) / 2; for r = 1 and t = pi/2 that is about 0.285.
+        /// The other branch subtracts it from the constant ClassK.s times r^2.
+        /// </summary>
+        public double GetSegmentArea()
+        {
+            double sweep = GetArc().MethodC();
+            double radius = GetArc().Radius;
+            if (GetArc().IsClockwise ^ GetArc().IsReversed)
+            {
+                return radius * radius * (sweep - Math.Sin(sweep)) / 2.0;
+            }
+            return radius * radius * (OffsetPath.ClassK.s - (sweep - Math.Sin(sweep)) / 2.0);
+        }
+
+        public override void CopyTo(OffsetPath.ClassAb bounds)
+        {
+            GetArc().ExtendBounds(bounds);
+        }
+
+        ~ClassAn()
+        {
+        }
+
+        public OffsetPath.ForseArco2ClassQ GetArc()
+        {
+            return Arc;
+        }
+
+        public OffsetPath.PuntoDueD GetLineEnd()
+        {
+            return GetArc().GetLinea().GetLastPoint();
+        }
+
+        /// <summary>
+        /// The projected range of the arc is widened to also cover its chord.
+        /// </summary>
+        public override void ProjectOnLine(OffsetPath.ForseLineaClassA line, OffsetPath.ClassAj range)
+        {
+            GetArc().GetBounds(line, range);
+            OffsetPath.ClassAj lineRange = new OffsetPath.ClassAj();
+            GetArc().GetLinea().GetXRange(line, lineRange);
+            range.MethodB(lineRange);
+        }
+
+        /// <summary>
+        /// Centroid of the segment region. The minor segment centroid lies on the line from chord
+        /// middle to center; a major segment is found as circle minus minor segment.
+        /// </summary>
+        public OffsetPath.PuntoDueD GetSegmentCentroid()
+        {
+            double sweep = GetArc().MethodC();
+            bool majorSegment = GetArc().IsReversed == GetArc().IsClockwise;
+            double radius = GetArc().Radius;
+            double radiusSquared = radius * radius;
+            double circleArea = radiusSquared * OffsetPath.ClassK.s;
+            double segmentArea = radiusSquared * ((sweep - Math.Sin(sweep)) / 2.0);
+            double chordLength = GetArc().GetLinea().GetLength();
+            // Segment area over chord length; half of it is used as the offset from the chord
+            // middle.
+            double distance = segmentArea / chordLength;
+            OffsetPath.PuntoDueD chordMiddle = new OffsetPath.PuntoDueD(GetArc().GetLinea().GetMidPoint());
+            OffsetPath.PuntoDueD center = new OffsetPath.PuntoDueD(GetArc().GetCenter());
+            OffsetPath.ForseLineaClassA axis = new OffsetPath.ForseLineaClassA(chordMiddle, center);
+            // Negated so the offset points away from the center, toward the arc side of the chord.
+            axis.Direction.Negate();
+            axis.Direction.MethodA(distance / 2.0);
+            // Weighted difference: (circle area times center minus minor area times minor
+            // centroid) divided by the remaining area.
+            if (majorSegment)
+            {
+                OffsetPath.PuntoDueD minorCentroid = new OffsetPath.PuntoDueD(axis.GetLastPoint());
+                center.MethodA(circleArea);
+                minorCentroid.MethodA(segmentArea);
+                OffsetPath.PuntoDueD result = PuntoDueD.MethodA(center, minorCentroid);
+                result.MethodA(1.0 / (circleArea - segmentArea));
+                return result;
+            }
+            return axis.GetLastPoint();
+        }
+
+        public override void ProjectOnPointOffset(OffsetPath.ClassAtPuntoIncrementale offset, OffsetPath.ClassAj range)
+        {
+            GetArc().GetBounds(offset, range);
+            OffsetPath.ClassAj lineRange = new OffsetPath.ClassAj();
+            GetArc().GetLinea().GetRangeOnAxis(offset, lineRange);
+            range.MethodB(lineRange);
+        }
+
+        public double GetParameter()
+        {
+            return GetArc().GetLength();
+        }
+
+        public override void SetTolerance(OffsetPath.ClassAg tolerance)
+        {
+            GetArc().FitToChord(tolerance);
+        }
+
+        /// <summary>
+        /// Zero unless MethodD reports the arc as circular.
+        /// </summary>
+        public double GetSweepAngle()
+        {
+            if (!IsCircular())
+            {
+                return 0.0;
+            }
+            return GetArc().MethodC();
+        }
+
+        public override void Transform(double factor, OffsetPath.PuntoDueD origin)
+        {
+            GetArc().Scale(factor, origin);
+        }
+
+        public OffsetPath.ForseLineaClassA GetLineCopy()
+        {
+            return new OffsetPath.ForseLineaClassA(GetArc().GetLinea());
+        }
+
+        public override void ApplyPointOffset(OffsetPath.ClassAtPuntoIncrementale offset)
+        {
+            GetArc().Translate(offset);
+        }
+
+        /// <summary>
+        /// Sign follows the reversed flag, so bulges out of and into the profile add and remove
+        /// area in ComputeArea and ComputeCentroid.
+        /// </summary>
+        public double GetSignedArea()
+        {
+            if (GetArc().IsReversed)
+            {
+                return GetSegmentArea();
+            }
+            return -GetSegmentArea();
+        }
+
+        public override void ExpandAlongLine(OffsetPath.ForseLineaClassA line)
+        {
+            GetArc().Flip(line);
+        }
+
+        public override void ReflectAbout(OffsetPath.PuntoDueD point)
+        {
+            GetArc().Move(point);
+        }
+
+        public override void GetStartPoint(double distance, OffsetPath.PuntoDueD point)
+        {
+            GetArc().GetStartPoint(distance, point);
+        }
+
+        protected OffsetPath.ForseArco2ClassQ Arc;
+    }
+}

@@ -1,0 +1,632 @@
+using System;
+using System.Collections.Generic;
+
+namespace OffsetPath
+{
+    public class ForseLineaClassA : ClasseBaseLineaArcoClassAf
+    {
+        public PuntoDueD Start;
+        public ClassAtPuntoIncrementale Direction;
+        public ForseLineaClassA()
+        {
+            this.Start = new PuntoDueD();
+            this.Direction = new ClassAtPuntoIncrementale();
+        }
+        public ForseLineaClassA(ForseLineaClassA other)
+        {
+            this.Start = new PuntoDueD();
+            this.Direction = new ClassAtPuntoIncrementale();
+            this.Start.e(other.Start);
+            this.Direction.CopyFrom(other.Direction);
+        }
+        public ForseLineaClassA(PuntoDueD start, ClassAtPuntoIncrementale direction)
+        {
+            this.Start = new PuntoDueD();
+            this.Direction = new ClassAtPuntoIncrementale();
+            this.Start.e(start);
+            this.Direction.CopyFrom(direction);
+        }
+        public ForseLineaClassA(PuntoDueD start, PuntoDueD end)
+        {
+            this.Start = new PuntoDueD();
+            this.Direction = new ClassAtPuntoIncrementale();
+            this.Start.e(start);
+            this.Direction.MethodA(start, end);
+        }
+        public ForseLineaClassA(double x1, double y1, double x2, double y2)
+        {
+            this.Start = new PuntoDueD();
+            this.Direction = new ClassAtPuntoIncrementale();
+            this.Start.MethodA(x1, y1);
+            this.Direction.MethodA(x2 - x1, y2 - y1);
+        }
+        public override ClasseBaseLineaArcoClassAf MethodA()
+        {
+            return new ForseLineaClassA(this);
+        }
+        public void MethodA(double value)
+        {
+            this.Direction.MethodA(value);
+        }
+        public void MethodA(PuntoDueD start)
+        {
+            PuntoDueD end = new PuntoDueD(this.Start.X + this.Direction.X, this.Start.Y + this.Direction.Y);
+            this.Start.e(start);
+            this.Direction.MethodA(PuntoDueD.MethodA(end, this.Start));
+        }
+        public bool MethodA(ForseLineaClassA other, List<PuntoDueD> intersections)
+        {
+            // Intersects this segment with the infinite-forward ray of other: t is the parameter
+            // along this (0 at Start, 1 at end) and u along other; only t is bounded on both
+            // sides, so any u >= 0 counts.
+            PuntoDueD p1 = this.Start, p2 = this.GetLastPoint();
+            PuntoDueD p3 = other.Start, p4 = other.GetLastPoint();
+            double t = (p4.X - p3.X) * (p1.Y - p3.Y) - (p4.Y - p3.Y) * (p1.X - p3.X);
+            double u = (p2.X - p1.X) * (p1.Y - p3.Y) - (p2.Y - p1.Y) * (p1.X - p3.X);
+            double denominator = (p4.Y - p3.Y) * (p2.X - p1.X) - (p4.X - p3.X) * (p2.Y - p1.Y);
+            // Parallel or collinear lines give a zero denominator; no point is added and false is
+            // returned, even when the segments overlap.
+            if (denominator == 0.0)
+            {
+                return false;
+            }
+            t /= denominator;
+            u /= denominator;
+            bool found = t >= 0.0 && t <= 1.0 && u >= 0.0;
+            if (found)
+            {
+                intersections.Add(new PuntoDueD(p1.X + t * (p2.X - p1.X), p1.Y + t * (p2.Y - p1.Y)));
+            }
+            return found;
+        }
+        public void MethodA(PuntoDueD start, ClassAtPuntoIncrementale direction)
+        {
+            this.Start.e(start);
+            this.Direction.CopyFrom(direction);
+        }
+        public void MethodA(PuntoDueD start, PuntoDueD end)
+        {
+            this.Start.e(start);
+            this.Direction.MethodA(start, end);
+        }
+        public double MethodA(ForseLineaClassA other, PuntoDueD nearestOnThis, PuntoDueD nearestOnOther)
+        {
+            PuntoDueD otherEnd = new PuntoDueD(other.GetLastPoint());
+            ClassAtPuntoIncrementale toOtherStart = new ClassAtPuntoIncrementale(this.Start, other.Start);
+            ClassAtPuntoIncrementale toOtherEnd = new ClassAtPuntoIncrementale(this.Start, otherEnd);
+            PuntoDueD thisEnd = new PuntoDueD(this.GetLastPoint());
+            double projStart = toOtherStart.MethodB(this.Direction);
+            double projEnd = toOtherEnd.MethodB(this.Direction);
+            if (projStart <= 0.0 && projEnd <= 0.0)
+            {
+                nearestOnThis.e(this.Start);
+                return other.MethodD(this.Start, nearestOnOther);
+            }
+            double length = this.GetLength();
+            // The dot product is divided by the length here and compared with the length below, so
+            // the test amounts to dot >= length squared. projStart / length then gives the 0..1
+            // parameter: Direction (10,0) and a point at x=4 give dot 40, which becomes 4 and then
+            // a ratio of 0.4.
+            projStart /= length;
+            projEnd /= length;
+            if (projStart >= length && projEnd >= length)
+            {
+                nearestOnThis.e(thisEnd);
+                return other.MethodD(thisEnd, nearestOnOther);
+            }
+            ClassAtPuntoIncrementale toThisStart = new ClassAtPuntoIncrementale(other.Start, this.Start);
+            ClassAtPuntoIncrementale toThisEnd = new ClassAtPuntoIncrementale(other.Start, thisEnd);
+            double otherProjStart = toThisStart.MethodB(other.Direction);
+            double otherProjEnd = toThisEnd.MethodB(other.Direction);
+            if (otherProjStart <= 0.0 && otherProjEnd <= 0.0)
+            {
+                nearestOnOther.e(other.Start);
+                return this.MethodD(other.Start, nearestOnThis);
+            }
+            double otherLength = other.GetLength();
+            otherProjStart /= otherLength;
+            otherProjEnd /= otherLength;
+            if (otherProjStart >= otherLength && otherProjEnd >= otherLength)
+            {
+                nearestOnOther.e(otherEnd);
+                return this.MethodD(otherEnd, nearestOnThis);
+            }
+            List<PuntoDueD> intersections = new List<PuntoDueD>();
+            bool onThis = true;
+            bool onOther = true;
+            // A proper crossing with both parameters in [0,1) means the segments touch, so the
+            // distance is 0 and both nearest points are the crossing.
+            if (this.MethodA(other, intersections, ref onThis, ref onOther, false))
+            {
+                nearestOnOther.e(intersections[0]);
+                nearestOnThis.e(intersections[0]);
+                return 0.0;
+            }
+            double distance = 0.0, best = 0.0;
+            bool found = false;
+            PuntoDueD pointOnThis = new PuntoDueD(), pointOnOther = new PuntoDueD();
+            // Otherwise the minimum lies at an endpoint of one segment projected onto the other.
+            // Each of the four candidates is tried, and the smallest distance found so far is
+            // kept.
+            if (projStart >= 0.0 && projStart <= length)
+            {
+                double ratio = projStart / length;
+                pointOnThis.e(new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio));
+                best = other.Start.MethodC(pointOnThis);
+                found = true;
+                nearestOnOther.e(other.Start);
+                nearestOnThis.e(pointOnThis);
+            }
+            if (projEnd >= 0.0 && projEnd <= length)
+            {
+                double ratio = projEnd / length;
+                pointOnThis.e(new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio));
+                distance = otherEnd.MethodC(pointOnThis);
+                if (!found || distance < best)
+                {
+                    nearestOnOther.e(otherEnd);
+                    nearestOnThis.e(pointOnThis);
+                    best = distance;
+                    found = true;
+                }
+            }
+            if (otherProjStart >= 0.0 && otherProjStart <= otherLength)
+            {
+                double ratio = otherProjStart / otherLength;
+                pointOnOther.e(new PuntoDueD(other.Start.X + other.Direction.X * ratio, other.Start.Y + other.Direction.Y * ratio));
+                distance = this.Start.MethodC(pointOnOther);
+                if (!found || distance < best)
+                {
+                    nearestOnThis.e(this.Start);
+                    nearestOnOther.e(pointOnOther);
+                    best = distance;
+                    found = true;
+                }
+            }
+            if (otherProjEnd >= 0.0 && otherProjEnd <= otherLength)
+            {
+                double ratio = otherProjEnd / otherLength;
+                pointOnOther.e(new PuntoDueD(other.Start.X + other.Direction.X * ratio, other.Start.Y + other.Direction.Y * ratio));
+                distance = thisEnd.MethodC(pointOnOther);
+                // The last candidate replaces the best one only when it is strictly closer.
+                if (found && distance >= best)
+                {
+                    return best;
+                }
+                nearestOnThis.e(thisEnd);
+                nearestOnOther.e(pointOnOther);
+                best = distance;
+                found = true;
+            }
+            return best;
+        }
+        public bool MethodA(ForseLineaClassA other, ref double distance, PuntoDueD pointOnThis, PuntoDueD pointOnOther)
+        {
+            double y;
+            double y2;
+            double y3;
+            double y4;
+            PuntoDueD otherEnd = new PuntoDueD(other.Start.X + other.Direction.X, other.Start.Y + other.Direction.Y);
+            PuntoDueD thisEnd = new PuntoDueD(this.Start.X + this.Direction.X, this.Start.Y + this.Direction.Y);
+            ClassAj thisRange = new ClassAj(this.Start.X, this.Start.X);
+            thisRange.MethodB(thisEnd.X);
+            ClassAj otherRange = new ClassAj(other.Start.X, other.Start.X);
+            otherRange.MethodB(otherEnd.X);
+            ClassAj overlap = new ClassAj();
+            if (!thisRange.MethodA(otherRange, overlap))
+            {
+                return false;
+            }
+            // A vertical segment has no slope, so its own end heights stand in for the values at
+            // the overlap bounds.
+            if (this.Direction.X == 0.0)
+            {
+                y = this.Start.Y;
+                y2 = thisEnd.Y;
+            }
+            else
+            {
+                y = this.GetYAt(overlap.Min);
+                y2 = this.GetYAt(overlap.Max);
+            }
+            if (other.Direction.X == 0.0)
+            {
+                y3 = other.Start.Y;
+                y4 = otherEnd.Y;
+            }
+            else
+            {
+                y3 = other.GetYAt(overlap.Min);
+                y4 = other.GetYAt(overlap.Max);
+            }
+            double gapAtMin = y - y3;
+            double gapAtMax = y2 - y4;
+            // This lies above other at both ends of the shared x interval, so the smaller of the
+            // two vertical gaps is reported with the points where it occurs.
+            if (gapAtMin > 0.0 && gapAtMax > 0.0)
+            {
+                gapAtMin = Math.Abs(gapAtMin);
+                gapAtMax = Math.Abs(gapAtMax);
+                if (gapAtMin > gapAtMax)
+                {
+                    distance = gapAtMax;
+                    pointOnThis.X = overlap.Max;
+                    pointOnThis.Y = y2;
+                    pointOnOther.X = overlap.Max;
+                    pointOnOther.Y = y4;
+                }
+                else
+                {
+                    distance = gapAtMin;
+                    pointOnThis.X = overlap.Min;
+                    pointOnThis.Y = y;
+                    pointOnOther.X = overlap.Min;
+                    pointOnOther.Y = y3;
+                }
+                return true;
+            }
+            if (gapAtMin < 0.0 && gapAtMax < 0.0)
+            {
+                return false;
+            }
+            // The vertical gaps change sign across the interval, so the segments cross and the
+            // distance is 0.
+            distance = 0.0;
+            ClassAq intersections = new ClassAq();
+            if (this.MethodB(other, intersections))
+            {
+                pointOnThis.e(intersections[0]);
+                pointOnOther.e(intersections[0]);
+            }
+            return true;
+        }
+        public bool MethodA(ForseLineaClassA other, List<PuntoDueD> intersections, ref bool onThis, ref bool onOther, bool always)
+        {
+            onThis = false;
+            onOther = false;
+            PuntoDueD p1 = this.Start, p2 = this.GetLastPoint();
+            PuntoDueD p3 = other.Start, p4 = other.GetLastPoint();
+            double t = (p4.X - p3.X) * (p1.Y - p3.Y) - (p4.Y - p3.Y) * (p1.X - p3.X);
+            double u = (p2.X - p1.X) * (p1.Y - p3.Y) - (p2.Y - p1.Y) * (p1.X - p3.X);
+            double denominator = (p4.Y - p3.Y) * (p2.X - p1.X) - (p4.X - p3.X) * (p2.Y - p1.Y);
+            if (denominator == 0.0)
+            {
+                return false;
+            }
+            t /= denominator;
+            u /= denominator;
+            // The intervals are half-open [0,1), so a crossing exactly at either end point of a
+            // segment is not counted as on that segment.
+            onThis = (t >= 0.0 && t < 1.0);
+            onOther = (u >= 0.0 && u < 1.0);
+            bool result = onThis && onOther;
+            // With always set, the point on the infinite lines is added even when it falls outside
+            // one segment; the return value still reports only a real crossing.
+            if (always || result)
+            {
+                intersections.Add(new PuntoDueD(p1.X + t * (p2.X - p1.X), p1.Y + t * (p2.Y - p1.Y)));
+            }
+            return result;
+        }
+        public bool MethodB(ForseLineaClassA other)
+        {
+            PuntoDueD p1 = this.Start, p2 = this.GetLastPoint();
+            PuntoDueD p3 = other.Start, p4 = other.GetLastPoint();
+            double t = (p4.X - p3.X) * (p1.Y - p3.Y) - (p4.Y - p3.Y) * (p1.X - p3.X);
+            double u = (p2.X - p1.X) * (p1.Y - p3.Y) - (p2.Y - p1.Y) * (p1.X - p3.X);
+            double denominator = (p4.Y - p3.Y) * (p2.X - p1.X) - (p4.X - p3.X) * (p2.Y - p1.Y);
+            if (denominator == 0.0)
+            {
+                return false;
+            }
+            t /= denominator;
+            u /= denominator;
+            PuntoDueD intersection = new PuntoDueD(p1.X + t * (p2.X - p1.X), p1.Y + t * (p2.Y - p1.Y));
+            if (t >= 0.5)
+            {
+                this.SetEndPoint(intersection);
+            }
+            else
+            {
+                this.MethodA(intersection);
+            }
+            if (u >= 0.5)
+            {
+                other.SetEndPoint(intersection);
+            }
+            else
+            {
+                other.MethodA(intersection);
+            }
+            return true;
+        }
+        public void MethodB(double factor)
+        {
+            this.Start.X -= (this.Direction.X * factor - this.Direction.X) / 2.0;
+            this.Start.Y -= (this.Direction.Y * factor - this.Direction.Y) / 2.0;
+            this.Direction.Scale(factor);
+        }
+        public bool MethodB(PuntoDueD point)
+        {
+            return ClassAd.TriangleSignedArea(this.Start, this.GetLastPoint(), point) < 0.0;
+        }
+        public bool MethodB(ForseLineaClassA other, List<PuntoDueD> intersections)
+        {
+            bool onThis = true;
+            bool onOther = true;
+            return this.MethodA(other, intersections, ref onThis, ref onOther, false);
+        }
+        public override bool MethodB(ClasseBaseLineaArcoClassAf curve, List<PuntoDueD> intersections)
+        {
+            if (curve as ForseLineaClassA != null)
+            {
+                return this.MethodB(curve as ForseLineaClassA, intersections);
+            }
+            if (!(curve as ForseArco2ClassQ != null))
+            {
+                return false;
+            }
+            ForseArco2ClassQ arc = curve as ForseArco2ClassQ;
+            return arc.MethodB(this, intersections);
+        }
+        public double MethodB(PuntoDueD point, PuntoDueD projection)
+        {
+            ClassAtPuntoIncrementale toPoint = new ClassAtPuntoIncrementale(this.Start, point);
+            // Projects onto the infinite line, not the segment, so the foot can lie beyond either
+            // end. The ratio divides the dot product by the squared length.
+            double ratio = toPoint.MethodB(this.Direction) / (this.Direction.X * this.Direction.X + this.Direction.Y * this.Direction.Y);
+            projection.MethodA(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio);
+            return point.MethodC(projection);
+        }
+        public bool MethodB(ForseLineaClassA other, ref double distance, PuntoDueD pointOnThis, PuntoDueD pointOnOther)
+        {
+            double y;
+            double y2;
+            double y3;
+            double y4;
+            PuntoDueD otherEnd = new PuntoDueD(other.Start.X + other.Direction.X, other.Start.Y + other.Direction.Y);
+            PuntoDueD thisEnd = new PuntoDueD(this.Start.X + this.Direction.X, this.Start.Y + this.Direction.Y);
+            ClassAj thisRange = new ClassAj(this.Start.X, this.Start.X);
+            thisRange.MethodB(thisEnd.X);
+            ClassAj otherRange = new ClassAj(other.Start.X, other.Start.X);
+            otherRange.MethodB(otherEnd.X);
+            ClassAj overlap = new ClassAj();
+            if (!thisRange.MethodA(otherRange, overlap))
+            {
+                return false;
+            }
+            if (this.Direction.X == 0.0)
+            {
+                y = this.Start.Y;
+                y2 = thisEnd.Y;
+            }
+            else
+            {
+                y = this.GetYAt(overlap.Min);
+                y2 = this.GetYAt(overlap.Max);
+            }
+            if (other.Direction.X == 0.0)
+            {
+                y3 = other.Start.Y;
+                y4 = otherEnd.Y;
+            }
+            else
+            {
+                y3 = other.GetYAt(overlap.Min);
+                y4 = other.GetYAt(overlap.Max);
+            }
+            double gapAtMin = y3 - y;
+            double gapAtMax = y4 - y2;
+            // A positive product means the same sign at both ends of the interval, so the lines do
+            // not cross within it.
+            if (gapAtMin * gapAtMax > 0.0)
+            {
+                gapAtMin = Math.Abs(gapAtMin);
+                gapAtMax = Math.Abs(gapAtMax);
+                if (gapAtMin > gapAtMax)
+                {
+                    distance = gapAtMax;
+                    pointOnThis.X = overlap.Max;
+                    pointOnThis.Y = y2;
+                    pointOnOther.X = overlap.Max;
+                    pointOnOther.Y = y4;
+                }
+                else
+                {
+                    distance = gapAtMin;
+                    pointOnThis.X = overlap.Min;
+                    pointOnThis.Y = y;
+                    pointOnOther.X = overlap.Min;
+                    pointOnOther.Y = y3;
+                }
+                return true;
+            }
+            distance = 0.0;
+            ClassAq intersections = new ClassAq();
+            if (this.MethodB(other, intersections))
+            {
+                pointOnThis.e(intersections[0]);
+                pointOnOther.e(intersections[0]);
+            }
+            return true;
+        }
+        public void CopyFrom(ForseLineaClassA other)
+        {
+            this.Start.e(other.Start);
+            this.Direction.CopyFrom(other.Direction);
+        }
+        public PuntoDueD PointAt(double factor)
+        {
+            ClassAtPuntoIncrementale offset = new ClassAtPuntoIncrementale(this.Direction);
+            offset.Scale(factor);
+            return new PuntoDueD(this.Start.X + offset.X, this.Start.Y + offset.Y);
+        }
+        public override double MethodC(PuntoDueD point)
+        {
+            PuntoDueD nearest = new PuntoDueD();
+            return this.MethodD(point, nearest);
+        }
+        public bool EndsOnOppositeSides(ForseLineaClassA other)
+        {
+            bool startSide = this.MethodB(other.Start);
+            return startSide ^ this.MethodB(other.GetLastPoint());
+        }
+        public double GetYAt(double x)
+        {
+            if (this.Direction.X == 0.0)
+            {
+                return 0.0;
+            }
+            double slope = this.Direction.Y / this.Direction.X;
+            return slope * x + this.Start.Y - slope * this.Start.X;
+        }
+        public void SetEndPoint(PuntoDueD end)
+        {
+            this.Direction.MethodA(PuntoDueD.MethodA(end, this.Start));
+        }
+        public override double MethodD(PuntoDueD point, PuntoDueD nearest)
+        {
+            ClassAtPuntoIncrementale toPoint = new ClassAtPuntoIncrementale(this.Start, point);
+            double length = this.GetLength();
+            double projection = toPoint.MethodB(this.Direction);
+            if (projection < 0.0)
+            {
+                nearest.e(this.Start);
+                return point.MethodC(this.Start);
+            }
+            projection /= length;
+            if (projection < length)
+            {
+                double ratio = projection / length;
+                PuntoDueD foot = new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio);
+                nearest.e(foot);
+                return point.MethodC(foot);
+            }
+            nearest.e(this.GetLastPoint());
+            return point.MethodC(this.GetLastPoint());
+        }
+        public double DistanceToPoint(PuntoDueD point)
+        {
+            PuntoDueD projection = new PuntoDueD();
+            return this.MethodB(point, projection);
+        }
+        public override double ComputeOffsetDistance(ClasseBaseLineaArcoClassAf curve, PuntoDueD nearestOnThis, PuntoDueD nearestOnCurve)
+        {
+            if (curve as ForseLineaClassA != null)
+            {
+                return this.MethodA(curve as ForseLineaClassA, nearestOnThis, nearestOnCurve);
+            }
+            if (!(curve as ForseArco2ClassQ != null))
+            {
+                return 0.0;
+            }
+            ForseArco2ClassQ arc = curve as ForseArco2ClassQ;
+            return arc.MethodA(this, nearestOnThis, nearestOnCurve);
+        }
+        public override void GetBounds(ClassAb box)
+        {
+            box.MethodB(this.Start);
+            box.IncludePoint(this.GetLastPoint());
+        }
+        ~ForseLineaClassA()
+        {
+        }
+        public override double GetLength()
+        {
+            return this.Direction.Length();
+        }
+        public override PuntoDueD GetFirstPoint()
+        {
+            return new PuntoDueD(this.Start);
+        }
+        public override PuntoDueD GetLastPoint()
+        {
+            PuntoDueD result = new PuntoDueD(this.Start.X + this.Direction.X, this.Start.Y + this.Direction.Y);
+            result.AngleStart = this.Start.AngleStart;
+            return result;
+        }
+        public override void SplitAt(List<PuntoDueD> points, List<ClasseBaseLineaArcoClassAf> pieces)
+        {
+            int count = points.Count;
+            if (count == 0)
+            {
+                pieces.Add(new ForseLineaClassA(this));
+                return;
+            }
+            ClassAq sorted = new ClassAq();
+            sorted.ReplaceWith(points);
+            if (count > 1)
+            {
+                sorted.SortByAngleFrom(this.Start);
+            }
+            pieces.Add(new ForseLineaClassA(this.Start, sorted[0]));
+            for (int i = 1; i < count; i++)
+            {
+                pieces.Add(new ForseLineaClassA(sorted[i - 1], sorted[i]));
+            }
+            pieces.Add(new ForseLineaClassA(sorted[sorted.Count - 1], this.GetLastPoint()));
+        }
+        public override void GetXRange(ForseLineaClassA axis, ClassAj range)
+        {
+            double value = this.Start.MethodB(axis);
+            range.Max = value;
+            range.Min = value;
+            range.MethodB(this.GetLastPoint().MethodB(axis));
+        }
+        public override void GetRangeOnAxis(ClassAtPuntoIncrementale axis, ClassAj range)
+        {
+            double value = this.Start.MethodA(axis);
+            range.Max = value;
+            range.Min = value;
+            range.MethodB(this.GetLastPoint().MethodA(axis));
+        }
+        public override void Reverse()
+        {
+            // The end must be read before Start is overwritten, because GetLastPoint derives it
+            // from Start.
+            this.Start.e(this.GetLastPoint());
+            this.Direction.Negate();
+        }
+        public override void Transform(ClassAg transform)
+        {
+            PuntoDueD end = this.GetLastPoint();
+            end.n(transform);
+            this.Start.n(transform);
+            this.SetEndPoint(end);
+        }
+        public override void Rotate(double angle, PuntoDueD center)
+        {
+            PuntoDueD end = new PuntoDueD(this.GetLastPoint());
+            this.Start.o(angle, center);
+            end.o(angle, center);
+            this.SetEndPoint(end);
+        }
+        public PuntoDueD GetMidPoint()
+        {
+            return new PuntoDueD(this.Start.X + this.Direction.X / 2.0, this.Start.Y + this.Direction.Y / 2.0);
+        }
+        public override void Translate(ClassAtPuntoIncrementale offset)
+        {
+            this.Start.p(offset);
+        }
+        public override void Reflect(ForseLineaClassA mirror)
+        {
+            PuntoDueD end = new PuntoDueD(this.GetLastPoint());
+            this.Start.q(mirror);
+            end.q(mirror);
+            this.SetEndPoint(end);
+        }
+        public override void Scale(PuntoDueD point)
+        {
+            PuntoDueD end = new PuntoDueD(this.GetLastPoint());
+            this.Start.r(point);
+            end.r(point);
+            this.SetEndPoint(end);
+        }
+        public override void GetStartPoint(double value, PuntoDueD point)
+        {
+            this.Start.GetStartPoint(value, point);
+            this.Direction.MethodB(value);
+        }
+    }
+}
