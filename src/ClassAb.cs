@@ -32,8 +32,8 @@ namespace OffsetPath
         {
             this.endPoint = new PuntoDueD();
             this.startPoint = new PuntoDueD();
-            this.GetEndPnt().e(other.GetEndPnt());
-            this.GetStartPoint().e(other.GetStartPoint());
+            this.GetEndPnt().CopyFrom(other.GetEndPnt());
+            this.GetStartPoint().CopyFrom(other.GetStartPoint());
         }
 
         /// <summary>
@@ -43,16 +43,16 @@ namespace OffsetPath
         {
             this.endPoint = new PuntoDueD();
             this.startPoint = new PuntoDueD();
-            this.GetEndPnt().e(point);
-            this.GetStartPoint().e(point);
+            this.GetEndPnt().CopyFrom(point);
+            this.GetStartPoint().CopyFrom(point);
         }
 
         public ClassAb(PuntoDueD endPnt, PuntoDueD startPnt)
         {
             this.endPoint = new PuntoDueD();
             this.startPoint = new PuntoDueD();
-            this.GetEndPnt().e(endPnt);
-            this.GetStartPoint().e(startPnt);
+            this.GetEndPnt().CopyFrom(endPnt);
+            this.GetStartPoint().CopyFrom(startPnt);
         }
 
         /// <summary>
@@ -179,8 +179,8 @@ namespace OffsetPath
 
         public void MethodA(PuntoDueD endPnt, PuntoDueD startPnt)
         {
-            this.GetEndPnt().e(endPnt);
-            this.GetStartPoint().e(startPnt);
+            this.GetEndPnt().CopyFrom(endPnt);
+            this.GetStartPoint().CopyFrom(startPnt);
         }
 
         public void MethodA(double endX, double endY, double startX, double startY)
@@ -224,8 +224,8 @@ namespace OffsetPath
         /// </summary>
         public void MethodB(PuntoDueD point)
         {
-            this.GetEndPnt().e(point);
-            this.GetStartPoint().e(point);
+            this.GetEndPnt().CopyFrom(point);
+            this.GetStartPoint().CopyFrom(point);
         }
 
         public PuntoDueD GetStartPoint()
@@ -517,7 +517,7 @@ namespace OffsetPath
         /// </summary>
         public override void ProjectOnLine(ForseLineaClassA line, ClassAj range)
         {
-            this.GetEndPnt().k(line, range);
+            this.GetEndPnt().ProjectOnLine(line, range);
             range.MethodB(this.GetStartPoint().MethodB(line));
             // The two remaining corners are built here, because the box stores only two of its
             // four corners.
@@ -538,7 +538,7 @@ namespace OffsetPath
         /// </summary>
         public override void ProjectOnPointOffset(ClassAtPuntoIncrementale offset, ClassAj range)
         {
-            this.GetEndPnt().l(offset, range);
+            this.GetEndPnt().ProjectOnPointOffset(offset, range);
             range.MethodB(this.GetStartPoint().MethodA(offset));
             PuntoDueD corner1 = new PuntoDueD(this.GetStartPoint().X, this.GetEndPnt().Y, false);
             PuntoDueD corner2 = new PuntoDueD(this.GetEndPnt().X, this.GetStartPoint().Y, false);
@@ -553,8 +553,8 @@ namespace OffsetPath
 
         public override void SetTolerance(ClassAg precision)
         {
-            this.GetEndPnt().n(precision);
-            this.GetStartPoint().n(precision);
+            this.GetEndPnt().SetTolerance(precision);
+            this.GetStartPoint().SetTolerance(precision);
         }
 
         public double GetStartX()
@@ -564,8 +564,8 @@ namespace OffsetPath
 
         public override void Transform(double angle, PuntoDueD center)
         {
-            this.GetStartPoint().o(angle, center);
-            this.GetEndPnt().o(angle, center);
+            this.GetStartPoint().Transform(angle, center);
+            this.GetEndPnt().Transform(angle, center);
         }
 
         public PuntoDueD MinCorner()
@@ -592,8 +592,8 @@ namespace OffsetPath
 
         public override void ApplyPointOffset(ClassAtPuntoIncrementale offset)
         {
-            this.GetEndPnt().p(offset);
-            this.GetStartPoint().p(offset);
+            this.GetEndPnt().ApplyPointOffset(offset);
+            this.GetStartPoint().ApplyPointOffset(offset);
         }
 
         /// <summary>
@@ -613,7 +613,7 @@ namespace OffsetPath
         {
             PuntoDueD center = new PuntoDueD(this.MethodB());
             PuntoDueD moved = new PuntoDueD(center);
-            moved.q(line);
+            moved.ExpandAlongLine(line);
             ClassAtPuntoIncrementale offset = new ClassAtPuntoIncrementale(center, moved);
             this.ApplyPointOffset(offset);
         }
@@ -629,11 +629,11 @@ namespace OffsetPath
         /// </summary>
         public override void ReflectAbout(PuntoDueD point)
         {
-            this.GetEndPnt().r(point);
-            this.GetStartPoint().r(point);
+            this.GetEndPnt().ReflectAbout(point);
+            this.GetStartPoint().ReflectAbout(point);
             double x = this.GetEndPnt().X;
             double y = this.GetEndPnt().Y;
-            this.GetEndPnt().e(this.GetStartPoint());
+            this.GetEndPnt().CopyFrom(this.GetStartPoint());
             this.GetStartPoint().X = x;
             this.GetStartPoint().Y = y;
         }

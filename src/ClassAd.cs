@@ -27,9 +27,9 @@ namespace OffsetPath
             this.VertexA = new PuntoDueD();
             this.VertexB = new PuntoDueD();
             this.VertexC = new PuntoDueD();
-            this.GetVertexA().e(vertexA);
-            this.GetVertexB().e(vertexB);
-            this.GetVertexC().e(vertexC);
+            this.GetVertexA().CopyFrom(vertexA);
+            this.GetVertexB().CopyFrom(vertexB);
+            this.GetVertexC().CopyFrom(vertexC);
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace OffsetPath
                     if (point.MethodA(edgeAB, foot, ref option))
                     {
                         minDistance = point.MethodC(foot);
-                        closest.e(foot);
+                        closest.CopyFrom(foot);
                         found = true;
                     }
                     if (point.MethodA(edgeBC, foot, ref option))
@@ -155,7 +155,7 @@ namespace OffsetPath
                         if (!found || distance < minDistance)
                         {
                             minDistance = distance;
-                            closest.e(foot);
+                            closest.CopyFrom(foot);
                             found = true;
                         }
                     }
@@ -165,7 +165,7 @@ namespace OffsetPath
                         if (!found || distance < minDistance)
                         {
                             minDistance = distance;
-                            closest.e(foot);
+                            closest.CopyFrom(foot);
                             found = true;
                         }
                     }
@@ -186,14 +186,14 @@ namespace OffsetPath
                         PuntoDueD foot = new PuntoDueD();
                         if (point.MethodA(firstEdge, foot, ref option))
                         {
-                            closest.e(foot);
+                            closest.CopyFrom(foot);
                             result = foot.MethodC(point);
                         }
                         else
                         {
                             if (point.MethodA(secondEdge, foot, ref option))
                             {
-                                closest.e(foot);
+                                closest.CopyFrom(foot);
                                 result = foot.MethodC(point);
                             }
                             else
@@ -204,18 +204,18 @@ namespace OffsetPath
                                 {
                                     if (secondEdge == edgeBC)
                                     {
-                                        closest.e(this.GetVertexB());
+                                        closest.CopyFrom(this.GetVertexB());
                                         result = point.MethodC(this.GetVertexB());
                                     }
                                     else
                                     {
-                                        closest.e(this.GetVertexA());
+                                        closest.CopyFrom(this.GetVertexA());
                                         result = point.MethodC(this.GetVertexA());
                                     }
                                 }
                                 else
                                 {
-                                    closest.e(this.GetVertexC());
+                                    closest.CopyFrom(this.GetVertexC());
                                     result = point.MethodC(this.GetVertexC());
                                 }
                             }
@@ -235,41 +235,41 @@ namespace OffsetPath
         {
             PuntoDueD candidate = new PuntoDueD();
             double distance = this.MethodA(other.GetVertexA(), closestOnThis);
-            closestOnOther.e(other.GetVertexA());
+            closestOnOther.CopyFrom(other.GetVertexA());
             double current = this.MethodA(other.GetVertexB(), candidate);
             double result;
             if (current < distance)
             {
-                closestOnOther.e(other.GetVertexB());
-                closestOnThis.e(candidate);
+                closestOnOther.CopyFrom(other.GetVertexB());
+                closestOnThis.CopyFrom(candidate);
                 distance = current;
             }
             current = this.MethodA(other.GetVertexC(), candidate);
             if (current < distance)
             {
-                closestOnOther.e(other.GetVertexC());
-                closestOnThis.e(candidate);
+                closestOnOther.CopyFrom(other.GetVertexC());
+                closestOnThis.CopyFrom(candidate);
                 distance = current;
             }
             current = other.MethodA(this.GetVertexA(), candidate);
             if (current < distance)
             {
-                closestOnOther.e(candidate);
-                closestOnThis.e(this.GetVertexA());
+                closestOnOther.CopyFrom(candidate);
+                closestOnThis.CopyFrom(this.GetVertexA());
                 distance = current;
             }
             current = other.MethodA(this.GetVertexB(), candidate);
             if (current < distance)
             {
-                closestOnOther.e(candidate);
-                closestOnThis.e(this.GetVertexB());
+                closestOnOther.CopyFrom(candidate);
+                closestOnThis.CopyFrom(this.GetVertexB());
                 distance = current;
             }
             current = other.MethodA(this.GetVertexC(), candidate);
             if (current < distance)
             {
-                closestOnOther.e(candidate);
-                closestOnThis.e(this.GetVertexC());
+                closestOnOther.CopyFrom(candidate);
+                closestOnThis.CopyFrom(this.GetVertexC());
                 distance = current;
             }
             result = distance;
@@ -397,8 +397,8 @@ namespace OffsetPath
         {
             ForseLineaClassA side01 = new ForseLineaClassA(p0, p1);
             ForseLineaClassA side12 = new ForseLineaClassA(p1, p2);
-            side01.Start.e(side01.GetMidPoint());
-            side12.Start.e(side12.GetMidPoint());
+            side01.Start.CopyFrom(side01.GetMidPoint());
+            side12.Start.CopyFrom(side12.GetMidPoint());
             side01.Direction.MethodB();
             side12.Direction.MethodB();
             List<PuntoDueD> intersections = new List<PuntoDueD>();
@@ -458,9 +458,9 @@ namespace OffsetPath
 
         public void SetVertices(PuntoDueD vertexA, PuntoDueD vertexB, PuntoDueD vertexC)
         {
-            this.GetVertexA().e(vertexA);
-            this.GetVertexB().e(vertexB);
-            this.GetVertexC().e(vertexC);
+            this.GetVertexA().CopyFrom(vertexA);
+            this.GetVertexB().CopyFrom(vertexB);
+            this.GetVertexC().CopyFrom(vertexC);
         }
 
         public double Area()
@@ -478,7 +478,7 @@ namespace OffsetPath
         /// </summary>
         public override void ProjectOnLine(ForseLineaClassA line, ClassAj range)
         {
-            this.GetVertexA().k(line, range);
+            this.GetVertexA().ProjectOnLine(line, range);
             range.MethodB(this.GetVertexB().MethodB(line));
             range.MethodB(this.GetVertexC().MethodB(line));
         }
@@ -490,7 +490,7 @@ namespace OffsetPath
 
         public override void ProjectOnPointOffset(ClassAtPuntoIncrementale offset, ClassAj range)
         {
-            this.GetVertexA().l(offset, range);
+            this.GetVertexA().ProjectOnPointOffset(offset, range);
             range.MethodB(this.GetVertexB().MethodA(offset));
             range.MethodB(this.GetVertexC().MethodA(offset));
         }
@@ -502,9 +502,9 @@ namespace OffsetPath
 
         public override void SetTolerance(ClassAg precision)
         {
-            this.GetVertexA().n(precision);
-            this.GetVertexB().n(precision);
-            this.GetVertexC().n(precision);
+            this.GetVertexA().SetTolerance(precision);
+            this.GetVertexB().SetTolerance(precision);
+            this.GetVertexC().SetTolerance(precision);
         }
 
         public PuntoDueD GetVertexB()
@@ -514,9 +514,9 @@ namespace OffsetPath
 
         public override void Transform(double angle, PuntoDueD center)
         {
-            this.GetVertexA().o(angle, center);
-            this.GetVertexB().o(angle, center);
-            this.GetVertexC().o(angle, center);
+            this.GetVertexA().Transform(angle, center);
+            this.GetVertexB().Transform(angle, center);
+            this.GetVertexC().Transform(angle, center);
         }
 
         public double SignedArea()
@@ -526,23 +526,23 @@ namespace OffsetPath
 
         public override void ApplyPointOffset(ClassAtPuntoIncrementale offset)
         {
-            this.GetVertexA().p(offset);
-            this.GetVertexB().p(offset);
-            this.GetVertexC().p(offset);
+            this.GetVertexA().ApplyPointOffset(offset);
+            this.GetVertexB().ApplyPointOffset(offset);
+            this.GetVertexC().ApplyPointOffset(offset);
         }
 
         public override void ExpandAlongLine(ForseLineaClassA line)
         {
-            this.GetVertexA().q(line);
-            this.GetVertexB().q(line);
-            this.GetVertexC().q(line);
+            this.GetVertexA().ExpandAlongLine(line);
+            this.GetVertexB().ExpandAlongLine(line);
+            this.GetVertexC().ExpandAlongLine(line);
         }
 
         public override void ReflectAbout(PuntoDueD point)
         {
-            this.GetVertexA().r(point);
-            this.GetVertexB().r(point);
-            this.GetVertexC().r(point);
+            this.GetVertexA().ReflectAbout(point);
+            this.GetVertexB().ReflectAbout(point);
+            this.GetVertexC().ReflectAbout(point);
         }
 
         public override void GetStartPoint(double value, PuntoDueD origin)

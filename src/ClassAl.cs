@@ -66,13 +66,13 @@ namespace OffsetPath
             {
                 OffsetPath.ClasseBaseLineaArcoClassAf segment = GetListaLineaArco()[i];
                 bool clockwise = coin.NextIntegerInRange() > 0;
-                double length = segment.g();
+                double length = segment.GetLength();
                 // A radius of at least the chord length keeps it above half the chord, so an arc
                 // through both ends exists; for a chord of 10 the radius falls in 10 to 30.
                 OffsetPath.ClassAm radiusRange = new OffsetPath.ClassAm(length, length * 3);
                 // The reversed flag is always the opposite of the clockwise flag for these random
                 // arcs.
-                OffsetPath.ForseArco2ClassQ arc = new OffsetPath.ForseArco2ClassQ(segment.h(), segment.i(), radiusRange.MethodA(), clockwise, !clockwise);
+                OffsetPath.ForseArco2ClassQ arc = new OffsetPath.ForseArco2ClassQ(segment.GetFirstPoint(), segment.GetLastPoint(), radiusRange.MethodA(), clockwise, !clockwise);
                 // The arc is kept only when MethodB rejects nothing; otherwise the original
                 // straight edge stays in place.
                 if (!MethodB(arc))
@@ -80,7 +80,7 @@ namespace OffsetPath
                     GetListaLineaArco()[i] = arc;
                     // The envelope of this segment and the profile envelope grow to cover the arc
                     // bulge; they are only ever widened here, never shrunk.
-                    arc.ExtendBounds(GetEnvelopes()[i]);
+                    arc.CopyTo(GetEnvelopes()[i]);
                     GetEnvelope().ExpandTo(GetEnvelopes()[i]);
                 }
             }
@@ -111,7 +111,7 @@ namespace OffsetPath
             {
                 // Closing twice adds a second closing segment, since nothing checks whether the
                 // outline is already closed.
-                GetListaLineaArco().Add(new OffsetPath.ForseArco2ClassQ(GetListaLineaArco()[GetListaLineaArco().Count - 1].i(), GetListaLineaArco()[0].h(), radius, clockwise, reversed));
+                GetListaLineaArco().Add(new OffsetPath.ForseArco2ClassQ(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), GetListaLineaArco()[0].GetFirstPoint(), radius, clockwise, reversed));
                 RefreshEnvelopes();
                 UnionEnvelopes();
             }
@@ -124,10 +124,10 @@ namespace OffsetPath
         {
             if (GetListaLineaArco().Count != 0)
             {
-                OffsetPath.ForseArco2ClassQ arc = new OffsetPath.ForseArco2ClassQ(GetListaLineaArco()[GetListaLineaArco().Count - 1].i(), point, radius, clockwise, reversed);
+                OffsetPath.ForseArco2ClassQ arc = new OffsetPath.ForseArco2ClassQ(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point, radius, clockwise, reversed);
                 // A lone zero-length line is the placeholder from AddPoint, so the first real
                 // segment replaces it instead of following it.
-                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.ForseLineaClassA && GetListaLineaArco()[0].i() == GetListaLineaArco()[0].h())
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.ForseLineaClassA && GetListaLineaArco()[0].GetLastPoint() == GetListaLineaArco()[0].GetFirstPoint())
                 {
                     GetListaLineaArco()[0] = arc;
                     return;
@@ -145,7 +145,7 @@ namespace OffsetPath
         {
             if (GetListaLineaArco().Count != 0)
             {
-                GetListaLineaArco().Add(new OffsetPath.ForseLineaClassA(GetListaLineaArco()[GetListaLineaArco().Count - 1].i(), GetListaLineaArco()[0].h()));
+                GetListaLineaArco().Add(new OffsetPath.ForseLineaClassA(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), GetListaLineaArco()[0].GetFirstPoint()));
                 RefreshEnvelopes();
                 UnionEnvelopes();
             }
@@ -159,8 +159,8 @@ namespace OffsetPath
         {
             if (GetListaLineaArco().Count != 0)
             {
-                OffsetPath.ForseLineaClassA line = new OffsetPath.ForseLineaClassA(GetListaLineaArco()[GetListaLineaArco().Count - 1].i(), point);
-                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.ForseLineaClassA && GetListaLineaArco()[0].i() == GetListaLineaArco()[0].h())
+                OffsetPath.ForseLineaClassA line = new OffsetPath.ForseLineaClassA(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point);
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.ForseLineaClassA && GetListaLineaArco()[0].GetLastPoint() == GetListaLineaArco()[0].GetFirstPoint())
                 {
                     GetListaLineaArco()[0] = line;
                     return;
@@ -193,8 +193,8 @@ namespace OffsetPath
             double area = 0.0;
             for (int i = 0; i < GetListaLineaArco().Count; i++)
             {
-                OffsetPath.PuntoDueD start = GetListaLineaArco()[i].h();
-                OffsetPath.PuntoDueD end = GetListaLineaArco()[i].i();
+                OffsetPath.PuntoDueD start = GetListaLineaArco()[i].GetFirstPoint();
+                OffsetPath.PuntoDueD end = GetListaLineaArco()[i].GetLastPoint();
                 centroid.X = centroid.X + (start.X + end.X) * (start.X * end.Y - end.X * start.Y);
                 centroid.Y = centroid.Y + (start.Y + end.Y) * (start.X * end.Y - end.X * start.Y);
                 area += start.X * end.Y - end.X * start.Y;
@@ -254,8 +254,8 @@ namespace OffsetPath
             {
                 // Reads the arcs field while the loop bound comes from GetListaLineaArco, so both
                 // must refer to the same list.
-                OffsetPath.PuntoDueD start = arcs[i].h();
-                OffsetPath.PuntoDueD end = arcs[i].i();
+                OffsetPath.PuntoDueD start = arcs[i].GetFirstPoint();
+                OffsetPath.PuntoDueD end = arcs[i].GetLastPoint();
                 area += start.X * end.Y - end.X * start.Y;
             }
             area /= 2.0;

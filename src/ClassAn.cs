@@ -131,7 +131,7 @@ namespace OffsetPath
 
         public override void CopyTo(OffsetPath.ClassAb bounds)
         {
-            GetArc().ExtendBounds(bounds);
+            GetArc().CopyTo(bounds);
         }
 
         ~ClassAn()
@@ -153,9 +153,9 @@ namespace OffsetPath
         /// </summary>
         public override void ProjectOnLine(OffsetPath.ForseLineaClassA line, OffsetPath.ClassAj range)
         {
-            GetArc().GetBounds(line, range);
+            GetArc().ProjectOnLine(line, range);
             OffsetPath.ClassAj lineRange = new OffsetPath.ClassAj();
-            GetArc().GetLinea().GetXRange(line, lineRange);
+            GetArc().GetLinea().ProjectOnLine(line, lineRange);
             range.MethodB(lineRange);
         }
 
@@ -197,9 +197,9 @@ namespace OffsetPath
 
         public override void ProjectOnPointOffset(OffsetPath.ClassAtPuntoIncrementale offset, OffsetPath.ClassAj range)
         {
-            GetArc().GetBounds(offset, range);
+            GetArc().ProjectOnPointOffset(offset, range);
             OffsetPath.ClassAj lineRange = new OffsetPath.ClassAj();
-            GetArc().GetLinea().GetRangeOnAxis(offset, lineRange);
+            GetArc().GetLinea().ProjectOnPointOffset(offset, lineRange);
             range.MethodB(lineRange);
         }
 
@@ -210,7 +210,7 @@ namespace OffsetPath
 
         public override void SetTolerance(OffsetPath.ClassAg tolerance)
         {
-            GetArc().FitToChord(tolerance);
+            GetArc().SetTolerance(tolerance);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace OffsetPath
 
         public override void Transform(double factor, OffsetPath.PuntoDueD origin)
         {
-            GetArc().Scale(factor, origin);
+            GetArc().Transform(factor, origin);
         }
 
         public OffsetPath.ForseLineaClassA GetLineCopy()
@@ -237,7 +237,7 @@ namespace OffsetPath
 
         public override void ApplyPointOffset(OffsetPath.ClassAtPuntoIncrementale offset)
         {
-            GetArc().Translate(offset);
+            GetArc().ApplyPointOffset(offset);
         }
 
         /// <summary>
@@ -255,12 +255,12 @@ namespace OffsetPath
 
         public override void ExpandAlongLine(OffsetPath.ForseLineaClassA line)
         {
-            GetArc().Flip(line);
+            GetArc().ExpandAlongLine(line);
         }
 
         public override void ReflectAbout(OffsetPath.PuntoDueD point)
         {
-            GetArc().Move(point);
+            GetArc().ReflectAbout(point);
         }
 
         public override void GetStartPoint(double distance, OffsetPath.PuntoDueD point)

@@ -126,7 +126,7 @@ namespace OffsetPath
             // The arc is rebuilt from a new chord with the same radius and reversed flag. The side
             // of the centre relative to the chord keeps the bulge on the same side.
             var centro = arc.GetCenter();
-            var chord = new ForseLineaClassA(arc.StartPoint(), endPoint);
+            var chord = new ForseLineaClassA(arc.GetFirstPoint(), endPoint);
             var newArc = new ForseArco2ClassQ(chord, arc.Radius, chord.MethodB(centro), arc.IsReversed);
             // If no arc of this radius fits the new chord, the original arc is left unchanged and
             // false is returned.
@@ -260,7 +260,7 @@ namespace OffsetPath
                 }
 
                 shift.MethodA(offset);
-                line.Translate(shift);
+                line.ApplyPointOffset(shift);
                 return true;
             }
 
@@ -272,8 +272,8 @@ namespace OffsetPath
 
             var centro = arc.GetCenter();
             var radius = arc.Radius;
-            var startVector = new ClassAtPuntoIncrementale(centro, arc.StartPoint());
-            var endVector = new ClassAtPuntoIncrementale(centro, arc.EndPoint());
+            var startVector = new ClassAtPuntoIncrementale(centro, arc.GetFirstPoint());
+            var endVector = new ClassAtPuntoIncrementale(centro, arc.GetLastPoint());
             // The radius grows when inner matches a non-reversed arc, and shrinks otherwise. For
             // example, radius 5 and offset 1 give 6 or 4.
             if (inner == !arc.IsReversed)
@@ -295,9 +295,9 @@ namespace OffsetPath
             startVector.MethodA(radius);
             endVector.MethodA(radius);
             var estremo = new PuntoDueD(centro);
-            estremo.p(startVector);
+            estremo.ApplyPointOffset(startVector);
             var endPoint = new PuntoDueD(centro);
-            endPoint.p(endVector);
+            endPoint.ApplyPointOffset(endVector);
             // The radius is raised to at least half the chord so the arc can still pass through
             // both endpoints.
             radius = Math.Max(radius, estremo.MethodC(endPoint) / 2d);
@@ -322,7 +322,7 @@ namespace OffsetPath
 
             // The cut goes ahead only if the outer polygon meets the profile through MethodC or
             // contains the profile's first point.
-            if (!shape.GetExternPolygon().MethodC(profile) && !shape.GetExternPolygon().ContainsPoint(profile.GetListaLineaArco()[0].h()))
+            if (!shape.GetExternPolygon().MethodC(profile) && !shape.GetExternPolygon().ContainsPoint(profile.GetListaLineaArco()[0].GetFirstPoint()))
             {
                 return false;
             }
@@ -350,8 +350,8 @@ namespace OffsetPath
 
             double sweep = 0d;
             var center = arc.GetCenter();
-            var startPoint = arc.StartPoint();
-            var endPoint = arc.EndPoint();
+            var startPoint = arc.GetFirstPoint();
+            var endPoint = arc.GetLastPoint();
             var startVector = new ClassAtPuntoIncrementale(center, startPoint);
             var endVector = new ClassAtPuntoIncrementale(center, endPoint);
             if (arc.IsReversed)
@@ -388,7 +388,7 @@ namespace OffsetPath
                 }
 
                 var point = new PuntoDueD(center);
-                point.p(direction);
+                point.ApplyPointOffset(direction);
                 points.Add(point);
                 angle += step;
             }
@@ -670,8 +670,8 @@ namespace OffsetPath
             double area = 0d;
             for (var i = 0; i < profile.Count; i++)
             {
-                var startPoint = profile[i].h();
-                var endPoint = profile[i].i();
+                var startPoint = profile[i].GetFirstPoint();
+                var endPoint = profile[i].GetLastPoint();
                 // This is the shoelace sum over each segment's chord. Arc segments then add their
                 // signed segment area on top.
                 area += startPoint.X * endPoint.Y - endPoint.X * startPoint.Y;
@@ -742,7 +742,7 @@ namespace OffsetPath
             }
 
             var centro = arc.GetCenter();
-            var chord = new ForseLineaClassA(startPoint, arc.EndPoint());
+            var chord = new ForseLineaClassA(startPoint, arc.GetLastPoint());
             var newArc = new ForseArco2ClassQ(chord, arc.Radius, chord.MethodB(centro), arc.IsReversed);
             if (!newArc.MethodD())
             {

@@ -156,7 +156,7 @@ namespace OffsetPath
                         {
                             // An unmerged shape whose envelope test against a pending shape passes
                             // is kept for the next round instead of being finalised.
-                            if (shape2.GetExternPolygon().GetEnvelope().e(contenitoreLivello3[j].GetExternPolygon().GetEnvelope()))
+                            if (shape2.GetExternPolygon().GetEnvelope().Intersects(contenitoreLivello3[j].GetExternPolygon().GetEnvelope()))
                             {
                                 flag2 = true;
                                 break;
@@ -222,7 +222,7 @@ namespace OffsetPath
                         bool flag = false;
                         while (num > 0 && !flag)
                         {
-                            if (this[num].MethodA1(offsetProfilo2D.GetListaLineaArco()[0].h()))
+                            if (this[num].MethodA1(offsetProfilo2D.GetListaLineaArco()[0].GetFirstPoint()))
                             {
                                 this[num].MethodA1(offsetProfilo2D);
                                 flag = true;

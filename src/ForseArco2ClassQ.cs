@@ -122,7 +122,7 @@ namespace OffsetPath
                 // outside that arc, and hits equal to any endpoint are dropped so joints between
                 // segments do not count as crossings. The loop runs backwards so RemoveAt leaves
                 // unvisited indices unchanged.
-                if (GetLinea().MethodB(list[i]) ^ IsReversed || A_0.GetLinea().MethodB(list[i]) ^ A_0.IsReversed || list[i].MethodB(GetLinea().Start) || list[i].MethodB(GetLinea().GetLastPoint()) || list[i].MethodB(A_0.StartPoint()) || list[i].MethodB(A_0.EndPoint()))
+                if (GetLinea().MethodB(list[i]) ^ IsReversed || A_0.GetLinea().MethodB(list[i]) ^ A_0.IsReversed || list[i].MethodB(GetLinea().Start) || list[i].MethodB(GetLinea().GetLastPoint()) || list[i].MethodB(A_0.GetFirstPoint()) || list[i].MethodB(A_0.GetLastPoint()))
                 {
                     list.RemoveAt(i);
                 }
@@ -147,7 +147,7 @@ namespace OffsetPath
             {
                 return Math.Abs(num);
             }
-            A_1.e(this.GetLinea().Start);
+            A_1.CopyFrom(this.GetLinea().Start);
             num2 = classA0.MethodD(A_1, A_2);
             PuntoDueD punto = new PuntoDueD(this.GetLinea().GetLastPoint());
             PuntoDueD punto2 = new PuntoDueD();
@@ -155,8 +155,8 @@ namespace OffsetPath
             if (num3 < num2)
             {
                 num2 = num3;
-                A_1.e(punto);
-                A_2.e(punto2);
+                A_1.CopyFrom(punto);
+                A_2.CopyFrom(punto2);
             }
             if (num < 0.0)
             {
@@ -164,15 +164,15 @@ namespace OffsetPath
                 if (num4 < num2)
                 {
                     num2 = num4;
-                    A_1.e(punto);
-                    A_2.e(classA0.Start);
+                    A_1.CopyFrom(punto);
+                    A_2.CopyFrom(classA0.Start);
                 }
                 double num5 = this.MethodD(classA0.GetLastPoint(), punto);
                 if (num5 < num2)
                 {
                     num2 = num5;
-                    A_1.e(punto);
-                    A_2.e(classA0.GetLastPoint());
+                    A_1.CopyFrom(punto);
+                    A_2.CopyFrom(classA0.GetLastPoint());
                 }
             }
             return num2;
@@ -194,8 +194,8 @@ namespace OffsetPath
                 {
                     if (this.GetLinea().MethodB(list[i]) == this.IsReversed && A_0.GetLinea().MethodB(list[i]) == A_0.IsReversed)
                     {
-                        A_1.e(list[i]);
-                        A_2.e(list[i]);
+                        A_1.CopyFrom(list[i]);
+                        A_2.CopyFrom(list[i]);
                         return 0.0;
                     }
                 }
@@ -227,8 +227,8 @@ namespace OffsetPath
                         num2 = list[j].MethodC(list2[num3]);
                         if (num2 < num)
                         {
-                            A_1.e(list[j]);
-                            A_2.e(list2[num3]);
+                            A_1.CopyFrom(list[j]);
+                            A_2.CopyFrom(list2[num3]);
                             num = num2;
                         }
                     }
@@ -237,33 +237,33 @@ namespace OffsetPath
             // Each endpoint is also checked against the other arc, for when the nearest points sit
             // at arc ends rather than on the centre line.
             PuntoDueD punto3 = new PuntoDueD();
-            num2 = this.MethodD(A_0.StartPoint(), punto3);
+            num2 = this.MethodD(A_0.GetFirstPoint(), punto3);
             if (num2 < num)
             {
-                A_1.e(punto3);
-                A_2.e(A_0.StartPoint());
+                A_1.CopyFrom(punto3);
+                A_2.CopyFrom(A_0.GetFirstPoint());
                 num = num2;
             }
-            num2 = this.MethodD(A_0.EndPoint(), punto3);
+            num2 = this.MethodD(A_0.GetLastPoint(), punto3);
             if (num2 < num)
             {
-                A_1.e(punto3);
-                A_2.e(A_0.EndPoint());
+                A_1.CopyFrom(punto3);
+                A_2.CopyFrom(A_0.GetLastPoint());
                 num = num2;
             }
             PuntoDueD punto4 = new PuntoDueD();
-            num2 = A_0.MethodD(this.StartPoint(), punto4);
+            num2 = A_0.MethodD(this.GetFirstPoint(), punto4);
             if (num2 < num)
             {
-                A_1.e(this.StartPoint());
-                A_2.e(punto4);
+                A_1.CopyFrom(this.GetFirstPoint());
+                A_2.CopyFrom(punto4);
                 num = num2;
             }
-            num2 = A_0.MethodD(this.EndPoint(), punto4);
+            num2 = A_0.MethodD(this.GetLastPoint(), punto4);
             if (num2 < num)
             {
-                A_1.e(this.EndPoint());
-                A_2.e(punto4);
+                A_1.CopyFrom(this.GetLastPoint());
+                A_2.CopyFrom(punto4);
                 num = num2;
             }
             return num;
@@ -393,13 +393,13 @@ namespace OffsetPath
                 double num3 = A_0.MethodC(GetLinea().GetLastPoint());
                 if (num2 < num3)
                 {
-                    A_1.e(GetLinea().Start);
+                    A_1.CopyFrom(GetLinea().Start);
                     return num2;
                 }
-                A_1.e(GetLinea().GetLastPoint());
+                A_1.CopyFrom(GetLinea().GetLastPoint());
                 return num3;
             }
-            A_1.e(punto2);
+            A_1.CopyFrom(punto2);
             return Math.Abs(num);
         }
         public PuntoDueD GetCenter()
@@ -447,13 +447,13 @@ namespace OffsetPath
             return this.line;
         }
 
-        public override void ExtendBounds(ClassAb A_0)
+        public override void CopyTo(ClassAb A_0)
         {
             if (this.MethodD())
             {
                 PuntoDueD punto = new PuntoDueD(this.GetCenter());
                 PuntoDueD punto2 = new PuntoDueD(this.GetLinea().GetLastPoint());
-                GetLinea().GetBounds(A_0);
+                GetLinea().CopyTo(A_0);
                 if ((GetLinea().Start.X - punto.X) * (punto2.X - punto.X) < 0.0)
                 {
                     if (GetLinea().GetMidPoint().Y > punto.Y)
@@ -528,12 +528,12 @@ namespace OffsetPath
             return this.Radius * (ClassK.ad - MethodC());
         }
 
-        public override PuntoDueD StartPoint()
+        public override PuntoDueD GetFirstPoint()
         {
             return new PuntoDueD(GetLinea().Start);
         }
 
-        public override PuntoDueD EndPoint()
+        public override PuntoDueD GetLastPoint()
         {
             return new PuntoDueD(GetLinea().GetLastPoint());
         }
@@ -582,7 +582,7 @@ namespace OffsetPath
 			A_1.Add(new ForseArco2ClassQ(classA2, Radius, classA2.MethodB(punto), IsReversed));
         }
 
-        public override void GetBounds(ForseLineaClassA classA0, ClassAj A_1)
+        public override void ProjectOnLine(ForseLineaClassA classA0, ClassAj A_1)
         {
             ForseArco2ClassQ classQ = new ForseArco2ClassQ(this);
             ForseLineaClassA classA = new ForseLineaClassA(classA0);
@@ -593,13 +593,13 @@ namespace OffsetPath
             classA.Direction.Rotate(double_);
             classQ.GetStartPoint(-double_, classA.Start);
             ClassAb classAb = new ClassAb();
-            classQ.ExtendBounds(classAb);
+            classQ.CopyTo(classAb);
             A_1.Max = classAb.GetEndY() - classA.Start.Y;
             A_1.Min = A_1.Max;
             A_1.MethodB((double)(classAb.GetStartY() - classA.Start.Y));
         }
 
-        public override void GetBounds(ClassAtPuntoIncrementale A_0, ClassAj A_1)
+        public override void ProjectOnPointOffset(ClassAtPuntoIncrementale A_0, ClassAj A_1)
         {
             ForseArco2ClassQ classQ = new ForseArco2ClassQ(this);
             ClassAtPuntoIncrementale classAtPuntoIncrementale = new ClassAtPuntoIncrementale(A_0);
@@ -609,7 +609,7 @@ namespace OffsetPath
             classAtPuntoIncrementale.Rotate(num);
             classQ.GetStartPoint(-num, new PuntoDueD(0.0, 0.0, false));
             ClassAb classAb = new ClassAb();
-            classQ.ExtendBounds(classAb);
+            classQ.CopyTo(classAb);
             A_1.Max = classAb.GetEndY() - classAtPuntoIncrementale.Y;
             A_1.Min = A_1.Max;
             A_1.MethodB((double)(classAb.GetStartY() - classAtPuntoIncrementale.Y));
@@ -624,9 +624,9 @@ namespace OffsetPath
             this.IsClockwise = !this.IsClockwise;
         }
 
-        public override void FitToChord(ClassAg A_0)
+        public override void SetTolerance(ClassAg A_0)
         {
-            GetLinea().Transform(A_0);
+            GetLinea().SetTolerance(A_0);
             double num = GetLinea().Direction.Length();
             if (num > 2.0 * this.Radius)
             {
@@ -637,29 +637,29 @@ namespace OffsetPath
             }
         }
 
-        public override void Scale(double double_0, PuntoDueD punto0)
+        public override void Transform(double double_0, PuntoDueD punto0)
         {
-            GetLinea().Rotate(double_0, punto0);
+            GetLinea().Transform(double_0, punto0);
             // Only the radius scales here; the chord is handled by the line.
             this.Radius *= double_0;
         }
 
-        public override void Translate(ClassAtPuntoIncrementale A_0)
+        public override void ApplyPointOffset(ClassAtPuntoIncrementale A_0)
         {
-            GetLinea().Translate(A_0);
+            GetLinea().ApplyPointOffset(A_0);
         }
 
-        public override void Flip(ForseLineaClassA classA0)
+        public override void ExpandAlongLine(ForseLineaClassA classA0)
         {
             // Mirroring swaps handedness, so both flags toggle with the chord.
-            GetLinea().Reflect(classA0);
+            GetLinea().ExpandAlongLine(classA0);
             IsReversed = !IsReversed;
             IsClockwise = !IsClockwise;
         }
 
-        public override void Move(PuntoDueD A_0)
+        public override void ReflectAbout(PuntoDueD A_0)
         {
-            GetLinea().Scale(A_0);
+            GetLinea().ReflectAbout(A_0);
         }
         
         public override void GetStartPoint(double A_0, PuntoDueD A_1)

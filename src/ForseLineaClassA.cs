@@ -16,21 +16,21 @@ namespace OffsetPath
         {
             this.Start = new PuntoDueD();
             this.Direction = new ClassAtPuntoIncrementale();
-            this.Start.e(other.Start);
+            this.Start.CopyFrom(other.Start);
             this.Direction.CopyFrom(other.Direction);
         }
         public ForseLineaClassA(PuntoDueD start, ClassAtPuntoIncrementale direction)
         {
             this.Start = new PuntoDueD();
             this.Direction = new ClassAtPuntoIncrementale();
-            this.Start.e(start);
+            this.Start.CopyFrom(start);
             this.Direction.CopyFrom(direction);
         }
         public ForseLineaClassA(PuntoDueD start, PuntoDueD end)
         {
             this.Start = new PuntoDueD();
             this.Direction = new ClassAtPuntoIncrementale();
-            this.Start.e(start);
+            this.Start.CopyFrom(start);
             this.Direction.MethodA(start, end);
         }
         public ForseLineaClassA(double x1, double y1, double x2, double y2)
@@ -51,7 +51,7 @@ namespace OffsetPath
         public void MethodA(PuntoDueD start)
         {
             PuntoDueD end = new PuntoDueD(this.Start.X + this.Direction.X, this.Start.Y + this.Direction.Y);
-            this.Start.e(start);
+            this.Start.CopyFrom(start);
             this.Direction.MethodA(PuntoDueD.MethodA(end, this.Start));
         }
         public bool MethodA(ForseLineaClassA other, List<PuntoDueD> intersections)
@@ -81,12 +81,12 @@ namespace OffsetPath
         }
         public void MethodA(PuntoDueD start, ClassAtPuntoIncrementale direction)
         {
-            this.Start.e(start);
+            this.Start.CopyFrom(start);
             this.Direction.CopyFrom(direction);
         }
         public void MethodA(PuntoDueD start, PuntoDueD end)
         {
-            this.Start.e(start);
+            this.Start.CopyFrom(start);
             this.Direction.MethodA(start, end);
         }
         public double MethodA(ForseLineaClassA other, PuntoDueD nearestOnThis, PuntoDueD nearestOnOther)
@@ -99,7 +99,7 @@ namespace OffsetPath
             double projEnd = toOtherEnd.MethodB(this.Direction);
             if (projStart <= 0.0 && projEnd <= 0.0)
             {
-                nearestOnThis.e(this.Start);
+                nearestOnThis.CopyFrom(this.Start);
                 return other.MethodD(this.Start, nearestOnOther);
             }
             double length = this.GetLength();
@@ -111,7 +111,7 @@ namespace OffsetPath
             projEnd /= length;
             if (projStart >= length && projEnd >= length)
             {
-                nearestOnThis.e(thisEnd);
+                nearestOnThis.CopyFrom(thisEnd);
                 return other.MethodD(thisEnd, nearestOnOther);
             }
             ClassAtPuntoIncrementale toThisStart = new ClassAtPuntoIncrementale(other.Start, this.Start);
@@ -120,7 +120,7 @@ namespace OffsetPath
             double otherProjEnd = toThisEnd.MethodB(other.Direction);
             if (otherProjStart <= 0.0 && otherProjEnd <= 0.0)
             {
-                nearestOnOther.e(other.Start);
+                nearestOnOther.CopyFrom(other.Start);
                 return this.MethodD(other.Start, nearestOnThis);
             }
             double otherLength = other.GetLength();
@@ -128,7 +128,7 @@ namespace OffsetPath
             otherProjEnd /= otherLength;
             if (otherProjStart >= otherLength && otherProjEnd >= otherLength)
             {
-                nearestOnOther.e(otherEnd);
+                nearestOnOther.CopyFrom(otherEnd);
                 return this.MethodD(otherEnd, nearestOnThis);
             }
             List<PuntoDueD> intersections = new List<PuntoDueD>();
@@ -138,8 +138,8 @@ namespace OffsetPath
             // distance is 0 and both nearest points are the crossing.
             if (this.MethodA(other, intersections, ref onThis, ref onOther, false))
             {
-                nearestOnOther.e(intersections[0]);
-                nearestOnThis.e(intersections[0]);
+                nearestOnOther.CopyFrom(intersections[0]);
+                nearestOnThis.CopyFrom(intersections[0]);
                 return 0.0;
             }
             double distance = 0.0, best = 0.0;
@@ -151,21 +151,21 @@ namespace OffsetPath
             if (projStart >= 0.0 && projStart <= length)
             {
                 double ratio = projStart / length;
-                pointOnThis.e(new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio));
+                pointOnThis.CopyFrom(new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio));
                 best = other.Start.MethodC(pointOnThis);
                 found = true;
-                nearestOnOther.e(other.Start);
-                nearestOnThis.e(pointOnThis);
+                nearestOnOther.CopyFrom(other.Start);
+                nearestOnThis.CopyFrom(pointOnThis);
             }
             if (projEnd >= 0.0 && projEnd <= length)
             {
                 double ratio = projEnd / length;
-                pointOnThis.e(new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio));
+                pointOnThis.CopyFrom(new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio));
                 distance = otherEnd.MethodC(pointOnThis);
                 if (!found || distance < best)
                 {
-                    nearestOnOther.e(otherEnd);
-                    nearestOnThis.e(pointOnThis);
+                    nearestOnOther.CopyFrom(otherEnd);
+                    nearestOnThis.CopyFrom(pointOnThis);
                     best = distance;
                     found = true;
                 }
@@ -173,12 +173,12 @@ namespace OffsetPath
             if (otherProjStart >= 0.0 && otherProjStart <= otherLength)
             {
                 double ratio = otherProjStart / otherLength;
-                pointOnOther.e(new PuntoDueD(other.Start.X + other.Direction.X * ratio, other.Start.Y + other.Direction.Y * ratio));
+                pointOnOther.CopyFrom(new PuntoDueD(other.Start.X + other.Direction.X * ratio, other.Start.Y + other.Direction.Y * ratio));
                 distance = this.Start.MethodC(pointOnOther);
                 if (!found || distance < best)
                 {
-                    nearestOnThis.e(this.Start);
-                    nearestOnOther.e(pointOnOther);
+                    nearestOnThis.CopyFrom(this.Start);
+                    nearestOnOther.CopyFrom(pointOnOther);
                     best = distance;
                     found = true;
                 }
@@ -186,15 +186,15 @@ namespace OffsetPath
             if (otherProjEnd >= 0.0 && otherProjEnd <= otherLength)
             {
                 double ratio = otherProjEnd / otherLength;
-                pointOnOther.e(new PuntoDueD(other.Start.X + other.Direction.X * ratio, other.Start.Y + other.Direction.Y * ratio));
+                pointOnOther.CopyFrom(new PuntoDueD(other.Start.X + other.Direction.X * ratio, other.Start.Y + other.Direction.Y * ratio));
                 distance = thisEnd.MethodC(pointOnOther);
                 // The last candidate replaces the best one only when it is strictly closer.
                 if (found && distance >= best)
                 {
                     return best;
                 }
-                nearestOnThis.e(thisEnd);
-                nearestOnOther.e(pointOnOther);
+                nearestOnThis.CopyFrom(thisEnd);
+                nearestOnOther.CopyFrom(pointOnOther);
                 best = distance;
                 found = true;
             }
@@ -275,8 +275,8 @@ namespace OffsetPath
             ClassAq intersections = new ClassAq();
             if (this.MethodB(other, intersections))
             {
-                pointOnThis.e(intersections[0]);
-                pointOnOther.e(intersections[0]);
+                pointOnThis.CopyFrom(intersections[0]);
+                pointOnOther.CopyFrom(intersections[0]);
             }
             return true;
         }
@@ -445,14 +445,14 @@ namespace OffsetPath
             ClassAq intersections = new ClassAq();
             if (this.MethodB(other, intersections))
             {
-                pointOnThis.e(intersections[0]);
-                pointOnOther.e(intersections[0]);
+                pointOnThis.CopyFrom(intersections[0]);
+                pointOnOther.CopyFrom(intersections[0]);
             }
             return true;
         }
         public void CopyFrom(ForseLineaClassA other)
         {
-            this.Start.e(other.Start);
+            this.Start.CopyFrom(other.Start);
             this.Direction.CopyFrom(other.Direction);
         }
         public PuntoDueD PointAt(double factor)
@@ -491,7 +491,7 @@ namespace OffsetPath
             double projection = toPoint.MethodB(this.Direction);
             if (projection < 0.0)
             {
-                nearest.e(this.Start);
+                nearest.CopyFrom(this.Start);
                 return point.MethodC(this.Start);
             }
             projection /= length;
@@ -499,10 +499,10 @@ namespace OffsetPath
             {
                 double ratio = projection / length;
                 PuntoDueD foot = new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio);
-                nearest.e(foot);
+                nearest.CopyFrom(foot);
                 return point.MethodC(foot);
             }
-            nearest.e(this.GetLastPoint());
+            nearest.CopyFrom(this.GetLastPoint());
             return point.MethodC(this.GetLastPoint());
         }
         public double DistanceToPoint(PuntoDueD point)
@@ -510,7 +510,7 @@ namespace OffsetPath
             PuntoDueD projection = new PuntoDueD();
             return this.MethodB(point, projection);
         }
-        public override double ComputeOffsetDistance(ClasseBaseLineaArcoClassAf curve, PuntoDueD nearestOnThis, PuntoDueD nearestOnCurve)
+        public override double DistanceBetween(ClasseBaseLineaArcoClassAf curve, PuntoDueD nearestOnThis, PuntoDueD nearestOnCurve)
         {
             if (curve as ForseLineaClassA != null)
             {
@@ -523,7 +523,7 @@ namespace OffsetPath
             ForseArco2ClassQ arc = curve as ForseArco2ClassQ;
             return arc.MethodA(this, nearestOnThis, nearestOnCurve);
         }
-        public override void GetBounds(ClassAb box)
+        public override void CopyTo(ClassAb box)
         {
             box.MethodB(this.Start);
             box.IncludePoint(this.GetLastPoint());
@@ -545,7 +545,7 @@ namespace OffsetPath
             result.AngleStart = this.Start.AngleStart;
             return result;
         }
-        public override void SplitAt(List<PuntoDueD> points, List<ClasseBaseLineaArcoClassAf> pieces)
+        public override void Split(List<PuntoDueD> points, List<ClasseBaseLineaArcoClassAf> pieces)
         {
             int count = points.Count;
             if (count == 0)
@@ -566,14 +566,14 @@ namespace OffsetPath
             }
             pieces.Add(new ForseLineaClassA(sorted[sorted.Count - 1], this.GetLastPoint()));
         }
-        public override void GetXRange(ForseLineaClassA axis, ClassAj range)
+        public override void ProjectOnLine(ForseLineaClassA axis, ClassAj range)
         {
             double value = this.Start.MethodB(axis);
             range.Max = value;
             range.Min = value;
             range.MethodB(this.GetLastPoint().MethodB(axis));
         }
-        public override void GetRangeOnAxis(ClassAtPuntoIncrementale axis, ClassAj range)
+        public override void ProjectOnPointOffset(ClassAtPuntoIncrementale axis, ClassAj range)
         {
             double value = this.Start.MethodA(axis);
             range.Max = value;
@@ -584,43 +584,43 @@ namespace OffsetPath
         {
             // The end must be read before Start is overwritten, because GetLastPoint derives it
             // from Start.
-            this.Start.e(this.GetLastPoint());
+            this.Start.CopyFrom(this.GetLastPoint());
             this.Direction.Negate();
         }
-        public override void Transform(ClassAg transform)
+        public override void SetTolerance(ClassAg transform)
         {
             PuntoDueD end = this.GetLastPoint();
-            end.n(transform);
-            this.Start.n(transform);
+            end.SetTolerance(transform);
+            this.Start.SetTolerance(transform);
             this.SetEndPoint(end);
         }
-        public override void Rotate(double angle, PuntoDueD center)
+        public override void Transform(double angle, PuntoDueD center)
         {
             PuntoDueD end = new PuntoDueD(this.GetLastPoint());
-            this.Start.o(angle, center);
-            end.o(angle, center);
+            this.Start.Transform(angle, center);
+            end.Transform(angle, center);
             this.SetEndPoint(end);
         }
         public PuntoDueD GetMidPoint()
         {
             return new PuntoDueD(this.Start.X + this.Direction.X / 2.0, this.Start.Y + this.Direction.Y / 2.0);
         }
-        public override void Translate(ClassAtPuntoIncrementale offset)
+        public override void ApplyPointOffset(ClassAtPuntoIncrementale offset)
         {
-            this.Start.p(offset);
+            this.Start.ApplyPointOffset(offset);
         }
-        public override void Reflect(ForseLineaClassA mirror)
+        public override void ExpandAlongLine(ForseLineaClassA mirror)
         {
             PuntoDueD end = new PuntoDueD(this.GetLastPoint());
-            this.Start.q(mirror);
-            end.q(mirror);
+            this.Start.ExpandAlongLine(mirror);
+            end.ExpandAlongLine(mirror);
             this.SetEndPoint(end);
         }
-        public override void Scale(PuntoDueD point)
+        public override void ReflectAbout(PuntoDueD point)
         {
             PuntoDueD end = new PuntoDueD(this.GetLastPoint());
-            this.Start.r(point);
-            end.r(point);
+            this.Start.ReflectAbout(point);
+            end.ReflectAbout(point);
             this.SetEndPoint(end);
         }
         public override void GetStartPoint(double value, PuntoDueD point)

@@ -219,7 +219,7 @@ namespace OffsetPath
 		public void MethodA(ClassG circle, Graphics graphics, Brush brush)
 		{
 			ClassAb bounds = new ClassAb();
-			circle.f(bounds);
+			circle.CopyTo(bounds);
 			this.ToScreen(bounds.GetStartPoint());
 			this.ToScreen(bounds.GetEndPnt());
 			try
@@ -233,7 +233,7 @@ namespace OffsetPath
 		public void MethodA(ClassG circle, Graphics graphics, Pen pen)
 		{
 			ClassAb bounds = new ClassAb();
-			circle.f(bounds);
+			circle.CopyTo(bounds);
 			this.ToScreen(bounds.GetStartPoint());
 			this.ToScreen(bounds.GetEndPnt());
 			graphics.DrawEllipse(pen, (float)bounds.GetEndPnt().X, (float)bounds.GetStartPoint().Y, (float)bounds.Width(), (float)bounds.Height());

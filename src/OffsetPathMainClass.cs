@@ -40,7 +40,7 @@ namespace OffsetPath
         public static ClassAb Elaborate(ClassN A_0, double offsetDistance, double A_2)
         { ClassW.AggiustaAngolo(ref A_2);
             ClassAb r = new ClassAb();
-            A_0.f(r);
+            A_0.CopyTo(r);
             double distanzaOff = offsetDistance;
             // Dividing by the sine of half the turn angle widens the margin as corners get
             // sharper. For example, distance 2 and A_2 = π/2 give 2 / sin(π/4) ≈ 2.83, so the box
@@ -92,7 +92,7 @@ namespace OffsetPath
             if (offsetDistance <= 0) { return ClassW.MethodA(A_0, Math.Abs(offsetDistance), A_2, false, A_3); }
             else
             {
-                if (!Elaborate(new ClassN(A_0.a()), offsetDistance, A_2, A_3)) return false;
+                if (!Elaborate(new ClassN(A_0.GetExternPolygon()), offsetDistance, A_2, A_3)) return false;
                 // A hole that fails to offset does not change the return value, so true only
                 // reports the outer border.
                 for (int i = 0; i < A_0.holesCount(); i++)
@@ -114,7 +114,7 @@ namespace OffsetPath
             if (offsetDistance <= 0)
                 return ClassW.ElaborateBrokenBorder(profilo, Math.Abs(offsetDistance), angleChamfer, false, dictionaryRslt);
 
-            if (!Elaborate(new ClassN(profilo.a()), offsetDistance, angleChamfer, dictionaryRslt))
+            if (!Elaborate(new ClassN(profilo.GetExternPolygon()), offsetDistance, angleChamfer, dictionaryRslt))
                 return false;
 
             for (int i = 0; i < profilo.holesCount(); i++)
@@ -198,7 +198,7 @@ namespace OffsetPath
             // above receives the value unchanged.
             if (numberOffset <= 0)
                 numberOffset = 1;
-            if (!Elaborate(new ClassN(A_0.a()), offsetDistance, numberOffset, angleToChamfer, resultPathContainer))
+            if (!Elaborate(new ClassN(A_0.GetExternPolygon()), offsetDistance, numberOffset, angleToChamfer, resultPathContainer))
                 return false;
 
             // Each hole is offset on its own with the sign flipped, giving one list of levels per
@@ -277,7 +277,7 @@ namespace OffsetPath
                         foreach (ClassC n_c in newCl)
                             if (n_c.MethodB1(s))
                             {
-                                n_c.b(new ClassN(s.GetExternPolygon()));
+                                n_c.MethodA1(new ClassN(s.GetExternPolygon()));
                                 break;
                             }
                     }
@@ -301,7 +301,7 @@ namespace OffsetPath
             if (offsetDistance <= 0) { return ClassW.MethodA(A_0, Math.Abs(offsetDistance), A_2, false, A_3, A_4, A_5); }
             else
             {
-                if (!Elaborate(new ClassN(A_0.a()), offsetDistance, A_2, A_3, A_4, A_5)) { return false; }
+                if (!Elaborate(new ClassN(A_0.GetExternPolygon()), offsetDistance, A_2, A_3, A_4, A_5)) { return false; }
                 // Hole offsets are collected apart, then merged into A_3 with AddShapeToLevel, so
                 // they cut into the outer shapes instead of being listed beside them. When A_3 is
                 // null, holes still write into A_4 and A_5.
@@ -361,7 +361,7 @@ namespace OffsetPath
                         foreach (ClassC n_c in A_3)
                             if (n_c.MethodB1(s))
                             {
-                                n_c.b(new ClassN(s.GetExternPolygon()));
+                                n_c.MethodA1(new ClassN(s.GetExternPolygon()));
                                 break;
                             }
                     }
@@ -381,7 +381,7 @@ namespace OffsetPath
             if (double.IsNaN(r.Width()) || double.IsInfinity(r.Width()) || double.IsNaN(r.Height()) || double.IsInfinity(r.Height())) { return null; }
 
             ClassC cOff = new ClassC(Elaborate(r));
-            cOff.b(A_0);
+            cOff.MethodA1(A_0);
 
             return cOff;
         }

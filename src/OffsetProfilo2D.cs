@@ -23,7 +23,7 @@ namespace OffsetPath
 		}
 		public bool MethodA(ClasseBaseLineaArcoClassAf element)
 		{
-			if (!this.ContainsPoint(element.h()))
+			if (!this.ContainsPoint(element.GetFirstPoint()))
 			{
 				return false;
 			}
@@ -62,7 +62,7 @@ namespace OffsetPath
 		public bool MethodA(ClasseBaseLineaArcoClassAf element, List<PuntoDueD> intersections)
 		{
 			ClassAb bounds = new ClassAb();
-			element.f(bounds);
+			element.CopyTo(bounds);
 			if (!this.GetEnvelope().Intersects(bounds))
 			{
 				return false;
@@ -116,7 +116,7 @@ namespace OffsetPath
 				{
 					return false;
 				}
-				if (this.GetListaLineaArco()[0].h().MethodC(point) < tolerance)
+				if (this.GetListaLineaArco()[0].GetFirstPoint().MethodC(point) < tolerance)
 				{
 					return true;
 				}
@@ -182,7 +182,7 @@ namespace OffsetPath
 			// The first estimate uses only the segment pair whose envelopes are nearest; the loop
 			// below then refines it, skipping any segment whose envelope is already farther from
 			// the other profile than the best distance so far.
-			double distance = this.GetListaLineaArco()[nearestIndex].e(other.GetListaLineaArco()[otherIndex], nearest, otherNearest);
+			double distance = this.GetListaLineaArco()[nearestIndex].DistanceBetween(other.GetListaLineaArco()[otherIndex], nearest, otherNearest);
 			// A zero distance means the profiles touch, so no sign is applied.
 			if (distance == 0.0)
 			{
@@ -196,11 +196,11 @@ namespace OffsetPath
 				{
 					for (int l = 0; l < other.GetListaLineaArco().Count; l++)
 					{
-						double candidateDistance = this.GetListaLineaArco()[k].e(other.GetListaLineaArco()[l], candidate, otherCandidate);
+						double candidateDistance = this.GetListaLineaArco()[k].DistanceBetween(other.GetListaLineaArco()[l], candidate, otherCandidate);
 						if (candidateDistance < distance)
 						{
-							nearest.e(candidate);
-							otherNearest.e(otherCandidate);
+							nearest.CopyFrom(candidate);
+							otherNearest.CopyFrom(otherCandidate);
 							if (candidateDistance == 0.0)
 							{
 								return 0.0;
@@ -241,7 +241,7 @@ namespace OffsetPath
 			}
 			// Points are reordered by their element index so each segment's split points can be
 			// taken in one pass.
-			points.ReplaceWith(elementIndices);
+			points.SortByKeys(elementIndices);
 			bool inside = startInside;
 			if (inside == keepInside)
 			{
@@ -266,7 +266,7 @@ namespace OffsetPath
 				else
 				{
 					ClassO_List_LineArco parts = new ClassO_List_LineArco();
-					this.GetListaLineaArco()[i].j(splitPoints, parts);
+					this.GetListaLineaArco()[i].Split(splitPoints, parts);
 					// Every piece except the last ends at a split point, so each one toggles the
 					// inside state. The last piece is handled after the loop, because the state
 					// does not change again until the next segment's split points.
@@ -472,8 +472,8 @@ namespace OffsetPath
 			// Each profile is tested for whether its first start point lies inside the other. This
 			// decides whether each profile starts inside, and it still finds nested profiles that
 			// have no intersection points.
-			bool flag = second.ContainsPoint(first.GetListaLineaArco()[0].h());
-			bool flag2 = first.ContainsPoint(second.GetListaLineaArco()[0].h());
+			bool flag = second.ContainsPoint(first.GetListaLineaArco()[0].GetFirstPoint());
+			bool flag2 = first.ContainsPoint(second.GetListaLineaArco()[0].GetFirstPoint());
 			// With no intersections and no containment, the profiles are disjoint and both chain
 			// lists are left unchanged.
 			if (classAq.Count != 0 || flag || flag2)
@@ -497,7 +497,7 @@ namespace OffsetPath
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
 				ClassAb classAb = new ClassAb();
-				this.GetListaLineaArco()[i].f(classAb);
+				this.GetListaLineaArco()[i].CopyTo(classAb);
 				this.GetEnvelopes().Add(classAb);
 			}
 		}
@@ -510,14 +510,14 @@ namespace OffsetPath
 			double num = 0.0;
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				num += this.GetListaLineaArco()[i].g();
+				num += this.GetListaLineaArco()[i].GetLength();
 			}
 			return num;
 		}
 		public bool MethodB(ClasseBaseLineaArcoClassAf element)
 		{
 			ClassAb bounds = new ClassAb();
-			element.f(bounds);
+			element.CopyTo(bounds);
 			List<PuntoDueD> list = new List<PuntoDueD>();
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
@@ -549,7 +549,7 @@ namespace OffsetPath
 			{
 				return false;
 			}
-			if (!this.ContainsPoint(other.GetListaLineaArco()[0].h()))
+			if (!this.ContainsPoint(other.GetListaLineaArco()[0].GetFirstPoint()))
 			{
 				return false;
 			}
@@ -571,10 +571,10 @@ namespace OffsetPath
 			}
 			PuntoDueD ptn1Line = new PuntoDueD();
 			PuntoDueD ptn2Line = new PuntoDueD();
-			double num = this.GetListaLineaArco()[0].e(element, ptn1Line, ptn2Line);
+			double num = this.GetListaLineaArco()[0].DistanceBetween(element, ptn1Line, ptn2Line);
 			for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 			{
-				double num2 = this.GetListaLineaArco()[i].e(element, ptn1Line, ptn2Line);
+				double num2 = this.GetListaLineaArco()[i].DistanceBetween(element, ptn1Line, ptn2Line);
 				if (num2 == 0.0)
 				{
 					return 0.0;
@@ -584,7 +584,7 @@ namespace OffsetPath
 					num = num2;
 				}
 			}
-			if (this.ContainsPoint(element.h()))
+			if (this.ContainsPoint(element.GetFirstPoint()))
 			{
 				return -num;
 			}
@@ -642,7 +642,7 @@ namespace OffsetPath
 			}
 			// Returns true if either profile's first point lies inside the other, or if their
 			// boundaries cross.
-			return other.ContainsPoint(this.GetListaLineaArco()[0].i()) || this.MethodC(other) || this.ContainsPoint(other.GetListaLineaArco()[0].i());
+			return other.ContainsPoint(this.GetListaLineaArco()[0].GetLastPoint()) || this.MethodC(other) || this.ContainsPoint(other.GetListaLineaArco()[0].GetLastPoint());
 		}
 		public bool ContainsPoint(PuntoDueD point)
 		{
@@ -682,11 +682,11 @@ namespace OffsetPath
 		{
 			if (this.GetListaLineaArco().Count != 0)
 			{
-				this.GetListaLineaArco()[0].k(line, range);
+				this.GetListaLineaArco()[0].ProjectOnLine(line, range);
 				for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 				{
 					ClassAj classAj = new ClassAj();
-					this.GetListaLineaArco()[i].k(line, classAj);
+					this.GetListaLineaArco()[i].ProjectOnLine(line, classAj);
 					range.MethodB(classAj);
 				}
 			}
@@ -695,11 +695,11 @@ namespace OffsetPath
 		{
 			if (this.GetListaLineaArco().Count != 0)
 			{
-				this.GetListaLineaArco()[0].l(axis, range);
+				this.GetListaLineaArco()[0].ProjectOnPointOffset(axis, range);
 				for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 				{
 					ClassAj classAj = new ClassAj();
-					this.GetListaLineaArco()[i].l(axis, classAj);
+					this.GetListaLineaArco()[i].ProjectOnPointOffset(axis, classAj);
 					range.MethodB(classAj);
 				}
 			}
@@ -708,7 +708,7 @@ namespace OffsetPath
 		{
 			for (int i = 0; i < this.arcs.Count; i++)
 			{
-				this.arcs[i].n(options);
+				this.arcs[i].SetTolerance(options);
 			}
 			for (int j = 0; j < this.pointEnvelopes.Count; j++)
 			{
@@ -728,8 +728,8 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].o(angle, center);
-				this.GetListaLineaArco()[i].f(this.GetEnvelopes()[i]);
+				this.GetListaLineaArco()[i].Transform(angle, center);
+				this.GetListaLineaArco()[i].CopyTo(this.GetEnvelopes()[i]);
 			}
 			this.GetEnvelope().Transform(angle, center);
 		}
@@ -741,7 +741,7 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].p(offset);
+				this.GetListaLineaArco()[i].ApplyPointOffset(offset);
 				this.GetEnvelopes()[i].ApplyPointOffset(offset);
 			}
 			this.GetEnvelope().ApplyPointOffset(offset);
@@ -754,7 +754,7 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].q(line);
+				this.GetListaLineaArco()[i].ExpandAlongLine(line);
 			}
 			this.ResetArcs();
 			this.GetEnvelope().ExpandAlongLine(line);
@@ -767,7 +767,7 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].r(point);
+				this.GetListaLineaArco()[i].ReflectAbout(point);
 			}
 			this.ResetArcs();
 			this.GetEnvelope().ReflectAbout(point);
@@ -781,7 +781,7 @@ namespace OffsetPath
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
 				this.GetListaLineaArco()[i].GetStartPoint(value, point);
-				this.GetListaLineaArco()[i].f(this.GetEnvelopes()[i]);
+				this.GetListaLineaArco()[i].CopyTo(this.GetEnvelopes()[i]);
 			}
 			this.UnionEnvelopes();
 		}

@@ -70,7 +70,7 @@ namespace OffsetPath
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                if (this.PolygonHoles[i].MethodB(A_0) || this.PolygonHoles[i].ContainsPoint(A_0.h()))
+                if (this.PolygonHoles[i].MethodB(A_0) || this.PolygonHoles[i].ContainsPoint(A_0.GetFirstPoint()))
                 {
                     return false;
                 }
@@ -251,7 +251,7 @@ namespace OffsetPath
                 {
                     // Containment is decided by the first point of the first segment only, so
                     // every profile needs at least one segment.
-                    if (list2[num4].GetExternPolygon().ContainsPoint(p.GetListaLineaArco()[0].h()))
+                    if (list2[num4].GetExternPolygon().ContainsPoint(p.GetListaLineaArco()[0].GetFirstPoint()))
                     {
                         list2[num4].MethodA1(p);
 
@@ -271,7 +271,7 @@ namespace OffsetPath
                     {
                         // Once p has claimed a candidate as its outline (flag2), further tests
                         // only gather more holes into that same new shape.
-                        if (!flag2 && list[num7].ContainsPoint(p.GetListaLineaArco()[0].h()))
+                        if (!flag2 && list[num7].ContainsPoint(p.GetListaLineaArco()[0].GetFirstPoint()))
                         {
                             list2.Add(new PolygonalShape());
 
@@ -287,7 +287,7 @@ namespace OffsetPath
                         }
                         else
                         {
-                            if (p.ContainsPoint(list[num7].GetListaLineaArco()[0].h()))
+                            if (p.ContainsPoint(list[num7].GetListaLineaArco()[0].GetFirstPoint()))
                             {
                                 if (!flag2)
                                 {
@@ -390,8 +390,8 @@ namespace OffsetPath
 
             // The points from the outline are saved, because each hole's call overwrites A_1 and
             // A_2 even when that hole is not the closest.
-            num2.e(A_1);
-            num.e(A_2);
+            num2.CopyFrom(A_1);
+            num.CopyFrom(A_2);
 
             bool flag = num3 < 0.0;
 
@@ -413,13 +413,13 @@ namespace OffsetPath
 
                 if (Math.Abs(num4) < num3)
                 {
-                    num2.e(A_1);
-                    num.e(A_2);
+                    num2.CopyFrom(A_1);
+                    num.CopyFrom(A_2);
                     num3 = Math.Abs(num4);
                 }
             }
-            A_1.e(num2);
-            A_2.e(num);
+            A_1.CopyFrom(num2);
+            A_2.CopyFrom(num);
 
             if (flag)
             {
@@ -733,9 +733,9 @@ namespace OffsetPath
                 }
                 // Whether each outline's first point lies inside the other shape. This decides
                 // which side to keep when a profile has no crossings.
-                bool flag = A_2.MethodA1(classD4_0.GetExternPolygon().GetListaLineaArco()[0].h());
+                bool flag = A_2.MethodA1(classD4_0.GetExternPolygon().GetListaLineaArco()[0].GetFirstPoint());
 
-                bool flag2 = classD4_0.MethodA1(A_2.GetExternPolygon().GetListaLineaArco()[0].h());
+                bool flag2 = classD4_0.MethodA1(A_2.GetExternPolygon().GetListaLineaArco()[0].GetFirstPoint());
 
                 if (((list2.Count != 0) || (classAq.Count != 0)) || (flag || flag2))
                 {
@@ -786,7 +786,7 @@ namespace OffsetPath
 
                         if (offsetProfilo2D.GetListaLineaArco().Count != 0)
                         {
-                            bool flag3 = A_2.MethodA1(offsetProfilo2D.GetListaLineaArco()[0].h());
+                            bool flag3 = A_2.MethodA1(offsetProfilo2D.GetListaLineaArco()[0].GetFirstPoint());
 
                             if (list5[m].Count == 0)
                             {
@@ -816,7 +816,7 @@ namespace OffsetPath
                         
                         if (offsetProfilo2D2.GetListaLineaArco().Count != 0)
                         {
-                            bool flag4 = classD4_0.MethodA1(offsetProfilo2D2.GetListaLineaArco()[0].h());
+                            bool flag4 = classD4_0.MethodA1(offsetProfilo2D2.GetListaLineaArco()[0].GetFirstPoint());
 
                             if (list6[n].Count == 0)
                             {

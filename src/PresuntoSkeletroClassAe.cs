@@ -355,7 +355,7 @@ namespace OffsetPath
             {
                 throw new InvalidOperationException();
             }
-            A_0.MethodA(null);
+            A_0.MethodA((PresuntoSkeletroClassAe)null);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace OffsetPath
 			{
 			r = new SubClassA();
 			r.Line= this[i];
-			r.Line.f(r.Geometry);
+			r.Line.CopyTo(r.Geometry);
 			R.Add(r);
 			}
 
@@ -108,7 +108,7 @@ namespace OffsetPath
 			return false;
 
 		// verifichiamo se gli estremi di uno coincidono
-		if(this[0].h().MethodB(A_0[0].h()))
+		if(this[0].GetFirstPoint().MethodB(A_0[0].GetFirstPoint()))
 			{
 			// Both starts coincide: reversing this path makes its end meet the start of A_0. This
 			// path and A_0 are both changed, and A_0 is emptied on success.
@@ -119,7 +119,7 @@ namespace OffsetPath
 			}
 		// Start of this meets end of A_0: reversing both keeps them in the same order, tail to
 		// head.
-		if(this[0].h().MethodB(A_0[A_0.Count-1].i()))
+		if(this[0].GetFirstPoint().MethodB(A_0[A_0.Count-1].GetLastPoint()))
 			{
 			this.ReverseDirection();
 			A_0.ReverseDirection();
@@ -127,14 +127,14 @@ namespace OffsetPath
 			this.AggiungiElementiLineaArco(A_0);
 			return true;
 			}
-		if(this[this.Count-1].i().MethodB(A_0[0].h()))
+		if(this[this.Count-1].GetLastPoint().MethodB(A_0[0].GetFirstPoint()))
 			{
 			// aggiungiamo gli elementi di A_0 a this.percorso
 			this.AggiungiElementiLineaArco(A_0);
 			return true;
 			}
 		// Both ends coincide, so only A_0 is reversed before appending.
-		if(this[this.Count-1].i().MethodB(A_0[A_0.Count-1].i()))
+		if(this[this.Count-1].GetLastPoint().MethodB(A_0[A_0.Count-1].GetLastPoint()))
 			{
 			A_0.ReverseDirection();
 			this.AggiungiElementiLineaArco(A_0);
@@ -152,7 +152,7 @@ namespace OffsetPath
 		{
 		int i = this.Count;
 		if(A_0)
-			return this[0].h().MethodB(this[i-1].i());
+			return this[0].GetFirstPoint().MethodB(this[i-1].GetLastPoint());
 
 		// verifica direzione percorso
 		int i1;
@@ -161,7 +161,7 @@ namespace OffsetPath
 			// The modulo wraps the last segment back to the first, so an open path always fails
 			// this full check.
 			int ii1= (i1+1) % i;
-			if(!this[i1].i().MethodB(this[ii1].h() ))
+			if(!this[i1].GetLastPoint().MethodB(this[ii1].GetFirstPoint() ))
 				return false;
 			}
 		return true;
@@ -176,7 +176,7 @@ namespace OffsetPath
 		int i;
 		for(i=0;i<this.Count;i++)
 			{
-			if(this[i].g()<A_0)
+			if(this[i].GetLength()<A_0)
 				{
 				this.RemoveAt(i);
 				i--;
@@ -209,7 +209,7 @@ namespace OffsetPath
 			{
 			r = new SubClassA();
 			r.Line= this[i];
-			r.Line.f(r.Geometry);
+			r.Line.CopyTo(r.Geometry);
 			// The original position is kept because sorting reorders the wrappers.
 			r.Index = i;
 			R.Add(r);
@@ -263,7 +263,7 @@ namespace OffsetPath
 			{
 			r = new SubClassA();
 			r.Line = this[i];
-			r.Line.f(r.Geometry);
+			r.Line.CopyTo(r.Geometry);
 			r.Index = i;
 			r.subA = true;
 			if(A_5.Intersects(r.Geometry))
@@ -273,7 +273,7 @@ namespace OffsetPath
 			{
 			r = new SubClassA();
 			r.Line= A_0[i];
-			r.Line.f(r.Geometry);
+			r.Line.CopyTo(r.Geometry);
 			r.Index = i;
 			r.subA = false;
 			if(A_4.Intersects(r.Geometry))
@@ -332,7 +332,7 @@ namespace OffsetPath
 		int i;
 		for(i=0;i<this.Count;i++)
 			{
-			this[i].m();
+			this[i].Reverse();
 			}
 		}
 
