@@ -127,7 +127,7 @@ namespace OffsetPath
                 OffsetPath.ForseArco2ClassQ arc = new OffsetPath.ForseArco2ClassQ(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point, radius, clockwise, reversed);
                 // A lone zero-length line is the placeholder from AddPoint, so the first real
                 // segment replaces it instead of following it.
-                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.ForseLineaClassA && GetListaLineaArco()[0].GetLastPoint() == GetListaLineaArco()[0].GetFirstPoint())
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.ForseLineaClassA && GetListaLineaArco()[0].GetLastPoint().MethodB(GetListaLineaArco()[0].GetFirstPoint()))
                 {
                     GetListaLineaArco()[0] = arc;
                     return;
@@ -160,7 +160,7 @@ namespace OffsetPath
             if (GetListaLineaArco().Count != 0)
             {
                 OffsetPath.ForseLineaClassA line = new OffsetPath.ForseLineaClassA(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point);
-                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.ForseLineaClassA && GetListaLineaArco()[0].GetLastPoint() == GetListaLineaArco()[0].GetFirstPoint())
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.ForseLineaClassA && GetListaLineaArco()[0].GetLastPoint().MethodB(GetListaLineaArco()[0].GetFirstPoint()))
                 {
                     GetListaLineaArco()[0] = line;
                     return;

@@ -557,7 +557,7 @@ namespace OffsetPath
             sorted.ReplaceWith(points);
             if (count > 1)
             {
-                sorted.SortByAngleFrom(this.Start);
+                sorted.SortByDistanceTo(this.Start);
             }
             pieces.Add(new ForseLineaClassA(this.Start, sorted[0]));
             for (int i = 1; i < count; i++)

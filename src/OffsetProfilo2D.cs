@@ -43,7 +43,7 @@ namespace OffsetPath
 		public void MethodA(OffsetProfilo2D source)
 		{
 			this.ClearAll();
-			this.GetListaLineaArco().MethodA(source.GetListaLineaArco());
+			this.GetListaLineaArco().MethodA((List<ClasseBaseLineaArcoClassAf>)source.GetListaLineaArco());
 			this.GetEnvelope().CopyFrom(source.GetEnvelope());
 			for (int i = 0; i < source.GetEnvelopes().Count; i++)
 			{
@@ -658,7 +658,7 @@ namespace OffsetPath
 			{
 				return false;
 			}
-			classAq.SortByAngleFrom(forseLineaClassA.Start);
+			classAq.SortByDistanceTo(forseLineaClassA.Start);
 			// The test ray runs from the point to the right with a tiny upward slope, so it rarely
 			// passes exactly through a segment endpoint. The point counts as inside when the
 			// nearest crossing coincides with the point itself (on the boundary) or when the

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using OffsetPath;
 using Xunit;
 
@@ -6,12 +8,131 @@ namespace OffsetPath.Tests
 {
     public class ProfileTests
     {
-        [Fact]
-        public void SquareContainsPoint()
+        static ClassN Polygon(params double[] xy)
         {
-            var square = new ClassN(new List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(10, 10), new PuntoDueD(0, 10) }, true);
+            var points = new List<PuntoDueD>();
+            for (int i = 0; i < xy.Length; i += 2) points.Add(new PuntoDueD(xy[i], xy[i + 1]));
+            return new ClassN(points, true);
+        }
+
+        static ClassAl Square(double x, double y, double side)
+        {
+            var square = new ClassAl();
+            square.AddPoint(new PuntoDueD(x, y));
+            square.LineTo(new PuntoDueD(x + side, y));
+            square.LineTo(new PuntoDueD(x + side, y + side));
+            square.LineTo(new PuntoDueD(x, y + side));
+            square.CloseWithLine();
+            return square;
+        }
+
+        [Fact]
+        public void ContainsPointOnSquareAndArcProfile()
+        {
+            var square = Polygon(0, 0, 10, 0, 10, 10, 0, 10);
             Assert.True(square.ContainsPoint(new PuntoDueD(5, 5)));
             Assert.False(square.ContainsPoint(new PuntoDueD(15, 5)));
+            Assert.False(square.ContainsPoint(new PuntoDueD(-1, 5)));
+
+            // A disc segment: the chord from (-10,0) to (10,0) closed by an arc of radius 20 above it, 2.68 high.
+            var list = new ClassO_List_LineArco();
+            list.Add(new ForseLineaClassA(new PuntoDueD(-10, 0), new PuntoDueD(10, 0)));
+            list.Add(new ForseArco2ClassQ(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true));
+            var halfDisc = new OffsetProfilo2D();
+            halfDisc.MethodB(list);
+            Assert.True(halfDisc.ContainsPoint(new PuntoDueD(0, 2)));
+            Assert.False(halfDisc.ContainsPoint(new PuntoDueD(9, 1)));
+            Assert.False(halfDisc.ContainsPoint(new PuntoDueD(0, -1)));
+        }
+
+        [Fact]
+        public void LineSplitComesOutInOrderAlongTheLine()
+        {
+            var line = new ForseLineaClassA(new PuntoDueD(0, 0), new PuntoDueD(10, 0));
+            var pieces = new List<ClasseBaseLineaArcoClassAf>();
+            line.Split(new List<PuntoDueD> { new PuntoDueD(7, 0), new PuntoDueD(2, 0), new PuntoDueD(5, 0) }, pieces);
+            Assert.Equal(new[] { 0.0, 2, 5, 7 }, pieces.Select(p => p.GetFirstPoint().X));
+            Assert.Equal(new[] { 2.0, 5, 7, 10 }, pieces.Select(p => p.GetLastPoint().X));
+        }
+
+        [Fact]
+        public void ArcCrossingsWithLineAndArc()
+        {
+            // Upper half of the circle of radius 5 about the origin.
+            var arc = new ForseArco2ClassQ(new PuntoDueD(5, 0), new PuntoDueD(-5, 0), 5, false, true);
+            var hits = new List<PuntoDueD>();
+            Assert.True(arc.MethodB(new ForseLineaClassA(new PuntoDueD(-10, 3), new PuntoDueD(10, 3)), hits));
+            Assert.Equal(2, hits.Count);
+            Assert.All(hits, p => Assert.Equal(3, p.Y, 9));
+            Assert.Equal(new[] { -4.0, 4 }, hits.Select(p => Math.Round(p.X, 9)).OrderBy(x => x));
+            // The lower half of the circle is not on the arc.
+            Assert.False(arc.MethodB(new ForseLineaClassA(new PuntoDueD(-10, -3), new PuntoDueD(10, -3)), new List<PuntoDueD>()));
+
+            // Upper half of the circle of radius 5 about (6,0) crosses the first at (3,4).
+            var other = new ForseArco2ClassQ(new PuntoDueD(11, 0), new PuntoDueD(1, 0), 5, false, true);
+            hits.Clear();
+            Assert.True(arc.MethodB(other, hits));
+            var hit = Assert.Single(hits);
+            Assert.Equal(3, hit.X, 9);
+            Assert.Equal(4, hit.Y, 9);
+        }
+
+        [Fact]
+        public void EllipseGeneratorInscribedInTheBox()
+        {
+            var ellipse = new ClassN();
+            Assert.True(ellipse.MathodA1(new ClassAb(-100, 50, 100, -50), 3, 3));
+            var segments = ellipse.GetListaLineaArco();
+            Assert.Equal(12, segments.Count);
+            Assert.True(segments.MethodA(true));
+            foreach (var s in segments)
+            {
+                var p = s.GetFirstPoint();
+                Assert.Equal(1, p.X * p.X / 10000 + p.Y * p.Y / 2500, 9);
+            }
+            Assert.Equal(200, ellipse.GetEnvelope().Width(), 9);
+            Assert.Equal(100, ellipse.GetEnvelope().Height(), 9);
+
+            Assert.False(new ClassN().MathodA1(new ClassAb(-100, 50, 100, -50), 0, 0));
+            Assert.False(new ClassN().MathodA1(new ClassAb(-100, 50, 100, -50), 4, 3));
+            Assert.False(new ClassN().MathodA1(new ClassAb(0, 50, 0, -50), 3, 3));
+        }
+
+        [Fact]
+        public void SquareAreaCentroidAndBooleanShapes()
+        {
+            var a = Square(0, 0, 10);
+            Assert.Equal(100, a.ComputeArea(), 9);
+            var centroid = a.ComputeCentroid();
+            Assert.Equal(5, centroid.X, 9);
+            Assert.Equal(5, centroid.Y, 9);
+
+            var b = Square(5, 5, 10);
+            var tolerance = new ClassAg();
+            Func<Action<ClassAl, List<ClassD>, ClassAg>, double> area = op =>
+            {
+                var result = new List<ClassD>();
+                op(b, result, tolerance);
+                return result.Sum(s => new ClassAl(s.GetExternPolygon()).ComputeArea() - Enumerable.Range(0, s.holesCount()).Sum(i => new ClassAl(s.GetHolesProfileAt(i)).ComputeArea()));
+            };
+            Assert.Equal(75, area(a.OffsetToShapes), 6);
+            Assert.Equal(175, area(a.InwardOffsetToShapes), 6);
+            Assert.Equal(25, area(a.OutwardOffsetToShapes), 6);
+        }
+
+        [Fact]
+        public void ZigZagPathIsShortenedWithFixedEnds()
+        {
+            var path = new ClassM();
+            var points = new List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(3, 0), new PuntoDueD(1, 0), new PuntoDueD(4, 0), new PuntoDueD(2, 0), new PuntoDueD(5, 0) };
+            Func<double> length = () => path.Zip(path.Skip(1), (p, q) => p.MethodC(q)).Sum();
+            path.MethodA(points);
+            double before = length();
+            path.MethodA();
+            Assert.True(length() < before);
+            Assert.Equal(5, length(), 9);
+            Assert.Equal(0, path.First.Value.X);
+            Assert.Equal(5, path.Last.Value.X);
         }
     }
 }
