@@ -83,14 +83,26 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Distanza con segno fra il cerchio e il segmento, negativa quando il segmento entra nel
-        /// cerchio: onCircle riceve il punto del cerchio, onLine quello del segmento.
+        /// Distanza fra il cerchio e il segmento, negativa quando il segmento sta dentro il
+        /// cerchio e nulla quando lo attraversa: onCircle riceve il punto del cerchio, onLine quello
+        /// del segmento.
         /// </summary>
         public double MethodA(ForseLineaClassA line, PuntoDueD onCircle, PuntoDueD onLine)
         {
-            double distance = line.MethodD(this.center, onLine);
+            double distance = line.MethodD(this.center, onLine) - this.radius;
+            if (distance < 0.0)
+            {
+                PuntoDueD start = line.GetFirstPoint(), end = line.GetLastPoint();
+                onLine.CopyFrom(this.center.MethodC(start) >= this.center.MethodC(end) ? start : end);
+                distance = Math.Min(this.center.MethodC(onLine) - this.radius, 0.0);
+                List<PuntoDueD> crossings = new List<PuntoDueD>();
+                if (distance == 0.0 && this.MethodB(line, crossings))
+                {
+                    onLine.CopyFrom(crossings[0]);
+                }
+            }
             this.MethodB(onLine, onCircle);
-            return distance - this.radius;
+            return distance;
         }
 
         /// <summary>Aggiunge le intersezioni con il segmento; vero quando ce n'è almeno una.</summary>

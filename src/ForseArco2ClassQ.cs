@@ -140,10 +140,10 @@ namespace OffsetPath
         {
             double num = new ClassG(this.GetCenter(), this.Radius).MethodA(classA0, A_1, A_2);
             double num2 = 0.0;
-            // If the side test on classA0 agrees with IsReversed, the circle distance stands.
+            // If the nearest circle point lies on the arc, the circle distance stands.
             // Otherwise both arc endpoints are tried against the segment, and when num is negative
             // the segment's ends are measured back to the arc as well.
-            if (!(classA0.MethodB(A_1) ^ this.IsReversed))
+            if (!(this.GetLinea().MethodB(A_1) ^ this.IsReversed))
             {
                 return Math.Abs(num);
             }

@@ -78,6 +78,18 @@ namespace OffsetPath.Tests
         }
 
         [Fact]
+        public void ArcToLineDistanceDoesNotDependOnTheLineDirection()
+        {
+            // A flat arc over the chord (-10,0)-(10,0), radius 20, 2.68 high at x = 0.
+            var arc = new ForseArco2ClassQ(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true);
+            foreach (var line in new[] { new ForseLineaClassA(new PuntoDueD(-5, 5), new PuntoDueD(5, 5)), new ForseLineaClassA(new PuntoDueD(5, 5), new PuntoDueD(-5, 5)) })
+                Assert.Equal(5 - (20 - Math.Sqrt(300)), arc.DistanceBetween(line, new PuntoDueD(), new PuntoDueD()), 9);
+            // A segment under the chord, inside the circle: nearest to the arc are its ends.
+            foreach (var line in new[] { new ForseLineaClassA(new PuntoDueD(-5, -5), new PuntoDueD(5, -5)), new ForseLineaClassA(new PuntoDueD(5, -5), new PuntoDueD(-5, -5)) })
+                Assert.Equal(20 - new PuntoDueD(5, -5).MethodC(new PuntoDueD(0, -Math.Sqrt(300))), arc.DistanceBetween(line, new PuntoDueD(), new PuntoDueD()), 9);
+        }
+
+        [Fact]
         public void EllipseGeneratorInscribedInTheBox()
         {
             var ellipse = new ClassN();
