@@ -1,47 +1,492 @@
-using System;
-using System.Collections.Generic;
-
 namespace OffsetPath
 {
+    using System;
+    using System.Collections.Generic;
+
     /// <summary>
-    /// Osso dello scheletro (issue open: members throw until it lands).
+    /// Classe ClassAa_OssaSkeletro : osso dello scheletro, un lato del fronte compreso fra due segmenti di scheletro.
     /// </summary>
     public class ClassAa_OssaSkeletro
     {
+        #region Classi annidate
+
+        /// <summary>
+        /// Chiave di uno slot: ogni istanza individua uno slot distinto su ogni osso.
+        /// </summary>
         public class SubClassA
         {
         }
 
-        public ClassAa_OssaSkeletro(PresuntoSkeletroClassAe A_0, SkeletroBaseLineaClasseI A_1, SkeletroBaseLineaClasseI A_2, bool A_3) { throw new NotImplementedException(); }
-        public ClassAa_OssaSkeletro Method() { throw new NotImplementedException(); }
-        public ClassAa_OssaSkeletro MethodN() { throw new NotImplementedException(); }
-        public void MethodA(ClassAa_OssaSkeletro A_0) { throw new NotImplementedException(); }
-        public void MethodB(ClassAa_OssaSkeletro A_0) { throw new NotImplementedException(); }
-        public ClassAr MethodS() { throw new NotImplementedException(); }
-        public void MethodB(ClassAr A_0) { throw new NotImplementedException(); }
-        public object MethodA(SubClassA A_0) { throw new NotImplementedException(); }
-        public void MethodA(SubClassA A_0, object A_1) { throw new NotImplementedException(); }
-        public SkeletroBaseLineaClasseI MethodW() { throw new NotImplementedException(); }
-        public SkeletroBaseLineaClasseI MethodC() { throw new NotImplementedException(); }
-        public void MethodC(ClassAa_OssaSkeletro A_0) { throw new NotImplementedException(); }
-        public bool MethodAa() { throw new NotImplementedException(); }
-        public bool MethodD() { throw new NotImplementedException(); }
-        public void MethodD(double A_0) { throw new NotImplementedException(); }
-        public bool MethodE() { throw new NotImplementedException(); }
-        public void MethodE(bool A_0) { throw new NotImplementedException(); }
-        public bool MethodF() { throw new NotImplementedException(); }
-        public bool MethodG() { throw new NotImplementedException(); }
-        public bool MethodI() { throw new NotImplementedException(); }
-        public bool MethodT() { throw new NotImplementedException(); }
-        public double MethodH() { throw new NotImplementedException(); }
-        public ClassAa_OssaSkeletro MethodA(int A_0) { throw new NotImplementedException(); }
-        public bool MethodA(double A_0) { throw new NotImplementedException(); }
-        public bool MethodA(ClassF A_0) { throw new NotImplementedException(); }
-        public bool MethodA(ClassL A_0, double A_1) { throw new NotImplementedException(); }
-        public PresuntoSkeletroClassAe MethodJ() { throw new NotImplementedException(); }
-        public ClassAa_OssaSkeletro MethodK() { throw new NotImplementedException(); }
-        public void MethodV() { throw new NotImplementedException(); }
-        public IEnumerable<ClassAa_OssaSkeletro> methodY() { throw new NotImplementedException(); }
-        public ForseLineaClassA GetLineaImp() { throw new NotImplementedException(); }
+        #endregion
+
+        #region Attributi privati
+
+        /// <summary>
+        /// Scheletro a cui appartiene l'osso.
+        /// </summary>
+        private PresuntoSkeletroClassAe skeleton;
+
+        /// <summary>
+        /// Segmento di scheletro all'inizio dell'osso.
+        /// </summary>
+        private SkeletroBaseLineaClasseI startSegment;
+
+        /// <summary>
+        /// Segmento di scheletro alla fine dell'osso.
+        /// </summary>
+        private SkeletroBaseLineaClasseI endSegment;
+
+        /// <summary>
+        /// Vero se l'osso è un lato di collegamento.
+        /// </summary>
+        private bool isBridge;
+
+        /// <summary>
+        /// Linea dell'osso, dall'inizio del primo segmento all'inizio del secondo.
+        /// </summary>
+        private ForseLineaClassA line;
+
+        /// <summary>
+        /// Contorno che contiene l'osso.
+        /// </summary>
+        private ClassAr ring;
+
+        /// <summary>
+        /// Osso successivo nel contorno.
+        /// </summary>
+        private ClassAa_OssaSkeletro next;
+
+        /// <summary>
+        /// Osso precedente nel contorno.
+        /// </summary>
+        private ClassAa_OssaSkeletro previous;
+
+        /// <summary>
+        /// Osso che sostituisce questo.
+        /// </summary>
+        private ClassAa_OssaSkeletro replacement;
+
+        /// <summary>
+        /// Valori degli slot, per chiave.
+        /// </summary>
+        private Dictionary<SubClassA, object> slots = new Dictionary<SubClassA, object>();
+
+        /// <summary>
+        /// Flag impostato dal contorno.
+        /// </summary>
+        private bool flag;
+
+        /// <summary>
+        /// Offset dell'evento (NaN finché non è calcolato né impostato).
+        /// </summary>
+        private double eventOffset = double.NaN;
+
+        /// <summary>
+        /// Vero se l'evento viene dall'incrocio dei due segmenti dell'osso.
+        /// </summary>
+        private bool eventFromSegments;
+
+        /// <summary>
+        /// Vero se l'evento viene da un aggancio.
+        /// </summary>
+        private bool eventFromAttachment;
+
+        #endregion
+
+        #region Costruttori
+
+        /// <summary>
+        /// Crea un osso dello scheletro <paramref name="owner" /> fra i segmenti <paramref name="start" /> e <paramref name="end" />.
+        /// </summary>
+        /// <param name="owner">Scheletro.</param>
+        /// <param name="start">Segmento iniziale.</param>
+        /// <param name="end">Segmento finale.</param>
+        /// <param name="bridge">Vero se l'osso è un lato di collegamento.</param>
+        public ClassAa_OssaSkeletro(PresuntoSkeletroClassAe owner, SkeletroBaseLineaClasseI start, SkeletroBaseLineaClasseI end, bool bridge)
+        {
+            this.skeleton = owner;
+            this.startSegment = start;
+            this.endSegment = end;
+            this.isBridge = bridge;
+            // The line runs from the start of the first segment to the start of the second, as
+            // ClassAr's bridge sides describe ("from start's end to target's start").
+            this.line = new ForseLineaClassA(start.Start, end.Start);
+        }
+
+        #endregion
+
+        #region Metodi pubblici
+
+        /// <summary>
+        /// Restituisce l'osso successivo nel contorno.
+        /// </summary>
+        /// <returns>Osso successivo.</returns>
+        public ClassAa_OssaSkeletro Method()
+        {
+            return this.next;
+        }
+
+        /// <summary>
+        /// Restituisce l'osso precedente nel contorno.
+        /// </summary>
+        /// <returns>Osso precedente.</returns>
+        public ClassAa_OssaSkeletro MethodN()
+        {
+            return this.previous;
+        }
+
+        /// <summary>
+        /// Imposta l'osso successivo.
+        /// </summary>
+        /// <param name="bone">Osso successivo.</param>
+        public void MethodA(ClassAa_OssaSkeletro bone)
+        {
+            this.next = bone;
+        }
+
+        /// <summary>
+        /// Imposta l'osso precedente.
+        /// </summary>
+        /// <param name="bone">Osso precedente.</param>
+        public void MethodB(ClassAa_OssaSkeletro bone)
+        {
+            this.previous = bone;
+        }
+
+        /// <summary>
+        /// Restituisce il contorno che contiene l'osso.
+        /// </summary>
+        /// <returns>Contorno.</returns>
+        public ClassAr MethodS()
+        {
+            return this.ring;
+        }
+
+        /// <summary>
+        /// Imposta il contorno che contiene l'osso (null lo stacca).
+        /// </summary>
+        /// <param name="owner">Contorno.</param>
+        public void MethodB(ClassAr owner)
+        {
+            var old = this.ring;
+            this.ring = owner;
+            // A bone in a ring is held by its two segments: SkeletroBaseLineaClasseI.MethodC takes
+            // it only while MethodS is set, and MethodB lets it go only once MethodS is null.
+            // Moving from one ring to another keeps it held once.
+            if (old == null && owner != null)
+            {
+                this.startSegment.MethodC(this);
+                if (!ReferenceEquals(this.endSegment, this.startSegment))
+                {
+                    this.endSegment.MethodC(this);
+                }
+            }
+            else if (old != null && owner == null)
+            {
+                this.startSegment.MethodB(this);
+                this.endSegment.MethodB(this);
+            }
+        }
+
+        /// <summary>
+        /// Legge lo slot <paramref name="key" />.
+        /// </summary>
+        /// <param name="key">Chiave.</param>
+        /// <returns>Valore, null se lo slot è vuoto.</returns>
+        public object MethodA(SubClassA key)
+        {
+            this.slots.TryGetValue(key, out object value);
+            return value;
+        }
+
+        /// <summary>
+        /// Scrive lo slot <paramref name="key" />; null lo svuota.
+        /// </summary>
+        /// <param name="key">Chiave.</param>
+        /// <param name="value">Valore.</param>
+        public void MethodA(SubClassA key, object value)
+        {
+            if (value == null)
+            {
+                this.slots.Remove(key);
+            }
+            else
+            {
+                this.slots[key] = value;
+            }
+        }
+
+        /// <summary>
+        /// Restituisce il segmento di scheletro iniziale.
+        /// </summary>
+        /// <returns>Segmento.</returns>
+        public SkeletroBaseLineaClasseI MethodW()
+        {
+            return this.startSegment;
+        }
+
+        /// <summary>
+        /// Restituisce il segmento di scheletro finale.
+        /// </summary>
+        /// <returns>Segmento.</returns>
+        public SkeletroBaseLineaClasseI MethodC()
+        {
+            return this.endSegment;
+        }
+
+        /// <summary>
+        /// Registra l'osso che sostituisce questo.
+        /// </summary>
+        /// <param name="bone">Osso sostitutivo.</param>
+        public void MethodC(ClassAa_OssaSkeletro bone)
+        {
+            // ClassAr.MethodA(bone) detaches the bone from its ring first, which already releases
+            // it from its segments, and then tells each segment of the replacement through
+            // SkeletroBaseLineaClasseI.MethodD once; so only the replacement is recorded here.
+            this.replacement = bone;
+        }
+
+        /// <summary>
+        /// Indica se l'osso è ancora attivo, cioè non è stato sostituito.
+        /// </summary>
+        /// <returns><c>true</c> se attivo.</returns>
+        public bool MethodAa()
+        {
+            return this.replacement == null;
+        }
+
+        /// <summary>
+        /// Indica se l'evento viene dall'incrocio dei due segmenti dell'osso.
+        /// </summary>
+        /// <returns><c>true</c> in tal caso.</returns>
+        public bool MethodD()
+        {
+            return this.eventFromSegments;
+        }
+
+        /// <summary>
+        /// Imposta l'offset dell'evento.
+        /// </summary>
+        /// <param name="offset">Offset.</param>
+        public void MethodD(double offset)
+        {
+            this.eventOffset = offset;
+            this.eventFromSegments = false;
+            this.eventFromAttachment = false;
+        }
+
+        /// <summary>
+        /// Restituisce il flag impostato dal contorno.
+        /// </summary>
+        /// <returns>Flag.</returns>
+        public bool MethodE()
+        {
+            return this.flag;
+        }
+
+        /// <summary>
+        /// Imposta il flag.
+        /// </summary>
+        /// <param name="value">Valore.</param>
+        public void MethodE(bool value)
+        {
+            this.flag = value;
+        }
+
+        /// <summary>
+        /// Restituisce il valore che l'osso passa al successivo nel contorno: il suo flag.
+        /// </summary>
+        /// <returns>Valore.</returns>
+        public bool MethodF()
+        {
+            return this.flag;
+        }
+
+        /// <summary>
+        /// Indica se l'evento viene da un aggancio.
+        /// </summary>
+        /// <returns><c>true</c> in tal caso.</returns>
+        public bool MethodG()
+        {
+            return this.eventFromAttachment;
+        }
+
+        /// <summary>
+        /// Indica se l'offset dell'evento è stato calcolato o impostato.
+        /// </summary>
+        /// <returns><c>true</c> in tal caso.</returns>
+        public bool MethodI()
+        {
+            return !double.IsNaN(this.eventOffset);
+        }
+
+        /// <summary>
+        /// Indica se l'osso è un lato di collegamento.
+        /// </summary>
+        /// <returns><c>true</c> in tal caso.</returns>
+        public bool MethodT()
+        {
+            return this.isBridge;
+        }
+
+        /// <summary>
+        /// Restituisce l'offset dell'evento.
+        /// </summary>
+        /// <returns>Offset (infinito se non c'è evento).</returns>
+        public double MethodH()
+        {
+            return this.eventOffset;
+        }
+
+        /// <summary>
+        /// Restituisce l'osso che si trova <paramref name="steps" /> passi avanti nel contorno (0: questo osso).
+        /// </summary>
+        /// <param name="steps">Passi.</param>
+        /// <returns>Osso.</returns>
+        public ClassAa_OssaSkeletro MethodA(int steps)
+        {
+            var bone = this;
+            for (var i = 0; i < steps; i++)
+            {
+                bone = bone.Method();
+            }
+
+            return bone;
+        }
+
+        /// <summary>
+        /// Ricalcola l'evento dell'osso rispetto all'offset <paramref name="offset" />.
+        /// </summary>
+        /// <param name="offset">Offset corrente.</param>
+        /// <returns><c>true</c> se l'evento è cambiato.</returns>
+        public bool MethodA(double offset)
+        {
+            // The event is where the bone's two segments meet, at its distance from the bone's
+            // line; one behind the current offset, or none, leaves the bone without event.
+            var old = this.eventOffset;
+            this.eventOffset = this.EventOffset(this.startSegment, this.endSegment, offset);
+            this.eventFromSegments = !double.IsInfinity(this.eventOffset);
+            this.eventFromAttachment = false;
+            return !SameOffset(old, this.eventOffset);
+        }
+
+        /// <summary>
+        /// Ricalcola l'evento dell'osso con il segmento dell'aggancio <paramref name="attachment" /> rispetto all'offset <paramref name="offset" />.
+        /// </summary>
+        /// <param name="attachment">Aggancio.</param>
+        /// <param name="offset">Offset corrente.</param>
+        /// <returns><c>true</c> se l'evento è cambiato.</returns>
+        public bool MethodA(ClassL attachment, double offset)
+        {
+            // The attached segment meets one of the bone's own segments; the nearer meeting
+            // replaces the event only when it comes earlier.
+            var segment = attachment.MethodA();
+            var candidate = Math.Min(this.EventOffset(segment, this.startSegment, offset), this.EventOffset(segment, this.endSegment, offset));
+            if (double.IsInfinity(candidate) || (!double.IsNaN(this.eventOffset) && candidate >= this.eventOffset - ClassAtAs.MethodB()))
+            {
+                return false;
+            }
+
+            this.eventOffset = candidate;
+            this.eventFromSegments = false;
+            this.eventFromAttachment = true;
+            return true;
+        }
+
+        /// <summary>
+        /// Restituisce lo scheletro dell'osso.
+        /// </summary>
+        /// <returns>Scheletro.</returns>
+        public PresuntoSkeletroClassAe MethodJ()
+        {
+            return this.skeleton;
+        }
+
+        /// <summary>
+        /// Restituisce l'osso che prosegue questo (quello che lo sostituisce), null se non c'è.
+        /// </summary>
+        /// <returns>Osso.</returns>
+        public ClassAa_OssaSkeletro MethodK()
+        {
+            return this.replacement;
+        }
+
+        /// <summary>
+        /// Scollega l'osso dal contorno e dai suoi vicini.
+        /// </summary>
+        public void MethodV()
+        {
+            this.MethodB((ClassAr)null);
+            this.next = null;
+            this.previous = null;
+        }
+
+        /// <summary>
+        /// Restituisce le ossa toccate dall'evento di questo: il precedente, questo e il successivo.
+        /// </summary>
+        /// <returns>Ossa.</returns>
+        public IEnumerable<ClassAa_OssaSkeletro> methodY()
+        {
+            var bones = new List<ClassAa_OssaSkeletro>();
+            foreach (var bone in new[] { this.previous, this, this.next })
+            {
+                if (bone != null && !bones.Contains(bone))
+                {
+                    bones.Add(bone);
+                }
+            }
+
+            return bones;
+        }
+
+        /// <summary>
+        /// Restituisce la linea dell'osso.
+        /// </summary>
+        /// <returns>Linea.</returns>
+        public ForseLineaClassA GetLineaImp()
+        {
+            return this.line;
+        }
+
+        #endregion
+
+        #region Metodi privati
+
+        /// <summary>
+        /// Offset del punto in cui si incontrano i segmenti <paramref name="first" /> e <paramref name="second" />: la sua distanza dalla linea dell'osso.
+        /// </summary>
+        /// <param name="first">Primo segmento.</param>
+        /// <param name="second">Secondo segmento.</param>
+        /// <param name="offset">Offset corrente.</param>
+        /// <returns>Offset, infinito se non si incontrano o se il punto è prima dell'offset corrente.</returns>
+        private double EventOffset(SkeletroBaseLineaClasseI first, SkeletroBaseLineaClasseI second, double offset)
+        {
+            var point = ClassAtAs.MethodA(first.Start, first.Direction, second.Start, second.Direction);
+            if (point == null)
+            {
+                return double.PositiveInfinity;
+            }
+
+            var distance = ClassAtAs.MethodA(this.line, point);
+            return distance < offset - ClassAtAs.MethodB() ? double.PositiveInfinity : distance;
+        }
+
+        /// <summary>
+        /// Vero se i due offset coincidono entro la tolleranza (due NaN coincidono).
+        /// </summary>
+        /// <param name="first">Primo offset.</param>
+        /// <param name="second">Secondo offset.</param>
+        /// <returns><c>true</c> se coincidono.</returns>
+        private static bool SameOffset(double first, double second)
+        {
+            if (double.IsNaN(first) || double.IsNaN(second))
+            {
+                return double.IsNaN(first) && double.IsNaN(second);
+            }
+
+            return first == second || Math.Abs(first - second) <= ClassAtAs.MethodB();
+        }
+
+        #endregion
     }
 }

@@ -1,12 +1,22 @@
-using System;
-
 namespace OffsetPath
 {
     /// <summary>
-    /// Connessione dello scheletro (issue open: members throw until it lands).
+    /// Classe ClassF : connessione dello scheletro, appartenente a un gruppo.
     /// </summary>
     public class ClassF
     {
-        public void MethodA(ClassZ A_0) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Gruppo della connessione.
+        /// </summary>
+        private ClassZ group;
+
+        /// <summary>
+        /// Imposta il gruppo della connessione.
+        /// </summary>
+        /// <param name="owner">Gruppo.</param>
+        public void MethodA(ClassZ owner)
+        {
+            this.group = owner;
+        }
     }
 }
