@@ -82,6 +82,11 @@ namespace OffsetPath
         private double eventOffset = double.NaN;
 
         /// <summary>
+        /// Offset dell'evento all'ultimo ricalcolo.
+        /// </summary>
+        private double reckonedOffset = double.NaN;
+
+        /// <summary>
         /// Vero se l'evento viene dall'incrocio dei due segmenti dell'osso.
         /// </summary>
         private bool eventFromSegments;
@@ -90,6 +95,11 @@ namespace OffsetPath
         /// Vero se l'evento viene da un aggancio.
         /// </summary>
         private bool eventFromAttachment;
+
+        /// <summary>
+        /// Aggancio da cui viene l'evento.
+        /// </summary>
+        private ClassL eventAttachment;
 
         #endregion
 
@@ -273,6 +283,7 @@ namespace OffsetPath
             this.eventOffset = offset;
             this.eventFromSegments = false;
             this.eventFromAttachment = false;
+            this.eventAttachment = null;
         }
 
         /// <summary>
@@ -362,12 +373,24 @@ namespace OffsetPath
         public bool MethodA(double offset)
         {
             // The event is where the bone's two segments meet, at its distance from the bone's
-            // line; one behind the current offset, or none, leaves the bone without event.
+            // line; one behind the current offset, or none, leaves the bone without event. The
+            // attachment that gave the last event is weighed again, so a bone queued for it keeps it.
+            // A change counts against the event before this call and at the last recompute: an
+            // attachment may have moved the event since, and the queue sorts only on a change.
             var old = this.eventOffset;
+            var attachment = this.eventAttachment;
             this.eventOffset = this.EventOffset(this.startSegment, this.endSegment, offset);
             this.eventFromSegments = !double.IsInfinity(this.eventOffset);
             this.eventFromAttachment = false;
-            return !SameOffset(old, this.eventOffset);
+            this.eventAttachment = null;
+            if (attachment != null)
+            {
+                this.MethodA(attachment, offset);
+            }
+
+            var changed = !SameOffset(old, this.eventOffset) || !SameOffset(this.reckonedOffset, this.eventOffset);
+            this.reckonedOffset = this.eventOffset;
+            return changed;
         }
 
         /// <summary>
@@ -390,6 +413,7 @@ namespace OffsetPath
             this.eventOffset = candidate;
             this.eventFromSegments = false;
             this.eventFromAttachment = true;
+            this.eventAttachment = attachment;
             return true;
         }
 

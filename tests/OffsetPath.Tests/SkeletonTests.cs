@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using System.Linq;
+using OffsetPath;
+using Xunit;
+
+namespace OffsetPath.Tests
+{
+    public class SkeletonTests
+    {
+        // Bones along the polygon's sides, each between the skeleton segments leaving its two
+        // corners towards the given inner point.
+        private static List<ClassAa_OssaSkeletro> Bones(PresuntoSkeletroClassAe skeleton, params double[] xy)
+        {
+            var n = xy.Length / 2;
+            double cx = 0, cy = 0;
+            for (var i = 0; i < n; i++)
+            {
+                cx += xy[2 * i] / n;
+                cy += xy[2 * i + 1] / n;
+            }
+
+            var arcs = new List<SkeletroBaseLineaClasseI>();
+            for (var i = 0; i < n; i++)
+            {
+                var corner = new PuntoDueD(xy[2 * i], xy[2 * i + 1]);
+                var dx = System.Math.Sign(cx - corner.X);
+                var dy = System.Math.Sign(cy - corner.Y);
+                arcs.Add(new SkeletroBaseLineaClasseI(corner, new PuntoDueD(corner.X + dx, corner.Y + dy)));
+            }
+
+            return Enumerable.Range(0, n).Select(i => new ClassAa_OssaSkeletro(skeleton, arcs[i], arcs[(i + 1) % n], false)).ToList();
+        }
+
+        private static void AssertCircle(ClassAr ring)
+        {
+            var bones = ring.MethodC().ToList();
+            for (var i = 0; i < bones.Count; i++)
+            {
+                Assert.Same(bones[(i + 1) % bones.Count], bones[i].Method());
+                Assert.Same(bones[(i + bones.Count - 1) % bones.Count], bones[i].MethodN());
+                Assert.Same(ring, bones[i].MethodS());
+            }
+        }
+
+        [Fact]
+        public void RingLinksBonesInACircleAndTheirSegmentsHoldThem()
+        {
+            var bones = Bones(new PresuntoSkeletroClassAe(), 0, 0, 10, 0, 10, 10, 0, 10);
+            var ring = new ClassAr(bones, false);
+            Assert.Equal(4, ring.MethodD());
+            Assert.Equal(bones, ring.MethodC());
+            AssertCircle(ring);
+            // Each corner segment holds the two bones that meet there.
+            Assert.Equal(new[] { bones[0], bones[3] }, bones[0].MethodW().MethodD());
+        }
+
+        [Fact]
+        public void InsertAfterBeforeAndRemoveKeepLinksAndCount()
+        {
+            var skeleton = new PresuntoSkeletroClassAe();
+            var bones = Bones(skeleton, 0, 0, 10, 0, 10, 10, 0, 10);
+            var spare = Bones(skeleton, 0, 0, 5, 0, 5, 5);
+            var ring = new ClassAr(bones, false);
+
+            ring.MethodA(bones[1], spare[0]);
+            ring.MethodB(bones[1], spare[1]);
+            Assert.Equal(new[] { bones[0], spare[1], bones[1], spare[0], bones[2], bones[3] }, ring.MethodC());
+            AssertCircle(ring);
+
+            ring.MethodB(bones[1]);
+            Assert.Equal(5, ring.MethodD());
+            AssertCircle(ring);
+            Assert.Null(bones[1].MethodS());
+            Assert.Null(bones[1].Method());
+            Assert.Null(bones[1].MethodN());
+            Assert.DoesNotContain(bones[1], bones[1].MethodW().MethodD());
+
+            // A bone already in a ring, or a reference outside this one, is refused.
+            Assert.Throws<System.ArgumentException>(() => ring.MethodA(bones[0], bones[2]));
+            Assert.Throws<System.ArgumentException>(() => ring.MethodB(bones[1], spare[2]));
+            Assert.Throws<System.ArgumentException>(() => ring.MethodB(bones[1]));
+        }
+
+        [Fact]
+        public void SplitGivesPartsOfOneMoreAndJoinGivesBothCountsPlusOne()
+        {
+            var skeleton = new PresuntoSkeletroClassAe();
+            var six = Bones(skeleton, 0, 0, 4, 0, 8, 0, 8, 8, 4, 8, 0, 8);
+            var ring = new ClassAr(six, false);
+            skeleton.MethodA(ring);
+            Assert.True(ring.MethodA(six[0], six[3], out var first, out var second, out var part1, out var part2));
+            // 6 segments give parts totalling 7: after target up to start, closed by the first
+            // side; the second side, then after start up to target.
+            Assert.Equal(new[] { six[4], six[5], first }, part1.MethodC());
+            Assert.Equal(new[] { second, six[1], six[2], six[3] }, part2.MethodC());
+            AssertCircle(part1);
+            AssertCircle(part2);
+            Assert.Equal(new[] { part1, part2 }, skeleton.MethodF());
+            Assert.Null(six[0].MethodS());
+            Assert.Same(six[0].MethodC(), first.MethodW());
+            Assert.Same(six[3].MethodW(), first.MethodC());
+
+            var four = Bones(skeleton, 20, 0, 24, 0, 24, 4, 20, 4);
+            var five = Bones(skeleton, 30, 0, 34, 0, 36, 2, 34, 4, 30, 4);
+            var a = new ClassAr(four, false);
+            var b = new ClassAr(five, false);
+            skeleton.MethodA(a);
+            skeleton.MethodA(b);
+            Assert.True(a.MethodA(four[0], five[2], out first, out second));
+            // 4 and 5 segments give 10.
+            Assert.Equal(new ClassAa_OssaSkeletro[] { first, five[3], five[4], five[0], five[1], five[2], second, four[1], four[2], four[3] }, a.MethodC());
+            AssertCircle(a);
+            Assert.DoesNotContain(b, skeleton.MethodF());
+            Assert.Null(four[0].MethodS());
+        }
+
+        [Fact]
+        public void CollapseLeavesOneBoneAndRecordsItsReplacement()
+        {
+            var skeleton = new PresuntoSkeletroClassAe();
+            var three = Bones(skeleton, 0, 0, 6, 0, 0, 6);
+            var ring = new ClassAr(three, false);
+            var last = Bones(skeleton, 0, 0, 1, 0, 0, 1)[0];
+            ring.MethodA(last);
+            Assert.Equal(new[] { last }, ring.MethodC());
+            AssertCircle(ring);
+            Assert.All(three, bone => Assert.Same(last, bone.MethodK()));
+            Assert.All(three, bone => Assert.False(bone.MethodAa()));
+            Assert.All(three, bone => Assert.Empty(bone.MethodW().MethodD()));
+            Assert.All(three, bone => Assert.Equal(1, bone.MethodW().MethodJ()));
+
+            Assert.Throws<System.InvalidOperationException>(() => new ClassAr(Bones(skeleton, 0, 0, 4, 0, 4, 4, 0, 4), false).MethodA(last));
+        }
+
+        [Fact]
+        public void QueueHandsBonesOutByEventOffset()
+        {
+            var skeleton = new PresuntoSkeletroClassAe();
+            var bones = Bones(skeleton, 0, 0, 1, 0, 2, 0, 2, 1, 0, 1);
+            var offsets = new[] { 3.0, double.NaN, 1.0, double.PositiveInfinity, 2.0 };
+            for (var i = 0; i < bones.Count; i++)
+            {
+                if (!double.IsNaN(offsets[i]))
+                {
+                    bones[i].MethodD(offsets[i]);
+                }
+
+                skeleton.MethodB(bones[i]);
+            }
+
+            skeleton.RiordinaOssa();
+            var order = new List<ClassAa_OssaSkeletro>();
+            for (var bone = skeleton.MethodH(); bone != null; bone = skeleton.MethodH())
+            {
+                order.Add(bone);
+            }
+
+            // Smallest offset first; no event (infinite) and never reckoned (NaN) last.
+            Assert.Equal(new[] { bones[2], bones[4], bones[0], bones[3], bones[1] }, order);
+        }
+
+        [Fact]
+        public void QueuedBonesTakeTheirEventsFromTheirSegmentsAndAttachments()
+        {
+            // A 10 x 4 rectangle: the short sides' segments meet 2 from them, the long sides' 5.
+            var skeleton = new PresuntoSkeletroClassAe();
+            var bones = Bones(skeleton, 0, 0, 10, 0, 10, 4, 0, 4);
+            var ring = new ClassAr(bones, false);
+            skeleton.MethodA(ring);
+            bones.ForEach(skeleton.MethodB);
+            skeleton.MethodA(bones[0], 0.0);
+            skeleton.MethodA(0.0);
+            Assert.Equal(new[] { 5.0, 2.0, 5.0, 2.0 }, bones.Select(bone => bone.MethodH()), new Tolerance());
+
+            // The bottom bone attached to the segment at (10, 4), which meets its (10, 0) one at
+            // (8, 2): its event comes down to 2 and, tied, it goes first.
+            var segment = bones[2].MethodW();
+            segment.MethodA(new ClassL(segment, bones[0]));
+            skeleton.MethodB(bones[2], 0.0);
+            skeleton.MethodA(0.0);
+            Assert.Equal(2.0, bones[0].MethodH(), 9);
+            Assert.True(bones[0].MethodG());
+            Assert.Same(bones[0], skeleton.MethodH());
+            Assert.Equal(new[] { 2.0, 2.0, 5.0 }, new[] { skeleton.MethodH(), skeleton.MethodH(), skeleton.MethodH() }.Select(bone => bone.MethodH()), new Tolerance());
+
+            // Past an event, the bone has none.
+            Assert.True(bones[1].MethodA(3.0));
+            Assert.True(double.IsPositiveInfinity(bones[1].MethodH()));
+            Assert.False(bones[1].MethodA(3.0));
+        }
+
+        private class Tolerance : IEqualityComparer<double>
+        {
+            public bool Equals(double x, double y) => System.Math.Abs(x - y) < 1e-9;
+
+            public int GetHashCode(double value) => 0;
+        }
+    }
+}
