@@ -547,7 +547,10 @@ namespace OffsetPath
         private void  btnCarica_Click(object sender, EventArgs e)
         {
             openFileDialog2.FileName = string.Empty;
-            panelCustom1.MethodD("");
+            if (openFileDialog2.ShowDialog() == DialogResult.OK)
+            {
+                panelCustom1.MethodD(openFileDialog2.FileName);
+            }
         }
         private void  myTimer_Tick(object sender, EventArgs e)
         {

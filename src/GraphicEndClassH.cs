@@ -299,7 +299,9 @@ namespace OffsetPath
 			bounds.MethodA(center.X - arc.Radius, center.Y + arc.Radius, center.X + arc.Radius, center.Y - arc.Radius);
 			this.ToScreen(bounds.GetEndPnt());
 			this.ToScreen(bounds.GetStartPoint());
-			bounds.ExpandTo(bounds);
+			ClassAb screenBounds = new ClassAb(bounds.GetEndPnt());
+			screenBounds.ExpandTo(bounds);
+			bounds.CopyFrom(screenBounds);
 			PuntoDueD screenCenter = new PuntoDueD(center);
 			this.ToScreen(screenCenter);
 			PuntoDueD start = arc.GetLinea().GetFirstPoint();
