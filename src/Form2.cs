@@ -549,7 +549,8 @@ namespace OffsetPath
             openFileDialog2.FileName = string.Empty;
             if (openFileDialog2.ShowDialog() == DialogResult.OK)
             {
-                panelCustom1.MethodD(openFileDialog2.FileName);
+                try { panelCustom1.MethodD(openFileDialog2.FileName); }
+                catch (Exception Ecc) { ShowError(Ecc); }
             }
         }
         private void  myTimer_Tick(object sender, EventArgs e)
