@@ -1,0 +1,171 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using OffsetPath;
+using Xunit;
+
+namespace OffsetPath.Tests
+{
+    /// <summary>PanelCustom: its files, its view and Form2's Genera Cosine (run under xvfb-run).</summary>
+    public class PanelCustomTests
+    {
+        /// <summary>A 200 x 100 rectangle with an arc on top and a round hole made of two arcs.</summary>
+        private static ClassC ProfiloConArcoEForo()
+        {
+            ClassO_List_LineArco outline = new ClassO_List_LineArco();
+            outline.Add(new ForseLineaClassA(new PuntoDueD(0, 0), new PuntoDueD(200, 0)));
+            outline.Add(new ForseLineaClassA(new PuntoDueD(200, 0), new PuntoDueD(200, 100)));
+            outline.Add(new ForseArco2ClassQ(new PuntoDueD(200, 100), new PuntoDueD(0, 100), 150.25, true, false));
+            outline.Add(new ForseLineaClassA(new PuntoDueD(0, 100), new PuntoDueD(0, 0)));
+            OffsetProfilo2D profile = new OffsetProfilo2D();
+            profile.MethodB(outline);
+            ClassC shape = new ClassC(profile);
+            ClassO_List_LineArco hole = new ClassO_List_LineArco();
+            hole.Add(new ForseArco2ClassQ(new PuntoDueD(130.1, 50), new PuntoDueD(69.9, 50), 30.1, false, true));
+            hole.Add(new ForseArco2ClassQ(new PuntoDueD(69.9, 50), new PuntoDueD(130.1, 50), 30.1, false, true));
+            OffsetProfilo2D holeProfile = new OffsetProfilo2D();
+            holeProfile.MethodB(hole);
+            shape.MethodA1(holeProfile);
+            return shape;
+        }
+
+        private static void StessoProfilo(OffsetProfilo2D expected, OffsetProfilo2D actual)
+        {
+            Assert.Equal(expected.GetListaLineaArco().Count, actual.GetListaLineaArco().Count);
+            for (int i = 0; i < expected.GetListaLineaArco().Count; i++)
+            {
+                ClasseBaseLineaArcoClassAf e = expected.GetListaLineaArco()[i], a = actual.GetListaLineaArco()[i];
+                Assert.Equal(e.GetType(), a.GetType());
+                Assert.Equal(e.GetFirstPoint().X, a.GetFirstPoint().X);
+                Assert.Equal(e.GetFirstPoint().Y, a.GetFirstPoint().Y);
+                Assert.Equal(e.GetLastPoint().X, a.GetLastPoint().X);
+                Assert.Equal(e.GetLastPoint().Y, a.GetLastPoint().Y);
+                ForseArco2ClassQ ea = e as ForseArco2ClassQ, aa = a as ForseArco2ClassQ;
+                if (ea != null)
+                {
+                    Assert.Equal(ea.Radius, aa.Radius);
+                    Assert.Equal(ea.IsClockwise, aa.IsClockwise);
+                    Assert.Equal(ea.IsReversed, aa.IsReversed);
+                }
+            }
+            // The envelopes are rebuilt, so containment works on the loaded profile.
+            Assert.Equal(expected.GetEnvelope().Width(), actual.GetEnvelope().Width(), 9);
+            Assert.Equal(expected.GetEnvelope().Height(), actual.GetEnvelope().Height(), 9);
+        }
+
+        [Fact]
+        public void SaveAndLoadGiveBackProfileWithArcAndHole()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                ClassC shape = ProfiloConArcoEForo();
+                PanelCustom panel = new PanelCustom();
+                panel.PlotPolygon(shape);
+                panel.PlotPolygon(new ClassC(shape.GetHolesProfileAt(0)));
+                panel.MethodC(path);
+
+                PanelCustom loaded = new PanelCustom();
+                loaded.PlotPolygon(new ClassC(shape.GetExternPolygon()));
+                loaded.MethodD(path);
+                Assert.Equal(2, loaded.MethodE());
+                Assert.Equal(1, loaded.GetLastInputedProfile(0).holesCount());
+                Assert.Equal(0, loaded.GetLastInputedProfile(1).holesCount());
+                StessoProfilo(shape.GetExternPolygon(), loaded.GetLastInputedProfile(0).GetExternPolygon());
+                StessoProfilo(shape.GetHolesProfileAt(0), loaded.GetLastInputedProfile(0).GetHolesProfileAt(0));
+                StessoProfilo(shape.GetHolesProfileAt(0), loaded.GetLastInputedProfile(1).GetExternPolygon());
+                Assert.True(loaded.GetLastInputedProfile(0).GetExternPolygon().ContainsPoint(new PuntoDueD(20, 20)));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Theory]
+        [InlineData("questo non è un profilo\n")]
+        [InlineData("")]
+        [InlineData("FORO\nL 0 0 1 0\n")]
+        [InlineData("PROFILO\nL 0 0 1\n")]
+        [InlineData("PROFILO\nL 0,5 0 1 0\n")]
+        [InlineData("PROFILO\nA 0 0 2 0 1 si no\n")]
+        public void FileThatCannotBeReadThrowsAndKeepsInputs(string text)
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, text);
+                PanelCustom panel = new PanelCustom();
+                ClassC shape = ProfiloConArcoEForo();
+                panel.PlotPolygon(shape);
+                Assert.Throws<FormatException>(() => panel.MethodD(path));
+                Assert.Equal(1, panel.MethodE());
+                Assert.Same(shape, panel.GetLastInputedProfile(0));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+            Assert.Throws<FileNotFoundException>(() => new PanelCustom().GetLastInputedProfile(path));
+        }
+
+        [Fact]
+        public void ZoomFitsProfileWheelZoomsAboutCentreResetRestores()
+        {
+            PanelCustom panel = new PanelCustom();
+            panel.Size = new Size(400, 300);
+            ClassT view = (ClassT)typeof(PanelCustom).GetField("vista", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+            // Start: one drawing unit per pixel, origin at the panel centre, Y up.
+            Assert.Equal(new Point(200, 150), view.MethodA(new PuntoDueD(0, 0)));
+            Assert.Equal(new Point(210, 140), view.MethodA(new PuntoDueD(10, 10)));
+
+            panel.PlotPolygon(new ClassC(new ClassN(new System.Collections.Generic.List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(10, 10) }, true)));
+            panel.PlotPolygon(ProfiloConArcoEForo());
+            panel.MethodA(1);
+            ClassAb box = new ClassAb();
+            panel.GetLastInputedProfile(1).MethodA1(box);
+            Point topLeft = view.MethodA(box.GetEndPnt());
+            Point bottomRight = view.MethodA(box.GetStartPoint());
+            // The box is inside the panel with a margin, centred, and fills most of one side.
+            Assert.InRange(topLeft.X, 1, 60);
+            Assert.InRange(topLeft.Y, 1, 100);
+            Assert.InRange(bottomRight.X, 340, 399);
+            Assert.InRange(bottomRight.Y, 200, 299);
+            Assert.True(bottomRight.X - topLeft.X > 0.85 * 400 || bottomRight.Y - topLeft.Y > 0.85 * 300);
+            Assert.InRange(topLeft.X + bottomRight.X - 400, -2, 2);
+            Assert.InRange(topLeft.Y + bottomRight.Y - 300, -2, 2);
+
+            PuntoDueD centre = view.MethodA(new Point(200, 150));
+            double scale = view.Scale.X;
+            panel.MethodA(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120));
+            Assert.True(view.Scale.X > scale);
+            Assert.Equal(new Point(200, 150), view.MethodA(centre));
+            panel.MethodA(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
+            panel.MethodA(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
+            Assert.True(view.Scale.X < scale);
+
+            panel.MethodA(true);
+            Assert.Equal(new Point(210, 140), view.MethodA(new PuntoDueD(10, 10)));
+        }
+
+        [Fact]
+        public void GeneraCosineGivesThePanelTheEllipse()
+        {
+            using (Form2 form = new Form2())
+            {
+                PanelCustom panel = (PanelCustom)typeof(Form2).GetField("panelCustom1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Size size = panel.Size;
+                typeof(Form2).GetMethod("btnGeneraRandom_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Equal(1, panel.MethodE());
+                OffsetProfilo2D ellipse = panel.GetLastInputedProfile(0).GetExternPolygon();
+                Assert.Equal(4000, ellipse.GetListaLineaArco().Count);
+                Assert.Equal((int)(size.Width * 0.9) / 2 * 2, ellipse.GetEnvelope().Width(), 6);
+                Assert.Equal((int)(size.Height * 0.9) / 2 * 2, ellipse.GetEnvelope().Height(), 6);
+                Assert.Equal(0.0, ellipse.GetEnvelope().MethodB().X, 6);
+                Assert.Equal(0.0, ellipse.GetEnvelope().MethodB().Y, 6);
+            }
+        }
+    }
+}
