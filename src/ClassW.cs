@@ -5,18 +5,598 @@ using OffsetPath;
 namespace AnotherPackage
 {
     /// <summary>
-    /// Motore dell'offset (issue open: members throw until it lands).
+    /// Motore dell'offset: le distanze arrivano >= 0 e vanno verso l'interno (il materiale si
+    /// riduce); l'offset verso l'esterno arriva come offset interno di una cornice (isFrame).
     /// </summary>
     public static class ClassW
     {
-        public static void AggiustaAngolo(ref double angle) { throw new NotImplementedException(); }
-        public static bool MethodA(ClassC profile, double distance, double angle, bool isFrame, ContenitoreLivello result) { throw new NotImplementedException(); }
-        public static bool MethodA(ClassN profile, double distance, double angle, ContenitoreLivello result) { throw new NotImplementedException(); }
-        public static bool MethodA(ClassC profile, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result) { throw new NotImplementedException(); }
-        public static bool MethodA(ClassN profile, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result) { throw new NotImplementedException(); }
-        public static bool ElaborateBrokenBorder(ClassC profile, double distance, double angle, bool isFrame, Dictionary<ForseLineaClassA, IList<ClassN>> result) { throw new NotImplementedException(); }
-        public static bool MethodA(ClassN profile, double distance, double angle, Dictionary<ForseLineaClassA, IList<ClassN>> result) { throw new NotImplementedException(); }
-        public static bool MethodA(ClassC profile, double distance, double angle, bool isFrame, ContenitoreLivello result, Dictionary<ForseLineaClassA, IList<ClassN>> broken, ContenitoreLivello interruptions) { throw new NotImplementedException(); }
-        public static bool MethodA(ClassN profile, double distance, double angle, ContenitoreLivello result, Dictionary<ForseLineaClassA, IList<ClassN>> broken, ContenitoreLivello interruptions) { throw new NotImplementedException(); }
+        /// <summary>Porta l'angolo in [0, pi]: valore assoluto, al più pi.</summary>
+        public static void AggiustaAngolo(ref double angle)
+        {
+            angle = Math.Min(Math.Abs(angle), ClassK.s);
+        }
+
+        public static bool MethodA(ClassC profile, double distance, double angle, bool isFrame, ContenitoreLivello result)
+        {
+            return Elaborate(Contours(profile), distance, angle, isFrame, result, null, null);
+        }
+
+        public static bool MethodA(ClassN profile, double distance, double angle, ContenitoreLivello result)
+        {
+            return Elaborate(new List<OffsetProfilo2D> { profile }, distance, angle, false, result, null, null);
+        }
+
+        public static bool MethodA(ClassC profile, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result)
+        {
+            return Elaborate(Contours(profile), distance, numberOffset, angle, result);
+        }
+
+        public static bool MethodA(ClassN profile, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result)
+        {
+            return Elaborate(new List<OffsetProfilo2D> { profile }, distance, numberOffset, angle, result);
+        }
+
+        public static bool ElaborateBrokenBorder(ClassC profile, double distance, double angle, bool isFrame, Dictionary<ForseLineaClassA, IList<ClassN>> result)
+        {
+            return Elaborate(Contours(profile), distance, angle, isFrame, null, result, null);
+        }
+
+        public static bool MethodA(ClassN profile, double distance, double angle, Dictionary<ForseLineaClassA, IList<ClassN>> result)
+        {
+            return Elaborate(new List<OffsetProfilo2D> { profile }, distance, angle, false, null, result, null);
+        }
+
+        public static bool MethodA(ClassC profile, double distance, double angle, bool isFrame, ContenitoreLivello result, Dictionary<ForseLineaClassA, IList<ClassN>> broken, ContenitoreLivello interruptions)
+        {
+            return Elaborate(Contours(profile), distance, angle, isFrame, result, broken, interruptions);
+        }
+
+        public static bool MethodA(ClassN profile, double distance, double angle, ContenitoreLivello result, Dictionary<ForseLineaClassA, IList<ClassN>> broken, ContenitoreLivello interruptions)
+        {
+            return Elaborate(new List<OffsetProfilo2D> { profile }, distance, angle, false, result, broken, interruptions);
+        }
+
+        /// <summary>Il contorno esterno seguito dai fori.</summary>
+        private static List<OffsetProfilo2D> Contours(ClassC profile)
+        {
+            List<OffsetProfilo2D> contours = new List<OffsetProfilo2D> { profile.GetExternPolygon() };
+            for (int i = 0; i < profile.holesCount(); i++)
+            {
+                contours.Add(profile.GetHolesProfileAt(i));
+            }
+            return contours;
+        }
+
+        /// <summary>
+        /// Livelli: il livello k è l'offset di k*distance; con numberOffset &lt;= 0 si prosegue fino a
+        /// un livello vuoto, che non viene aggiunto.
+        /// </summary>
+        private static bool Elaborate(List<OffsetProfilo2D> contours, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result)
+        {
+            if (contours[0].GetListaLineaArco().Count == 0)
+            {
+                return false;
+            }
+            // A zero step would never empty a level.
+            if (numberOffset <= 0 && distance == 0.0)
+            {
+                numberOffset = 1;
+            }
+            for (int k = 1; numberOffset <= 0 || k <= numberOffset; k++)
+            {
+                ContenitoreLivello level = new ContenitoreLivello();
+                Elaborate(contours, k * Math.Abs(distance), angle, false, level, null, null);
+                if (numberOffset <= 0 && level.Count == 0)
+                {
+                    break;
+                }
+                result.Add(level);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Il calcolo: ogni contorno (l'esterno antiorario, i fori orari, materiale a sinistra) è
+        /// spostato a sinistra di distance, gli angoli raccordati, il contorno grezzo diviso nei
+        /// suoi anelli; restano quelli orientati come il contorno (o isole dei fori) e non più vicini
+        /// di distance al contorno. I fori cresciuti tagliano poi le forme dell'esterno.
+        /// </summary>
+        private static bool Elaborate(List<OffsetProfilo2D> contours, double distance, double angle, bool isFrame, ContenitoreLivello result, Dictionary<ForseLineaClassA, IList<ClassN>> broken, ContenitoreLivello interruptions)
+        {
+            if (contours[0].GetListaLineaArco().Count == 0)
+            {
+                return false;
+            }
+            AggiustaAngolo(ref angle);
+            distance = Math.Abs(distance);
+            List<ForseLineaClassA> keys = new List<ForseLineaClassA>();
+            List<ClasseBaseLineaArcoClassAf> raw = new List<ClasseBaseLineaArcoClassAf>();
+            List<int> rawTags = new List<int>();
+            int frameKeys = 0;
+            ContenitoreLivello shapes = new ContenitoreLivello();
+            List<OffsetProfilo2D> holes = new List<OffsetProfilo2D>();
+            List<int> holeSources = new List<int>();
+            List<int> islandSources = new List<int>();
+            for (int c = 0; c < contours.Count; c++)
+            {
+                ClassO_List_LineArco source = contours[c].GetListaLineaArco();
+                if (source.Count == 0)
+                {
+                    continue;
+                }
+                List<int> tags = new List<int>();
+                for (int i = 0; i < source.Count; i++)
+                {
+                    ForseArco2ClassQ arc = source[i] as ForseArco2ClassQ;
+                    keys.Add(arc != null ? arc.GetLinea() : (ForseLineaClassA)source[i]);
+                    tags.Add(keys.Count - 1);
+                }
+                if (c == 0 && isFrame)
+                {
+                    frameKeys = keys.Count;
+                }
+                ClassO_List_LineArco loop = new ClassO_List_LineArco();
+                loop.MethodA((List<ClasseBaseLineaArcoClassAf>)source);
+                // The outline runs counterclockwise and the holes clockwise, so the material is
+                // always on the left and the offset always goes left.
+                if (ClassAtAs.MethodA(loop) != (c > 0))
+                {
+                    loop.ReverseDirection();
+                    tags.Reverse();
+                }
+                ClassV same = new ClassV();
+                ClassV other = new ClassV();
+                MethodA(MethodA(loop, tags, distance, angle, raw, rawTags), c > 0, same, other);
+                ClassV dropped = new ClassV();
+                for (int i = 0; i < same.Count; i++)
+                {
+                    if (MethodB(same[i], contours[c], distance))
+                    {
+                        dropped.Add(same[i]);
+                    }
+                    else if (c == 0)
+                    {
+                        shapes.Add(new PolygonalShape(MethodB(same[i])));
+                    }
+                    else
+                    {
+                        holes.Add(MethodB(same[i]));
+                        holeSources.Add(c);
+                    }
+                }
+                // A counterclockwise loop of a grown hole at the full distance is an island of
+                // material the hole closed around; every other wrong-way loop is dropped.
+                for (int i = 0; i < other.Count; i++)
+                {
+                    if (c == 0 || MethodB(other[i], contours[c], distance))
+                    {
+                        dropped.Add(other[i]);
+                    }
+                    else
+                    {
+                        shapes.Add(new PolygonalShape(MethodB(other[i])));
+                        islandSources.Add(c);
+                    }
+                }
+                if (interruptions != null && !(isFrame && c == 0))
+                {
+                    for (int i = 0; i < dropped.Count; i++)
+                    {
+                        interruptions.Add(new ClassC(MethodB(dropped[i])));
+                    }
+                }
+            }
+            // Shapes lying wholly inside a grown hole are gone (an island only in another hole's).
+            int outlines = shapes.Count - islandSources.Count;
+            for (int s = shapes.Count - 1; s >= 0; s--)
+            {
+                OffsetProfilo2D outline = shapes[s].GetExternPolygon();
+                for (int h = 0; h < holes.Count; h++)
+                {
+                    if ((s < outlines || islandSources[s - outlines] != holeSources[h]) && holes[h].ContainsPoint(outline.GetListaLineaArco()[0].GetFirstPoint()) && !holes[h].MethodC(outline))
+                    {
+                        shapes.RemoveAt(s);
+                        break;
+                    }
+                }
+            }
+            ClassAtAs.MethodA(shapes, holes);
+            if (result != null)
+            {
+                for (int s = 0; s < shapes.Count; s++)
+                {
+                    result.Add(new ClassC(shapes[s]));
+                }
+            }
+            if (broken != null)
+            {
+                MethodA(shapes, keys, frameKeys, raw, rawTags, broken);
+            }
+            return true;
+        }
+
+        /// <summary>Profilo che prende i segmenti dell'anello (che resta vuoto).</summary>
+        private static OffsetProfilo2D MethodB(ClassO_List_LineArco loop)
+        {
+            OffsetProfilo2D profile = new OffsetProfilo2D();
+            profile.MethodB(loop);
+            return profile;
+        }
+
+        /// <summary>
+        /// Contorno grezzo: ogni segmento spostato a sinistra di distance (gli archi che spariscono
+        /// sono saltati), unito al successivo; raw e rawTags ricevono i pezzi con il loro segmento
+        /// d'origine.
+        /// </summary>
+        private static ClassO_List_LineArco MethodA(ClassO_List_LineArco loop, List<int> tags, double distance, double angle, List<ClasseBaseLineaArcoClassAf> raw, List<int> rawTags)
+        {
+            List<int> index = new List<int>();
+            List<ClasseBaseLineaArcoClassAf> offset = new List<ClasseBaseLineaArcoClassAf>();
+            for (int i = 0; i < loop.Count; i++)
+            {
+                ClasseBaseLineaArcoClassAf segment = loop[i].MethodA();
+                if (ClassAtAs.MethodA(segment, true, distance))
+                {
+                    offset.Add(segment);
+                    index.Add(i);
+                }
+            }
+            ClassO_List_LineArco result = new ClassO_List_LineArco();
+            List<List<ClasseBaseLineaArcoClassAf>> joins = new List<List<ClasseBaseLineaArcoClassAf>>();
+            List<bool> lastToNext = new List<bool>();
+            for (int k = 0; k < offset.Count; k++)
+            {
+                int next = (k + 1) % offset.Count;
+                bool adjacent = (index[k] + 1) % loop.Count == index[next];
+                bool toNext;
+                joins.Add(MethodA(offset[k], offset[next], loop[index[k]], adjacent, distance, angle, out toNext));
+                lastToNext.Add(toNext);
+            }
+            for (int k = 0; k < offset.Count; k++)
+            {
+                result.Add(offset[k]);
+                raw.Add(offset[k]);
+                rawTags.Add(tags[index[k]]);
+                for (int j = 0; j < joins[k].Count; j++)
+                {
+                    result.Add(joins[k][j]);
+                    raw.Add(joins[k][j]);
+                    // Only a tangent extension of the next segment belongs to that segment; the
+                    // rest of a join (chamfer included) belongs to the segment before it.
+                    bool last = j == joins[k].Count - 1 && lastToNext[k];
+                    rawTags.Add(tags[index[last ? (k + 1) % offset.Count : k]]);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Unisce il segmento spostato first al successivo second (vertice alla fine di source1):
+        /// se si incrociano sono tagliati sull'incrocio; se si separano l'angolo fuori dal materiale
+        /// decide tra spigolo vivo (prolungati fino all'incrocio) e smusso perpendicolare alla
+        /// bisettrice a distance dal vertice. Restituisce i segmenti da inserire tra i due.
+        /// </summary>
+        private static List<ClasseBaseLineaArcoClassAf> MethodA(ClasseBaseLineaArcoClassAf first, ClasseBaseLineaArcoClassAf second, ClasseBaseLineaArcoClassAf source1, bool adjacent, double distance, double angle, out bool lastToSecond)
+        {
+            List<ClasseBaseLineaArcoClassAf> join = new List<ClasseBaseLineaArcoClassAf>();
+            lastToSecond = false;
+            PuntoDueD end = first.GetLastPoint();
+            PuntoDueD start = second.GetFirstPoint();
+            if (end.MethodC(start) <= ClassAtAs.MethodA())
+            {
+                ClassAtAs.MethodB(second, end);
+                return join;
+            }
+            PuntoDueD vertex = source1.GetLastPoint();
+            ClassAtPuntoIncrementale t1 = MethodA(first, true);
+            ClassAtPuntoIncrementale t2 = MethodA(second, false);
+            double cross = t1.Cross(t2);
+            if (cross > 0.0 || !adjacent)
+            {
+                // A left turn: the offsets overlap and are cut (or extended along their line or
+                // circle) at the crossing nearest their ends; with none, a straight link is left
+                // for the loop split to cut away.
+                PuntoDueD crossing = MethodC(first, second, new PuntoDueD((end.X + start.X) / 2.0, (end.Y + start.Y) / 2.0));
+                if (crossing != null && MethodC(first, crossing, true) && MethodC(second, crossing, false))
+                {
+                    return join;
+                }
+                join.Add(new ForseLineaClassA(first.GetLastPoint(), second.GetFirstPoint()));
+                return join;
+            }
+            ForseLineaClassA tangent1 = new ForseLineaClassA(end, t1);
+            ForseLineaClassA tangent2 = new ForseLineaClassA(start, t2);
+            double corner = ClassK.s - t1.AngleBetween(t2);
+            PuntoDueD p1;
+            PuntoDueD p2;
+            PuntoDueD q1;
+            PuntoDueD q2;
+            if (corner >= angle)
+            {
+                p1 = ClassAtAs.MethodB(tangent1, tangent2);
+                p2 = p1;
+                q1 = p1 == null ? null : MethodC(first, second, p1);
+                q2 = q1;
+            }
+            else
+            {
+                ClassAtPuntoIncrementale n1 = new ClassAtPuntoIncrementale(t1);
+                n1.RotateCounterClockwise();
+                ClassAtPuntoIncrementale n2 = new ClassAtPuntoIncrementale(t2);
+                n2.RotateCounterClockwise();
+                ClassAtPuntoIncrementale bisector = ClassAtAs.MethodA(n1, n2);
+                bisector.MethodA(distance);
+                ForseLineaClassA chamfer = new ForseLineaClassA(vertex.MethodB(bisector), bisector);
+                chamfer.Direction.RotateCounterClockwise();
+                p1 = ClassAtAs.MethodB(tangent1, chamfer);
+                p2 = ClassAtAs.MethodB(tangent2, chamfer);
+                q1 = p1 == null ? null : MethodC(first, chamfer, p1);
+                q2 = p2 == null ? null : MethodC(chamfer, second, p2);
+            }
+            if (p1 == null || p2 == null)
+            {
+                join.Add(new ForseLineaClassA(end, start));
+                return join;
+            }
+            // Lines and circles are followed to the corner (the crossing of their carriers nearest
+            // the crossing of the tangents); where that fails, the tangents are.
+            if (q1 != null && q2 != null && MethodC(first, q1, true))
+            {
+                if (q1 != q2)
+                {
+                    join.Add(new ForseLineaClassA(q1, q2));
+                }
+                if (!MethodC(second, q2, false))
+                {
+                    join.Add(new ForseLineaClassA(q2, start));
+                    lastToSecond = true;
+                }
+                return join;
+            }
+            if (first is ForseLineaClassA)
+            {
+                ClassAtAs.MethodA(first, p1);
+            }
+            else
+            {
+                join.Add(new ForseLineaClassA(end, p1));
+            }
+            if (p1 != p2)
+            {
+                join.Add(new ForseLineaClassA(p1, p2));
+            }
+            if (second is ForseLineaClassA)
+            {
+                ClassAtAs.MethodB(second, p2);
+            }
+            else
+            {
+                join.Add(new ForseLineaClassA(p2, start));
+                lastToSecond = true;
+            }
+            return join;
+        }
+
+        /// <summary>
+        /// L'incrocio delle rette o dei cerchi interi che portano i due segmenti più vicino a near;
+        /// null se non si incontrano.
+        /// </summary>
+        private static PuntoDueD MethodC(ClasseBaseLineaArcoClassAf first, ClasseBaseLineaArcoClassAf second, PuntoDueD near)
+        {
+            ForseLineaClassA line1 = first as ForseLineaClassA;
+            ForseLineaClassA line2 = second as ForseLineaClassA;
+            if (line1 != null && line2 != null)
+            {
+                return ClassAtAs.MethodB(line1, line2);
+            }
+            ForseArco2ClassQ arc1 = first as ForseArco2ClassQ;
+            ForseArco2ClassQ arc2 = second as ForseArco2ClassQ;
+            List<PuntoDueD> points = new List<PuntoDueD>();
+            if (arc1 != null && arc2 != null)
+            {
+                new ClassG(arc1.GetCenter(), arc1.Radius).MethodA(new ClassG(arc2.GetCenter(), arc2.Radius), points);
+            }
+            else
+            {
+                ForseArco2ClassQ arc = arc1 ?? arc2;
+                ForseLineaClassA line = new ForseLineaClassA(line1 ?? line2);
+                // Stretched about its middle well past the circle, so the whole line is tried.
+                line.MethodB((arc.Radius + line.Start.MethodC(arc.GetCenter())) * 4.0 / Math.Max(line.GetLength(), ClassAtAs.MethodA()) + 2.0);
+                new ClassG(arc.GetCenter(), arc.Radius).MethodB(line, points);
+            }
+            PuntoDueD nearest = null;
+            foreach (PuntoDueD point in points)
+            {
+                if (nearest == null || point.MethodC(near) < nearest.MethodC(near))
+                {
+                    nearest = point;
+                }
+            }
+            return nearest;
+        }
+
+        /// <summary>
+        /// Porta la fine (atEnd) o l'inizio del segmento sul punto; per un arco solo se non diventa
+        /// l'arco lungo che gira dall'altra parte (il punto cade prima dell'altro estremo).
+        /// </summary>
+        private static bool MethodC(ClasseBaseLineaArcoClassAf segment, PuntoDueD point, bool atEnd)
+        {
+            ForseArco2ClassQ arc = segment as ForseArco2ClassQ;
+            ForseArco2ClassQ before = arc != null ? new ForseArco2ClassQ(arc) : null;
+            PuntoDueD moved = atEnd ? segment.GetLastPoint() : segment.GetFirstPoint();
+            if (!(atEnd ? ClassAtAs.MethodA(segment, point) : ClassAtAs.MethodB(segment, point)))
+            {
+                return false;
+            }
+            if (arc != null && arc.GetLength() > before.GetLength() + 2.0 * moved.MethodC(point))
+            {
+                arc.MethodA(before);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>Versore tangente (nel verso di percorrenza) alla fine o all'inizio del segmento.</summary>
+        private static ClassAtPuntoIncrementale MethodA(ClasseBaseLineaArcoClassAf segment, bool atEnd)
+        {
+            ClassAtPuntoIncrementale tangent;
+            ForseArco2ClassQ arc = segment as ForseArco2ClassQ;
+            if (arc == null)
+            {
+                tangent = new ClassAtPuntoIncrementale(((ForseLineaClassA)segment).Direction);
+            }
+            else
+            {
+                tangent = new ClassAtPuntoIncrementale(arc.GetCenter(), atEnd ? arc.GetLastPoint() : arc.GetFirstPoint());
+                // A reversed arc turns counterclockwise about its centre.
+                if (arc.IsReversed)
+                {
+                    tangent.RotateCounterClockwise();
+                }
+                else
+                {
+                    tangent.MethodB();
+                }
+            }
+            tangent.MethodA(1.0);
+            return tangent;
+        }
+
+        /// <summary>
+        /// Divide l'anello nei punti in cui si incrocia (non nei giunti tra segmenti vicini) e
+        /// smista gli anelli per orientamento, come ClassAtAs.MethodA(profilo, orario, ...).
+        /// </summary>
+        private static void MethodA(ClassO_List_LineArco loop, bool clockwise, ClassV matching, ClassV others)
+        {
+            if (loop.Count == 0)
+            {
+                return;
+            }
+            List<PuntoDueD> points = new List<PuntoDueD>();
+            List<int> first = new List<int>();
+            List<int> second = new List<int>();
+            loop.MethodA(points, first, second);
+            for (int k = 0; k < points.Count; k++)
+            {
+                int a = Math.Min(first[k], second[k]);
+                int b = Math.Max(first[k], second[k]);
+                bool joint = (b == a + 1 && points[k].MethodC(loop[a].GetLastPoint()) <= ClassAtAs.MethodA()) || (a == 0 && b == loop.Count - 1 && points[k].MethodC(loop[0].GetFirstPoint()) <= ClassAtAs.MethodA());
+                if (!joint)
+                {
+                    ClassV parts = new ClassV();
+                    ClassAtAs.MethodA(loop, points[k], first[k], second[k], parts);
+                    foreach (ClassO_List_LineArco part in parts)
+                    {
+                        MethodA(part, clockwise, matching, others);
+                    }
+                    return;
+                }
+            }
+            if (ClassAtAs.MethodA(loop) == clockwise)
+            {
+                matching.Add(loop);
+            }
+            else
+            {
+                others.Add(loop);
+            }
+        }
+
+        /// <summary>Vero se l'anello passa più vicino di distance al contorno (provato nei punti medi).</summary>
+        private static bool MethodB(ClassO_List_LineArco loop, OffsetProfilo2D contour, double distance)
+        {
+            int step = Math.Max(1, loop.Count / 32);
+            for (int i = 0; i < loop.Count; i += step)
+            {
+                PuntoDueD middle = MethodB(loop[i]);
+                double nearest = double.MaxValue;
+                for (int j = 0; j < contour.GetListaLineaArco().Count; j++)
+                {
+                    nearest = Math.Min(nearest, contour.GetListaLineaArco()[j].MethodC(middle));
+                }
+                if (nearest < distance - ClassAtAs.MethodA())
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private static PuntoDueD MethodB(ClasseBaseLineaArcoClassAf segment)
+        {
+            ForseArco2ClassQ arc = segment as ForseArco2ClassQ;
+            return arc != null ? arc.MethodA(0.5) : ((ForseLineaClassA)segment).GetMidPoint();
+        }
+
+        /// <summary>
+        /// Bordo spezzato: ogni contorno delle forme diviso dove cambia il segmento d'origine (il
+        /// pezzo grezzo più vicino al punto medio); chiave il segmento (la corda per un arco).
+        /// I pezzi del bordo esterno della cornice (chiavi sotto frameKeys) sono saltati.
+        /// </summary>
+        private static void MethodA(ContenitoreLivello shapes, List<ForseLineaClassA> keys, int frameKeys, List<ClasseBaseLineaArcoClassAf> raw, List<int> rawTags, Dictionary<ForseLineaClassA, IList<ClassN>> broken)
+        {
+            List<ClassAb> boxes = new List<ClassAb>();
+            for (int r = 0; r < raw.Count; r++)
+            {
+                boxes.Add(new ClassAb());
+                raw[r].CopyTo(boxes[r]);
+            }
+            foreach (PolygonalShape shape in shapes)
+            {
+                for (int c = -1; c < shape.holesCount(); c++)
+                {
+                    ClassO_List_LineArco segments = (c < 0 ? shape.GetExternPolygon() : shape.GetHolesProfileAt(c)).GetListaLineaArco();
+                    List<int> tags = new List<int>();
+                    for (int i = 0; i < segments.Count; i++)
+                    {
+                        PuntoDueD middle = MethodB(segments[i]);
+                        double best = double.MaxValue;
+                        int tag = 0;
+                        for (int r = 0; r < raw.Count; r++)
+                        {
+                            if (boxes[r].MethodC(middle) < best)
+                            {
+                                double d = raw[r].MethodC(middle);
+                                if (d < best)
+                                {
+                                    best = d;
+                                    tag = rawTags[r];
+                                }
+                            }
+                        }
+                        tags.Add(tag);
+                    }
+                    // Start at a change of source, so no piece wraps past the end of the list.
+                    int begin = 0;
+                    while (begin < tags.Count && tags[begin] == tags[(begin + tags.Count - 1) % tags.Count])
+                    {
+                        begin++;
+                    }
+                    begin %= Math.Max(1, tags.Count);
+                    ClassO_List_LineArco piece = new ClassO_List_LineArco();
+                    for (int i = 0; i < tags.Count; i++)
+                    {
+                        int at = (begin + i) % tags.Count;
+                        piece.Add(segments[at]);
+                        if (i == tags.Count - 1 || tags[(at + 1) % tags.Count] != tags[at])
+                        {
+                            if (tags[at] >= frameKeys)
+                            {
+                                ClassN open = new ClassN();
+                                open.MethodB(piece);
+                                IList<ClassN> list;
+                                if (!broken.TryGetValue(keys[tags[at]], out list))
+                                {
+                                    list = new List<ClassN>();
+                                    broken.Add(keys[tags[at]], list);
+                                }
+                                list.Add(open);
+                            }
+                            piece = new ClassO_List_LineArco();
+                        }
+                    }
+                }
+            }
+        }
     }
 }
