@@ -144,37 +144,30 @@ namespace AnotherPackage
                     loop.ReverseDirection();
                     tags.Reverse();
                 }
-                ClassV same = new ClassV();
-                ClassV other = new ClassV();
-                MethodA(MethodA(loop, tags, distance, angle, raw, rawTags), c > 0, same, other);
+                ClassV kept = new ClassV();
                 ClassV dropped = new ClassV();
-                for (int i = 0; i < same.Count; i++)
+                MethodA(MethodA(loop, tags, distance, angle, raw, rawTags), contours[c], distance, kept, dropped);
+                for (int i = 0; i < kept.Count; i++)
                 {
-                    if (MethodB(same[i], contours[c], distance))
+                    bool turn = ClassAtAs.MethodA(kept[i]);
+                    if (Math.Abs(ClassAtAs.MethodB(kept[i])) <= ClassAtAs.MethodA() || (c == 0 && turn))
                     {
-                        dropped.Add(same[i]);
+                        dropped.Add(kept[i]);
                     }
                     else if (c == 0)
                     {
-                        shapes.Add(new PolygonalShape(MethodB(same[i])));
+                        shapes.Add(new PolygonalShape(MethodB(kept[i])));
                     }
-                    else
+                    else if (turn)
                     {
-                        holes.Add(MethodB(same[i]));
+                        holes.Add(MethodB(kept[i]));
                         holeSources.Add(c);
                     }
-                }
-                // A counterclockwise loop of a grown hole at the full distance is an island of
-                // material the hole closed around; every other wrong-way loop is dropped.
-                for (int i = 0; i < other.Count; i++)
-                {
-                    if (c == 0 || MethodB(other[i], contours[c], distance))
-                    {
-                        dropped.Add(other[i]);
-                    }
                     else
                     {
-                        shapes.Add(new PolygonalShape(MethodB(other[i])));
+                        // A counterclockwise loop of a grown hole is an island of material the
+                        // hole closed around.
+                        shapes.Add(new PolygonalShape(MethodB(kept[i])));
                         islandSources.Add(c);
                     }
                 }
@@ -247,9 +240,14 @@ namespace AnotherPackage
             for (int k = 0; k < offset.Count; k++)
             {
                 int next = (k + 1) % offset.Count;
-                bool adjacent = (index[k] + 1) % loop.Count == index[next];
+                // The vertex at the end of segment k, then those of the arcs skipped after it.
+                List<PuntoDueD> vertices = new List<PuntoDueD> { loop[index[k]].GetLastPoint() };
+                for (int j = (index[k] + 1) % loop.Count; j != index[next]; j = (j + 1) % loop.Count)
+                {
+                    vertices.Add(loop[j].GetLastPoint());
+                }
                 bool toNext;
-                joins.Add(MethodA(offset[k], offset[next], loop[index[k]], adjacent, distance, angle, out toNext));
+                joins.Add(MethodA(offset[k], offset[next], vertices, distance, angle, out toNext));
                 lastToNext.Add(toNext);
             }
             for (int k = 0; k < offset.Count; k++)
@@ -271,12 +269,13 @@ namespace AnotherPackage
         }
 
         /// <summary>
-        /// Unisce il segmento spostato first al successivo second (vertice alla fine di source1):
+        /// Unisce il segmento spostato first al successivo second (vertici tra i due: uno, o più se
+        /// archi troppo piccoli sono saltati):
         /// se si incrociano sono tagliati sull'incrocio; se si separano l'angolo fuori dal materiale
         /// decide tra spigolo vivo (prolungati fino all'incrocio) e smusso perpendicolare alla
         /// bisettrice a distance dal vertice. Restituisce i segmenti da inserire tra i due.
         /// </summary>
-        private static List<ClasseBaseLineaArcoClassAf> MethodA(ClasseBaseLineaArcoClassAf first, ClasseBaseLineaArcoClassAf second, ClasseBaseLineaArcoClassAf source1, bool adjacent, double distance, double angle, out bool lastToSecond)
+        private static List<ClasseBaseLineaArcoClassAf> MethodA(ClasseBaseLineaArcoClassAf first, ClasseBaseLineaArcoClassAf second, List<PuntoDueD> vertices, double distance, double angle, out bool lastToSecond)
         {
             List<ClasseBaseLineaArcoClassAf> join = new List<ClasseBaseLineaArcoClassAf>();
             lastToSecond = false;
@@ -287,21 +286,63 @@ namespace AnotherPackage
                 ClassAtAs.MethodB(second, end);
                 return join;
             }
-            PuntoDueD vertex = source1.GetLastPoint();
+            PuntoDueD vertex = vertices[0];
             ClassAtPuntoIncrementale t1 = MethodA(first, true);
             ClassAtPuntoIncrementale t2 = MethodA(second, false);
             double cross = t1.Cross(t2);
-            if (cross > 0.0 || !adjacent)
+            if (vertices.Count > 1)
             {
-                // A left turn: the offsets overlap and are cut (or extended along their line or
-                // circle) at the crossing nearest their ends; with none, a straight link is left
-                // for the loop split to cut away.
-                PuntoDueD crossing = MethodC(first, second, new PuntoDueD((end.X + start.X) / 2.0, (end.Y + start.Y) / 2.0));
-                if (crossing != null && MethodC(first, crossing, true) && MethodC(second, crossing, false))
+                // Across arcs too small to offset, the circles at distance about their vertices
+                // bound the material: the ends go round them, each to where it meets the next on
+                // the material side, and the loop split cuts away what the offsets overlap.
+                PuntoDueD from = end;
+                for (int v = 0; v + 1 < vertices.Count; v++)
                 {
+                    List<PuntoDueD> meet = new List<PuntoDueD>();
+                    if (!new ClassG(vertices[v], distance).MethodA(new ClassG(vertices[v + 1], distance), meet))
+                    {
+                        join.Add(new ForseLineaClassA(from, start));
+                        return join;
+                    }
+                    PuntoDueD side = meet.Count > 1 && new ForseLineaClassA(vertices[v], vertices[v + 1]).MethodB(meet[0]) ? meet[1] : meet[0];
+                    if (from.MethodC(side) > ClassAtAs.MethodA())
+                    {
+                        join.Add(MethodC(from, side, vertices[v], distance));
+                        from = side;
+                    }
+                }
+                if (from.MethodC(start) > ClassAtAs.MethodA())
+                {
+                    join.Add(MethodC(from, start, vertices[vertices.Count - 1], distance));
+                    lastToSecond = true;
+                }
+                return join;
+            }
+            if (cross > 0.0)
+            {
+                // A left turn: the offsets overlap and are cut at their crossing nearest the vertex
+                // (an arc may instead be carried along its circle to the crossing); with none, a
+                // straight link is left for the loop split to cut away.
+                List<PuntoDueD> crossings = new List<PuntoDueD>();
+                PuntoDueD crossing = null;
+                if (first.MethodB(second, crossings))
+                {
+                    crossings.Sort((p, q) => p.MethodC(vertex).CompareTo(q.MethodC(vertex)));
+                    crossing = crossings[0];
+                }
+                else if (!(first is ForseLineaClassA && second is ForseLineaClassA))
+                {
+                    crossing = MethodC(first, second, new PuntoDueD((end.X + start.X) / 2.0, (end.Y + start.Y) / 2.0));
+                }
+                if (crossing != null && MethodC(first, crossing, true))
+                {
+                    if (!MethodC(second, crossing, false))
+                    {
+                        join.Add(new ForseLineaClassA(crossing, start));
+                    }
                     return join;
                 }
-                join.Add(new ForseLineaClassA(first.GetLastPoint(), second.GetFirstPoint()));
+                join.Add(new ForseLineaClassA(end, start));
                 return join;
             }
             ForseLineaClassA tangent1 = new ForseLineaClassA(end, t1);
@@ -333,7 +374,7 @@ namespace AnotherPackage
                 q1 = p1 == null ? null : MethodC(first, chamfer, p1);
                 q2 = p2 == null ? null : MethodC(chamfer, second, p2);
             }
-            if (p1 == null || p2 == null)
+            if (p1 == null || p2 == null || new ClassAtPuntoIncrementale(end, p1).MethodB(t1) < 0.0 || new ClassAtPuntoIncrementale(p2, start).MethodB(t2) < 0.0)
             {
                 join.Add(new ForseLineaClassA(end, start));
                 return join;
@@ -375,6 +416,16 @@ namespace AnotherPackage
                 lastToSecond = true;
             }
             return join;
+        }
+
+        /// <summary>L'arco breve da start a end attorno a centre, di raggio radius.</summary>
+        private static ForseArco2ClassQ MethodC(PuntoDueD start, PuntoDueD end, PuntoDueD centre, double radius)
+        {
+            ClassAtPuntoIncrementale middle = ClassAtPuntoIncrementale.MethodB(new ClassAtPuntoIncrementale(centre, start), new ClassAtPuntoIncrementale(centre, end));
+            middle.MethodA(radius);
+            ForseArco2ClassQ arc = new ForseArco2ClassQ();
+            arc.MethodA(new ForseLineaClassA(start, end), centre.MethodB(middle));
+            return arc;
         }
 
         /// <summary>
@@ -463,10 +514,11 @@ namespace AnotherPackage
         }
 
         /// <summary>
-        /// Divide l'anello nei punti in cui si incrocia (non nei giunti tra segmenti vicini) e
-        /// smista gli anelli per orientamento, come ClassAtAs.MethodA(profilo, orario, ...).
+        /// Divide il contorno grezzo in tutti i punti in cui si incrocia (non nei giunti tra segmenti
+        /// vicini), separa i pezzi più vicini di distance al contorno dagli altri e riunisce gli uni
+        /// e gli altri, testa con coda, negli anelli kept e dropped.
         /// </summary>
-        private static void MethodA(ClassO_List_LineArco loop, bool clockwise, ClassV matching, ClassV others)
+        private static void MethodA(ClassO_List_LineArco loop, OffsetProfilo2D contour, double distance, ClassV kept, ClassV dropped)
         {
             if (loop.Count == 0)
             {
@@ -476,6 +528,8 @@ namespace AnotherPackage
             List<int> first = new List<int>();
             List<int> second = new List<int>();
             loop.MethodA(points, first, second);
+            ClassAq cuts = new ClassAq();
+            List<int> segments = new List<int>();
             for (int k = 0; k < points.Count; k++)
             {
                 int a = Math.Min(first[k], second[k]);
@@ -483,40 +537,90 @@ namespace AnotherPackage
                 bool joint = (b == a + 1 && points[k].MethodC(loop[a].GetLastPoint()) <= ClassAtAs.MethodA()) || (a == 0 && b == loop.Count - 1 && points[k].MethodC(loop[0].GetFirstPoint()) <= ClassAtAs.MethodA());
                 if (!joint)
                 {
-                    ClassV parts = new ClassV();
-                    ClassAtAs.MethodA(loop, points[k], first[k], second[k], parts);
-                    foreach (ClassO_List_LineArco part in parts)
-                    {
-                        MethodA(part, clockwise, matching, others);
-                    }
-                    return;
+                    cuts.AddCopy(points[k]);
+                    segments.Add(first[k]);
+                    cuts.AddCopy(points[k]);
+                    segments.Add(second[k]);
                 }
             }
-            if (ClassAtAs.MethodA(loop) == clockwise)
+            ClassV pieces = new ClassV();
+            if (cuts.Count == 0)
             {
-                matching.Add(loop);
+                pieces.Add(loop);
             }
             else
             {
-                others.Add(loop);
+                // The pieces between crossings, taken alternately by the two calls.
+                ClassO_List_LineArco shared = new ClassO_List_LineArco();
+                shared.AddRange(loop);
+                OffsetProfilo2D profile = new OffsetProfilo2D();
+                profile.MethodB(shared);
+                ClassAq copy = new ClassAq();
+                copy.AppendCopies(cuts);
+                profile.MethodA(cuts, new List<int>(segments), pieces, true, true);
+                profile.MethodA(copy, new List<int>(segments), pieces, true, false);
+            }
+            ClassV near = new ClassV();
+            ClassV far = new ClassV();
+            foreach (ClassO_List_LineArco piece in pieces)
+            {
+                if (piece.Count > 0)
+                {
+                    (MethodB(piece, contour, distance) ? near : far).Add(piece);
+                }
+            }
+            MethodB(far, kept);
+            MethodB(near, dropped);
+        }
+
+        /// <summary>Unisce i pezzi testa con coda; gli anelli che si chiudono vanno in loops.</summary>
+        private static void MethodB(ClassV pieces, ClassV loops)
+        {
+            while (pieces.Count > 0)
+            {
+                ClassO_List_LineArco chain = pieces.TakeAt(pieces.Count - 1);
+                bool grown = true;
+                while (grown && chain[chain.Count - 1].GetLastPoint().MethodC(chain[0].GetFirstPoint()) > ClassAtAs.MethodA())
+                {
+                    grown = false;
+                    for (int i = 0; i < pieces.Count && !grown; i++)
+                    {
+                        if (pieces[i][0].GetFirstPoint().MethodC(chain[chain.Count - 1].GetLastPoint()) <= ClassAtAs.MethodA())
+                        {
+                            chain.AggiungiElementiLineaArco(pieces.TakeAt(i));
+                            grown = true;
+                        }
+                    }
+                }
+                if (!grown)
+                {
+                    continue;
+                }
+                loops.Add(chain);
             }
         }
 
-        /// <summary>Vero se l'anello passa più vicino di distance al contorno (provato nei punti medi).</summary>
+        /// <summary>
+        /// Vero se l'anello passa più vicino di distance al contorno, provato negli inizi e nei punti
+        /// medi dei segmenti (di tutti o, per anelli e contorni lunghi, di una parte a passo fisso).
+        /// </summary>
         private static bool MethodB(ClassO_List_LineArco loop, OffsetProfilo2D contour, double distance)
         {
-            int step = Math.Max(1, loop.Count / 32);
+            int samples = Math.Max(32, 100000 / Math.Max(1, contour.GetListaLineaArco().Count));
+            int step = Math.Max(1, loop.Count / samples);
             for (int i = 0; i < loop.Count; i += step)
             {
-                PuntoDueD middle = MethodB(loop[i]);
-                double nearest = double.MaxValue;
-                for (int j = 0; j < contour.GetListaLineaArco().Count; j++)
+                foreach (PuntoDueD point in new[] { loop[i].GetFirstPoint(), MethodB(loop[i]) })
                 {
-                    nearest = Math.Min(nearest, contour.GetListaLineaArco()[j].MethodC(middle));
-                }
-                if (nearest < distance - ClassAtAs.MethodA())
-                {
-                    return true;
+                    double nearest = double.MaxValue;
+                    for (int j = 0; j < contour.GetListaLineaArco().Count; j++)
+                    {
+                        nearest = Math.Min(nearest, contour.GetListaLineaArco()[j].MethodC(point));
+                    }
+                    if (nearest < distance - ClassAtAs.MethodA())
+                    {
+                        return true;
+                    }
                 }
             }
             return false;
