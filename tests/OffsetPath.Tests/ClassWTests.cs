@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AnotherPackage;
 using OffsetPath;
 using Xunit;
 
@@ -21,39 +22,185 @@ namespace OffsetPath.Tests
             return new ClassN(points, true);
         }
 
-        private static ClassN Square(double size) => Polygon(0, 0, size, 0, size, size, 0, size);
+        private static ClassN Square(double min, double max) => Polygon(min, min, max, min, max, max, min, max);
+
+        // The notch (40..60 wide, from y = 20 up) leaves arms 40 wide over a base 20 thick.
+        private static ClassN UShape() => Polygon(0, 0, 100, 0, 100, 100, 60, 100, 60, 20, 40, 20, 40, 100, 0, 100);
+
+        /// <summary>A circle of four quarter arcs about the origin, counterclockwise.</summary>
+        private static ClassN Circle(double radius)
+        {
+            ClassO_List_LineArco arcs = new ClassO_List_LineArco();
+            for (int i = 0; i < 4; i++)
+            {
+                PuntoDueD start = new PuntoDueD(radius * Math.Cos(i * Math.PI / 2), radius * Math.Sin(i * Math.PI / 2));
+                PuntoDueD end = new PuntoDueD(radius * Math.Cos((i + 1) * Math.PI / 2), radius * Math.Sin((i + 1) * Math.PI / 2));
+                // Centre on the left of the chord, points on its right: counterclockwise about it.
+                arcs.Add(new ForseArco2ClassQ(start, end, radius, false, true));
+            }
+            OffsetProfilo2D profile = new OffsetProfilo2D();
+            profile.MethodB(arcs);
+            return new ClassN(profile);
+        }
 
         private static double Area(OffsetProfilo2D profile) => Math.Abs(ClassAtAs.MethodB(profile.GetListaLineaArco()));
 
-        private static void AssertBox(OffsetProfilo2D profile, double minX, double minY, double maxX, double maxY)
+        private static double Width(OffsetProfilo2D profile) => profile.GetEnvelope().Width();
+
+        private static void AssertBox(OffsetProfilo2D profile, double min, double max)
         {
             ClassAb box = profile.GetEnvelope();
-            Assert.Equal(minX, box.GetEndX(), 3);
-            Assert.Equal(maxY, box.GetEndY(), 3);
-            Assert.Equal(maxX, box.GetStartX(), 3);
-            Assert.Equal(minY, box.GetStartY(), 3);
+            Assert.Equal(min, box.GetEndX(), 3);
+            Assert.Equal(min, box.GetStartY(), 3);
+            Assert.Equal(max, box.GetStartX(), 3);
+            Assert.Equal(max, box.GetEndY(), 3);
+        }
+
+        /// <summary>Least distance of the contour's vertices and midpoints from the profile.</summary>
+        private static double Nearest(OffsetProfilo2D contour, OffsetProfilo2D profile)
+        {
+            double nearest = double.MaxValue;
+            foreach (ClasseBaseLineaArcoClassAf segment in contour.GetListaLineaArco())
+            {
+                PuntoDueD middle = segment is ForseArco2ClassQ ? ((ForseArco2ClassQ)segment).MethodA(0.5) : ((ForseLineaClassA)segment).GetMidPoint();
+                foreach (ClasseBaseLineaArcoClassAf side in profile.GetListaLineaArco())
+                {
+                    nearest = Math.Min(nearest, Math.Min(side.MethodC(middle), side.MethodC(segment.GetFirstPoint())));
+                }
+            }
+            return nearest;
         }
 
         [Fact]
-        public void SquareInwardAndOutward()
+        public void SquareInwardOutwardAndNoFrame()
         {
-            ContenitoreLivello inner = new ContenitoreLivello();
-            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(100)), -10, Angle, inner));
-            PolygonalShape shape = Assert.Single(inner);
-            Assert.IsType<ClassC>(shape);
-            Assert.Equal(6400, Area(shape.GetExternPolygon()), 3);
-            AssertBox(shape.GetExternPolygon(), 10, 10, 90, 90);
+            // Either orientation gives the same 80x80 square.
+            foreach (ClassN square in new[] { Square(0, 100), Polygon(0, 0, 0, 100, 100, 100, 100, 0) })
+            {
+                ContenitoreLivello inner = new ContenitoreLivello();
+                Assert.True(OffsetPathMainClass.Elaborate(new ClassC(square), -10, Angle, inner));
+                PolygonalShape shape = Assert.Single(inner);
+                Assert.IsType<ClassC>(shape);
+                Assert.Equal(6400, Area(shape.GetExternPolygon()), 3);
+                AssertBox(shape.GetExternPolygon(), 10, 90);
+            }
 
-            // Outward, the frame's shape comes back with the grown square as its hole.
+            // Outward, the frame's shape comes back with the grown square, sharp, as its hole.
             ContenitoreLivello outer = new ContenitoreLivello();
-            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(100)), 10, Angle, outer));
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, Angle, outer));
             OffsetProfilo2D grown = Assert.Single(outer).GetHolesProfileAt(0);
             Assert.Equal(4, grown.GetListaLineaArco().Count);
             Assert.Equal(14400, Area(grown), 1);
-            AssertBox(grown, -10, -10, 110, 110);
+            AssertBox(grown, -10, 110);
 
-            // Angle 0: no frame can be built.
-            Assert.False(OffsetPathMainClass.Elaborate(new ClassC(Square(100)), 10, 0, new ContenitoreLivello()));
+            // Angle 0: no frame can be built. An empty profile cannot be offset.
+            Assert.False(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, 0, new ContenitoreLivello()));
+            Assert.False(OffsetPathMainClass.Elaborate(new ClassC(new ClassN()), -10, Angle, new ContenitoreLivello()));
+        }
+
+        [Fact]
+        public void SharpApexIsChamfered()
+        {
+            double angle = -4;
+            ClassW.AggiustaAngolo(ref angle);
+            Assert.Equal(Math.PI, angle);
+
+            // Isosceles, 30 degrees at the apex (0, 100), 75 at the base corners.
+            double half = 100 * Math.Tan(Math.PI / 12);
+            ClassN triangle = Polygon(-half, 0, half, 0, 0, 100);
+            ContenitoreLivello result = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(triangle), 5, Math.PI / 4, result));
+            OffsetProfilo2D grown = Assert.Single(result).GetHolesProfileAt(0);
+            Assert.Equal(4, grown.GetListaLineaArco().Count);
+            Assert.True(Nearest(grown, triangle) >= 5 - 1e-3);
+            // The chamfer is square to the apex bisector, 5 above the apex; the base stays sharp.
+            ClassAb box = grown.GetEnvelope();
+            Assert.Equal(105, box.GetEndY(), 3);
+            Assert.Equal(-5, box.GetStartY(), 3);
+            Assert.Equal(2, grown.GetListaLineaArco().Count(s => Math.Abs(s.GetFirstPoint().Y - 105) < 1e-3));
+        }
+
+        [Fact]
+        public void CircleOfArcsKeepsItsCentre()
+        {
+            foreach (double distance in new[] { 10.0, -10.0 })
+            {
+                List<ContenitoreLivello> levels = new List<ContenitoreLivello>();
+                Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Circle(50)), distance, 1, Angle, levels));
+                OffsetProfilo2D circle = Assert.Single(Assert.Single(levels)).GetExternPolygon();
+                double radius = 50 + distance;
+                Assert.All(circle.GetListaLineaArco(), s => Assert.Equal(radius, Assert.IsType<ForseArco2ClassQ>(s).Radius, 6));
+                Assert.Equal(Math.PI * radius * radius, Area(circle), 3);
+                AssertBox(circle, -radius, radius);
+            }
+        }
+
+        [Fact]
+        public void HoleGrowsAndNarrowPartsSplit()
+        {
+            ClassC holed = new ClassC(Square(0, 100));
+            holed.MethodA1(Square(40, 60));
+            ContenitoreLivello result = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(holed, -10, Angle, result));
+            PolygonalShape shape = Assert.Single(result);
+            AssertBox(shape.GetExternPolygon(), 10, 90);
+            Assert.Equal(1, shape.holesCount());
+            AssertBox(shape.GetHolesProfileAt(0), 30, 70);
+
+            // The base of the U is thinner than twice the distance: two arms 10x70 are left, and
+            // the overlap under the notch comes back as an interruption path.
+            ContenitoreLivello arms = new ContenitoreLivello();
+            ContenitoreLivello interruptions = new ContenitoreLivello();
+            Dictionary<ForseLineaClassA, IList<ClassN>> broken = new Dictionary<ForseLineaClassA, IList<ClassN>>();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(UShape()), -15, Angle, arms, broken, interruptions));
+            Assert.Equal(2, arms.Count);
+            Assert.All(arms, a => Assert.Equal(700, Area(a.GetExternPolygon()), 3));
+            Assert.Equal(new[] { 15.0, 75.0 }, arms.Select(a => Math.Round(a.GetExternPolygon().GetEnvelope().GetEndX(), 6)).OrderBy(x => x));
+            Assert.Equal(500, Area(Assert.Single(interruptions).GetExternPolygon()), 3);
+            Assert.NotEmpty(broken);
+
+            ContenitoreLivello only = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(UShape()), -15, Angle, only));
+            Assert.Equal(2, only.Count);
+        }
+
+        [Fact]
+        public void LevelsGoOnUntilEmptyOrCount()
+        {
+            List<ContenitoreLivello> levels = new List<ContenitoreLivello>();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), -10, 0, Angle, levels));
+            Assert.Equal(new[] { 80.0, 60, 40, 20 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 6)));
+
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), -10, 2, Angle, levels));
+            Assert.Equal(new[] { 80.0, 60 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 6)));
+
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, 2, Angle, levels));
+            Assert.Equal(new[] { 120.0, 140 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 3)));
+        }
+
+        [Fact]
+        public void BrokenBorderKeysAreTheSides()
+        {
+            ClassC square = new ClassC(Square(0, 100));
+            Dictionary<ForseLineaClassA, IList<ClassN>> broken = new Dictionary<ForseLineaClassA, IList<ClassN>>();
+            Assert.True(OffsetPathMainClass.Elaborate(square, -10, Angle, broken));
+            Assert.Equal(4, broken.Count);
+            Assert.All(broken.Keys, k => Assert.Contains(k, square.GetExternPolygon().GetListaLineaArco()));
+            foreach (KeyValuePair<ForseLineaClassA, IList<ClassN>> side in broken)
+            {
+                ClasseBaseLineaArcoClassAf piece = Assert.Single(Assert.Single(side.Value).GetListaLineaArco());
+                Assert.Equal(80, piece.GetLength(), 6);
+                Assert.Equal(10, side.Key.DistanceToPoint(((ForseLineaClassA)piece).GetMidPoint()), 6);
+            }
+
+            // Outward through the frame: only the square's own sides, 120 long; the frame's border
+            // gives no pieces and no interruption paths.
+            broken.Clear();
+            ContenitoreLivello interruptions = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, Angle, null, broken, interruptions));
+            Assert.Equal(4, broken.Count);
+            Assert.All(broken.Values, pieces => Assert.Equal(120, Assert.Single(pieces).TotalLength(), 3));
+            Assert.Empty(interruptions);
         }
     }
 }
