@@ -193,7 +193,19 @@ namespace AnotherPackage
                     }
                 }
             }
-            ClassAtAs.MethodA(shapes, holes);
+            // Each grown hole cuts every shape it meets (each shape once, its pieces not again).
+            foreach (OffsetProfilo2D hole in holes)
+            {
+                for (int s = shapes.Count - 1; s >= 0; s--)
+                {
+                    List<PolygonalShape> pieces = new List<PolygonalShape>();
+                    if (ClassAtAs.MethodA(shapes[s], hole, pieces) && pieces.Count > 0)
+                    {
+                        shapes.RemoveAt(s);
+                        shapes.InsertRange(s, pieces);
+                    }
+                }
+            }
             if (result != null)
             {
                 for (int s = 0; s < shapes.Count; s++)
@@ -203,7 +215,7 @@ namespace AnotherPackage
             }
             if (broken != null)
             {
-                MethodA(shapes, keys, frameKeys, raw, rawTags, broken);
+                MethodA(shapes, keys, frameKeys, raw, rawTags, Math.Max(ClassAtAs.MethodA(), distance * 1e-3), broken);
             }
             return true;
         }
@@ -566,60 +578,95 @@ namespace AnotherPackage
             {
                 if (piece.Count > 0)
                 {
-                    (MethodB(piece, contour, distance) ? near : far).Add(piece);
+                    (MethodB(piece, contour, distance, Math.Max(3, 64 / pieces.Count)) ? near : far).Add(piece);
                 }
             }
             MethodB(far, kept);
             MethodB(near, dropped);
         }
 
-        /// <summary>Unisce i pezzi testa con coda; gli anelli che si chiudono vanno in loops.</summary>
+        /// <summary>
+        /// Unisce i pezzi testa con coda (cercando gli inizi in ordine di X); gli anelli che si
+        /// chiudono vanno in loops.
+        /// </summary>
         private static void MethodB(ClassV pieces, ClassV loops)
         {
-            while (pieces.Count > 0)
+            double tolerance = ClassAtAs.MethodA();
+            int count = pieces.Count;
+            PuntoDueD[] starts = new PuntoDueD[count];
+            int[] order = new int[count];
+            double[] xs = new double[count];
+            for (int i = 0; i < count; i++)
             {
-                ClassO_List_LineArco chain = pieces.TakeAt(pieces.Count - 1);
-                bool grown = true;
-                while (grown && chain[chain.Count - 1].GetLastPoint().MethodC(chain[0].GetFirstPoint()) > ClassAtAs.MethodA())
-                {
-                    grown = false;
-                    for (int i = 0; i < pieces.Count && !grown; i++)
-                    {
-                        if (pieces[i][0].GetFirstPoint().MethodC(chain[chain.Count - 1].GetLastPoint()) <= ClassAtAs.MethodA())
-                        {
-                            chain.AggiungiElementiLineaArco(pieces.TakeAt(i));
-                            grown = true;
-                        }
-                    }
-                }
-                if (!grown)
+                starts[i] = pieces[i][0].GetFirstPoint();
+                order[i] = i;
+                xs[i] = starts[i].X;
+            }
+            Array.Sort(xs, order);
+            bool[] used = new bool[count];
+            for (int p = 0; p < count; p++)
+            {
+                if (used[p])
                 {
                     continue;
                 }
-                loops.Add(chain);
+                used[p] = true;
+                ClassO_List_LineArco chain = pieces[p];
+                PuntoDueD tail = chain[chain.Count - 1].GetLastPoint();
+                while (tail.MethodC(starts[p]) > tolerance)
+                {
+                    int low = Array.BinarySearch(xs, tail.X - tolerance);
+                    low = low < 0 ? ~low : low;
+                    while (low > 0 && xs[low - 1] >= tail.X - tolerance)
+                    {
+                        low--;
+                    }
+                    int next = -1;
+                    for (int i = low; i < count && xs[i] <= tail.X + tolerance && next < 0; i++)
+                    {
+                        if (!used[order[i]] && starts[order[i]].MethodC(tail) <= tolerance)
+                        {
+                            next = order[i];
+                        }
+                    }
+                    if (next < 0)
+                    {
+                        chain = null;
+                        break;
+                    }
+                    used[next] = true;
+                    chain.AggiungiElementiLineaArco(pieces[next]);
+                    tail = chain[chain.Count - 1].GetLastPoint();
+                }
+                if (chain != null)
+                {
+                    loops.Add(chain);
+                }
             }
+            pieces.Clear();
         }
 
         /// <summary>
-        /// Vero se l'anello passa più vicino di distance al contorno, provato negli inizi e nei punti
-        /// medi dei segmenti (di tutti o, per anelli e contorni lunghi, di una parte a passo fisso).
+        /// Vero se il pezzo passa più vicino di distance al contorno, provato nell'inizio e nel punto
+        /// medio di al più samples suoi segmenti, a passo fisso.
         /// </summary>
-        private static bool MethodB(ClassO_List_LineArco loop, OffsetProfilo2D contour, double distance)
+        private static bool MethodB(ClassO_List_LineArco loop, OffsetProfilo2D contour, double distance, int samples)
         {
-            int samples = Math.Max(32, 100000 / Math.Max(1, contour.GetListaLineaArco().Count));
+            double limit = distance - ClassAtAs.MethodA();
+            ClassO_List_LineArco segments = contour.GetListaLineaArco();
+            bool boxes = contour.GetEnvelopes().Count == segments.Count;
             int step = Math.Max(1, loop.Count / samples);
-            for (int i = 0; i < loop.Count; i += step)
+            for (int i = step / 2; i < loop.Count; i += step)
             {
                 foreach (PuntoDueD point in new[] { loop[i].GetFirstPoint(), MethodB(loop[i]) })
                 {
-                    double nearest = double.MaxValue;
-                    for (int j = 0; j < contour.GetListaLineaArco().Count; j++)
+                    for (int j = 0; j < segments.Count; j++)
                     {
-                        nearest = Math.Min(nearest, contour.GetListaLineaArco()[j].MethodC(point));
-                    }
-                    if (nearest < distance - ClassAtAs.MethodA())
-                    {
-                        return true;
+                        // A box farther than the limit holds no nearer point.
+                        if ((!boxes || contour.GetEnvelopes()[j].MethodC(point) < limit) && segments[j].MethodC(point) < limit)
+                        {
+                            return true;
+                        }
                     }
                 }
             }
@@ -634,10 +681,11 @@ namespace AnotherPackage
 
         /// <summary>
         /// Bordo spezzato: ogni contorno delle forme diviso dove cambia il segmento d'origine (il
-        /// pezzo grezzo più vicino al punto medio); chiave il segmento (la corda per un arco).
+        /// pezzo grezzo più vicino al punto medio, o uno dei seguenti entro tolerance); chiave il
+        /// segmento (la corda per un arco).
         /// I pezzi del bordo esterno della cornice (chiavi sotto frameKeys) sono saltati.
         /// </summary>
-        private static void MethodA(ContenitoreLivello shapes, List<ForseLineaClassA> keys, int frameKeys, List<ClasseBaseLineaArcoClassAf> raw, List<int> rawTags, Dictionary<ForseLineaClassA, IList<ClassN>> broken)
+        private static void MethodA(ContenitoreLivello shapes, List<ForseLineaClassA> keys, int frameKeys, List<ClasseBaseLineaArcoClassAf> raw, List<int> rawTags, double tolerance, Dictionary<ForseLineaClassA, IList<ClassN>> broken)
         {
             List<ClassAb> boxes = new List<ClassAb>();
             for (int r = 0; r < raw.Count; r++)
@@ -651,12 +699,22 @@ namespace AnotherPackage
                 {
                     ClassO_List_LineArco segments = (c < 0 ? shape.GetExternPolygon() : shape.GetHolesProfileAt(c)).GetListaLineaArco();
                     List<int> tags = new List<int>();
+                    int last = 0;
                     for (int i = 0; i < segments.Count; i++)
                     {
                         PuntoDueD middle = MethodB(segments[i]);
+                        int found = -1;
+                        // Pieces follow the raw contour, so its next few pieces are tried first.
+                        for (int step = 0; step < 5 && found < 0; step++)
+                        {
+                            int r = (last + (step % 2 == 0 ? step / 2 : -(step + 1) / 2) + raw.Count) % raw.Count;
+                            if (raw[r].MethodC(middle) <= tolerance)
+                            {
+                                found = r;
+                            }
+                        }
                         double best = double.MaxValue;
-                        int tag = 0;
-                        for (int r = 0; r < raw.Count; r++)
+                        for (int r = 0; r < raw.Count && found < 0; r++)
                         {
                             if (boxes[r].MethodC(middle) < best)
                             {
@@ -664,11 +722,12 @@ namespace AnotherPackage
                                 if (d < best)
                                 {
                                     best = d;
-                                    tag = rawTags[r];
+                                    last = r;
                                 }
                             }
                         }
-                        tags.Add(tag);
+                        last = found < 0 ? last : found;
+                        tags.Add(rawTags[last]);
                     }
                     // Start at a change of source, so no piece wraps past the end of the list.
                     int begin = 0;

@@ -159,9 +159,13 @@ namespace OffsetPath.Tests
             Assert.Equal(500, Area(Assert.Single(interruptions).GetExternPolygon()), 3);
             Assert.NotEmpty(broken);
 
-            ContenitoreLivello only = new ContenitoreLivello();
-            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(UShape()), -15, Angle, only));
-            Assert.Equal(2, only.Count);
+            // A wide hole in the base grows into both arms and cuts each of them.
+            ClassC withHole = new ClassC(UShape());
+            withHole.MethodA1(Polygon(30, 8, 70, 8, 70, 12, 30, 12));
+            ContenitoreLivello cut = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(withHole, -15, Angle, cut));
+            Assert.Equal(2, cut.Count);
+            Assert.All(cut, a => Assert.Equal(580, Area(a.GetExternPolygon()), 2));
         }
 
         [Fact]
@@ -176,6 +180,13 @@ namespace OffsetPath.Tests
 
             Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, 2, Angle, levels));
             Assert.Equal(new[] { 120.0, 140 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 3)));
+
+            // A ring 30 wide: at 20 the grown hole swallows the shrunk outline, so one level.
+            ClassC ring = new ClassC(Square(0, 100));
+            ring.MethodA1(Square(30, 70));
+            Assert.True(OffsetPathMainClass.Elaborate(ring, -10, 0, Angle, levels));
+            PolygonalShape first = Assert.Single(Assert.Single(levels));
+            AssertBox(first.GetHolesProfileAt(0), 20, 80);
         }
 
         [Fact]
