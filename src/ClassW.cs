@@ -97,9 +97,12 @@ namespace AnotherPackage
 
         /// <summary>
         /// Il calcolo: ogni contorno (l'esterno antiorario, i fori orari, materiale a sinistra) è
-        /// spostato a sinistra di distance, gli angoli raccordati, il contorno grezzo diviso nei
-        /// suoi anelli; restano quelli orientati come il contorno (o isole dei fori) e non più vicini
-        /// di distance al contorno. I fori cresciuti tagliano poi le forme dell'esterno.
+        /// spostato a sinistra di distance e gli angoli raccordati; il contorno grezzo è diviso dove
+        /// si incrocia, i pezzi più vicini di distance al contorno sono scartati e il resto riunito in
+        /// anelli; restano quelli orientati come il contorno (o, per un foro, le isole che chiude).
+        /// I fori cresciuti tagliano poi le forme dell'esterno. Gli anelli scartati sono i percorsi
+        /// d'interruzione; i pezzi del bordo della cornice (isFrame) non vanno in uscita che come
+        /// forma.
         /// </summary>
         private static bool Elaborate(List<OffsetProfilo2D> contours, double distance, double angle, bool isFrame, ContenitoreLivello result, Dictionary<ForseLineaClassA, IList<ClassN>> broken, ContenitoreLivello interruptions)
         {
@@ -229,9 +232,9 @@ namespace AnotherPackage
         }
 
         /// <summary>
-        /// Contorno grezzo: ogni segmento spostato a sinistra di distance (gli archi che spariscono
-        /// sono saltati), unito al successivo; raw e rawTags ricevono i pezzi con il loro segmento
-        /// d'origine.
+        /// Contorno grezzo: ogni segmento spostato a sinistra di distance (un arco che sparisce è
+        /// saltato e i vicini girano attorno ai suoi estremi), unito al successivo; raw e rawTags
+        /// ricevono i pezzi con il loro segmento d'origine.
         /// </summary>
         private static ClassO_List_LineArco MethodA(ClassO_List_LineArco loop, List<int> tags, double distance, double angle, List<ClasseBaseLineaArcoClassAf> raw, List<int> rawTags)
         {
@@ -574,11 +577,12 @@ namespace AnotherPackage
             }
             ClassV near = new ClassV();
             ClassV far = new ClassV();
+            SegmentIndex index = new SegmentIndex(contour, distance);
             foreach (ClassO_List_LineArco piece in pieces)
             {
                 if (piece.Count > 0)
                 {
-                    (MethodB(piece, contour, distance, Math.Max(3, 64 / pieces.Count)) ? near : far).Add(piece);
+                    (MethodB(piece, index, distance, Math.Max(3, 64 / pieces.Count)) ? near : far).Add(piece);
                 }
             }
             MethodB(far, kept);
@@ -647,30 +651,114 @@ namespace AnotherPackage
         }
 
         /// <summary>
-        /// Vero se il pezzo passa più vicino di distance al contorno, provato nell'inizio e nel punto
-        /// medio di al più samples suoi segmenti, a passo fisso.
+        /// Vero se il pezzo passa più vicino di distance al contorno (segments), provato nell'inizio
+        /// e nel punto medio di al più samples suoi segmenti, a passo fisso.
         /// </summary>
-        private static bool MethodB(ClassO_List_LineArco loop, OffsetProfilo2D contour, double distance, int samples)
+        private static bool MethodB(ClassO_List_LineArco loop, SegmentIndex segments, double distance, int samples)
         {
             double limit = distance - ClassAtAs.MethodA();
-            ClassO_List_LineArco segments = contour.GetListaLineaArco();
-            bool boxes = contour.GetEnvelopes().Count == segments.Count;
             int step = Math.Max(1, loop.Count / samples);
             for (int i = step / 2; i < loop.Count; i += step)
             {
-                foreach (PuntoDueD point in new[] { loop[i].GetFirstPoint(), MethodB(loop[i]) })
+                if (segments.Near(loop[i].GetFirstPoint(), limit) || segments.Near(MethodB(loop[i]), limit))
                 {
-                    for (int j = 0; j < segments.Count; j++)
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// I segmenti di un contorno in una griglia di celle (lato un quarto della distanza), per
+        /// cercare quelli vicini a un punto cella per cella, dalle più vicine.
+        /// </summary>
+        private sealed class SegmentIndex
+        {
+            private readonly ClassO_List_LineArco segments;
+            private readonly ClassAb[] boxes;
+            private readonly ClassAb bounds;
+            private readonly double size;
+            private readonly int columns;
+            private readonly int rows;
+            private readonly List<int>[] cells;
+
+            public SegmentIndex(OffsetProfilo2D contour, double distance)
+            {
+                this.segments = contour.GetListaLineaArco();
+                this.boxes = new ClassAb[this.segments.Count];
+                for (int j = 0; j < this.segments.Count; j++)
+                {
+                    this.boxes[j] = new ClassAb();
+                    this.segments[j].CopyTo(this.boxes[j]);
+                    if (j == 0)
                     {
-                        // A box farther than the limit holds no nearer point.
-                        if ((!boxes || contour.GetEnvelopes()[j].MethodC(point) < limit) && segments[j].MethodC(point) < limit)
+                        this.bounds = new ClassAb(this.boxes[0]);
+                    }
+                    this.bounds.ExpandTo(this.boxes[j]);
+                }
+                this.size = Math.Max(distance / 4.0, Math.Max(this.bounds.Width(), this.bounds.Height()) / 256.0);
+                this.size = this.size > 0.0 ? this.size : 1.0;
+                this.columns = (int)(this.bounds.Width() / this.size) + 1;
+                this.rows = (int)(this.bounds.Height() / this.size) + 1;
+                this.cells = new List<int>[this.columns * this.rows];
+                for (int j = 0; j < this.segments.Count; j++)
+                {
+                    for (int x = this.Column(this.boxes[j].GetEndX()); x <= this.Column(this.boxes[j].GetStartX()); x++)
+                    {
+                        for (int y = this.Row(this.boxes[j].GetStartY()); y <= this.Row(this.boxes[j].GetEndY()); y++)
                         {
-                            return true;
+                            List<int> cell = this.cells[y * this.columns + x] ?? (this.cells[y * this.columns + x] = new List<int>());
+                            cell.Add(j);
                         }
                     }
                 }
             }
-            return false;
+
+            private int Column(double x)
+            {
+                return Math.Min(this.columns - 1, Math.Max(0, (int)Math.Floor((x - this.bounds.GetEndX()) / this.size)));
+            }
+
+            private int Row(double y)
+            {
+                return Math.Min(this.rows - 1, Math.Max(0, (int)Math.Floor((y - this.bounds.GetStartY()) / this.size)));
+            }
+
+            /// <summary>Vero se un segmento passa più vicino di limit al punto.</summary>
+            public bool Near(PuntoDueD point, double limit)
+            {
+                if (this.segments.Count == 0 || this.bounds.MethodC(point) >= limit)
+                {
+                    return false;
+                }
+                int px = (int)Math.Floor((point.X - this.bounds.GetEndX()) / this.size);
+                int py = (int)Math.Floor((point.Y - this.bounds.GetStartY()) / this.size);
+                // Ring r holds the cells r steps away; beyond (r - 1) cells nothing is nearer.
+                for (int r = 0; (r - 1) * this.size < limit; r++)
+                {
+                    for (int dx = -r; dx <= r; dx++)
+                    {
+                        int step = Math.Abs(dx) == r ? 1 : 2 * r;
+                        for (int dy = -r; dy <= r; dy += Math.Max(1, step))
+                        {
+                            int x = px + dx;
+                            int y = py + dy;
+                            if (x < 0 || y < 0 || x >= this.columns || y >= this.rows || this.cells[y * this.columns + x] == null)
+                            {
+                                continue;
+                            }
+                            foreach (int j in this.cells[y * this.columns + x])
+                            {
+                                if (this.boxes[j].MethodC(point) < limit && this.segments[j].MethodC(point) < limit)
+                                {
+                                    return true;
+                                }
+                            }
+                        }
+                    }
+                }
+                return false;
+            }
         }
 
         private static PuntoDueD MethodB(ClasseBaseLineaArcoClassAf segment)
