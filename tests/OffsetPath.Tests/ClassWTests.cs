@@ -133,6 +133,13 @@ namespace OffsetPath.Tests
                 Assert.Equal(Math.PI * radius * radius, Area(circle), 3);
                 AssertBox(circle, -radius, radius);
             }
+
+            // Broken border: an arc's key is its chord.
+            ClassN source = Circle(50);
+            Dictionary<ForseLineaClassA, IList<ClassN>> broken = new Dictionary<ForseLineaClassA, IList<ClassN>>();
+            Assert.True(OffsetPathMainClass.Elaborate(source, -10, Angle, broken));
+            Assert.Equal(source.GetListaLineaArco().Select(s => ((ForseArco2ClassQ)s).GetLinea()), broken.Keys.OrderBy(k => source.GetListaLineaArco().FindIndex(s => ((ForseArco2ClassQ)s).GetLinea() == k)));
+            Assert.All(broken.Values, pieces => Assert.Equal(40 * Math.PI / 2, Assert.Single(pieces).TotalLength(), 6));
         }
 
         [Fact]
