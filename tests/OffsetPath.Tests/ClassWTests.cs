@@ -118,6 +118,12 @@ namespace OffsetPath.Tests
             Assert.Equal(105, box.GetEndY(), 3);
             Assert.Equal(-5, box.GetStartY(), 3);
             Assert.Equal(2, grown.GetListaLineaArco().Count(s => Math.Abs(s.GetFirstPoint().Y - 105) < 1e-3));
+
+            // Broken border: the chamfer goes with the side before it, so three keys and one
+            // piece of two segments.
+            Dictionary<ForseLineaClassA, IList<ClassN>> broken = new Dictionary<ForseLineaClassA, IList<ClassN>>();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(triangle), 5, Math.PI / 4, broken));
+            Assert.Equal(new[] { 1, 1, 2 }, broken.Values.Select(p => Assert.Single(p).GetListaLineaArco().Count).OrderBy(n => n));
         }
 
         [Fact]
