@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AnotherPackage;
+using OffsetPath;
+using Xunit;
+
+namespace OffsetPath.Tests
+{
+    /// <summary>ClassW through OffsetPathMainClass.Elaborate, as Form2 calls it.</summary>
+    public class ClassWTests
+    {
+        private const double Angle = Math.PI / 12;
+
+        private static ClassN Polygon(params double[] xy)
+        {
+            List<PuntoDueD> points = new List<PuntoDueD>();
+            for (int i = 0; i < xy.Length; i += 2)
+            {
+                points.Add(new PuntoDueD(xy[i], xy[i + 1]));
+            }
+            return new ClassN(points, true);
+        }
+
+        private static ClassN Square(double min, double max) => Polygon(min, min, max, min, max, max, min, max);
+
+        // The notch (40..60 wide, from y = 20 up) leaves arms 40 wide over a base 20 thick.
+        private static ClassN UShape() => Polygon(0, 0, 100, 0, 100, 100, 60, 100, 60, 20, 40, 20, 40, 100, 0, 100);
+
+        /// <summary>A circle of four quarter arcs about the origin, counterclockwise.</summary>
+        private static ClassN Circle(double radius)
+        {
+            ClassO_List_LineArco arcs = new ClassO_List_LineArco();
+            for (int i = 0; i < 4; i++)
+            {
+                PuntoDueD start = new PuntoDueD(radius * Math.Cos(i * Math.PI / 2), radius * Math.Sin(i * Math.PI / 2));
+                PuntoDueD end = new PuntoDueD(radius * Math.Cos((i + 1) * Math.PI / 2), radius * Math.Sin((i + 1) * Math.PI / 2));
+                // Centre on the left of the chord, points on its right: counterclockwise about it.
+                arcs.Add(new ForseArco2ClassQ(start, end, radius, false, true));
+            }
+            OffsetProfilo2D profile = new OffsetProfilo2D();
+            profile.MethodB(arcs);
+            return new ClassN(profile);
+        }
+
+        private static double Area(OffsetProfilo2D profile) => Math.Abs(ClassAtAs.MethodB(profile.GetListaLineaArco()));
+
+        private static double Width(OffsetProfilo2D profile) => profile.GetEnvelope().Width();
+
+        private static void AssertBox(OffsetProfilo2D profile, double min, double max)
+        {
+            ClassAb box = profile.GetEnvelope();
+            Assert.Equal(min, box.GetEndX(), 3);
+            Assert.Equal(min, box.GetStartY(), 3);
+            Assert.Equal(max, box.GetStartX(), 3);
+            Assert.Equal(max, box.GetEndY(), 3);
+        }
+
+        /// <summary>Least distance of the contour's vertices and midpoints from the profile.</summary>
+        private static double Nearest(OffsetProfilo2D contour, OffsetProfilo2D profile)
+        {
+            double nearest = double.MaxValue;
+            foreach (ClasseBaseLineaArcoClassAf segment in contour.GetListaLineaArco())
+            {
+                PuntoDueD middle = segment is ForseArco2ClassQ ? ((ForseArco2ClassQ)segment).MethodA(0.5) : ((ForseLineaClassA)segment).GetMidPoint();
+                foreach (ClasseBaseLineaArcoClassAf side in profile.GetListaLineaArco())
+                {
+                    nearest = Math.Min(nearest, Math.Min(side.MethodC(middle), side.MethodC(segment.GetFirstPoint())));
+                }
+            }
+            return nearest;
+        }
+
+        [Fact]
+        public void SquareInwardOutwardAndNoFrame()
+        {
+            // Either orientation gives the same 80x80 square.
+            foreach (ClassN square in new[] { Square(0, 100), Polygon(0, 0, 0, 100, 100, 100, 100, 0) })
+            {
+                ContenitoreLivello inner = new ContenitoreLivello();
+                Assert.True(OffsetPathMainClass.Elaborate(new ClassC(square), -10, Angle, inner));
+                PolygonalShape shape = Assert.Single(inner);
+                Assert.IsType<ClassC>(shape);
+                Assert.Equal(6400, Area(shape.GetExternPolygon()), 3);
+                AssertBox(shape.GetExternPolygon(), 10, 90);
+            }
+
+            // Outward, the frame's shape comes back with the grown square, sharp, as its hole.
+            ContenitoreLivello outer = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, Angle, outer));
+            OffsetProfilo2D grown = Assert.Single(outer).GetHolesProfileAt(0);
+            Assert.Equal(4, grown.GetListaLineaArco().Count);
+            Assert.Equal(14400, Area(grown), 1);
+            AssertBox(grown, -10, 110);
+
+            // Angle 0: no frame can be built. An empty profile cannot be offset.
+            Assert.False(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, 0, new ContenitoreLivello()));
+            Assert.False(OffsetPathMainClass.Elaborate(new ClassC(new ClassN()), -10, Angle, new ContenitoreLivello()));
+        }
+
+        [Fact]
+        public void SharpApexIsChamfered()
+        {
+            double angle = -4;
+            ClassW.AggiustaAngolo(ref angle);
+            Assert.Equal(Math.PI, angle);
+
+            // Isosceles, 30 degrees at the apex (0, 100), 75 at the base corners.
+            double half = 100 * Math.Tan(Math.PI / 12);
+            ClassN triangle = Polygon(-half, 0, half, 0, 0, 100);
+            ContenitoreLivello result = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(triangle), 5, Math.PI / 4, result));
+            OffsetProfilo2D grown = Assert.Single(result).GetHolesProfileAt(0);
+            Assert.Equal(4, grown.GetListaLineaArco().Count);
+            Assert.True(Nearest(grown, triangle) >= 5 - 1e-3);
+            // The chamfer is square to the apex bisector, 5 above the apex; the base stays sharp.
+            ClassAb box = grown.GetEnvelope();
+            Assert.Equal(105, box.GetEndY(), 3);
+            Assert.Equal(-5, box.GetStartY(), 3);
+            Assert.Equal(2, grown.GetListaLineaArco().Count(s => Math.Abs(s.GetFirstPoint().Y - 105) < 1e-3));
+
+            // Broken border: the chamfer goes with the side before it, so three keys and one
+            // piece of two segments.
+            Dictionary<ForseLineaClassA, IList<ClassN>> broken = new Dictionary<ForseLineaClassA, IList<ClassN>>();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(triangle), 5, Math.PI / 4, broken));
+            Assert.Equal(new[] { 1, 1, 2 }, broken.Values.Select(p => Assert.Single(p).GetListaLineaArco().Count).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void CircleOfArcsKeepsItsCentre()
+        {
+            foreach (double distance in new[] { 10.0, -10.0 })
+            {
+                List<ContenitoreLivello> levels = new List<ContenitoreLivello>();
+                Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Circle(50)), distance, 1, Angle, levels));
+                OffsetProfilo2D circle = Assert.Single(Assert.Single(levels)).GetExternPolygon();
+                double radius = 50 + distance;
+                Assert.All(circle.GetListaLineaArco(), s => Assert.Equal(radius, Assert.IsType<ForseArco2ClassQ>(s).Radius, 6));
+                Assert.Equal(Math.PI * radius * radius, Area(circle), 3);
+                AssertBox(circle, -radius, radius);
+            }
+
+            // Broken border: an arc's key is its chord.
+            ClassN source = Circle(50);
+            Dictionary<ForseLineaClassA, IList<ClassN>> broken = new Dictionary<ForseLineaClassA, IList<ClassN>>();
+            Assert.True(OffsetPathMainClass.Elaborate(source, -10, Angle, broken));
+            Assert.Equal(source.GetListaLineaArco().Select(s => ((ForseArco2ClassQ)s).GetLinea()), broken.Keys.OrderBy(k => source.GetListaLineaArco().FindIndex(s => ((ForseArco2ClassQ)s).GetLinea() == k)));
+            Assert.All(broken.Values, pieces => Assert.Equal(40 * Math.PI / 2, Assert.Single(pieces).TotalLength(), 6));
+        }
+
+        [Fact]
+        public void HoleGrowsAndNarrowPartsSplit()
+        {
+            ClassC holed = new ClassC(Square(0, 100));
+            holed.MethodA1(Square(40, 60));
+            ContenitoreLivello result = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(holed, -10, Angle, result));
+            PolygonalShape shape = Assert.Single(result);
+            AssertBox(shape.GetExternPolygon(), 10, 90);
+            Assert.Equal(1, shape.holesCount());
+            AssertBox(shape.GetHolesProfileAt(0), 30, 70);
+
+            // The base of the U is thinner than twice the distance: two arms 10x70 are left, and
+            // the overlap under the notch comes back as an interruption path.
+            ContenitoreLivello arms = new ContenitoreLivello();
+            ContenitoreLivello interruptions = new ContenitoreLivello();
+            Dictionary<ForseLineaClassA, IList<ClassN>> broken = new Dictionary<ForseLineaClassA, IList<ClassN>>();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(UShape()), -15, Angle, arms, broken, interruptions));
+            Assert.Equal(2, arms.Count);
+            Assert.All(arms, a => Assert.Equal(700, Area(a.GetExternPolygon()), 3));
+            Assert.Equal(new[] { 15.0, 75.0 }, arms.Select(a => Math.Round(a.GetExternPolygon().GetEnvelope().GetEndX(), 6)).OrderBy(x => x));
+            Assert.Equal(500, Area(Assert.Single(interruptions).GetExternPolygon()), 3);
+            Assert.NotEmpty(broken);
+
+            // A wide hole in the base grows into both arms and cuts each of them.
+            ClassC withHole = new ClassC(UShape());
+            withHole.MethodA1(Polygon(30, 8, 70, 8, 70, 12, 30, 12));
+            ContenitoreLivello cut = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(withHole, -15, Angle, cut));
+            Assert.Equal(2, cut.Count);
+            Assert.All(cut, a => Assert.Equal(580, Area(a.GetExternPolygon()), 2));
+        }
+
+        [Fact]
+        public void LevelsGoOnUntilEmptyOrCount()
+        {
+            List<ContenitoreLivello> levels = new List<ContenitoreLivello>();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), -10, 0, Angle, levels));
+            Assert.Equal(new[] { 80.0, 60, 40, 20 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 6)));
+
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), -10, 2, Angle, levels));
+            Assert.Equal(new[] { 80.0, 60 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 6)));
+
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, 2, Angle, levels));
+            Assert.Equal(new[] { 120.0, 140 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 3)));
+
+            // A ring 30 wide: at 20 the grown hole swallows the shrunk outline, so one level.
+            ClassC ring = new ClassC(Square(0, 100));
+            ring.MethodA1(Square(30, 70));
+            Assert.True(OffsetPathMainClass.Elaborate(ring, -10, 0, Angle, levels));
+            PolygonalShape first = Assert.Single(Assert.Single(levels));
+            AssertBox(first.GetHolesProfileAt(0), 20, 80);
+        }
+
+        [Fact]
+        public void BrokenBorderKeysAreTheSides()
+        {
+            ClassC square = new ClassC(Square(0, 100));
+            Dictionary<ForseLineaClassA, IList<ClassN>> broken = new Dictionary<ForseLineaClassA, IList<ClassN>>();
+            Assert.True(OffsetPathMainClass.Elaborate(square, -10, Angle, broken));
+            Assert.Equal(4, broken.Count);
+            Assert.All(broken.Keys, k => Assert.Contains(k, square.GetExternPolygon().GetListaLineaArco()));
+            foreach (KeyValuePair<ForseLineaClassA, IList<ClassN>> side in broken)
+            {
+                ClasseBaseLineaArcoClassAf piece = Assert.Single(Assert.Single(side.Value).GetListaLineaArco());
+                Assert.Equal(80, piece.GetLength(), 6);
+                Assert.Equal(10, side.Key.DistanceToPoint(((ForseLineaClassA)piece).GetMidPoint()), 6);
+            }
+
+            // Outward through the frame: only the square's own sides, 120 long; the frame's border
+            // gives no pieces and no interruption paths.
+            broken.Clear();
+            ContenitoreLivello interruptions = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, Angle, null, broken, interruptions));
+            Assert.Equal(4, broken.Count);
+            Assert.All(broken.Values, pieces => Assert.Equal(120, Assert.Single(pieces).TotalLength(), 3));
+            Assert.Empty(interruptions);
+        }
+    }
+}
