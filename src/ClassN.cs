@@ -16,10 +16,10 @@ namespace OffsetPath
         {
         }
 
-        /// <summary>La spezzata per i punti; chiusa, con il lato dall'ultimo al primo.</summary>
-        public ClassN(List<PuntoDueD> points, bool closed)
+        /// <summary>La spezzata per i punti; se non è aperta, chiusa con il lato dall'ultimo al primo.</summary>
+        public ClassN(List<PuntoDueD> points, bool open)
         {
-            this.MethodA(points, closed);
+            this.MethodA(points, !open);
         }
 
         private void MethodA(List<PuntoDueD> points, bool closed)

@@ -19,7 +19,7 @@ namespace OffsetPath
             l.Add(new PuntoDueD(A_0.GetStartX(), A_0.GetEndY(), false));
             l.Add(new PuntoDueD(A_0.GetStartPoint()));
             l.Add(new PuntoDueD(A_0.GetEndX(), A_0.GetStartY(), false));
-            return new ClassN(l, true);
+            return new ClassN(l, false);
         }
 
         public static bool Elaborate(ClassC A_0, double offsetDistance, Dictionary<ForseLineaClassA, IList<ClassN>> A_2)

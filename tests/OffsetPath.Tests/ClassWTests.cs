@@ -19,7 +19,7 @@ namespace OffsetPath.Tests
             {
                 points.Add(new PuntoDueD(xy[i], xy[i + 1]));
             }
-            return new ClassN(points, true);
+            return new ClassN(points, false);
         }
 
         private static ClassN Square(double min, double max) => Polygon(min, min, max, min, max, max, min, max);

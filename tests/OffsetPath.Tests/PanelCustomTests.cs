@@ -121,7 +121,7 @@ namespace OffsetPath.Tests
             Assert.Equal(new Point(200, 150), view.MethodA(new PuntoDueD(0, 0)));
             Assert.Equal(new Point(210, 140), view.MethodA(new PuntoDueD(10, 10)));
 
-            panel.PlotPolygon(new ClassC(new ClassN(new System.Collections.Generic.List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(10, 10) }, true)));
+            panel.PlotPolygon(new ClassC(new ClassN(new System.Collections.Generic.List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(10, 10) }, false)));
             panel.PlotPolygon(ProfiloConArcoEForo());
             panel.MethodA(1);
             ClassAb box = new ClassAb();

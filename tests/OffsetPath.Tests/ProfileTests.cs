@@ -12,7 +12,7 @@ namespace OffsetPath.Tests
         {
             var points = new List<PuntoDueD>();
             for (int i = 0; i < xy.Length; i += 2) points.Add(new PuntoDueD(xy[i], xy[i + 1]));
-            return new ClassN(points, true);
+            return new ClassN(points, false);
         }
 
         static ClassAl Square(double x, double y, double side)
