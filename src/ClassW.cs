@@ -249,6 +249,19 @@ namespace AnotherPackage
                     index.Add(i);
                 }
             }
+            // An offset swallowed by its neighbour at a joint where the two overlap is dropped, and
+            // the neighbours go round its vertices as round an arc too small to offset.
+            for (int k = 0; offset.Count > 2 && k < offset.Count; k++)
+            {
+                int next = (k + 1) % offset.Count;
+                int drop = MethodD(offset[k], offset[next], offset[next], loop[index[k]], distance) ? next : MethodD(offset[k], offset[next], offset[k], loop[index[next]], distance) ? k : -1;
+                if (drop >= 0)
+                {
+                    offset.RemoveAt(drop);
+                    index.RemoveAt(drop);
+                    k = -1;
+                }
+            }
             ClassO_List_LineArco result = new ClassO_List_LineArco();
             List<List<ClasseBaseLineaArcoClassAf>> joins = new List<List<ClasseBaseLineaArcoClassAf>>();
             List<bool> lastToNext = new List<bool>();
@@ -431,6 +444,19 @@ namespace AnotherPackage
                 lastToSecond = true;
             }
             return join;
+        }
+
+        /// <summary>
+        /// Vero se, dove first e second si sovrappongono (svolta a sinistra) senza incrociarsi,
+        /// swallowed (uno dei due) ha il punto medio e l'estremo lontano dal giunto più vicini di
+        /// distance a source, il segmento d'origine dell'altro.
+        /// </summary>
+        private static bool MethodD(ClasseBaseLineaArcoClassAf first, ClasseBaseLineaArcoClassAf second, ClasseBaseLineaArcoClassAf swallowed, ClasseBaseLineaArcoClassAf source, double distance)
+        {
+            double limit = distance - ClassAtAs.MethodA();
+            PuntoDueD far = swallowed == second ? second.GetLastPoint() : first.GetFirstPoint();
+            return first.GetLastPoint().MethodC(second.GetFirstPoint()) > ClassAtAs.MethodA() && MethodA(first, true).Cross(MethodA(second, false)) > 0.0
+                && !first.MethodB(second, new List<PuntoDueD>()) && source.MethodC(far) < limit && source.MethodC(MethodB(swallowed)) < limit;
         }
 
         /// <summary>L'arco breve da start a end attorno a centre, di raggio radius.</summary>
