@@ -97,16 +97,17 @@ namespace AnotherPackage
 
         /// <summary>
         /// Il calcolo: ogni contorno (l'esterno antiorario, i fori orari, materiale a sinistra) è
-        /// spostato a sinistra di distance e gli angoli raccordati; il contorno grezzo è diviso dove
-        /// si incrocia, i pezzi più vicini di distance al contorno sono scartati e il resto riunito in
-        /// anelli; restano quelli orientati come il contorno (o, per un foro, le isole che chiude).
-        /// I fori cresciuti tagliano poi le forme dell'esterno. Gli anelli scartati sono i percorsi
-        /// d'interruzione; i pezzi del bordo della cornice (isFrame) non vanno in uscita che come
-        /// forma.
+        /// spostato a sinistra di distance e gli angoli raccordati; i contorni grezzi sono divisi
+        /// dove si incrociano o si toccano, tra loro e ciascuno con sé, i pezzi più vicini di
+        /// distance ai contorni sono scartati e il resto riunito in anelli: gli antiorari sono le
+        /// forme, gli orari i fori della forma più piccola che li contiene. Gli anelli scartati sono
+        /// i percorsi d'interruzione; i pezzi del bordo della cornice (isFrame) non vanno in uscita
+        /// che come forma.
         /// </summary>
         private static bool Elaborate(List<OffsetProfilo2D> contours, double distance, double angle, bool isFrame, ContenitoreLivello result, Dictionary<ForseLineaClassA, IList<ClassN>> broken, ContenitoreLivello interruptions)
         {
-            if (contours[0].GetListaLineaArco().Count == 0)
+            // A frame with no profile inside has nothing to offset.
+            if (contours[0].GetListaLineaArco().Count == 0 || (isFrame && contours.FindLastIndex(c => c.GetListaLineaArco().Count > 0) == 0))
             {
                 return false;
             }
@@ -116,17 +117,12 @@ namespace AnotherPackage
             List<ClasseBaseLineaArcoClassAf> raw = new List<ClasseBaseLineaArcoClassAf>();
             List<int> rawTags = new List<int>();
             int frameKeys = 0;
-            ContenitoreLivello shapes = new ContenitoreLivello();
-            List<OffsetProfilo2D> holes = new List<OffsetProfilo2D>();
-            List<int> holeSources = new List<int>();
-            List<int> islandSources = new List<int>();
+            ClassO_List_LineArco offsets = new ClassO_List_LineArco();
+            ClassO_List_LineArco sources = new ClassO_List_LineArco();
+            List<int> ends = new List<int>();
             for (int c = 0; c < contours.Count; c++)
             {
                 ClassO_List_LineArco source = contours[c].GetListaLineaArco();
-                if (source.Count == 0)
-                {
-                    continue;
-                }
                 List<int> tags = new List<int>();
                 for (int i = 0; i < source.Count; i++)
                 {
@@ -142,71 +138,75 @@ namespace AnotherPackage
                 loop.MethodA((List<ClasseBaseLineaArcoClassAf>)source);
                 // The outline runs counterclockwise and the holes clockwise, so the material is
                 // always on the left and the offset always goes left.
-                if (ClassAtAs.MethodA(loop) != (c > 0))
+                if (loop.Count > 0 && ClassAtAs.MethodA(loop) != (c > 0))
                 {
                     loop.ReverseDirection();
                     tags.Reverse();
                 }
-                ClassV kept = new ClassV();
-                ClassV dropped = new ClassV();
-                MethodA(MethodA(loop, tags, distance, angle, raw, rawTags), contours[c], distance, kept, dropped);
-                for (int i = 0; i < kept.Count; i++)
+                if (loop.Count > 0)
                 {
-                    bool turn = ClassAtAs.MethodA(kept[i]);
-                    if (Math.Abs(ClassAtAs.MethodB(kept[i])) <= ClassAtAs.MethodA() || (c == 0 && turn))
-                    {
-                        dropped.Add(kept[i]);
-                    }
-                    else if (c == 0)
-                    {
-                        shapes.Add(new PolygonalShape(MethodB(kept[i])));
-                    }
-                    else if (turn)
-                    {
-                        holes.Add(MethodB(kept[i]));
-                        holeSources.Add(c);
-                    }
-                    else
-                    {
-                        // A counterclockwise loop of a grown hole is an island of material the
-                        // hole closed around.
-                        shapes.Add(new PolygonalShape(MethodB(kept[i])));
-                        islandSources.Add(c);
-                    }
+                    offsets.AddRange(MethodA(loop, tags, distance, angle, raw, rawTags));
                 }
-                if (interruptions != null && !(isFrame && c == 0))
-                {
-                    for (int i = 0; i < dropped.Count; i++)
-                    {
-                        interruptions.Add(new ClassC(MethodB(dropped[i])));
-                    }
-                }
+                sources.AddRange(source);
+                ends.Add(offsets.Count);
             }
-            // Shapes lying wholly inside a grown hole are gone (an island only in another hole's).
-            int outlines = shapes.Count - islandSources.Count;
-            for (int s = shapes.Count - 1; s >= 0; s--)
+            ClassV kept = new ClassV();
+            List<ClassV> dropped = new List<ClassV>();
+            MethodA(offsets, ends, sources, distance, kept, dropped);
+            ContenitoreLivello shapes = new ContenitoreLivello();
+            List<OffsetProfilo2D> holes = new List<OffsetProfilo2D>();
+            List<OffsetProfilo2D> lost = new List<OffsetProfilo2D>();
+            for (int i = 0; i < kept.Count; i++)
             {
-                OffsetProfilo2D outline = shapes[s].GetExternPolygon();
-                for (int h = 0; h < holes.Count; h++)
+                bool tiny = Math.Abs(ClassAtAs.MethodB(kept[i])) <= ClassAtAs.MethodA();
+                bool turn = ClassAtAs.MethodA(kept[i]);
+                OffsetProfilo2D loop = MethodB(kept[i]);
+                if (tiny)
                 {
-                    if ((s < outlines || islandSources[s - outlines] != holeSources[h]) && holes[h].ContainsPoint(outline.GetListaLineaArco()[0].GetFirstPoint()) && !holes[h].MethodC(outline))
-                    {
-                        shapes.RemoveAt(s);
-                        break;
-                    }
+                    lost.Add(loop);
+                }
+                else if (turn)
+                {
+                    holes.Add(loop);
+                }
+                else
+                {
+                    shapes.Add(new PolygonalShape(loop));
                 }
             }
-            // Each grown hole cuts every shape it meets (each shape once, its pieces not again).
+            // Each hole goes into the smallest shape around it; one in no shape is dropped.
             foreach (OffsetProfilo2D hole in holes)
             {
-                for (int s = shapes.Count - 1; s >= 0; s--)
+                PuntoDueD point = MethodB(hole.GetListaLineaArco()[0]);
+                PolygonalShape around = null;
+                foreach (PolygonalShape shape in shapes)
                 {
-                    List<PolygonalShape> pieces = new List<PolygonalShape>();
-                    if (ClassAtAs.MethodA(shapes[s], hole, pieces) && pieces.Count > 0)
+                    if (shape.GetExternPolygon().ContainsPoint(point) && (around == null || Math.Abs(ClassAtAs.MethodB(shape.GetExternPolygon().GetListaLineaArco())) < Math.Abs(ClassAtAs.MethodB(around.GetExternPolygon().GetListaLineaArco()))))
                     {
-                        shapes.RemoveAt(s);
-                        shapes.InsertRange(s, pieces);
+                        around = shape;
                     }
+                }
+                if (around != null)
+                {
+                    around.MethodA1(hole);
+                }
+                else
+                {
+                    lost.Add(hole);
+                }
+            }
+            if (interruptions != null)
+            {
+                for (int c = isFrame ? 1 : 0; c < dropped.Count; c++)
+                {
+                    for (int i = 0; i < dropped[c].Count; i++)
+                    {
+                        interruptions.Add(new ClassC(MethodB(dropped[c][i])));
+                    }
+                }
+                for (int i = 0; i < lost.Count && !isFrame; i++)
+                {
+                    interruptions.Add(new ClassC(lost[i]));
                 }
             }
             if (result != null)
@@ -555,69 +555,155 @@ namespace AnotherPackage
         }
 
         /// <summary>
-        /// Divide il contorno grezzo in tutti i punti in cui si incrocia (non nei giunti tra segmenti
-        /// vicini), separa i pezzi più vicini di distance al contorno dagli altri e riunisce gli uni
-        /// e gli altri, testa con coda, negli anelli kept e dropped.
+        /// Divide i contorni grezzi (in loops uno dopo l'altro, ends dà dove finisce ciascuno) in
+        /// tutti i punti in cui si incrociano (non nei giunti tra segmenti vicini) o un estremo tocca
+        /// un altro segmento, come dove comincia o finisce una sovrapposizione; i pezzi più vicini di
+        /// distance ai contorni (sources) sono riuniti, testa con coda, negli anelli di dropped (una
+        /// lista per contorno), gli altri in kept. Di due pezzi che coincidono resta uno se vanno
+        /// nello stesso verso, nessuno se vanno in versi opposti.
         /// </summary>
-        private static void MethodA(ClassO_List_LineArco loop, OffsetProfilo2D contour, double distance, ClassV kept, ClassV dropped)
+        private static void MethodA(ClassO_List_LineArco loops, List<int> ends, ClassO_List_LineArco sources, double distance, ClassV kept, List<ClassV> dropped)
         {
-            if (loop.Count == 0)
+            if (loops.Count == 0)
             {
                 return;
+            }
+            double tolerance = ClassAtAs.MethodA();
+            int[] next = new int[loops.Count];
+            int[] owner = new int[loops.Count];
+            for (int c = 0, begin = 0; c < ends.Count; begin = ends[c++])
+            {
+                for (int k = begin; k < ends[c]; k++)
+                {
+                    next[k] = k + 1 < ends[c] ? k + 1 : begin;
+                    owner[k] = c;
+                }
             }
             List<PuntoDueD> points = new List<PuntoDueD>();
             List<int> first = new List<int>();
             List<int> second = new List<int>();
-            loop.MethodA(points, first, second);
-            ClassAq cuts = new ClassAq();
-            List<int> segments = new List<int>();
-            for (int k = 0; k < points.Count; k++)
+            loops.MethodA(points, first, second);
+            // A crossing at the joint of two neighbours is no cut.
+            for (int k = points.Count - 1; k >= 0; k--)
             {
-                int a = Math.Min(first[k], second[k]);
-                int b = Math.Max(first[k], second[k]);
-                bool joint = (b == a + 1 && points[k].MethodC(loop[a].GetLastPoint()) <= ClassAtAs.MethodA()) || (a == 0 && b == loop.Count - 1 && points[k].MethodC(loop[0].GetFirstPoint()) <= ClassAtAs.MethodA());
-                if (!joint)
+                int a = first[k];
+                int b = second[k];
+                if ((next[a] == b && points[k].MethodC(loops[a].GetLastPoint()) <= tolerance) || (next[b] == a && points[k].MethodC(loops[b].GetLastPoint()) <= tolerance))
                 {
-                    cuts.AddCopy(points[k]);
-                    segments.Add(first[k]);
-                    cuts.AddCopy(points[k]);
-                    segments.Add(second[k]);
+                    points.RemoveAt(k);
+                    first.RemoveAt(k);
+                    second.RemoveAt(k);
                 }
             }
-            ClassV pieces = new ClassV();
-            if (cuts.Count == 0)
+            // An end that touches another segment, as where an overlap starts or ends, is a cut.
+            SegmentIndex index = new SegmentIndex(loops, distance);
+            for (int k = 0; k < loops.Count; k++)
             {
-                pieces.Add(loop);
-            }
-            else
-            {
-                // The pieces between crossings, taken alternately by the two calls.
-                ClassO_List_LineArco shared = new ClassO_List_LineArco();
-                shared.AddRange(loop);
-                OffsetProfilo2D profile = new OffsetProfilo2D();
-                profile.MethodB(shared);
-                ClassAq copy = new ClassAq();
-                copy.AppendCopies(cuts);
-                profile.MethodA(cuts, new List<int>(segments), pieces, true, true);
-                profile.MethodA(copy, new List<int>(segments), pieces, true, false);
-            }
-            ClassV near = new ClassV();
-            ClassV far = new ClassV();
-            SegmentIndex index = new SegmentIndex(contour, distance);
-            foreach (ClassO_List_LineArco piece in pieces)
-            {
-                if (piece.Count > 0)
+                List<int> touched = new List<int>();
+                index.Near(loops[k].GetLastPoint(), tolerance, touched);
+                foreach (int j in touched)
                 {
-                    (MethodB(piece, index, distance, Math.Max(3, 64 / pieces.Count)) ? near : far).Add(piece);
+                    if (j != k && j != next[k])
+                    {
+                        points.Add(loops[k].GetLastPoint());
+                        first.Add(k);
+                        second.Add(j);
+                    }
+                }
+            }
+            List<ClassV> pieces = new List<ClassV>();
+            int count = 0;
+            for (int c = 0, begin = 0; c < ends.Count; begin = ends[c++])
+            {
+                ClassO_List_LineArco own = new ClassO_List_LineArco();
+                own.AddRange(loops.GetRange(begin, ends[c] - begin));
+                ClassAq cuts = new ClassAq();
+                List<int> segments = new List<int>();
+                for (int k = 0; k < points.Count; k++)
+                {
+                    for (int side = 0; side < 2; side++)
+                    {
+                        int j = side == 0 ? first[k] : second[k];
+                        if (owner[j] == c)
+                        {
+                            cuts.AddCopy(points[k]);
+                            segments.Add(j - begin);
+                        }
+                    }
+                }
+                pieces.Add(new ClassV());
+                if (cuts.Count == 0)
+                {
+                    pieces[c].Add(own);
+                }
+                else
+                {
+                    // The pieces between cuts, taken alternately by the two calls.
+                    OffsetProfilo2D profile = new OffsetProfilo2D();
+                    profile.MethodB(own);
+                    ClassAq copy = new ClassAq();
+                    copy.AppendCopies(cuts);
+                    profile.MethodA(cuts, new List<int>(segments), pieces[c], true, true);
+                    profile.MethodA(copy, new List<int>(segments), pieces[c], true, false);
+                }
+                count += pieces[c].Count;
+            }
+            SegmentIndex near = new SegmentIndex(sources, distance);
+            ClassV far = new ClassV();
+            for (int c = 0; c < pieces.Count; c++)
+            {
+                ClassV close = new ClassV();
+                foreach (ClassO_List_LineArco piece in pieces[c])
+                {
+                    // A cut at an end leaves a piece of no length.
+                    piece.RemoveAll(s => s.GetFirstPoint().MethodC(s.GetLastPoint()) <= tolerance);
+                    if (piece.Count > 0)
+                    {
+                        (MethodB(piece, near, distance, Math.Max(3, 64 / count)) ? close : far).Add(piece);
+                    }
+                }
+                dropped.Add(new ClassV());
+                MethodB(close, dropped[c]);
+            }
+            // Of coincident pieces, opposite ones cancel and of same-way ones one stays.
+            bool[] gone = new bool[far.Count];
+            for (int i = 0; i < far.Count; i++)
+            {
+                for (int j = i + 1; j < far.Count && !gone[i]; j++)
+                {
+                    int sense = gone[j] ? 0 : MethodE(far[i], far[j]);
+                    gone[j] = gone[j] || sense != 0;
+                    gone[i] = sense < 0;
+                }
+            }
+            for (int i = far.Count - 1; i >= 0; i--)
+            {
+                if (gone[i])
+                {
+                    far.RemoveAt(i);
                 }
             }
             MethodB(far, kept);
-            MethodB(near, dropped);
         }
 
         /// <summary>
-        /// Unisce i pezzi testa con coda (cercando gli inizi in ordine di X); gli anelli che si
-        /// chiudono vanno in loops.
+        /// 1 se i due pezzi coincidono nello stesso verso, -1 se in verso opposto, 0 se no (estremi
+        /// uguali e il punto medio del primo segmento di a su b).
+        /// </summary>
+        private static int MethodE(ClassO_List_LineArco a, ClassO_List_LineArco b)
+        {
+            double tolerance = ClassAtAs.MethodA();
+            PuntoDueD start = a[0].GetFirstPoint();
+            PuntoDueD end = a[a.Count - 1].GetLastPoint();
+            int sense = start.MethodC(b[0].GetFirstPoint()) <= tolerance && end.MethodC(b[b.Count - 1].GetLastPoint()) <= tolerance ? 1 : start.MethodC(b[b.Count - 1].GetLastPoint()) <= tolerance && end.MethodC(b[0].GetFirstPoint()) <= tolerance ? -1 : 0;
+            PuntoDueD middle = MethodB(a[0]);
+            return sense != 0 && b.Exists(s => s.MethodC(middle) <= tolerance) ? sense : 0;
+        }
+
+        /// <summary>
+        /// Unisce i pezzi testa con coda (cercando gli inizi in ordine di X); dove più pezzi
+        /// proseguono, quello che svolta di più a sinistra, che tiene il materiale a sinistra. Gli
+        /// anelli che si chiudono vanno in loops.
         /// </summary>
         private static void MethodB(ClassV pieces, ClassV loops)
         {
@@ -652,11 +738,19 @@ namespace AnotherPackage
                         low--;
                     }
                     int next = -1;
-                    for (int i = low; i < count && xs[i] <= tail.X + tolerance && next < 0; i++)
+                    double best = double.MinValue;
+                    ClassAtPuntoIncrementale arriving = MethodA(chain[chain.Count - 1], true);
+                    for (int i = low; i < count && xs[i] <= tail.X + tolerance; i++)
                     {
                         if (!used[order[i]] && starts[order[i]].MethodC(tail) <= tolerance)
                         {
-                            next = order[i];
+                            ClassAtPuntoIncrementale leaving = MethodA(pieces[order[i]][0], false);
+                            double turn = Math.Atan2(arriving.Cross(leaving), arriving.MethodB(leaving));
+                            if (turn > best)
+                            {
+                                best = turn;
+                                next = order[i];
+                            }
                         }
                     }
                     if (next < 0)
@@ -686,7 +780,7 @@ namespace AnotherPackage
             int step = Math.Max(1, loop.Count / samples);
             for (int i = step / 2; i < loop.Count; i += step)
             {
-                if (segments.Near(loop[i].GetFirstPoint(), limit) || segments.Near(MethodB(loop[i]), limit))
+                if (segments.Near(loop[i].GetFirstPoint(), limit, null) || segments.Near(MethodB(loop[i]), limit, null))
                 {
                     return true;
                 }
@@ -708,9 +802,9 @@ namespace AnotherPackage
             private readonly int rows;
             private readonly List<int>[] cells;
 
-            public SegmentIndex(OffsetProfilo2D contour, double distance)
+            public SegmentIndex(ClassO_List_LineArco segments, double distance)
             {
-                this.segments = contour.GetListaLineaArco();
+                this.segments = segments;
                 this.boxes = new ClassAb[this.segments.Count];
                 for (int j = 0; j < this.segments.Count; j++)
                 {
@@ -750,8 +844,8 @@ namespace AnotherPackage
                 return Math.Min(this.rows - 1, Math.Max(0, (int)Math.Floor((y - this.bounds.GetStartY()) / this.size)));
             }
 
-            /// <summary>Vero se un segmento passa più vicino di limit al punto.</summary>
-            public bool Near(PuntoDueD point, double limit)
+            /// <summary>Vero se un segmento passa più vicino di limit al punto; found, se c'è, li riceve tutti.</summary>
+            public bool Near(PuntoDueD point, double limit, List<int> found)
             {
                 if (this.segments.Count == 0 || this.bounds.MethodC(point) >= limit)
                 {
@@ -777,13 +871,20 @@ namespace AnotherPackage
                             {
                                 if (this.boxes[j].MethodC(point) < limit && this.segments[j].MethodC(point) < limit)
                                 {
-                                    return true;
+                                    if (found == null)
+                                    {
+                                        return true;
+                                    }
+                                    if (!found.Contains(j))
+                                    {
+                                        found.Add(j);
+                                    }
                                 }
                             }
                         }
                     }
                 }
-                return false;
+                return found != null && found.Count > 0;
             }
         }
 

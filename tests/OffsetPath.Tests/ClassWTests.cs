@@ -43,6 +43,30 @@ namespace OffsetPath.Tests
             return new ClassN(profile);
         }
 
+        /// <summary>
+        /// Sixteen segments, x1 y1 x2 y2 and, for an arc, radius, clockwise and reversed: its arc
+        /// of radius 111.6 shrinks to 1.6 at 110, all of it nearer than 110 to the arc before.
+        /// </summary>
+        private static readonly double[][] ArcProfile =
+        {
+            new double[] { 200, 0, 184.77590650225736, 57.402514854763467, 157.12164198567595, 0, 1 },
+            new double[] { 184.77590650225736, 57.402514854763467, 141.42135623730951, 106.06601717798212, 184.7644312010631, 1, 0 },
+            new double[] { 141.42135623730951, 106.06601717798212, 76.536686473017966, 138.581929876693, 96.1120850263577, 1, 0 },
+            new double[] { 76.536686473017966, 138.581929876693, 1.4210854715202004E-14, 150, 185.42941494655403, 1, 0 },
+            new double[] { 1.2246467991473532E-14, 150, -76.536686473017951, 138.581929876693, 114.16535486356281, 0, 1 },
+            new double[] { -76.536686473017951, 138.581929876693, -141.42135623730948, 106.06601717798213, 85.897221286420248, 1, 0 },
+            new double[] { -141.42135623730948, 106.06601717798213, -184.77590650225736, 57.402514854763481, 138.45802943147041, 1, 0 },
+            new double[] { -184.77590650225736, 57.402514854763481, -200, 2.1316282072803006E-14, 140.2830175569739, 1, 0 },
+            new double[] { -200, 1.8369701987210297E-14, -184.77590650225736, -57.402514854763453, 84.431516299321316, 1, 0 },
+            new double[] { -184.77590650225736, -57.402514854763453, -141.42135623730954, -106.06601717798212, 143.11484228028996, 1, 0 },
+            new double[] { -141.42135623730954, -106.06601717798212, -76.536686473018065, -138.58192987669298, 111.56541704403492, 0, 1 },
+            new double[] { -76.536686473018065, -138.58192987669298, -4.2632564145606011E-14, -150, 180.57098875840416, 0, 1 },
+            new double[] { -3.6739403974420595E-14, -150, 76.536686473018, -138.58192987669298 },
+            new double[] { 76.536686473018, -138.58192987669298, 141.42135623730948, -106.06601717798215, 110.09868982312165, 0, 1 },
+            new double[] { 141.42135623730948, -106.06601717798215, 184.7759065022573, -57.40251485476356, 111.90040291100934, 1, 0 },
+            new double[] { 184.7759065022573, -57.40251485476356, 200, 0 },
+        };
+
         private static double Area(OffsetProfilo2D profile) => Math.Abs(ClassAtAs.MethodB(profile.GetListaLineaArco()));
 
         private static double Width(OffsetProfilo2D profile) => profile.GetEnvelope().Width();
@@ -95,7 +119,10 @@ namespace OffsetPath.Tests
 
             // Angle 0: no frame can be built. An empty profile cannot be offset.
             Assert.False(OffsetPathMainClass.Elaborate(new ClassC(Square(0, 100)), 10, 0, new ContenitoreLivello()));
-            Assert.False(OffsetPathMainClass.Elaborate(new ClassC(new ClassN()), -10, Angle, new ContenitoreLivello()));
+            ContenitoreLivello none = new ContenitoreLivello();
+            Assert.False(OffsetPathMainClass.Elaborate(new ClassC(new ClassN()), -10, Angle, none));
+            Assert.False(OffsetPathMainClass.Elaborate(new ClassC(new ClassN()), 10, Angle, none));
+            Assert.Empty(none);
         }
 
         [Fact]
@@ -179,6 +206,46 @@ namespace OffsetPath.Tests
             Assert.True(OffsetPathMainClass.Elaborate(withHole, -15, Angle, cut));
             Assert.Equal(2, cut.Count);
             Assert.All(cut, a => Assert.Equal(580, Area(a.GetExternPolygon()), 2));
+        }
+
+        [Fact]
+        public void NeckClosesAndGrownHoleMeetsTheOutline()
+        {
+            // Two bulbs 80 wide joined by a neck 10 high: at -10 the neck's sides meet the bulbs'
+            // sides end to middle and overlap them, and the bulbs part.
+            ClassN dumbbell = Polygon(0, 0, 80, 0, 80, 35, 120, 35, 120, 0, 200, 0, 200, 80, 120, 80, 120, 45, 80, 45, 80, 80, 0, 80);
+            ContenitoreLivello bulbs = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(dumbbell), -10, Angle, bulbs));
+            Assert.Equal(new[] { 10.0, 130 }, bulbs.Select(b => Math.Round(b.GetExternPolygon().GetEnvelope().GetEndX(), 6)).OrderBy(x => x));
+            Assert.All(bulbs, b => Assert.Equal(60, Width(b.GetExternPolygon()), 6));
+            Assert.All(bulbs, b => Assert.Equal(3600, Area(b.GetExternPolygon()), 3));
+            List<ContenitoreLivello> levels = new List<ContenitoreLivello>();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(dumbbell), -10, 0, Angle, levels));
+            Assert.Equal(3, levels.Count);
+
+            // The hole grown to 10..50 lies on the L's shrunk sides, which it takes out with it.
+            ClassC holed = new ClassC(Polygon(0, 0, 200, 0, 200, 60, 60, 60, 60, 150, 0, 150));
+            holed.MethodA1(Square(20, 40));
+            ContenitoreLivello parts = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(holed, -10, Angle, parts));
+            Assert.Equal(9200, parts.Sum(p => Area(p.GetExternPolygon()) - Enumerable.Range(0, p.holesCount()).Sum(i => Area(p.GetHolesProfileAt(i)))), 3);
+        }
+
+        [Fact]
+        public void ArcSwallowedByItsNeighbourIsSkipped()
+        {
+            ClassO_List_LineArco segments = new ClassO_List_LineArco();
+            foreach (double[] s in ArcProfile)
+            {
+                PuntoDueD start = new PuntoDueD(s[0], s[1]);
+                PuntoDueD end = new PuntoDueD(s[2], s[3]);
+                segments.Add(s.Length == 4 ? (ClasseBaseLineaArcoClassAf)new ForseLineaClassA(start, end) : new ForseArco2ClassQ(start, end, s[4], s[5] == 1, s[6] == 1));
+            }
+            OffsetProfilo2D profile = new OffsetProfilo2D();
+            profile.MethodB(segments);
+            ContenitoreLivello result = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(profile), -110, Angle, result));
+            Assert.True(Nearest(Assert.Single(result).GetExternPolygon(), profile) >= 110 - 1e-3);
         }
 
         [Fact]
