@@ -257,9 +257,10 @@ namespace AnotherPackage
                 int drop = MethodD(offset[k], offset[next], offset[next], loop[index[k]], distance) ? next : MethodD(offset[k], offset[next], offset[k], loop[index[next]], distance) ? k : -1;
                 if (drop >= 0)
                 {
+                    // The pair that the removal makes is tried next.
                     offset.RemoveAt(drop);
                     index.RemoveAt(drop);
-                    k = -1;
+                    k = Math.Max(-1, drop - 2);
                 }
             }
             ClassO_List_LineArco result = new ClassO_List_LineArco();
@@ -596,7 +597,7 @@ namespace AnotherPackage
                 }
             }
             // An end that touches another segment, as where an overlap starts or ends, is a cut.
-            SegmentIndex index = new SegmentIndex(loops, distance);
+            SegmentIndex index = new SegmentIndex(loops, 0.0);
             for (int k = 0; k < loops.Count; k++)
             {
                 List<int> touched = new List<int>();
@@ -789,8 +790,8 @@ namespace AnotherPackage
         }
 
         /// <summary>
-        /// I segmenti di un contorno in una griglia di celle (lato un quarto della distanza), per
-        /// cercare quelli vicini a un punto cella per cella, dalle più vicine.
+        /// Dei segmenti in una griglia di celle (lato un quarto della distanza, almeno 1/256
+        /// dell'ingombro), per cercare quelli vicini a un punto cella per cella, dalle più vicine.
         /// </summary>
         private sealed class SegmentIndex
         {
