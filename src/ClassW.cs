@@ -243,7 +243,7 @@ namespace AnotherPackage
             for (int i = 0; i < loop.Count; i++)
             {
                 ClasseBaseLineaArcoClassAf segment = loop[i].MethodA();
-                if (ClassAtAs.MethodA(segment, true, distance))
+                if (ClassAtAs.MethodA(segment, true, distance) || (segment = MethodF(loop[i], distance)) != null)
                 {
                     offset.Add(segment);
                     index.Add(i);
@@ -445,6 +445,27 @@ namespace AnotherPackage
                 lastToSecond = true;
             }
             return join;
+        }
+
+        /// <summary>
+        /// La corda dell'offset di un arco che si stringe a un raggio sopra zero ma sotto il minimo
+        /// che si può spostare (ClassAtAs.MethodC); null se l'offset sparisce o è troppo corto.
+        /// </summary>
+        private static ClasseBaseLineaArcoClassAf MethodF(ClasseBaseLineaArcoClassAf segment, double distance)
+        {
+            ForseArco2ClassQ arc = segment as ForseArco2ClassQ;
+            // To the left a reversed arc closes towards its centre.
+            if (arc == null || !arc.IsReversed || arc.Radius <= distance)
+            {
+                return null;
+            }
+            PuntoDueD centre = arc.GetCenter();
+            ClassAtPuntoIncrementale start = new ClassAtPuntoIncrementale(centre, arc.GetFirstPoint());
+            ClassAtPuntoIncrementale end = new ClassAtPuntoIncrementale(centre, arc.GetLastPoint());
+            start.MethodA(arc.Radius - distance);
+            end.MethodA(arc.Radius - distance);
+            ForseLineaClassA chord = new ForseLineaClassA(centre.MethodB(start), centre.MethodB(end));
+            return chord.GetLength() > ClassAtAs.MethodA() ? chord : null;
         }
 
         /// <summary>

@@ -232,7 +232,7 @@ namespace OffsetPath.Tests
         }
 
         [Fact]
-        public void ArcSwallowedByItsNeighbourIsSkipped()
+        public void ArcsThatShrinkAwayLeaveTheRest()
         {
             ClassO_List_LineArco segments = new ClassO_List_LineArco();
             foreach (double[] s in ArcProfile)
@@ -246,6 +246,20 @@ namespace OffsetPath.Tests
             ContenitoreLivello result = new ContenitoreLivello();
             Assert.True(OffsetPathMainClass.Elaborate(new ClassC(profile), -110, Angle, result));
             Assert.True(Nearest(Assert.Single(result).GetExternPolygon(), profile) >= 110 - 1e-3);
+
+            // A corner rounded with radius 20.05 shrinks at 20 under the smallest radius an arc
+            // can be offset to.
+            ClassO_List_LineArco rounded = new ClassO_List_LineArco();
+            rounded.Add(new ForseLineaClassA(0, 0, 100, 0));
+            rounded.Add(new ForseLineaClassA(100, 0, 100, 79.95));
+            rounded.Add(new ForseArco2ClassQ(new PuntoDueD(100, 79.95), new PuntoDueD(79.95, 100), 20.05, false, true));
+            rounded.Add(new ForseLineaClassA(79.95, 100, 0, 100));
+            rounded.Add(new ForseLineaClassA(0, 100, 0, 0));
+            OffsetProfilo2D square = new OffsetProfilo2D();
+            square.MethodB(rounded);
+            result.Clear();
+            Assert.True(OffsetPathMainClass.Elaborate(new ClassC(square), -20, Angle, result));
+            Assert.Equal(3600, Area(Assert.Single(result).GetExternPolygon()), 2);
         }
 
         [Fact]
