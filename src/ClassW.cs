@@ -448,8 +448,8 @@ namespace AnotherPackage
         }
 
         /// <summary>
-        /// La corda dell'offset di un arco che si stringe a un raggio sopra zero ma sotto il minimo
-        /// che si può spostare (ClassAtAs.MethodC); null se l'offset sparisce o è troppo corto.
+        /// L'offset di un arco che si stringe a un raggio sopra zero ma sotto il minimo che
+        /// ClassAtAs sposta (ClassAtAs.MethodC); null se l'offset sparisce o la sua corda è nulla.
         /// </summary>
         private static ClasseBaseLineaArcoClassAf MethodF(ClasseBaseLineaArcoClassAf segment, double distance)
         {
@@ -464,8 +464,10 @@ namespace AnotherPackage
             ClassAtPuntoIncrementale end = new ClassAtPuntoIncrementale(centre, arc.GetLastPoint());
             start.MethodA(arc.Radius - distance);
             end.MethodA(arc.Radius - distance);
-            ForseLineaClassA chord = new ForseLineaClassA(centre.MethodB(start), centre.MethodB(end));
-            return chord.GetLength() > ClassAtAs.MethodA() ? chord : null;
+            PuntoDueD first = centre.MethodB(start);
+            PuntoDueD last = centre.MethodB(end);
+            double chord = first.MethodC(last);
+            return chord > ClassAtAs.MethodA() ? new ForseArco2ClassQ(first, last, Math.Max(arc.Radius - distance, chord / 2.0), arc.IsClockwise, arc.IsReversed) : null;
         }
 
         /// <summary>
