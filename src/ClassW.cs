@@ -232,8 +232,9 @@ namespace AnotherPackage
         }
 
         /// <summary>
-        /// Contorno grezzo: ogni segmento spostato a sinistra di distance (un arco che sparisce è
-        /// saltato e i vicini girano attorno ai suoi estremi), unito al successivo; raw e rawTags
+        /// Contorno grezzo: ogni segmento spostato a sinistra di distance (un arco che sparisce, o
+        /// un offset inghiottito dal vicino, è saltato e i vicini girano attorno ai suoi estremi),
+        /// unito al successivo; raw e rawTags
         /// ricevono i pezzi con il loro segmento d'origine.
         /// </summary>
         private static ClassO_List_LineArco MethodA(ClassO_List_LineArco loop, List<int> tags, double distance, double angle, List<ClasseBaseLineaArcoClassAf> raw, List<int> rawTags)
