@@ -138,15 +138,12 @@ namespace AnotherPackage
                 loop.MethodA((List<ClasseBaseLineaArcoClassAf>)source);
                 // The outline runs counterclockwise and the holes clockwise, so the material is
                 // always on the left and the offset always goes left.
-                if (loop.Count > 0 && ClassAtAs.MethodA(loop) != (c > 0))
+                if (ClassAtAs.MethodA(loop) != (c > 0))
                 {
                     loop.ReverseDirection();
                     tags.Reverse();
                 }
-                if (loop.Count > 0)
-                {
-                    offsets.AddRange(MethodA(loop, tags, distance, angle, raw, rawTags));
-                }
+                offsets.AddRange(MethodA(loop, tags, distance, angle, raw, rawTags));
                 sources.AddRange(source);
                 ends.Add(offsets.Count);
             }
@@ -179,11 +176,14 @@ namespace AnotherPackage
             {
                 PuntoDueD point = MethodB(hole.GetListaLineaArco()[0]);
                 PolygonalShape around = null;
+                double smallest = double.MaxValue;
                 foreach (PolygonalShape shape in shapes)
                 {
-                    if (shape.GetExternPolygon().ContainsPoint(point) && (around == null || Math.Abs(ClassAtAs.MethodB(shape.GetExternPolygon().GetListaLineaArco())) < Math.Abs(ClassAtAs.MethodB(around.GetExternPolygon().GetListaLineaArco()))))
+                    double area = Math.Abs(ClassAtAs.MethodB(shape.GetExternPolygon().GetListaLineaArco()));
+                    if (area < smallest && shape.GetExternPolygon().ContainsPoint(point))
                     {
                         around = shape;
+                        smallest = area;
                     }
                 }
                 if (around != null)
@@ -697,8 +697,11 @@ namespace AnotherPackage
                 for (int j = i + 1; j < far.Count && !gone[i]; j++)
                 {
                     int sense = gone[j] ? 0 : MethodE(far[i], far[j]);
-                    gone[j] = gone[j] || sense != 0;
-                    gone[i] = sense < 0;
+                    if (sense != 0)
+                    {
+                        gone[j] = true;
+                        gone[i] = sense < 0;
+                    }
                 }
             }
             for (int i = far.Count - 1; i >= 0; i--)
