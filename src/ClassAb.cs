@@ -124,14 +124,14 @@ namespace OffsetPath
                     }
                     else
                     {
-                        // The X ranges overlap, so only the vertical gap remains. One of the two Y
-                        // tests must hold because Intersects already returned false.
+                        // The X ranges overlap or touch, so only the vertical gap remains. Boxes that
+                        // only touch are not Intersects, and their gap is 0.
                         if (other.GetStartY() > this.GetEndPnt().Y)
                         {
                             result = other.GetStartY() - this.GetEndPnt().Y;
                             return result;
                         }
-                        result = this.GetStartPoint().Y - other.GetEndY();
+                        result = Math.Max(0.0, this.GetStartPoint().Y - other.GetEndY());
                         return result;
                     }
                 }

@@ -286,7 +286,7 @@ namespace OffsetPath
 
         public PuntoDueD MethodB()
         {
-            return ClassAd.ComputeIncenter(this.GetVertexA(), this.GetVertexB(), this.GetVertexC());
+            return ClassAd.ComputeCircumcenter(this.GetVertexA(), this.GetVertexB(), this.GetVertexC());
         }
 
         /// <summary>
@@ -393,7 +393,7 @@ namespace OffsetPath
         /// by MethodB. Returns the origin unless exactly one intersection is found, for example
         /// when the points are collinear.
         /// </summary>
-        public static PuntoDueD ComputeIncenter(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
+        public static PuntoDueD ComputeCircumcenter(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
         {
             ForseLineaClassA side01 = new ForseLineaClassA(p0, p1);
             ForseLineaClassA side12 = new ForseLineaClassA(p1, p2);
@@ -470,7 +470,7 @@ namespace OffsetPath
 
         public PuntoDueD Circumcenter()
         {
-            return ClassAd.MethodB(this.GetVertexA(), this.GetVertexB(), this.GetVertexC());
+            return ClassAd.ComputeCircumcenter(this.GetVertexA(), this.GetVertexB(), this.GetVertexC());
         }
 
         /// <summary>

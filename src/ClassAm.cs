@@ -59,7 +59,7 @@ namespace OffsetPath
 
         /// <summary>
         /// Integer drawn uniformly from ceil(Minimum) to floor(Maximum) inclusive; for 0 and 1 the
-        /// sample covers [0, 2) and truncates to 0 or 1.
+        /// sample covers [0, 2) and is rounded down to 0 or 1.
         /// </summary>
         public int NextIntegerInRange()
         {
@@ -71,7 +71,7 @@ namespace OffsetPath
             {
                 return (int)(value - 1.0);
             }
-            return (int)value;
+            return (int)Math.Floor(value);
         }
 
         public bool NextBool()

@@ -160,8 +160,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Centroid of the segment region. The minor segment centroid lies on the line from chord
-        /// middle to center; a major segment is found as circle minus minor segment.
+        /// Centroid of the segment region. The minor segment centroid lies on the chord's normal
+        /// through the center; a major segment is found as circle minus minor segment.
         /// </summary>
         public OffsetPath.PuntoDueD GetSegmentCentroid()
         {
@@ -172,15 +172,22 @@ namespace OffsetPath
             double circleArea = radiusSquared * OffsetPath.ClassK.s;
             double segmentArea = radiusSquared * ((sweep - Math.Sin(sweep)) / 2.0);
             double chordLength = GetArc().GetLinea().GetLength();
-            // Segment area over chord length; half of it is used as the offset from the chord
-            // middle.
-            double distance = segmentArea / chordLength;
-            OffsetPath.PuntoDueD chordMiddle = new OffsetPath.PuntoDueD(GetArc().GetLinea().GetMidPoint());
+            // The minor segment centroid lies chord cubed over twelve times its area from the
+            // center.
+            double distance = chordLength * chordLength * chordLength / (12.0 * segmentArea);
             OffsetPath.PuntoDueD center = new OffsetPath.PuntoDueD(GetArc().GetCenter());
-            OffsetPath.ForseLineaClassA axis = new OffsetPath.ForseLineaClassA(chordMiddle, center);
-            // Negated so the offset points away from the center, toward the arc side of the chord.
-            axis.Direction.Negate();
-            axis.Direction.MethodA(distance / 2.0);
+            OffsetPath.ForseLineaClassA axis = new OffsetPath.ForseLineaClassA(center, GetArc().GetLinea().Direction);
+            // The chord turned away from the side GetCenter puts the center on, toward the minor
+            // segment; this holds for a half circle too, whose center is the chord middle.
+            if (GetArc().IsClockwise)
+            {
+                axis.Direction.RotateCounterClockwise();
+            }
+            else
+            {
+                axis.Direction.MethodB();
+            }
+            axis.Direction.MethodA(distance);
             // Weighted difference: (circle area times center minus minor area times minor
             // centroid) divided by the remaining area.
             if (majorSegment)

@@ -418,6 +418,12 @@ namespace OffsetPath
             while (next < points.Count)
             {
                 int index = Count - 1;
+                // With the second vertex dropped, the candidate takes its place.
+                if (index == 0)
+                {
+                    Add(points.TakeAt(next));
+                    continue;
+                }
                 OffsetPath.ForseLineaClassA lastEdge = new OffsetPath.ForseLineaClassA(this[index - 1], this[index]);
                 OffsetPath.ClassAtPuntoIncrementale step = new OffsetPath.ClassAtPuntoIncrementale(this[index], points[next]);
                 // A step angle below the previous edge angle drops the last vertex and retries the

@@ -224,7 +224,7 @@ namespace OffsetPath
         {
             // This is the cross product of the direction with the start-to-point offset, written
             // so that a positive value counts as left.
-            var side = line.Direction.Y * (point.X - line.Start.X) - line.Direction.X * (point.Y - line.Start.Y);
+            var side = line.Direction.X * (point.Y - line.Start.Y) - line.Direction.Y * (point.X - line.Start.X);
             if (includeOnLine)
             {
                 return side >= 0d;

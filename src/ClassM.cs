@@ -250,8 +250,9 @@ namespace OffsetPath
                 LinkedListNode<PuntoDueD> firstNodeIn = First.Next;
                 while (firstNodeIn != null)
                 {
-                    // Inserting a point before itself is skipped.
-                    if (firstNodeIn == node2)
+                    // Inserting a point before itself or before its own next point leaves the
+                    // order unchanged, so both are skipped.
+                    if (firstNodeIn == node2 || firstNodeIn == node2.Next)
                     {
                         firstNodeIn = firstNodeIn.Next;
                     }
@@ -270,6 +271,9 @@ namespace OffsetPath
                             PuntoDueD val = node2.Value;
                             Remove(node2);
                             AddBefore(firstNodeIn, val);
+                            // The removed node has no Next, so the scan resumes from the point
+                            // that followed it.
+                            node2 = node3;
                             break;
                         }
                         firstNodeIn = firstNodeIn.Next;

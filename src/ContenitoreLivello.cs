@@ -31,6 +31,7 @@ namespace OffsetPath
                     if (contenitoreLivello2.Count == 1)
                     {
                         this[i] = contenitoreLivello2[0];
+                        contenitoreLivello2.Clear();
                         flag = true;
                     }
                     else

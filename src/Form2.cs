@@ -74,6 +74,10 @@ namespace OffsetPath
         }
         private void  ShowError(Exception Ecc)
         {
+            // Any error stops the demo cycle first, so a failing step is not repeated every 500 ms
+            // while the dialogs below are open.
+            myTimer.Stop();
+             btnPlaySimulation.Text = myTimer.Enabled ? "Stop" : "Avvia Anim.";
             MessageBox.Show("Attenzione:" + Ecc.Message);
             // For these exception types the user is also offered a save before anything else
             // happens, so the current work can be kept.
@@ -86,9 +90,6 @@ namespace OffsetPath
             {
                 btnSalva_Click(null, null);
             }
-            // Any error stops the demo cycle, so a failing step is not repeated every 500 ms.
-            myTimer.Stop();
-             btnPlaySimulation.Text = myTimer.Enabled ? "Stop" : "Avvia Anim.";
         }
         private void  InitializeComponent()
         {

@@ -140,6 +140,7 @@ namespace OffsetPath
 			graphicsPath.AddLine((float)vertexB.X, (float)vertexB.Y, (float)vertexC.X, (float)vertexC.Y);
 			graphicsPath.AddLine((float)vertexC.X, (float)vertexC.Y, (float)vertexA.X, (float)vertexA.Y);
 			graphics.FillPath(brush, graphicsPath);
+			graphicsPath.Dispose();
 		}
 		public void MethodA(ClassAd triangle, Graphics graphics, Pen pen)
 		{
@@ -160,7 +161,10 @@ namespace OffsetPath
 			{
 				if (shape.GetHolesProfileAt(i).GetListaLineaArco().Count > 2)
 				{
-					graphicsPath.AddPath(this.BuildPath(shape.GetHolesProfileAt(i)), false);
+					using (GraphicsPath holePath = this.BuildPath(shape.GetHolesProfileAt(i)))
+					{
+						graphicsPath.AddPath(holePath, false);
+					}
 				}
 			}
 			graphicsPath.FillMode = FillMode.Alternate;
@@ -171,6 +175,7 @@ namespace OffsetPath
 			catch (Exception)
 			{
 			}
+			graphicsPath.Dispose();
 		}
 		public void DisegnaPolygonoAncheConIsole(PolygonalShape shape, Graphics graphics, Pen pen)
 		{
@@ -210,6 +215,7 @@ namespace OffsetPath
 			this.ToScreen(end);
 			graphicsPath.AddLine((float)end.X, (float)end.Y, (float)start.X, (float)start.Y);
 			graphics.FillPath(brush, graphicsPath);
+			graphicsPath.Dispose();
 		}
 		public void MethodA(ClassAn segment, Graphics graphics, Pen pen)
 		{
@@ -276,6 +282,7 @@ namespace OffsetPath
 			catch (Exception)
 			{
 			}
+			graphicsPath.Dispose();
 		}
 		public void DisegnaProfilo(OffsetProfilo2D profile, Graphics graphics, Pen pen)
 		{

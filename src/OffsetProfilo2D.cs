@@ -103,8 +103,8 @@ namespace OffsetPath
 		}
 		/// <summary>
 		/// Returns true when the point is within the tolerance of the boundary or lies inside. The
-		/// first segment is tested only by its start point; segments 1 and later are tested by
-		/// their full distance.
+		/// first segment's start point is tried first; then every segment is tested by its full
+		/// distance.
 		/// </summary>
 		public bool MethodA(PuntoDueD point, double tolerance)
 		{
@@ -124,7 +124,7 @@ namespace OffsetPath
 				{
 					return true;
 				}
-				for (int i = 1; i < this.GetListaLineaArco().Count; i++)
+				for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 				{
 					if (this.GetListaLineaArco()[i].MethodC(point) < tolerance)
 					{
@@ -212,11 +212,11 @@ namespace OffsetPath
 			}
 			// A negative result means one profile lies inside the other. The containing-box check
 			// comes first so that the costlier point test only runs when nesting is possible.
-			if (this.GetEnvelope().ContainsBox(other.GetEnvelope()) && this.ContainsPoint(otherCandidate))
+			if (this.GetEnvelope().ContainsBox(other.GetEnvelope()) && this.ContainsPoint(otherNearest))
 			{
 				return distance * -1.0;
 			}
-			if (other.GetEnvelope().ContainsBox(this.GetEnvelope()) && other.ContainsPoint(candidate))
+			if (other.GetEnvelope().ContainsBox(this.GetEnvelope()) && other.ContainsPoint(nearest))
 			{
 				distance *= -1.0;
 			}

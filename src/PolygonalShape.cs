@@ -185,6 +185,7 @@ namespace OffsetPath
                     }
 
                     A_1.InsertRange(j, list);
+                    list.Clear();
                 }
             }
 

@@ -43,6 +43,105 @@ namespace OffsetPath.Tests
             Assert.True(halfDisc.ContainsPoint(new PuntoDueD(0, 2)));
             Assert.False(halfDisc.ContainsPoint(new PuntoDueD(9, 1)));
             Assert.False(halfDisc.ContainsPoint(new PuntoDueD(0, -1)));
+
+            // Within the tolerance of the first segment's middle, just outside, and of another segment.
+            Assert.True(square.MethodA(new PuntoDueD(5, -0.05), 0.1));
+            Assert.True(square.MethodA(new PuntoDueD(10.05, 5), 0.1));
+            Assert.False(square.MethodA(new PuntoDueD(5, -0.5), 0.1));
+        }
+
+        [Fact]
+        public void NestedProfilesAreANegativeDistanceApartAndTouchingBoxesNone()
+        {
+            var outer = Polygon(0, 0, 100, 0, 100, 100, 0, 100);
+            var inner = Polygon(10, 10, 20, 10, 20, 20, 10, 20);
+            Assert.Equal(-10, outer.MethodA(inner, new PuntoDueD(), new PuntoDueD()), 9);
+            Assert.Equal(-10, inner.MethodA(outer, new PuntoDueD(), new PuntoDueD()), 9);
+            Assert.Equal(100, Polygon(120, 0, 130, 0, 130, 10, 120, 10).MethodA(inner, new PuntoDueD(), new PuntoDueD()), 9);
+
+            // Side by side, sharing the edge x = 2, and one on top of the other.
+            var box = new ClassAb(0, 2, 2, 0);
+            Assert.Equal(0, box.MethodA(new ClassAb(2, 3, 4, 1)));
+            Assert.Equal(0, new ClassAb(2, 3, 4, 1).MethodA(box));
+            Assert.Equal(0, box.MethodA(new ClassAb(1, 4, 3, 2)));
+            Assert.Equal(1, box.MethodA(new ClassAb(1, 5, 3, 3)));
+        }
+
+        [Fact]
+        public void LineCrossingsOfAShapeListEachHoleOnce()
+        {
+            var shape = new ClassC(Polygon(0, 0, 100, 0, 100, 100, 0, 100));
+            shape.MethodA1(Polygon(10, 40, 30, 40, 30, 60, 10, 60));
+            shape.MethodA1(Polygon(60, 40, 80, 40, 80, 60, 60, 60));
+            var hits = new ClassAq();
+            Assert.True(shape.MethodA1(new ForseLineaClassA(new PuntoDueD(-10, 50), new PuntoDueD(110, 50)), hits));
+            Assert.Equal(new[] { 0.0, 10, 30, 60, 80, 100 }, hits.Select(p => Math.Round(p.X, 9)).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void ResolveOverlapsMergesAChainOfShapes()
+        {
+            // The middle square overlaps both others, which do not meet each other.
+            var level = new ContenitoreLivello
+            {
+                new ClassC(Polygon(0, 0, 10, 0, 10, 10, 0, 10)),
+                new ClassC(Polygon(5, 2, 15, 2, 15, 8, 5, 8)),
+                new ClassC(Polygon(12, 0, 22, 0, 22, 10, 12, 10)),
+            };
+            level.ResolveOverlaps();
+            var merged = Assert.Single(level);
+            Assert.Equal(22, merged.GetExternPolygon().GetEnvelope().Width(), 9);
+        }
+
+        [Fact]
+        public void CentresOfTriangleAndArcSegment()
+        {
+            var triangle = new ClassAd();
+            triangle.SetVertices(new PuntoDueD(0, 0), new PuntoDueD(4, 0), new PuntoDueD(0, 3));
+            var centre = triangle.Circumcenter();
+            Assert.Equal(2, centre.X, 9);
+            Assert.Equal(1.5, centre.Y, 9);
+
+            // Half disc of radius 1 over the chord (1,0)-(-1,0), and the other half.
+            var upper = new ClassAn(new ForseArco2ClassQ(new PuntoDueD(1, 0), new PuntoDueD(-1, 0), 1, false, true)).GetSegmentCentroid();
+            Assert.Equal(0, upper.X, 9);
+            Assert.Equal(4 / (3 * Math.PI), upper.Y, 9);
+            Assert.Equal(-4 / (3 * Math.PI), new ClassAn(new ForseArco2ClassQ(new PuntoDueD(1, 0), new PuntoDueD(-1, 0), 1, false, false)).GetSegmentCentroid().Y, 9);
+            // The flat arc of radius 20 over a chord of 20: a sixth of the circle, centre at (0, -sqrt(300)).
+            double area = 400 * (Math.PI / 3 - Math.Sin(Math.PI / 3)) / 2;
+            var flat = new ClassAn(new ForseArco2ClassQ(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true)).GetSegmentCentroid();
+            Assert.Equal(8000 / (12 * area) - Math.Sqrt(300), flat.Y, 9);
+        }
+
+        [Fact]
+        public void PointsAboveALineAlongXAreOnItsLeft()
+        {
+            var line = new ForseLineaClassA(new PuntoDueD(0, 0), new PuntoDueD(10, 0));
+            Assert.True(ClassAtAs.MethodA(line, new PuntoDueD(5, 1), false));
+            Assert.False(ClassAtAs.MethodA(line, new PuntoDueD(5, -1), false));
+            Assert.False(ClassAtAs.MethodA(line, new PuntoDueD(5, 0), false));
+            Assert.True(ClassAtAs.MethodA(line, new PuntoDueD(5, 0), true));
+        }
+
+        [Fact]
+        public void IntegerDrawsCoverANegativeRange()
+        {
+            var range = new ClassAm(-3, -1);
+            var draws = Enumerable.Range(0, 600).Select(i => range.NextIntegerInRange()).Distinct().OrderBy(x => x);
+            Assert.Equal(new[] { -3, -2, -1 }, draws);
+        }
+
+        [Fact]
+        public void HullDropsAnInnerSecondVertex()
+        {
+            var points = new ClassAq();
+            foreach (var p in new[] { new PuntoDueD(0, 0), new PuntoDueD(1, 1), new PuntoDueD(4, 2), new PuntoDueD(5, 4), new PuntoDueD(6, 7) })
+                points.Add(p);
+            var hull = new ClassAq();
+            hull.ComputeConvexHull(points);
+            // Walking clockwise from the leftmost point, every other point lies under the chord to (6,7).
+            Assert.Equal(new[] { "0,0", "6,7" }, hull.Select(p => p.X + "," + p.Y));
+            Assert.Equal(new[] { "1,1", "4,2", "5,4" }, points.Select(p => p.X + "," + p.Y).OrderBy(p => p));
         }
 
         [Fact]
@@ -145,6 +244,11 @@ namespace OffsetPath.Tests
             Assert.Equal(5, length(), 9);
             Assert.Equal(0, path.First.Value.X);
             Assert.Equal(5, path.Last.Value.X);
+
+            // RelocateNodes moves 10 between 5 and 20, and goes on with the next point.
+            path.MethodA(new List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(5, 0), new PuntoDueD(20, 0) });
+            path.RelocateNodes();
+            Assert.Equal(new[] { 0.0, 5, 10, 20 }, path.Select(p => p.X));
         }
     }
 }
