@@ -45,8 +45,8 @@ namespace OffsetPath
 			{
 			int i2 = i1+1; // secondo contatore
 			double maxX = R[i1].Geometry.GetStartX();
-			// After sorting by end X, the inner loop only advances while the later box ends left
-			// of the current start X, so it visits a limited window of neighbours.
+			// The box's end corner holds its smallest X, so after the sort the inner loop only
+			// advances while a later box starts left of the current box's largest X.
 			while( (!(bool)found) && (i2<R.Count) && (R[i2].Geometry.GetEndX()<maxX) )
 				{
 				// qui gestione doppio for
