@@ -24,7 +24,7 @@ namespace OffsetPath
                 int i = 0;
                 while (i < Count && !flag)
                 {
-                    ClassAg settings = new ClassAg();
+                    Precision settings = new Precision();
                     // The result list must hold exactly one shape for a merge; any other count is
                     // discarded and the next shape is tried.
                     this[i].MethodB1(polygonalShape, contenitoreLivello2, settings);
@@ -54,24 +54,24 @@ namespace OffsetPath
         /// Merges overlapping shapes in rounds, admitting larger shapes each round; the settings
         /// mode is restored on exit.
         /// </summary>
-        public void ApplyOffset(ClassAg settings)
+        public void ApplyOffset(Precision settings)
         {
-            ClassAg.EnumA c = settings.Mode;
-            if (settings.Mode == ClassAg.EnumA.Level1)
+            Precision.EnumA c = settings.Mode;
+            if (settings.Mode == Precision.EnumA.Level1)
             {
                 for (int i = 0; i < Count; i++)
                 {
                     this[i].NudgeFromBounds();
                 }
-                settings.Mode = ClassAg.EnumA.Level0;
+                settings.Mode = Precision.EnumA.Level0;
             }
-            else if (settings.Mode == ClassAg.EnumA.Level3)
+            else if (settings.Mode == Precision.EnumA.Level3)
             {
                 for (int j = 0; j < Count; j++)
                 {
                     this[j].MethodA1(settings);
                 }
-                settings.Mode = ClassAg.EnumA.Level4;
+                settings.Mode = Precision.EnumA.Level4;
             }
             ContenitoreLivello contenitoreLivello = new ContenitoreLivello();
             ContenitoreLivello contenitoreLivello2 = new ContenitoreLivello();
@@ -283,7 +283,7 @@ namespace OffsetPath
         {
             ContenitoreLivello contenitoreLivello = new ContenitoreLivello();
             ContenitoreLivello contenitoreLivello2 = new ContenitoreLivello();
-            ClassAg settings = new ClassAg();
+            Precision settings = new Precision();
             // Stops at the first merge; shapes already popped and not merged are put back
             // afterwards.
             while (Count > 0 && shape != null)

@@ -612,7 +612,7 @@ namespace OffsetPath
                     // timeTakenInMsecs.
                     GC.Collect();
                     int TempoPrimaSoluzione = Environment.TickCount;
-                    OffsetPathMainClass.Elaborate(new ClassC(LastPolyInput), MigliaOffset, AngoloMassimoRadiantiCurvatura, panelCustom1.additionalPolygonList);
+                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), MigliaOffset, AngoloMassimoRadiantiCurvatura, panelCustom1.additionalPolygonList);
                     // TickCount has a resolution of roughly 10–16 ms, so short runs can show 0.
                     panelCustom1.timeTakenInMsecs = Environment.TickCount - TempoPrimaSoluzione;
                     panelCustom1.Invalidate();
@@ -650,16 +650,16 @@ namespace OffsetPath
                     GC.Collect();
                     int TempoPrimaSoluzione = Environment.TickCount;
                     // This overload fills a dictionary of sections instead of the panel list. Each
-                    // ClassN inside is then wrapped as a ClassC to be drawn.
-                    Dictionary<ForseLineaClassA, IList<ClassN>> Soluzioni = new Dictionary<ForseLineaClassA, IList<ClassN>>();
-                    OffsetPathMainClass.Elaborate(new ClassC(LastPolyInput), MigliaOffset, AngoloMassimoRadiantiCurvatura, Soluzioni);
+                    // Profile inside is then wrapped as a ProfileWithHoles to be drawn.
+                    Dictionary<Linea, IList<Profile>> Soluzioni = new Dictionary<Linea, IList<Profile>>();
+                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), MigliaOffset, AngoloMassimoRadiantiCurvatura, Soluzioni);
                     panelCustom1.timeTakenInMsecs = Environment.TickCount - TempoPrimaSoluzione;
-                    foreach (KeyValuePair<ForseLineaClassA, IList<ClassN>> kvp in Soluzioni)
+                    foreach (KeyValuePair<Linea, IList<Profile>> kvp in Soluzioni)
                     {
-                        IList<ClassN> SingleSection = kvp.Value;
+                        IList<Profile> SingleSection = kvp.Value;
                         for (int i = 0; i < SingleSection.Count; i++)
                         {
-                            ClassC newMPolygon = new ClassC(SingleSection[i]);
+                            ProfileWithHoles newMPolygon = new ProfileWithHoles(SingleSection[i]);
                             panelCustom1.additionalPolygonList.Add(newMPolygon);
                         }
                     }
@@ -705,7 +705,7 @@ namespace OffsetPath
                     panelCustom1.additionalPolygonList.Clear();
                     GC.Collect();
                     int TempoPrimaSoluzione = Environment.TickCount;
-                    OffsetPathMainClass.Elaborate(new ClassC(LastPolyInput), sxtMiglia, NumLivelli, AngoloMassimoRadiantiCurvatura, panelCustom1.finalPolygonList);
+                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), sxtMiglia, NumLivelli, AngoloMassimoRadiantiCurvatura, panelCustom1.finalPolygonList);
                     panelCustom1.timeTakenInMsecs = Environment.TickCount - TempoPrimaSoluzione;
                     panelCustom1.Invalidate();
                 }
@@ -719,8 +719,8 @@ namespace OffsetPath
             // Example: an 800×600 panel gives a rectangle from (-360,-270) to (360,270).
             windowsize.Width = (int)(windowsize.Width * 0.9);
             windowsize.Height = (int)(windowsize.Height * 0.9);
-            ClassAb rectangleToInscribeEllipse = new ClassAb(-windowsize.Width / 2, -windowsize.Height / 2, windowsize.Width / 2, windowsize.Height / 2);
-            ClassN lit = new ClassN();
+            BoundingBox rectangleToInscribeEllipse = new BoundingBox(-windowsize.Width / 2, -windowsize.Height / 2, windowsize.Width / 2, windowsize.Height / 2);
+            Profile lit = new Profile();
             int passowStep = 100;
             // A failed parse makes the step 0, not 100. That value is passed on for both step
             // arguments.
@@ -734,7 +734,7 @@ namespace OffsetPath
                 if (lit.MethodB(idxProgressivo0)) NumeroArchiInput++;
             }
             panelCustom1.MethodA();
-            ClassC mPolygon = new ClassC(lit);
+            ProfileWithHoles mPolygon = new ProfileWithHoles(lit);
             panelCustom1.PlotPolygon(mPolygon);
         }
         private void  LoadFromFile(object sender, EventArgs e)

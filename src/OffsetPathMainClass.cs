@@ -11,7 +11,7 @@ namespace OffsetPath
 
         /// <summary>Costruisce il lato rettangolare corrispondente a un riquadro.</summary>
         /// <param name="A_0">Riquadro di partenza.</param>
-        public static ClassN Elaborate(ClassAb A_0)
+        public static Profile Elaborate(BoundingBox A_0)
         { List<PuntoDueD> l = new List<PuntoDueD>();
             // The four corners are listed in order, so each point shares one coordinate with the
             // next and the edges stay axis-parallel.
@@ -19,27 +19,27 @@ namespace OffsetPath
             l.Add(new PuntoDueD(A_0.GetStartX(), A_0.GetEndY(), false));
             l.Add(new PuntoDueD(A_0.GetStartPoint()));
             l.Add(new PuntoDueD(A_0.GetEndX(), A_0.GetStartY(), false));
-            return new ClassN(l, false);
+            return new Profile(l, false);
         }
 
-        public static bool Elaborate(ClassC A_0, double offsetDistance, Dictionary<ForseLineaClassA, IList<ClassN>> A_2)
+        public static bool Elaborate(ProfileWithHoles A_0, double offsetDistance, Dictionary<Linea, IList<Profile>> A_2)
         { return Elaborate(A_0, offsetDistance, 0, A_2); }
 
-        public static bool Elaborate(ClassC A_0, double offsetDistance, ContenitoreLivello A_2)
+        public static bool Elaborate(ProfileWithHoles A_0, double offsetDistance, ContenitoreLivello A_2)
         { return Elaborate(A_0, offsetDistance, 0, A_2); }
 
-        public static bool Elaborate(ClassN A_0, double offsetDistance, ContenitoreLivello A_2)
+        public static bool Elaborate(Profile A_0, double offsetDistance, ContenitoreLivello A_2)
         { return Elaborate(A_0, offsetDistance, 0, A_2); }
 
-        public static bool Elaborate(ClassN A_0, double offsetDistance, Dictionary<ForseLineaClassA, IList<ClassN>> A_2)
+        public static bool Elaborate(Profile A_0, double offsetDistance, Dictionary<Linea, IList<Profile>> A_2)
         { return Elaborate(A_0, offsetDistance, 0, A_2); }
         /// <summary>Calcola il riquadro del lato, allargato in base alla distanza d'offset e all'angolo.</summary>
         /// <param name="A_0">Lato di partenza.</param>
         /// <param name="offsetDistance">Distanza dell'offset.</param>
         /// <param name="A_2">Angolo per la svolta dell'offset.</param>
-        public static ClassAb Elaborate(ClassN A_0, double offsetDistance, double A_2)
-        { ClassW.AggiustaAngolo(ref A_2);
-            ClassAb r = new ClassAb();
+        public static BoundingBox Elaborate(Profile A_0, double offsetDistance, double A_2)
+        { OffsetEngine.AggiustaAngolo(ref A_2);
+            BoundingBox r = new BoundingBox();
             A_0.CopyTo(r);
             double distanzaOff = offsetDistance;
             // Dividing by the sine of half the turn angle widens the margin as corners get
@@ -70,8 +70,8 @@ namespace OffsetPath
             {
                 results.Clear();
                 // A fresh option object with Level2 mode is used for each attempt.
-                ClassAg h; h = new ClassAg();
-                h.Mode = ClassAg.EnumA.Level2;
+                Precision h; h = new Precision();
+                h.Mode = Precision.EnumA.Level2;
                 container[g].MethodA1(shape, results, firstOption, secondOption, h);
                 if (results.Count > 0) { container.RemoveAt(g); container.InsertRange(g, results); return; }
             }
@@ -83,16 +83,16 @@ namespace OffsetPath
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="A_2">Angolo per la svolta dell'offset.</param>
         /// <param name="A_3">Contenitore dei percorsi risultato.</param>
-        public static bool Elaborate(ClassC A_0, double offsetDistance, double A_2, ContenitoreLivello A_3)
+        public static bool Elaborate(ProfileWithHoles A_0, double offsetDistance, double A_2, ContenitoreLivello A_3)
         {
             if (A_0 == null || A_3 == null) { throw new ArgumentNullException(); }
             // Zero or negative distances are handled directly as inward offsets of the whole
             // profile with holes. A positive distance offsets the outer border outward and shrinks
             // each hole by the same amount.
-            if (offsetDistance <= 0) { return ClassW.MethodA(A_0, Math.Abs(offsetDistance), A_2, false, A_3); }
+            if (offsetDistance <= 0) { return OffsetEngine.MethodA(A_0, Math.Abs(offsetDistance), A_2, false, A_3); }
             else
             {
-                if (!Elaborate(new ClassN(A_0.GetExternPolygon()), offsetDistance, A_2, A_3)) return false;
+                if (!Elaborate(new Profile(A_0.GetExternPolygon()), offsetDistance, A_2, A_3)) return false;
                 // A hole that fails to offset does not change the return value, so true only
                 // reports the outer border.
                 for (int i = 0; i < A_0.holesCount(); i++)
@@ -106,15 +106,15 @@ namespace OffsetPath
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="angleChamfer">Angolo per la svolta dell'offset.</param>
         /// <param name="dictionaryRslt">Dizionario come risultato.</param>
-        public static bool Elaborate(ClassC profilo, double offsetDistance, double angleChamfer, Dictionary<ForseLineaClassA, IList<ClassN>> dictionaryRslt)
+        public static bool Elaborate(ProfileWithHoles profilo, double offsetDistance, double angleChamfer, Dictionary<Linea, IList<Profile>> dictionaryRslt)
         {
             if (profilo == null || dictionaryRslt == null)
                 throw new ArgumentNullException();
 
             if (offsetDistance <= 0)
-                return ClassW.ElaborateBrokenBorder(profilo, Math.Abs(offsetDistance), angleChamfer, false, dictionaryRslt);
+                return OffsetEngine.ElaborateBrokenBorder(profilo, Math.Abs(offsetDistance), angleChamfer, false, dictionaryRslt);
 
-            if (!Elaborate(new ClassN(profilo.GetExternPolygon()), offsetDistance, angleChamfer, dictionaryRslt))
+            if (!Elaborate(new Profile(profilo.GetExternPolygon()), offsetDistance, angleChamfer, dictionaryRslt))
                 return false;
 
             for (int i = 0; i < profilo.holesCount(); i++)
@@ -128,49 +128,49 @@ namespace OffsetPath
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="numberOffset">Numero degli offset.</param>
         /// <param name="A_3">Lista dei contenitori risultato.</param>
-        public static bool Elaborate(ClassC A_0, double offsetDistance, int numberOffset, IList<ContenitoreLivello> A_3)
+        public static bool Elaborate(ProfileWithHoles A_0, double offsetDistance, int numberOffset, IList<ContenitoreLivello> A_3)
         { return Elaborate(A_0, offsetDistance, numberOffset, 0, A_3); }
         /// <summary>Offset con più percorsi risultato.</summary>
         /// <param name="A_0">Lato d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="A_2">Angolo per la svolta dell'offset.</param>
         /// <param name="A_3">Contenitore dei percorsi risultato.</param>
-        public static bool Elaborate(ClassN A_0, double offsetDistance, double A_2, ContenitoreLivello A_3)
+        public static bool Elaborate(Profile A_0, double offsetDistance, double A_2, ContenitoreLivello A_3)
         {
             if (A_0 == null || A_3 == null) { throw new ArgumentNullException(); }
             // Only strictly negative distances take the direct path. Zero still goes through the
             // frame, unlike the profile overloads, where zero is handled directly.
-            if (offsetDistance < 0) { return ClassW.MethodA(A_0, Math.Abs(offsetDistance), A_2, A_3); }
-            ClassC l = b(A_0, offsetDistance, A_2);
+            if (offsetDistance < 0) { return OffsetEngine.MethodA(A_0, Math.Abs(offsetDistance), A_2, A_3); }
+            ProfileWithHoles l = b(A_0, offsetDistance, A_2);
             if (l == null) { return false; }
-            return ClassW.MethodA(l, Math.Abs(offsetDistance), A_2, true, A_3);
+            return OffsetEngine.MethodA(l, Math.Abs(offsetDistance), A_2, true, A_3);
         }
         /// <summary>Offset con generazione rotte del perimetro.</summary>
         /// <param name="A_0">Lato d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="A_2">Angolo per la svolta dell'offset.</param>
         /// <param name="A_3">Dizionario risultato.</param>
-        public static bool Elaborate(ClassN A_0, double offsetDistance, double A_2, Dictionary<ForseLineaClassA, IList<ClassN>> A_3)
+        public static bool Elaborate(Profile A_0, double offsetDistance, double A_2, Dictionary<Linea, IList<Profile>> A_3)
         {
             if (A_0 == null || A_3 == null)
                 throw new ArgumentNullException();
 
             if (offsetDistance < 0)
-                return ClassW.MethodA(A_0, Math.Abs(offsetDistance), A_2, A_3);
+                return OffsetEngine.MethodA(A_0, Math.Abs(offsetDistance), A_2, A_3);
 
-            ClassC l = b(A_0, offsetDistance, A_2);
+            ProfileWithHoles l = b(A_0, offsetDistance, A_2);
 
             if (l == null)
                 return false;
 
-            return ClassW.ElaborateBrokenBorder(l, Math.Abs(offsetDistance), A_2, true, A_3);
+            return OffsetEngine.ElaborateBrokenBorder(l, Math.Abs(offsetDistance), A_2, true, A_3);
         }
         /// <summary>Offset con più path risultato.</summary>
         /// <param name="A_0">Lato d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="numberOffset">Numero degli offset.</param>
         /// <param name="A_3">Lista dei contenitori risultato.</param>
-        public static bool Elaborate(ClassN A_0, double offsetDistance, int numberOffset, IList<ContenitoreLivello> A_3)
+        public static bool Elaborate(Profile A_0, double offsetDistance, int numberOffset, IList<ContenitoreLivello> A_3)
         { return Elaborate(A_0, offsetDistance, numberOffset, 0, A_3); }
 
         /// <summary>Offset con più percorsi risultato.</summary>
@@ -179,7 +179,7 @@ namespace OffsetPath
         /// <param name="A_2">Contenitore dei percorsi risultato.</param>
         /// <param name="A_3">Dizionario risultato.</param>
         /// <param name="A_4">Contenitore dei path d'interruzione.</param>
-        public static bool Elaborate(ClassC A_0, double offsetDistance, ContenitoreLivello A_2, Dictionary<ForseLineaClassA, IList<ClassN>> A_3, ContenitoreLivello A_4)
+        public static bool Elaborate(ProfileWithHoles A_0, double offsetDistance, ContenitoreLivello A_2, Dictionary<Linea, IList<Profile>> A_3, ContenitoreLivello A_4)
         { return Elaborate(A_0, offsetDistance, 0, A_2, A_3, A_4); }
         /// <summary>Offset con più path risultato.</summary>
         /// <param name="A_0">Profilo d'offsettare.</param>
@@ -187,18 +187,18 @@ namespace OffsetPath
         /// <param name="numberOffset">Numero degli offset.</param>
         /// <param name="angleToChamfer">Angolo per la svolta dell'offset.</param>
         /// <param name="resultPathContainer">Lista dei contenitori di livello risultato.</param>
-        public static bool Elaborate(ClassC A_0, double offsetDistance, int numberOffset, double angleToChamfer, IList<ContenitoreLivello> resultPathContainer)
+        public static bool Elaborate(ProfileWithHoles A_0, double offsetDistance, int numberOffset, double angleToChamfer, IList<ContenitoreLivello> resultPathContainer)
         {
             if (A_0 == null || resultPathContainer == null) { throw new ArgumentNullException(); }
             // The list is cleared before any branch runs, so a failed call leaves it empty or
             // partly filled.
             resultPathContainer.Clear();
-            if (offsetDistance <= 0) { return ClassW.MethodA(A_0, Math.Abs(offsetDistance), numberOffset, angleToChamfer, resultPathContainer); }
+            if (offsetDistance <= 0) { return OffsetEngine.MethodA(A_0, Math.Abs(offsetDistance), numberOffset, angleToChamfer, resultPathContainer); }
             // A non-positive count is raised to one only for outward offsets. The inward branch
             // above receives the value unchanged.
             if (numberOffset <= 0)
                 numberOffset = 1;
-            if (!Elaborate(new ClassN(A_0.GetExternPolygon()), offsetDistance, numberOffset, angleToChamfer, resultPathContainer))
+            if (!Elaborate(new Profile(A_0.GetExternPolygon()), offsetDistance, numberOffset, angleToChamfer, resultPathContainer))
                 return false;
 
             // Each hole is offset on its own with the sign flipped, giving one list of levels per
@@ -234,7 +234,7 @@ namespace OffsetPath
         /// <param name="A_2">Contenitore dei percorsi risultato.</param>
         /// <param name="A_3">Dizionario risultato</param>
         /// <param name="A_4">Contenitore dei path d'interruzione.</param>
-        public static bool Elaborate(ClassN A_0, double offsetDistance, ContenitoreLivello A_2, Dictionary<ForseLineaClassA, IList<ClassN>> A_3, ContenitoreLivello A_4)
+        public static bool Elaborate(Profile A_0, double offsetDistance, ContenitoreLivello A_2, Dictionary<Linea, IList<Profile>> A_3, ContenitoreLivello A_4)
         { return Elaborate(A_0, offsetDistance, 0, A_2, A_3, A_4); }
 
         /// <summary>Offset con più path risultato.</summary>
@@ -243,16 +243,16 @@ namespace OffsetPath
         /// <param name="numberOffset">Numero degli offset.</param>
         /// <param name="angleToChamfer">Angolo per la svolta dell'offset.</param>
         /// <param name="resultPathContainer">Lista dei contenitori di livello risultato.</param>
-        public static bool Elaborate(ClassN A_0, double offsetDistance, int numberOffset, double angleToChamfer, IList<ContenitoreLivello> resultPathContainer)
+        public static bool Elaborate(Profile A_0, double offsetDistance, int numberOffset, double angleToChamfer, IList<ContenitoreLivello> resultPathContainer)
         {
             if (A_0 == null || resultPathContainer == null) { throw new ArgumentNullException(); }
-            if (offsetDistance < 0) { return ClassW.MethodA(A_0, Math.Abs(offsetDistance), numberOffset, angleToChamfer, resultPathContainer); }
+            if (offsetDistance < 0) { return OffsetEngine.MethodA(A_0, Math.Abs(offsetDistance), numberOffset, angleToChamfer, resultPathContainer); }
             // The frame is inflated for the total distance of all repetitions, so the last offset
             // still fits inside it.
-            ClassC cnt = b(A_0, offsetDistance * numberOffset, angleToChamfer);
+            ProfileWithHoles cnt = b(A_0, offsetDistance * numberOffset, angleToChamfer);
             if (cnt == null) { return false; }
             List<ContenitoreLivello> lisIntAux = new List<ContenitoreLivello>();
-            if (!ClassW.MethodA(cnt, Math.Abs(offsetDistance), numberOffset, angleToChamfer, lisIntAux))
+            if (!OffsetEngine.MethodA(cnt, Math.Abs(offsetDistance), numberOffset, angleToChamfer, lisIntAux))
                 return false;
             resultPathContainer.Clear();
             // The offsets come from the frame, so the wanted outward contours are the holes of
@@ -266,7 +266,7 @@ namespace OffsetPath
                 {
                     for (int j = 0; j < s.holesCount(); j++)
                     {
-                        ClassC n_c = new ClassC(new ClassC(s.GetHolesProfileAt(j)));
+                        ProfileWithHoles n_c = new ProfileWithHoles(new ProfileWithHoles(s.GetHolesProfileAt(j)));
                         newCl.Add(n_c);
                     }
                 }
@@ -274,10 +274,10 @@ namespace OffsetPath
                 foreach (PolygonalShape s in cl)
                     if (s.holesCount() == 0)
                     {
-                        foreach (ClassC n_c in newCl)
+                        foreach (ProfileWithHoles n_c in newCl)
                             if (n_c.MethodB1(s))
                             {
-                                n_c.MethodA1(new ClassN(s.GetExternPolygon()));
+                                n_c.MethodA1(new Profile(s.GetExternPolygon()));
                                 break;
                             }
                     }
@@ -294,14 +294,14 @@ namespace OffsetPath
         /// <param name="A_3">Contenitore de percorsi risultato.</param>
         /// <param name="A_4">Dizionario risultato.</param>
         /// <param name="A_5">Contenitore dei path d'interruzione.</param>
-        public static bool Elaborate(ClassC A_0, double offsetDistance, double A_2, ContenitoreLivello A_3, Dictionary<ForseLineaClassA, IList<ClassN>> A_4, ContenitoreLivello A_5)
+        public static bool Elaborate(ProfileWithHoles A_0, double offsetDistance, double A_2, ContenitoreLivello A_3, Dictionary<Linea, IList<Profile>> A_4, ContenitoreLivello A_5)
         {
             // Any of the three outputs may be null as long as at least one is given.
             if (A_0 == null || (A_3 == null && A_4 == null && A_5 == null)) { throw new ArgumentNullException(); }
-            if (offsetDistance <= 0) { return ClassW.MethodA(A_0, Math.Abs(offsetDistance), A_2, false, A_3, A_4, A_5); }
+            if (offsetDistance <= 0) { return OffsetEngine.MethodA(A_0, Math.Abs(offsetDistance), A_2, false, A_3, A_4, A_5); }
             else
             {
-                if (!Elaborate(new ClassN(A_0.GetExternPolygon()), offsetDistance, A_2, A_3, A_4, A_5)) { return false; }
+                if (!Elaborate(new Profile(A_0.GetExternPolygon()), offsetDistance, A_2, A_3, A_4, A_5)) { return false; }
                 // Hole offsets are collected apart, then merged into A_3 with AddShapeToLevel, so
                 // they cut into the outer shapes instead of being listed beside them. When A_3 is
                 // null, holes still write into A_4 and A_5.
@@ -323,14 +323,14 @@ namespace OffsetPath
         /// <param name="A_3">Contenitore dei percorsi risultato.</param>
         /// <param name="A_4">Dizionario risultato</param>
         /// <param name="A_5">Contenitore dei path d'interruzione.</param>
-        public static bool Elaborate(ClassN A_0, double offsetDistance, double A_2, ContenitoreLivello A_3, Dictionary<ForseLineaClassA, IList<ClassN>> A_4, ContenitoreLivello A_5)
+        public static bool Elaborate(Profile A_0, double offsetDistance, double A_2, ContenitoreLivello A_3, Dictionary<Linea, IList<Profile>> A_4, ContenitoreLivello A_5)
         {
             if (A_0 == null || (A_3 == null && A_4 == null && A_5 == null))
                 throw new ArgumentNullException();
 
             if (offsetDistance < 0)
-                return ClassW.MethodA(A_0, Math.Abs(offsetDistance), A_2, A_3, A_4, A_5);
-            ClassC l = b(A_0, offsetDistance, A_2);
+                return OffsetEngine.MethodA(A_0, Math.Abs(offsetDistance), A_2, A_3, A_4, A_5);
+            ProfileWithHoles l = b(A_0, offsetDistance, A_2);
 
             if (l == null) { return false; }
 
@@ -338,7 +338,7 @@ namespace OffsetPath
             // before they reach A_3. A_4 and A_5 receive output directly.
             ContenitoreLivello cntAux = (A_3 != null) ? new ContenitoreLivello() : null;
             
-            if (!ClassW.MethodA(l, Math.Abs(offsetDistance), A_2, true, cntAux, A_4, A_5))
+            if (!OffsetEngine.MethodA(l, Math.Abs(offsetDistance), A_2, true, cntAux, A_4, A_5))
                 return false;
             
             // This rebuilds the result the same way as the repeated-offset overload: holes of the
@@ -351,17 +351,17 @@ namespace OffsetPath
                 {
                     for (int j = 0; j < s.holesCount(); j++)
                     {
-                        ClassC n_c = new ClassC(new ClassC(s.GetHolesProfileAt(j)));
+                        ProfileWithHoles n_c = new ProfileWithHoles(new ProfileWithHoles(s.GetHolesProfileAt(j)));
                         A_3.Add(n_c);
                     }
                 }
                 foreach (PolygonalShape s in cntAux)
                     if (s.holesCount() == 0)
                     {
-                        foreach (ClassC n_c in A_3)
+                        foreach (ProfileWithHoles n_c in A_3)
                             if (n_c.MethodB1(s))
                             {
-                                n_c.MethodA1(new ClassN(s.GetExternPolygon()));
+                                n_c.MethodA1(new Profile(s.GetExternPolygon()));
                                 break;
                             }
                     }
@@ -375,12 +375,12 @@ namespace OffsetPath
         /// hole is A_0. An outward offset of A_0 then becomes an inward offset of this frame.
         /// Returns null when the inflated box has a NaN or infinite size.
         /// </summary>
-        public static ClassC b(ClassN A_0, double A_1, double A_2)
+        public static ProfileWithHoles b(Profile A_0, double A_1, double A_2)
         {
-            ClassAb r = Elaborate(A_0, A_1, A_2);
+            BoundingBox r = Elaborate(A_0, A_1, A_2);
             if (double.IsNaN(r.Width()) || double.IsInfinity(r.Width()) || double.IsNaN(r.Height()) || double.IsInfinity(r.Height())) { return null; }
 
-            ClassC cOff = new ClassC(Elaborate(r));
+            ProfileWithHoles cOff = new ProfileWithHoles(Elaborate(r));
             cOff.MethodA1(A_0);
 
             return cOff;

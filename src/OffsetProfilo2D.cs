@@ -3,38 +3,38 @@ using System.Collections.Generic;
 
 namespace OffsetPath
 {
-	public class OffsetProfilo2D : ClassAk
+	public class OffsetProfilo2D : Geometry2D
 	{
-		protected ClassO_List_LineArco arcs;
-		protected ClassAb envelope;
-		protected List<ClassAb> pointEnvelopes;
+		protected SegmentChain arcs;
+		protected BoundingBox envelope;
+		protected List<BoundingBox> pointEnvelopes;
 		public OffsetProfilo2D()
 		{
-			this.arcs = new ClassO_List_LineArco();
-			this.envelope = new ClassAb();
-			this.pointEnvelopes = new List<ClassAb>();
+			this.arcs = new SegmentChain();
+			this.envelope = new BoundingBox();
+			this.pointEnvelopes = new List<BoundingBox>();
 		}
 		public OffsetProfilo2D(OffsetProfilo2D source)
 		{
-			this.arcs = new ClassO_List_LineArco();
-			this.envelope = new ClassAb();
-			this.pointEnvelopes = new List<ClassAb>();
+			this.arcs = new SegmentChain();
+			this.envelope = new BoundingBox();
+			this.pointEnvelopes = new List<BoundingBox>();
 			this.MethodA(source);
 		}
-		public bool MethodA(ClasseBaseLineaArcoClassAf element)
+		public bool MethodA(BaseLineaArco element)
 		{
 			if (!this.ContainsPoint(element.GetFirstPoint()))
 			{
 				return false;
 			}
-			ClassAq intersections = new ClassAq();
+			PointList intersections = new PointList();
 			return !this.MethodA(element, intersections);
 		}
 		public bool MethodA(PolygonalShape shape)
 		{
 			return shape.ContainsProfileFully(this);
 		}
-		public void MethodA(ClassO_List_LineArco elements)
+		public void MethodA(SegmentChain elements)
 		{
 			this.GetListaLineaArco().MethodA(elements);
 			this.RefreshEnvelopes();
@@ -43,25 +43,25 @@ namespace OffsetPath
 		public void MethodA(OffsetProfilo2D source)
 		{
 			this.ClearAll();
-			this.GetListaLineaArco().MethodA((List<ClasseBaseLineaArcoClassAf>)source.GetListaLineaArco());
+			this.GetListaLineaArco().MethodA((List<BaseLineaArco>)source.GetListaLineaArco());
 			this.GetEnvelope().CopyFrom(source.GetEnvelope());
 			for (int i = 0; i < source.GetEnvelopes().Count; i++)
 			{
-				this.GetEnvelopes().Add(new ClassAb(source.GetEnvelopes()[i]));
+				this.GetEnvelopes().Add(new BoundingBox(source.GetEnvelopes()[i]));
 			}
 		}
-		public bool MethodA(ForseLineaClassA line, ClassAq intersections)
+		public bool MethodA(Linea line, PointList intersections)
 		{
 			double distance = line.Start.MethodC(this.GetEnvelope().MethodB());
-			ForseLineaClassA ray = new ForseLineaClassA(line);
+			Linea ray = new Linea(line);
 			// The line is stretched by its distance to the envelope plus width plus height, so the
 			// resulting segment reaches across the whole profile from any start point.
 			ray.Direction.MethodA(distance + this.GetEnvelope().Width() + this.GetEnvelope().Height());
-			return this.MethodA((ClasseBaseLineaArcoClassAf)ray, intersections);
+			return this.MethodA((BaseLineaArco)ray, intersections);
 		}
-		public bool MethodA(ClasseBaseLineaArcoClassAf element, List<PuntoDueD> intersections)
+		public bool MethodA(BaseLineaArco element, List<PuntoDueD> intersections)
 		{
-			ClassAb bounds = new ClassAb();
+			BoundingBox bounds = new BoundingBox();
 			element.CopyTo(bounds);
 			if (!this.GetEnvelope().Intersects(bounds))
 			{
@@ -73,7 +73,7 @@ namespace OffsetPath
 			{
 				return false;
 			}
-			ClassAq found = new ClassAq();
+			PointList found = new PointList();
 			bool result = false;
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
@@ -108,7 +108,7 @@ namespace OffsetPath
 		/// </summary>
 		public bool MethodA(PuntoDueD point, double tolerance)
 		{
-			ClassAb bounds = new ClassAb(this.GetEnvelope());
+			BoundingBox bounds = new BoundingBox(this.GetEnvelope());
 			bounds.Inflate(tolerance);
 			if (bounds.ContainsPoint(point))
 			{
@@ -134,7 +134,7 @@ namespace OffsetPath
 			}
 			return false;
 		}
-		public void MethodA(OffsetProfilo2D other, List<PolygonalShape> result, ClassAg options)
+		public void MethodA(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
 		{
 			this.MethodA(other, result, false, true, options);
 		}
@@ -157,7 +157,7 @@ namespace OffsetPath
 				return 0.0;
 			}
 			int nearestIndex = 0;
-			ClassAb otherEnvelope = other.GetEnvelope();
+			BoundingBox otherEnvelope = other.GetEnvelope();
 			double minDistance = this.GetEnvelopes()[0].MethodA(otherEnvelope);
 			for (int i = 1; i < this.GetEnvelopes().Count; i++)
 			{
@@ -228,13 +228,13 @@ namespace OffsetPath
 		/// startInside. The points and elementIndices must be the same length and must be grouped
 		/// by ascending segment index, because they are consumed in order.
 		/// </summary>
-		public void MethodA(ClassAq points, List<int> elementIndices, ClassV chains, bool startInside, bool keepInside)
+		public void MethodA(PointList points, List<int> elementIndices, ChainList chains, bool startInside, bool keepInside)
 		{
 			if (elementIndices.Count != points.Count)
 			{
 				return;
 			}
-			ClassV pieces = new ClassV();
+			ChainList pieces = new ChainList();
 			if (this.arcs.Count < 1)
 			{
 				return;
@@ -245,12 +245,12 @@ namespace OffsetPath
 			bool inside = startInside;
 			if (inside == keepInside)
 			{
-				pieces.Add(new ClassO_List_LineArco());
+				pieces.Add(new SegmentChain());
 			}
 			int pointIndex = 0;
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				ClassAq splitPoints = new ClassAq();
+				PointList splitPoints = new PointList();
 				while (pointIndex < elementIndices.Count && elementIndices[pointIndex] == i)
 				{
 					splitPoints.AddCopy(points[pointIndex]);
@@ -265,7 +265,7 @@ namespace OffsetPath
 				}
 				else
 				{
-					ClassO_List_LineArco parts = new ClassO_List_LineArco();
+					SegmentChain parts = new SegmentChain();
 					this.GetListaLineaArco()[i].Split(splitPoints, parts);
 					// Every piece except the last ends at a split point, so each one toggles the
 					// inside state. The last piece is handled after the loop, because the state
@@ -279,7 +279,7 @@ namespace OffsetPath
 						}
 						else
 						{
-							pieces.Add(new ClassO_List_LineArco());
+							pieces.Add(new SegmentChain());
 							inside = keepInside;
 							parts.RemoveAt(0);
 						}
@@ -296,16 +296,16 @@ namespace OffsetPath
 			}
 			chains.AppendAndClear(pieces);
 		}
-		public void MethodA(OffsetProfilo2D other, List<PolygonalShape> result, bool thisInside, bool otherInside, ClassAg options)
+		public void MethodA(OffsetProfilo2D other, List<PolygonalShape> result, bool thisInside, bool otherInside, Precision options)
 		{
 			if (this.GetEnvelope().Intersects(other.GetEnvelope()))
 			{
 				switch (options.Mode)
 				{
-				case ClassAg.EnumA.Level0:
+				case Precision.EnumA.Level0:
 				{
-					ClassV classV = new ClassV();
-					ClassV classV2 = new ClassV();
+					ChainList classV = new ChainList();
+					ChainList classV2 = new ChainList();
 					// Level0 works directly on the exact geometry. The other modes move or snap a
 					// copy and come back through Level0; the mode is restored afterwards so the
 					// caller's options are left unchanged.
@@ -356,31 +356,31 @@ namespace OffsetPath
 					}
 					return;
 				}
-				case ClassAg.EnumA.Level1:
+				case Precision.EnumA.Level1:
 				{
 					OffsetProfilo2D offsetProfilo2D = new OffsetProfilo2D(other);
 					// Level1 nudges the other profile by a random offset so that coincident edges
 					// or touching vertices no longer line up exactly.
 					offsetProfilo2D.ApplyRandomOffset();
-					options.Mode = ClassAg.EnumA.Level0;
+					options.Mode = Precision.EnumA.Level0;
 					this.MethodA(offsetProfilo2D, result, thisInside, otherInside, options);
-					options.Mode = ClassAg.EnumA.Level1;
+					options.Mode = Precision.EnumA.Level1;
 					return;
 				}
-				case ClassAg.EnumA.Level2:
+				case Precision.EnumA.Level2:
 				{
-					ClassAb classAb = new ClassAb();
+					BoundingBox classAb = new BoundingBox();
 					if (this.GetEnvelope().MethodA(other.GetEnvelope(), classAb))
 					{
 						options.MethodB();
 						options.MethodB(classAb, false);
-						options.Mode = ClassAg.EnumA.Level3;
+						options.Mode = Precision.EnumA.Level3;
 						this.MethodA(other, result, thisInside, otherInside, options);
-						options.Mode = ClassAg.EnumA.Level2;
+						options.Mode = Precision.EnumA.Level2;
 					}
 					return;
 				}
-				case ClassAg.EnumA.Level3:
+				case Precision.EnumA.Level3:
 				{
 					OffsetProfilo2D offsetProfilo2D2 = new OffsetProfilo2D(this);
 					OffsetProfilo2D offsetProfilo2D3 = new OffsetProfilo2D(other);
@@ -391,7 +391,7 @@ namespace OffsetPath
 					// X and Y factors differ, so the move is never along an exact diagonal; for
 					// example, with MethodB() equal to 1 and both components positive, the shift
 					// is (0.411923, 0.313131).
-					ClassAtPuntoIncrementale classAtPuntoIncrementale = new ClassAtPuntoIncrementale(offsetProfilo2D2.GetEnvelope().GetEndPnt(), offsetProfilo2D3.GetEnvelope().GetEndPnt());
+					PuntoIncrementale classAtPuntoIncrementale = new PuntoIncrementale(offsetProfilo2D2.GetEnvelope().GetEndPnt(), offsetProfilo2D3.GetEnvelope().GetEndPnt());
 					double num = options.MethodB();
 					if (classAtPuntoIncrementale.X > 0.0)
 					{
@@ -412,19 +412,19 @@ namespace OffsetPath
 					classAtPuntoIncrementale.X *= 0.411923;
 					classAtPuntoIncrementale.Y *= 0.313131;
 					offsetProfilo2D3.ApplyPointOffset(classAtPuntoIncrementale);
-					options.Mode = ClassAg.EnumA.Level0;
+					options.Mode = Precision.EnumA.Level0;
 					offsetProfilo2D2.MethodA(offsetProfilo2D3, result, thisInside, otherInside, options);
 					for (int l = 0; l < result.Count; l++)
 					{
 						result[l].MethodA1(options);
 					}
-					options.Mode = ClassAg.EnumA.Level3;
+					options.Mode = Precision.EnumA.Level3;
 					return;
 				}
-				case ClassAg.EnumA.Level4:
+				case Precision.EnumA.Level4:
 				{
 					OffsetProfilo2D offsetProfilo2D4 = new OffsetProfilo2D(other);
-					ClassAtPuntoIncrementale classAtPuntoIncrementale2 = new ClassAtPuntoIncrementale(this.GetEnvelope().GetEndPnt(), offsetProfilo2D4.GetEnvelope().GetEndPnt());
+					PuntoIncrementale classAtPuntoIncrementale2 = new PuntoIncrementale(this.GetEnvelope().GetEndPnt(), offsetProfilo2D4.GetEnvelope().GetEndPnt());
 					double num2 = options.MethodB();
 					if (classAtPuntoIncrementale2.X > 0.0)
 					{
@@ -445,13 +445,13 @@ namespace OffsetPath
 					classAtPuntoIncrementale2.X *= 0.411923;
 					classAtPuntoIncrementale2.Y *= 0.313131;
 					offsetProfilo2D4.ApplyPointOffset(classAtPuntoIncrementale2);
-					options.Mode = ClassAg.EnumA.Level0;
+					options.Mode = Precision.EnumA.Level0;
 					this.MethodA(offsetProfilo2D4, result, thisInside, otherInside, options);
 					for (int m = 0; m < result.Count; m++)
 					{
 						result[m].MethodA1(options);
 					}
-					options.Mode = ClassAg.EnumA.Level4;
+					options.Mode = Precision.EnumA.Level4;
 					return;
 				}
 				default:
@@ -459,13 +459,13 @@ namespace OffsetPath
 				}
 			}
 		}
-		public static void MethodA(OffsetProfilo2D first, bool firstInside, OffsetProfilo2D second, bool secondInside, ClassV firstChains, ClassV secondChains)
+		public static void MethodA(OffsetProfilo2D first, bool firstInside, OffsetProfilo2D second, bool secondInside, ChainList firstChains, ChainList secondChains)
 		{
-			ClassAq classAq = new ClassAq();
+			PointList classAq = new PointList();
 			List<int> list = new List<int>();
 			List<int> list2 = new List<int>();
 			first.GetListaLineaArco().MethodA(second.GetListaLineaArco(), classAq, list, list2, first.GetEnvelope(), second.GetEnvelope());
-			ClassAq classAq2 = new ClassAq();
+			PointList classAq2 = new PointList();
 			// The second profile is split on its own copy of the points, because the first split
 			// reorders them in place.
 			classAq2.ReplaceWith(classAq);
@@ -496,12 +496,12 @@ namespace OffsetPath
 			this.GetEnvelopes().Clear();
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				ClassAb classAb = new ClassAb();
+				BoundingBox classAb = new BoundingBox();
 				this.GetListaLineaArco()[i].CopyTo(classAb);
 				this.GetEnvelopes().Add(classAb);
 			}
 		}
-		public ClassO_List_LineArco GetListaLineaArco()
+		public SegmentChain GetListaLineaArco()
 		{
 			return this.arcs;
 		}
@@ -514,9 +514,9 @@ namespace OffsetPath
 			}
 			return num;
 		}
-		public bool MethodB(ClasseBaseLineaArcoClassAf element)
+		public bool MethodB(BaseLineaArco element)
 		{
-			ClassAb bounds = new ClassAb();
+			BoundingBox bounds = new BoundingBox();
 			element.CopyTo(bounds);
 			List<PuntoDueD> list = new List<PuntoDueD>();
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
@@ -528,7 +528,7 @@ namespace OffsetPath
 			}
 			return false;
 		}
-		public void MethodB(ClassO_List_LineArco elements)
+		public void MethodB(SegmentChain elements)
 		{
 			this.GetListaLineaArco().Clear();
 			this.GetListaLineaArco().AggiungiElementiLineaArco(elements);
@@ -555,7 +555,7 @@ namespace OffsetPath
 			}
 			return !this.MethodC(other);
 		}
-		public void MethodB(OffsetProfilo2D other, List<PolygonalShape> result, ClassAg options)
+		public void MethodB(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
 		{
 			this.MethodA(other, result, false, false, options);
 		}
@@ -563,7 +563,7 @@ namespace OffsetPath
 		/// The result is signed: negative when the element's start point is inside this profile.
 		/// Returns 0 for an empty profile or when the element touches the boundary.
 		/// </summary>
-		public double MethodC(ClasseBaseLineaArcoClassAf element)
+		public double MethodC(BaseLineaArco element)
 		{
 			if (this.GetListaLineaArco().Count == 0)
 			{
@@ -630,7 +630,7 @@ namespace OffsetPath
 			}
 			return num;
 		}
-		public void MethodC(OffsetProfilo2D other, List<PolygonalShape> result, ClassAg options)
+		public void MethodC(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
 		{
 			this.MethodA(other, result, true, true, options);
 		}
@@ -650,11 +650,11 @@ namespace OffsetPath
 			{
 				return false;
 			}
-			ClassAq classAq = new ClassAq();
+			PointList classAq = new PointList();
 			// The ray length equals the envelope width, which from any point inside the envelope
 			// is enough to reach past its right edge.
-			ForseLineaClassA forseLineaClassA = new ForseLineaClassA(point, new ClassAtPuntoIncrementale(this.GetEnvelope().Width(), 0.000001));
-			if (!this.MethodA((ClasseBaseLineaArcoClassAf)forseLineaClassA, classAq))
+			Linea forseLineaClassA = new Linea(point, new PuntoIncrementale(this.GetEnvelope().Width(), 0.000001));
+			if (!this.MethodA((BaseLineaArco)forseLineaClassA, classAq))
 			{
 				return false;
 			}
@@ -671,40 +671,40 @@ namespace OffsetPath
 			this.GetListaLineaArco().Clear();
 			this.GetEnvelopes().Clear();
 		}
-		public override void CopyTo(ClassAb target)
+		public override void CopyTo(BoundingBox target)
 		{
 			target.CopyFrom(this.GetEnvelope());
 		}
 		~OffsetProfilo2D()
 		{
 		}
-		public override void ProjectOnLine(ForseLineaClassA line, ClassAj range)
+		public override void ProjectOnLine(Linea line, Interval range)
 		{
 			if (this.GetListaLineaArco().Count != 0)
 			{
 				this.GetListaLineaArco()[0].ProjectOnLine(line, range);
 				for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 				{
-					ClassAj classAj = new ClassAj();
+					Interval classAj = new Interval();
 					this.GetListaLineaArco()[i].ProjectOnLine(line, classAj);
 					range.MethodB(classAj);
 				}
 			}
 		}
-		public override void ProjectOnPointOffset(ClassAtPuntoIncrementale axis, ClassAj range)
+		public override void ProjectOnPointOffset(PuntoIncrementale axis, Interval range)
 		{
 			if (this.GetListaLineaArco().Count != 0)
 			{
 				this.GetListaLineaArco()[0].ProjectOnPointOffset(axis, range);
 				for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 				{
-					ClassAj classAj = new ClassAj();
+					Interval classAj = new Interval();
 					this.GetListaLineaArco()[i].ProjectOnPointOffset(axis, classAj);
 					range.MethodB(classAj);
 				}
 			}
 		}
-		public override void SetTolerance(ClassAg options)
+		public override void SetTolerance(Precision options)
 		{
 			for (int i = 0; i < this.arcs.Count; i++)
 			{
@@ -733,7 +733,7 @@ namespace OffsetPath
 			}
 			this.GetEnvelope().Transform(angle, center);
 		}
-		public override void ApplyPointOffset(ClassAtPuntoIncrementale offset)
+		public override void ApplyPointOffset(PuntoIncrementale offset)
 		{
 			if (this.GetListaLineaArco().Count != this.GetEnvelopes().Count)
 			{
@@ -746,7 +746,7 @@ namespace OffsetPath
 			}
 			this.GetEnvelope().ApplyPointOffset(offset);
 		}
-		public override void ExpandAlongLine(ForseLineaClassA line)
+		public override void ExpandAlongLine(Linea line)
 		{
 			if (this.GetListaLineaArco().Count != this.GetEnvelopes().Count)
 			{
@@ -793,7 +793,7 @@ namespace OffsetPath
 		{
 			return this.GetListaLineaArco().MethodA(false);
 		}
-		public List<ClassAb> GetEnvelopes()
+		public List<BoundingBox> GetEnvelopes()
 		{
 			return this.pointEnvelopes;
 		}
@@ -802,9 +802,9 @@ namespace OffsetPath
 			PuntoDueD size = this.GetEnvelope().MaxCorner();
 			// The offset scale is relative to the size of the profile, so the nudge stays small at
 			// any scale. Each axis then gets a random sign.
-			double scale = Math.Max(size.X, size.Y) * ClassK.e;
-			ClassAm random = new ClassAm(10.0 * scale, 100.0 * scale);
-			ClassAtPuntoIncrementale scalePoint = new ClassAtPuntoIncrementale(random.MethodA(), random.MethodA());
+			double scale = Math.Max(size.X, size.Y) * GeometryConstants.e;
+			RandomRange random = new RandomRange(10.0 * scale, 100.0 * scale);
+			PuntoIncrementale scalePoint = new PuntoIncrementale(random.MethodA(), random.MethodA());
 			if (random.NextBool())
 			{
 				scalePoint.X = -scalePoint.X;
@@ -831,7 +831,7 @@ namespace OffsetPath
 				this.GetEnvelope().ExpandTo(this.GetEnvelopes()[i]);
 			}
 		}
-		public ClassAb GetEnvelope()
+		public BoundingBox GetEnvelope()
 		{
 			return this.envelope;
 		}

@@ -37,7 +37,7 @@ namespace OffsetPath
             return this.ExternProfile;
         }
 
-        public void MethodA1(ForseLineaClassA classA0)
+        public void MethodA1(Linea classA0)
         {
             this.ExternProfile.ExpandAlongLine(classA0);
 
@@ -47,7 +47,7 @@ namespace OffsetPath
             }
         }
 
-        public void MethodA1(ClassAb A_0)
+        public void MethodA1(BoundingBox A_0)
         {
             A_0.CopyFrom(ExternProfile.GetEnvelope());
 
@@ -61,7 +61,7 @@ namespace OffsetPath
         /// A curve belongs to the shape only if the outline accepts it and no hole either meets it
         /// or contains its point h().
         /// </summary>
-        public bool MethodA1(ClasseBaseLineaArcoClassAf A_0)
+        public bool MethodA1(BaseLineaArco A_0)
         {
             if (!this.ExternProfile.MethodA(A_0))
             {
@@ -79,7 +79,7 @@ namespace OffsetPath
             return true;
         }
 
-        public void MethodA1(ClassAg A_0)
+        public void MethodA1(Precision A_0)
         {
             this.ExternProfile.SetTolerance(A_0);
 
@@ -104,7 +104,7 @@ namespace OffsetPath
             }
         }
 
-        public void MethodA1(ClassAtPuntoIncrementale A_0)
+        public void MethodA1(PuntoIncrementale A_0)
         {
             this.ExternProfile.ApplyPointOffset(A_0);
 
@@ -148,7 +148,7 @@ namespace OffsetPath
             return true;
         }
 
-        public void MethodA1(ForseLineaClassA classA0, ClassAj A_1)
+        public void MethodA1(Linea classA0, Interval A_1)
         {
             this.ExternProfile.ProjectOnLine(classA0, A_1);
         }
@@ -159,9 +159,9 @@ namespace OffsetPath
         /// distance of that hole's first hit, so the order along the line is kept. This assumes
         /// each hole's hits arrive already sorted.
         /// </summary>
-        public bool MethodA1(ForseLineaClassA classA0, ClassAq A_1)
+        public bool MethodA1(Linea classA0, PointList A_1)
         {
-            ClassAq list = new ClassAq();
+            PointList list = new PointList();
 
             this.ExternProfile.MethodA(classA0, list);
             A_1.TakeAll(list);
@@ -192,9 +192,9 @@ namespace OffsetPath
             return (A_1.Count > 0);
         }
 
-        public bool MethodA1(ClasseBaseLineaArcoClassAf A_0, ClassAq A_1)
+        public bool MethodA1(BaseLineaArco A_0, PointList A_1)
         {
-            ClassAq list = new ClassAq();
+            PointList list = new PointList();
 
             ExternProfile.MethodA(A_0, list);
 
@@ -221,7 +221,7 @@ namespace OffsetPath
             return flag;
         }
 
-        public void MethodA1(ClassAtPuntoIncrementale A_0, ClassAj A_1)
+        public void MethodA1(PuntoIncrementale A_0, Interval A_1)
         {
             this.ExternProfile.ProjectOnPointOffset(A_0, A_1);
         }
@@ -430,7 +430,7 @@ namespace OffsetPath
             return -num3;
         }
 
-        public void MethodA1(PolygonalShape A_0, List<PolygonalShape> A_1, ClassAg A_2)
+        public void MethodA1(PolygonalShape A_0, List<PolygonalShape> A_1, Precision A_2)
         {
             this.MethodA1(A_0, A_1, false, true, A_2);
         }
@@ -441,7 +441,7 @@ namespace OffsetPath
         /// Nothing is added to A_1 when either outline is empty or the two envelopes do not
         /// overlap.
         /// </summary>
-        public void MethodA1(PolygonalShape A_0, List<PolygonalShape> A_1, bool A_2, bool A_3, ClassAg A_4)
+        public void MethodA1(PolygonalShape A_0, List<PolygonalShape> A_1, bool A_2, bool A_3, Precision A_4)
         {
             if ((this.ExternProfile.GetListaLineaArco().Count != 0) && (A_0.GetExternPolygon().GetListaLineaArco().Count != 0))
             {
@@ -452,15 +452,15 @@ namespace OffsetPath
                     // its own mode afterwards, so A_4 ends in the state it started in.
                     switch (A_4.Mode)
                     {
-                        case ClassAg.EnumA.Level0:
+                        case Precision.EnumA.Level0:
                             {
                                 var list = new List<OffsetProfilo2D>();
 
                                 var list2 = new List<OffsetProfilo2D>();
 
-                                var classV = new ClassV();
+                                var classV = new ChainList();
 
-                                var classV2 = new ClassV();
+                                var classV2 = new ChainList();
 
                                 // Intersection points and open chains from both shapes are
                                 // collected into classV and classV2. Hole profiles that no
@@ -479,7 +479,7 @@ namespace OffsetPath
 
                                     for (int i = classV.Count - 1; i >= 0; i--)
                                     {
-                                        ClassO_List_LineArco classO_List_LineArco = classV[i];
+                                        SegmentChain classO_List_LineArco = classV[i];
 
                                         // A chain that does not close into a loop is dropped, and
                                         // A_4.MethodD is called to record it.
@@ -517,7 +517,7 @@ namespace OffsetPath
                                 }
                                 break;
                             }
-                        case ClassAg.EnumA.Level1:
+                        case Precision.EnumA.Level1:
                             {
                                 // Works on a copy, so the caller's A_0 is never moved.
                                 var polygonalShape = new PolygonalShape(A_0);
@@ -526,16 +526,16 @@ namespace OffsetPath
 
                                 // The mode is switched to Level0 before recursing; otherwise this
                                 // case would call itself again with no end.
-                                A_4.Mode = ClassAg.EnumA.Level0;
+                                A_4.Mode = Precision.EnumA.Level0;
 
                                 this.MethodA1(polygonalShape, A_1, A_2, A_3, A_4);
 
-                                A_4.Mode = ClassAg.EnumA.Level1;
+                                A_4.Mode = Precision.EnumA.Level1;
                                 break;
                             }
-                        case ClassAg.EnumA.Level2:
+                        case Precision.EnumA.Level2:
                             {
-                                var interval = new ClassAb();
+                                var interval = new BoundingBox();
 
                                 // The retry runs only when the two envelopes produce an interval.
                                 // That interval is handed to A_4 before the recursion under
@@ -546,15 +546,15 @@ namespace OffsetPath
                                 {
                                     A_4.MethodB(interval, false);
 
-                                    A_4.Mode = ClassAg.EnumA.Level3;
+                                    A_4.Mode = Precision.EnumA.Level3;
 
                                     this.MethodA1(A_0, A_1, A_2, A_3, A_4);
 
-                                    A_4.Mode = ClassAg.EnumA.Level2;
+                                    A_4.Mode = Precision.EnumA.Level2;
                                 }
                                 break;
                             }
-                        case ClassAg.EnumA.Level3:
+                        case Precision.EnumA.Level3:
                             {
                                 // Both inputs are copied so the caller's shapes are left unmoved.
                                 // Tolerance is set on the copies, not the originals.
@@ -568,7 +568,7 @@ namespace OffsetPath
                                 // envelope end points decides which way the second shape moves.
                                 // Only the signs are kept; each magnitude is replaced by
                                 // A_4.MethodB().
-                                var classAtPuntoIncrementale = new ClassAtPuntoIncrementale(polygonalShape1.GetExternPolygon().GetEnvelope().GetEndPnt(), polygonalShape2.GetExternPolygon().GetEnvelope().GetEndPnt());
+                                var classAtPuntoIncrementale = new PuntoIncrementale(polygonalShape1.GetExternPolygon().GetEnvelope().GetEndPnt(), polygonalShape2.GetExternPolygon().GetEnvelope().GetEndPnt());
 
                                 double num = A_4.MethodB();
                                 if (classAtPuntoIncrementale.X > 0.0)
@@ -596,7 +596,7 @@ namespace OffsetPath
 
                                 polygonalShape2.MethodA1(classAtPuntoIncrementale);
 
-                                A_4.Mode = ClassAg.EnumA.Level0;
+                                A_4.Mode = Precision.EnumA.Level0;
 
                                 // The operation recurses on the moved copies. Tolerance is then
                                 // applied to every shape in A_1, including any that were there
@@ -608,16 +608,16 @@ namespace OffsetPath
                                     A_1[j].MethodA1(A_4);
                                 }
 
-                                A_4.Mode = ClassAg.EnumA.Level3;
+                                A_4.Mode = Precision.EnumA.Level3;
                                 break;
                             }
-                        case ClassAg.EnumA.Level4:
+                        case Precision.EnumA.Level4:
                             {
                                 var polygonalShape3 = new PolygonalShape(A_0);
 
                                 // Same move as Level3, but only A_0's copy is moved and no
                                 // tolerance is applied beforehand.
-                                var classAtPuntoIncrementale2 = new ClassAtPuntoIncrementale(this.ExternProfile.GetEnvelope().GetEndPnt(), polygonalShape3.GetExternPolygon().GetEnvelope().GetEndPnt());
+                                var classAtPuntoIncrementale2 = new PuntoIncrementale(this.ExternProfile.GetEnvelope().GetEndPnt(), polygonalShape3.GetExternPolygon().GetEnvelope().GetEndPnt());
 
                                 double num2 = A_4.MethodB();
 
@@ -643,7 +643,7 @@ namespace OffsetPath
 
                                 polygonalShape3.MethodA1(classAtPuntoIncrementale2);
 
-                                A_4.Mode = ClassAg.EnumA.Level0;
+                                A_4.Mode = Precision.EnumA.Level0;
 
                                 this.MethodA1(polygonalShape3, A_1, A_2, A_3, A_4);
 
@@ -652,7 +652,7 @@ namespace OffsetPath
                                     A_1[k].MethodA1(A_4);
                                 }
 
-                                A_4.Mode = ClassAg.EnumA.Level4;
+                                A_4.Mode = Precision.EnumA.Level4;
                                 break;
                             }
                         default:
@@ -666,23 +666,23 @@ namespace OffsetPath
         /// profile into chains in A_4 and A_5. Holes that nothing crosses are copied to A_6 and A_7
         /// only when their inside/outside test matches the keep flag.
         /// </summary>
-        public static void MethodA1(PolygonalShape classD4_0, bool A_1, PolygonalShape A_2, bool A_3, ClassV A_4, ClassV A_5, List<OffsetProfilo2D> A_6, List<OffsetProfilo2D> A_7, ClassAg A_8)
+        public static void MethodA1(PolygonalShape classD4_0, bool A_1, PolygonalShape A_2, bool A_3, ChainList A_4, ChainList A_5, List<OffsetProfilo2D> A_6, List<OffsetProfilo2D> A_7, Precision A_8)
         {
             if ((classD4_0.GetExternPolygon().GetListaLineaArco().Count != 0) && (A_2.GetExternPolygon().GetListaLineaArco().Count != 0))
             {
-                var list = new ClassAq();
+                var list = new PointList();
 
-                var list2 = new ClassAq();
+                var list2 = new PointList();
 
-                var classAq = new ClassAq();
+                var classAq = new PointList();
 
                 List<int> list3 = new List<int>();
 
                 List<int> list4 = new List<int>();
 
-                List<ClassAq> list5 = new List<ClassAq>();
+                List<PointList> list5 = new List<PointList>();
 
-                List<ClassAq> list6 = new List<ClassAq>();
+                List<PointList> list6 = new List<PointList>();
 
                 List<List<int>> list7 = new List<List<int>>();
 
@@ -703,7 +703,7 @@ namespace OffsetPath
 
                 for (int i = 0; i < num2; i++)
                 {
-                    list6.Add(new ClassAq());
+                    list6.Add(new PointList());
                     list8.Add(new List<int>());
 
                     // Holes of A_2 whose envelope misses this shape's outline are skipped, but
@@ -720,7 +720,7 @@ namespace OffsetPath
 
                 for (int j = 0; j < num; j++)
                 {
-                    list5.Add(new ClassAq());
+                    list5.Add(new PointList());
                     list7.Add(new List<int>());
 
                     if (A_2.GetExternPolygon().GetEnvelope().Intersects(classD4_0.GetHolesProfileAt(j).GetEnvelope()))
@@ -836,7 +836,7 @@ namespace OffsetPath
             }
         }
 
-        public bool MethodB1(ClasseBaseLineaArcoClassAf A_0)
+        public bool MethodB1(BaseLineaArco A_0)
         {
             if (ExternProfile.MethodB(A_0))
             {
@@ -906,7 +906,7 @@ namespace OffsetPath
             }
         }
 
-        public void MethodB1(PolygonalShape A_0, List<PolygonalShape> A_1, ClassAg A_2)
+        public void MethodB1(PolygonalShape A_0, List<PolygonalShape> A_1, Precision A_2)
         {
             this.MethodA1(A_0, A_1, false, false, A_2);
         }
@@ -914,7 +914,7 @@ namespace OffsetPath
         /// <summary>
         /// Uses the same sign rule as the point version, with 0 for contact ending the loop.
         /// </summary>
-        public double SignedDistanceToCurve(ClasseBaseLineaArcoClassAf A_0)
+        public double SignedDistanceToCurve(BaseLineaArco A_0)
         {
             double num = this.ExternProfile.MethodC(A_0);
 
@@ -1029,7 +1029,7 @@ namespace OffsetPath
             return -num;
         }
 
-        public void IntersectShape(PolygonalShape A_0, List<PolygonalShape> A_1, ClassAg A_2)
+        public void IntersectShape(PolygonalShape A_0, List<PolygonalShape> A_1, Precision A_2)
         {
             this.MethodA1(A_0, A_1, true, true, A_2);
         }
@@ -1039,7 +1039,7 @@ namespace OffsetPath
         /// </summary>
         public bool HasClosedLoops()
         {
-            var ExternLayer = new ClassO_List_LineArco();
+            var ExternLayer = new SegmentChain();
            
             ExternLayer.InsertRange(0, this.ExternProfile.GetListaLineaArco());
             
@@ -1070,7 +1070,7 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Moves the shape by a random amount between 10 and 100 times ClassK.e scaled by the
+        /// Moves the shape by a random amount between 10 and 100 times GeometryConstants.e scaled by the
         /// larger coordinate of the envelope's max corner, with a random sign on each axis. This
         /// breaks degenerate contacts before the retry.
         /// </summary>
@@ -1078,11 +1078,11 @@ namespace OffsetPath
         {
             PuntoDueD tmp = ExternProfile.GetEnvelope().MaxCorner();
 
-            double num = Math.Max(tmp.X, tmp.Y) * ClassK.e;
+            double num = Math.Max(tmp.X, tmp.Y) * GeometryConstants.e;
 
-            var classAm = new ClassAm(num * 10.0, num * 100.0);
+            var classAm = new RandomRange(num * 10.0, num * 100.0);
 
-            var classAtPuntoIncrementale = new ClassAtPuntoIncrementale(classAm.MethodA(), classAm.MethodA());
+            var classAtPuntoIncrementale = new PuntoIncrementale(classAm.MethodA(), classAm.MethodA());
 
             if (classAm.NextBool())
             {

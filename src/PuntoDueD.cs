@@ -2,7 +2,7 @@ using System;
 
 namespace OffsetPath
 {
-    public class PuntoDueD : ClassAk
+    public class PuntoDueD : Geometry2D
     {
         public double X;
         public double Y;
@@ -13,7 +13,7 @@ namespace OffsetPath
         /// <summary>
         /// Only X and Y are copied; AngleStart stays false.
         /// </summary>
-        public PuntoDueD(ClassAtPuntoIncrementale A_0)
+        public PuntoDueD(PuntoIncrementale A_0)
         {
             X = A_0.X;
             Y = A_0.Y;
@@ -44,18 +44,18 @@ namespace OffsetPath
             AngleStart = angleStart;
         }
 
-        public void MethodA(ForseLineaClassA classA0)
+        public void MethodA(Linea classA0)
         {
             // Moves this point onto the infinite line through Start along Direction. t is
             // MethodB(Direction) over |Direction|², and the point becomes Start + t·Direction.
             // With Start (0,0), Direction (2,0) and point (1,3): t = 2/4 = 0.5, giving (1,0). A
             // zero-length Direction gives 0/0, so both coordinates become NaN.
-            ClassAtPuntoIncrementale vectw2 = null;
+            PuntoIncrementale vectw2 = null;
 
-            ClassAtPuntoIncrementale vector = new ClassAtPuntoIncrementale(classA0.Start, this);
+            PuntoIncrementale vector = new PuntoIncrementale(classA0.Start, this);
             
             double num = vector.MethodB(classA0.Direction) / (classA0.Direction.X * classA0.Direction.X + classA0.Direction.Y * classA0.Direction.Y);
-            ClassAtPuntoIncrementale vector2 = new ClassAtPuntoIncrementale(classA0.Direction)
+            PuntoIncrementale vector2 = new PuntoIncrementale(classA0.Direction)
             {
                 X = classA0.Direction.X * num,
                 Y = classA0.Direction.Y * num
@@ -64,11 +64,11 @@ namespace OffsetPath
             MethodA((classA0.Start.X + vectw2.X), (classA0.Start.Y + vectw2.Y));
         }
 
-        public double MethodA(ClassAtPuntoIncrementale A_0)
+        public double MethodA(PuntoIncrementale A_0)
         {
             // Treats this point as a vector from the origin and divides MethodB(A_0) by A_0's
             // length; a zero-length A_0 divides by zero.
-            ClassAtPuntoIncrementale vector = new ClassAtPuntoIncrementale(X, Y);
+            PuntoIncrementale vector = new PuntoIncrementale(X, Y);
             double item = vector.MethodB(A_0);
             return (item / A_0.Length());
         }
@@ -101,9 +101,9 @@ namespace OffsetPath
         /// false with A_2 false. Past the end it returns false with A_2 true. Otherwise A_1 gets
         /// the foot point and A_2 is left as it was.
         /// </summary>
-        public bool MethodA(ForseLineaClassA classA0, PuntoDueD A_1, ref bool A_2)
+        public bool MethodA(Linea classA0, PuntoDueD A_1, ref bool A_2)
         {
-            ClassAtPuntoIncrementale vector = new ClassAtPuntoIncrementale(X - classA0.Start.X, Y - classA0.Start.Y);
+            PuntoIncrementale vector = new PuntoIncrementale(X - classA0.Start.X, Y - classA0.Start.Y);
             double item = vector.MethodB(classA0.Direction);
             
             if (item < 0.0)
@@ -126,7 +126,7 @@ namespace OffsetPath
             // Fraction of Direction. With Start (0,0), Direction (4,0) and point (1,2): item 4/4 =
             // 1, fraction 0.25, so A_1 = (1,0).
             double num = item / num2;
-            ClassAtPuntoIncrementale vector2 = new ClassAtPuntoIncrementale(classA0.Direction);
+            PuntoIncrementale vector2 = new PuntoIncrementale(classA0.Direction);
             vector2.Scale(num);
             A_1.MethodA((classA0.Start.X + vector2.X), (classA0.Start.Y + vector2.Y));
             return true;
@@ -137,15 +137,15 @@ namespace OffsetPath
             X = -X;
         }
 
-        public double MethodB(ForseLineaClassA classA0)
+        public double MethodB(Linea classA0)
         {
-            ClassAtPuntoIncrementale vector = new ClassAtPuntoIncrementale(classA0.Start, this);
+            PuntoIncrementale vector = new PuntoIncrementale(classA0.Start, this);
             double item = vector.MethodB(classA0.Direction);
 
             return (item / classA0.Direction.Length());
         }
 
-        public PuntoDueD MethodB(ClassAtPuntoIncrementale A_0)
+        public PuntoDueD MethodB(PuntoIncrementale A_0)
         {
             return new PuntoDueD((X + A_0.X), (Y + A_0.Y));
         }
@@ -169,7 +169,7 @@ namespace OffsetPath
             }
             else
             {
-                flag = (Math.Abs(((A_0.X - X) / X)) < ClassK.e);
+                flag = (Math.Abs(((A_0.X - X) / X)) < GeometryConstants.e);
             }
 
             if (!flag)
@@ -182,7 +182,7 @@ namespace OffsetPath
                 return A_0.Y == 0.0;
             }
 
-            return (Math.Abs(((A_0.Y - Y) / Y)) < ClassK.e);
+            return (Math.Abs(((A_0.Y - Y) / Y)) < GeometryConstants.e);
         }
 
         public static PuntoDueD MethodB(PuntoDueD A_0, PuntoDueD A_1)
@@ -202,9 +202,9 @@ namespace OffsetPath
             return Math.Sqrt((num * num) + (num2 * num2));
         }
 
-        public ClassAtPuntoIncrementale VectorTo(PuntoDueD A_0)
+        public PuntoIncrementale VectorTo(PuntoDueD A_0)
         {
-            return new ClassAtPuntoIncrementale(A_0.X - X, A_0.Y - Y);
+            return new PuntoIncrementale(A_0.X - X, A_0.Y - Y);
         }
 
         public void CopyFrom(PuntoDueD A_0)
@@ -214,21 +214,21 @@ namespace OffsetPath
             AngleStart = A_0.AngleStart;
         }
 
-        public override void CopyTo(ClassAb A_0)
+        public override void CopyTo(BoundingBox A_0)
         {
             A_0.MethodB(this);
         }
 
         ~PuntoDueD() { }
 
-        public override void ProjectOnLine(ForseLineaClassA classA0, ClassAj A_1)
+        public override void ProjectOnLine(Linea classA0, Interval A_1)
         {
             // A point projects to a single value, so Min equals Max.
             A_1.Max = MethodB(classA0);
             A_1.Min = A_1.Max;
         }
 
-        public override void ProjectOnPointOffset(ClassAtPuntoIncrementale A_0, ClassAj A_1)
+        public override void ProjectOnPointOffset(PuntoIncrementale A_0, Interval A_1)
         {
             A_1.Max = MethodA(A_0);
             A_1.Min = A_1.Max;
@@ -239,7 +239,7 @@ namespace OffsetPath
         /// from zero. With a step of 0.5, X = -1.3 gives floor(2.6 + 0.5) = 3, so X = -1.5; X =
         /// 0.25 gives 0.5.
         /// </summary>
-        public override void SetTolerance(ClassAg A_0)
+        public override void SetTolerance(Precision A_0)
         {
             double num = Math.Abs((X / A_0.MethodB()));
             num += 0.5;
@@ -272,29 +272,29 @@ namespace OffsetPath
         /// </summary>
         public override void Transform(double A_0, PuntoDueD A_1)
         {
-            ClassAtPuntoIncrementale vector = new ClassAtPuntoIncrementale(A_1, this);
+            PuntoIncrementale vector = new PuntoIncrementale(A_1, this);
             vector.Scale(A_0);
             X = A_1.X + vector.X;
             Y = A_1.Y + vector.Y;
         }
 
-        public override void ApplyPointOffset(ClassAtPuntoIncrementale A_0)
+        public override void ApplyPointOffset(PuntoIncrementale A_0)
         {
             X += A_0.X;
             Y += A_0.Y;
         }
 
-        public override void ExpandAlongLine(ForseLineaClassA classA0)
+        public override void ExpandAlongLine(Linea classA0)
         {
             // Finds the foot of the perpendicular on the line, then reflects through it, which
             // mirrors the point across the line. Across the x-axis, (1,2) becomes (1,-2).
-            ClassAtPuntoIncrementale vector = new ClassAtPuntoIncrementale(classA0.Start, this);
+            PuntoIncrementale vector = new PuntoIncrementale(classA0.Start, this);
 
             double num = classA0.Direction.Length();
             double item = vector.MethodB(classA0.Direction) / num;
 
             double num3 = item / num;
-            ClassAtPuntoIncrementale vector2 = new ClassAtPuntoIncrementale(classA0.Direction);
+            PuntoIncrementale vector2 = new PuntoIncrementale(classA0.Direction);
 
             vector2.Scale(num3);
             PuntoDueD pdueD = new PuntoDueD(classA0.Start.MethodB(vector2));
@@ -305,13 +305,13 @@ namespace OffsetPath
         {
             // Point reflection through A_0, giving 2·A_0 − this; AngleStart is taken from the new
             // point built from A_0.
-            ClassAtPuntoIncrementale vector = new ClassAtPuntoIncrementale(this, A_0);
+            PuntoIncrementale vector = new PuntoIncrementale(this, A_0);
             CopyFrom(A_0.MethodB(vector));
         }
 
         public override void GetStartPoint(double A_0, PuntoDueD A_1)
         {
-            ClassAtPuntoIncrementale vector = new ClassAtPuntoIncrementale(A_1, this);
+            PuntoIncrementale vector = new PuntoIncrementale(A_1, this);
 
             vector.MethodB(A_0);
             X = (A_1.X + vector.X);

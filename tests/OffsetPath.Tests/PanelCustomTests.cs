@@ -12,19 +12,19 @@ namespace OffsetPath.Tests
     public class PanelCustomTests
     {
         /// <summary>A 200 x 100 rectangle with an arc on top and a round hole made of two arcs.</summary>
-        private static ClassC ProfiloConArcoEForo()
+        private static ProfileWithHoles ProfiloConArcoEForo()
         {
-            ClassO_List_LineArco outline = new ClassO_List_LineArco();
-            outline.Add(new ForseLineaClassA(new PuntoDueD(0, 0), new PuntoDueD(200, 0)));
-            outline.Add(new ForseLineaClassA(new PuntoDueD(200, 0), new PuntoDueD(200, 100)));
-            outline.Add(new ForseArco2ClassQ(new PuntoDueD(200, 100), new PuntoDueD(0, 100), 150.25, true, false));
-            outline.Add(new ForseLineaClassA(new PuntoDueD(0, 100), new PuntoDueD(0, 0)));
+            SegmentChain outline = new SegmentChain();
+            outline.Add(new Linea(new PuntoDueD(0, 0), new PuntoDueD(200, 0)));
+            outline.Add(new Linea(new PuntoDueD(200, 0), new PuntoDueD(200, 100)));
+            outline.Add(new Arco(new PuntoDueD(200, 100), new PuntoDueD(0, 100), 150.25, true, false));
+            outline.Add(new Linea(new PuntoDueD(0, 100), new PuntoDueD(0, 0)));
             OffsetProfilo2D profile = new OffsetProfilo2D();
             profile.MethodB(outline);
-            ClassC shape = new ClassC(profile);
-            ClassO_List_LineArco hole = new ClassO_List_LineArco();
-            hole.Add(new ForseArco2ClassQ(new PuntoDueD(130.1, 50), new PuntoDueD(69.9, 50), 30.1, false, true));
-            hole.Add(new ForseArco2ClassQ(new PuntoDueD(69.9, 50), new PuntoDueD(130.1, 50), 30.1, false, true));
+            ProfileWithHoles shape = new ProfileWithHoles(profile);
+            SegmentChain hole = new SegmentChain();
+            hole.Add(new Arco(new PuntoDueD(130.1, 50), new PuntoDueD(69.9, 50), 30.1, false, true));
+            hole.Add(new Arco(new PuntoDueD(69.9, 50), new PuntoDueD(130.1, 50), 30.1, false, true));
             OffsetProfilo2D holeProfile = new OffsetProfilo2D();
             holeProfile.MethodB(hole);
             shape.MethodA1(holeProfile);
@@ -36,13 +36,13 @@ namespace OffsetPath.Tests
             Assert.Equal(expected.GetListaLineaArco().Count, actual.GetListaLineaArco().Count);
             for (int i = 0; i < expected.GetListaLineaArco().Count; i++)
             {
-                ClasseBaseLineaArcoClassAf e = expected.GetListaLineaArco()[i], a = actual.GetListaLineaArco()[i];
+                BaseLineaArco e = expected.GetListaLineaArco()[i], a = actual.GetListaLineaArco()[i];
                 Assert.Equal(e.GetType(), a.GetType());
                 Assert.Equal(e.GetFirstPoint().X, a.GetFirstPoint().X);
                 Assert.Equal(e.GetFirstPoint().Y, a.GetFirstPoint().Y);
                 Assert.Equal(e.GetLastPoint().X, a.GetLastPoint().X);
                 Assert.Equal(e.GetLastPoint().Y, a.GetLastPoint().Y);
-                ForseArco2ClassQ ea = e as ForseArco2ClassQ, aa = a as ForseArco2ClassQ;
+                Arco ea = e as Arco, aa = a as Arco;
                 if (ea != null)
                 {
                     Assert.Equal(ea.Radius, aa.Radius);
@@ -61,14 +61,14 @@ namespace OffsetPath.Tests
             string path = Path.GetTempFileName();
             try
             {
-                ClassC shape = ProfiloConArcoEForo();
+                ProfileWithHoles shape = ProfiloConArcoEForo();
                 PanelCustom panel = new PanelCustom();
                 panel.PlotPolygon(shape);
-                panel.PlotPolygon(new ClassC(shape.GetHolesProfileAt(0)));
+                panel.PlotPolygon(new ProfileWithHoles(shape.GetHolesProfileAt(0)));
                 panel.MethodC(path);
 
                 PanelCustom loaded = new PanelCustom();
-                loaded.PlotPolygon(new ClassC(shape.GetExternPolygon()));
+                loaded.PlotPolygon(new ProfileWithHoles(shape.GetExternPolygon()));
                 loaded.MethodD(path);
                 Assert.Equal(2, loaded.MethodE());
                 Assert.Equal(1, loaded.GetLastInputedProfile(0).holesCount());
@@ -98,7 +98,7 @@ namespace OffsetPath.Tests
             {
                 File.WriteAllText(path, text);
                 PanelCustom panel = new PanelCustom();
-                ClassC shape = ProfiloConArcoEForo();
+                ProfileWithHoles shape = ProfiloConArcoEForo();
                 panel.PlotPolygon(shape);
                 Assert.Throws<FormatException>(() => panel.MethodD(path));
                 Assert.Equal(1, panel.MethodE());
@@ -116,15 +116,15 @@ namespace OffsetPath.Tests
         {
             PanelCustom panel = new PanelCustom();
             panel.Size = new Size(400, 300);
-            ClassT view = (ClassT)typeof(PanelCustom).GetField("vista", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+            ViewTransform view = (ViewTransform)typeof(PanelCustom).GetField("vista", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
             // Start: one drawing unit per pixel, origin at the panel centre, Y up.
             Assert.Equal(new Point(200, 150), view.MethodA(new PuntoDueD(0, 0)));
             Assert.Equal(new Point(210, 140), view.MethodA(new PuntoDueD(10, 10)));
 
-            panel.PlotPolygon(new ClassC(new ClassN(new System.Collections.Generic.List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(10, 10) }, false)));
+            panel.PlotPolygon(new ProfileWithHoles(new Profile(new System.Collections.Generic.List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(10, 10) }, false)));
             panel.PlotPolygon(ProfiloConArcoEForo());
             panel.MethodA(1);
-            ClassAb box = new ClassAb();
+            BoundingBox box = new BoundingBox();
             panel.GetLastInputedProfile(1).MethodA1(box);
             Point topLeft = view.MethodA(box.GetEndPnt());
             Point bottomRight = view.MethodA(box.GetStartPoint());

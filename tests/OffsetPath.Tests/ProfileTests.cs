@@ -8,16 +8,16 @@ namespace OffsetPath.Tests
 {
     public class ProfileTests
     {
-        static ClassN Polygon(params double[] xy)
+        static Profile Polygon(params double[] xy)
         {
             var points = new List<PuntoDueD>();
             for (int i = 0; i < xy.Length; i += 2) points.Add(new PuntoDueD(xy[i], xy[i + 1]));
-            return new ClassN(points, false);
+            return new Profile(points, false);
         }
 
-        static ClassAl Square(double x, double y, double side)
+        static PathProfile Square(double x, double y, double side)
         {
-            var square = new ClassAl();
+            var square = new PathProfile();
             square.AddPoint(new PuntoDueD(x, y));
             square.LineTo(new PuntoDueD(x + side, y));
             square.LineTo(new PuntoDueD(x + side, y + side));
@@ -35,9 +35,9 @@ namespace OffsetPath.Tests
             Assert.False(square.ContainsPoint(new PuntoDueD(-1, 5)));
 
             // A disc segment: the chord from (-10,0) to (10,0) closed by an arc of radius 20 above it, 2.68 high.
-            var list = new ClassO_List_LineArco();
-            list.Add(new ForseLineaClassA(new PuntoDueD(-10, 0), new PuntoDueD(10, 0)));
-            list.Add(new ForseArco2ClassQ(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true));
+            var list = new SegmentChain();
+            list.Add(new Linea(new PuntoDueD(-10, 0), new PuntoDueD(10, 0)));
+            list.Add(new Arco(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true));
             var halfDisc = new OffsetProfilo2D();
             halfDisc.MethodB(list);
             Assert.True(halfDisc.ContainsPoint(new PuntoDueD(0, 2)));
@@ -60,21 +60,21 @@ namespace OffsetPath.Tests
             Assert.Equal(100, Polygon(120, 0, 130, 0, 130, 10, 120, 10).MethodA(inner, new PuntoDueD(), new PuntoDueD()), 9);
 
             // Side by side, sharing the edge x = 2, and one on top of the other.
-            var box = new ClassAb(0, 2, 2, 0);
-            Assert.Equal(0, box.MethodA(new ClassAb(2, 3, 4, 1)));
-            Assert.Equal(0, new ClassAb(2, 3, 4, 1).MethodA(box));
-            Assert.Equal(0, box.MethodA(new ClassAb(1, 4, 3, 2)));
-            Assert.Equal(1, box.MethodA(new ClassAb(1, 5, 3, 3)));
+            var box = new BoundingBox(0, 2, 2, 0);
+            Assert.Equal(0, box.MethodA(new BoundingBox(2, 3, 4, 1)));
+            Assert.Equal(0, new BoundingBox(2, 3, 4, 1).MethodA(box));
+            Assert.Equal(0, box.MethodA(new BoundingBox(1, 4, 3, 2)));
+            Assert.Equal(1, box.MethodA(new BoundingBox(1, 5, 3, 3)));
         }
 
         [Fact]
         public void LineCrossingsOfAShapeListEachHoleOnce()
         {
-            var shape = new ClassC(Polygon(0, 0, 100, 0, 100, 100, 0, 100));
+            var shape = new ProfileWithHoles(Polygon(0, 0, 100, 0, 100, 100, 0, 100));
             shape.MethodA1(Polygon(10, 40, 30, 40, 30, 60, 10, 60));
             shape.MethodA1(Polygon(60, 40, 80, 40, 80, 60, 60, 60));
-            var hits = new ClassAq();
-            Assert.True(shape.MethodA1(new ForseLineaClassA(new PuntoDueD(-10, 50), new PuntoDueD(110, 50)), hits));
+            var hits = new PointList();
+            Assert.True(shape.MethodA1(new Linea(new PuntoDueD(-10, 50), new PuntoDueD(110, 50)), hits));
             Assert.Equal(new[] { 0.0, 10, 30, 60, 80, 100 }, hits.Select(p => Math.Round(p.X, 9)).OrderBy(x => x));
         }
 
@@ -84,9 +84,9 @@ namespace OffsetPath.Tests
             // The middle square overlaps both others, which do not meet each other.
             var level = new ContenitoreLivello
             {
-                new ClassC(Polygon(0, 0, 10, 0, 10, 10, 0, 10)),
-                new ClassC(Polygon(5, 2, 15, 2, 15, 8, 5, 8)),
-                new ClassC(Polygon(12, 0, 22, 0, 22, 10, 12, 10)),
+                new ProfileWithHoles(Polygon(0, 0, 10, 0, 10, 10, 0, 10)),
+                new ProfileWithHoles(Polygon(5, 2, 15, 2, 15, 8, 5, 8)),
+                new ProfileWithHoles(Polygon(12, 0, 22, 0, 22, 10, 12, 10)),
             };
             level.ResolveOverlaps();
             var merged = Assert.Single(level);
@@ -96,37 +96,37 @@ namespace OffsetPath.Tests
         [Fact]
         public void CentresOfTriangleAndArcSegment()
         {
-            var triangle = new ClassAd();
+            var triangle = new Triangle();
             triangle.SetVertices(new PuntoDueD(0, 0), new PuntoDueD(4, 0), new PuntoDueD(0, 3));
             var centre = triangle.Circumcenter();
             Assert.Equal(2, centre.X, 9);
             Assert.Equal(1.5, centre.Y, 9);
 
             // Half disc of radius 1 over the chord (1,0)-(-1,0), and the other half.
-            var upper = new ClassAn(new ForseArco2ClassQ(new PuntoDueD(1, 0), new PuntoDueD(-1, 0), 1, false, true)).GetSegmentCentroid();
+            var upper = new CircularSegment(new Arco(new PuntoDueD(1, 0), new PuntoDueD(-1, 0), 1, false, true)).GetSegmentCentroid();
             Assert.Equal(0, upper.X, 9);
             Assert.Equal(4 / (3 * Math.PI), upper.Y, 9);
-            Assert.Equal(-4 / (3 * Math.PI), new ClassAn(new ForseArco2ClassQ(new PuntoDueD(1, 0), new PuntoDueD(-1, 0), 1, false, false)).GetSegmentCentroid().Y, 9);
+            Assert.Equal(-4 / (3 * Math.PI), new CircularSegment(new Arco(new PuntoDueD(1, 0), new PuntoDueD(-1, 0), 1, false, false)).GetSegmentCentroid().Y, 9);
             // The flat arc of radius 20 over a chord of 20: a sixth of the circle, centre at (0, -sqrt(300)).
             double area = 400 * (Math.PI / 3 - Math.Sin(Math.PI / 3)) / 2;
-            var flat = new ClassAn(new ForseArco2ClassQ(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true)).GetSegmentCentroid();
+            var flat = new CircularSegment(new Arco(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true)).GetSegmentCentroid();
             Assert.Equal(8000 / (12 * area) - Math.Sqrt(300), flat.Y, 9);
         }
 
         [Fact]
         public void PointsAboveALineAlongXAreOnItsLeft()
         {
-            var line = new ForseLineaClassA(new PuntoDueD(0, 0), new PuntoDueD(10, 0));
-            Assert.True(ClassAtAs.MethodA(line, new PuntoDueD(5, 1), false));
-            Assert.False(ClassAtAs.MethodA(line, new PuntoDueD(5, -1), false));
-            Assert.False(ClassAtAs.MethodA(line, new PuntoDueD(5, 0), false));
-            Assert.True(ClassAtAs.MethodA(line, new PuntoDueD(5, 0), true));
+            var line = new Linea(new PuntoDueD(0, 0), new PuntoDueD(10, 0));
+            Assert.True(OffsetGeometry.MethodA(line, new PuntoDueD(5, 1), false));
+            Assert.False(OffsetGeometry.MethodA(line, new PuntoDueD(5, -1), false));
+            Assert.False(OffsetGeometry.MethodA(line, new PuntoDueD(5, 0), false));
+            Assert.True(OffsetGeometry.MethodA(line, new PuntoDueD(5, 0), true));
         }
 
         [Fact]
         public void IntegerDrawsCoverANegativeRange()
         {
-            var range = new ClassAm(-3, -1);
+            var range = new RandomRange(-3, -1);
             var draws = Enumerable.Range(0, 600).Select(i => range.NextIntegerInRange()).Distinct().OrderBy(x => x);
             Assert.Equal(new[] { -3, -2, -1 }, draws);
         }
@@ -134,10 +134,10 @@ namespace OffsetPath.Tests
         [Fact]
         public void HullDropsAnInnerSecondVertex()
         {
-            var points = new ClassAq();
+            var points = new PointList();
             foreach (var p in new[] { new PuntoDueD(0, 0), new PuntoDueD(1, 1), new PuntoDueD(4, 2), new PuntoDueD(5, 4), new PuntoDueD(6, 7) })
                 points.Add(p);
-            var hull = new ClassAq();
+            var hull = new PointList();
             hull.ComputeConvexHull(points);
             // Walking clockwise from the leftmost point, every other point lies under the chord to (6,7).
             Assert.Equal(new[] { "0,0", "6,7" }, hull.Select(p => p.X + "," + p.Y));
@@ -147,8 +147,8 @@ namespace OffsetPath.Tests
         [Fact]
         public void LineSplitComesOutInOrderAlongTheLine()
         {
-            var line = new ForseLineaClassA(new PuntoDueD(0, 0), new PuntoDueD(10, 0));
-            var pieces = new List<ClasseBaseLineaArcoClassAf>();
+            var line = new Linea(new PuntoDueD(0, 0), new PuntoDueD(10, 0));
+            var pieces = new List<BaseLineaArco>();
             line.Split(new List<PuntoDueD> { new PuntoDueD(7, 0), new PuntoDueD(2, 0), new PuntoDueD(5, 0) }, pieces);
             Assert.Equal(new[] { 0.0, 2, 5, 7 }, pieces.Select(p => p.GetFirstPoint().X));
             Assert.Equal(new[] { 2.0, 5, 7, 10 }, pieces.Select(p => p.GetLastPoint().X));
@@ -158,17 +158,17 @@ namespace OffsetPath.Tests
         public void ArcCrossingsWithLineAndArc()
         {
             // Upper half of the circle of radius 5 about the origin.
-            var arc = new ForseArco2ClassQ(new PuntoDueD(5, 0), new PuntoDueD(-5, 0), 5, false, true);
+            var arc = new Arco(new PuntoDueD(5, 0), new PuntoDueD(-5, 0), 5, false, true);
             var hits = new List<PuntoDueD>();
-            Assert.True(arc.MethodB(new ForseLineaClassA(new PuntoDueD(-10, 3), new PuntoDueD(10, 3)), hits));
+            Assert.True(arc.MethodB(new Linea(new PuntoDueD(-10, 3), new PuntoDueD(10, 3)), hits));
             Assert.Equal(2, hits.Count);
             Assert.All(hits, p => Assert.Equal(3, p.Y, 9));
             Assert.Equal(new[] { -4.0, 4 }, hits.Select(p => Math.Round(p.X, 9)).OrderBy(x => x));
             // The lower half of the circle is not on the arc.
-            Assert.False(arc.MethodB(new ForseLineaClassA(new PuntoDueD(-10, -3), new PuntoDueD(10, -3)), new List<PuntoDueD>()));
+            Assert.False(arc.MethodB(new Linea(new PuntoDueD(-10, -3), new PuntoDueD(10, -3)), new List<PuntoDueD>()));
 
             // Upper half of the circle of radius 5 about (6,0) crosses the first at (3,4).
-            var other = new ForseArco2ClassQ(new PuntoDueD(11, 0), new PuntoDueD(1, 0), 5, false, true);
+            var other = new Arco(new PuntoDueD(11, 0), new PuntoDueD(1, 0), 5, false, true);
             hits.Clear();
             Assert.True(arc.MethodB(other, hits));
             var hit = Assert.Single(hits);
@@ -180,19 +180,19 @@ namespace OffsetPath.Tests
         public void ArcToLineDistanceDoesNotDependOnTheLineDirection()
         {
             // A flat arc over the chord (-10,0)-(10,0), radius 20, 2.68 high at x = 0.
-            var arc = new ForseArco2ClassQ(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true);
-            foreach (var line in new[] { new ForseLineaClassA(new PuntoDueD(-5, 5), new PuntoDueD(5, 5)), new ForseLineaClassA(new PuntoDueD(5, 5), new PuntoDueD(-5, 5)) })
+            var arc = new Arco(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true);
+            foreach (var line in new[] { new Linea(new PuntoDueD(-5, 5), new PuntoDueD(5, 5)), new Linea(new PuntoDueD(5, 5), new PuntoDueD(-5, 5)) })
                 Assert.Equal(5 - (20 - Math.Sqrt(300)), arc.DistanceBetween(line, new PuntoDueD(), new PuntoDueD()), 9);
             // A segment under the chord, inside the circle: nearest to the arc are its ends.
-            foreach (var line in new[] { new ForseLineaClassA(new PuntoDueD(-5, -5), new PuntoDueD(5, -5)), new ForseLineaClassA(new PuntoDueD(5, -5), new PuntoDueD(-5, -5)) })
+            foreach (var line in new[] { new Linea(new PuntoDueD(-5, -5), new PuntoDueD(5, -5)), new Linea(new PuntoDueD(5, -5), new PuntoDueD(-5, -5)) })
                 Assert.Equal(20 - new PuntoDueD(5, -5).MethodC(new PuntoDueD(0, -Math.Sqrt(300))), arc.DistanceBetween(line, new PuntoDueD(), new PuntoDueD()), 9);
         }
 
         [Fact]
         public void EllipseGeneratorInscribedInTheBox()
         {
-            var ellipse = new ClassN();
-            Assert.True(ellipse.MathodA1(new ClassAb(-100, 50, 100, -50), 3, 3));
+            var ellipse = new Profile();
+            Assert.True(ellipse.MathodA1(new BoundingBox(-100, 50, 100, -50), 3, 3));
             var segments = ellipse.GetListaLineaArco();
             Assert.Equal(12, segments.Count);
             Assert.True(segments.MethodA(true));
@@ -204,9 +204,9 @@ namespace OffsetPath.Tests
             Assert.Equal(200, ellipse.GetEnvelope().Width(), 9);
             Assert.Equal(100, ellipse.GetEnvelope().Height(), 9);
 
-            Assert.False(new ClassN().MathodA1(new ClassAb(-100, 50, 100, -50), 0, 0));
-            Assert.False(new ClassN().MathodA1(new ClassAb(-100, 50, 100, -50), 4, 3));
-            Assert.False(new ClassN().MathodA1(new ClassAb(0, 50, 0, -50), 3, 3));
+            Assert.False(new Profile().MathodA1(new BoundingBox(-100, 50, 100, -50), 0, 0));
+            Assert.False(new Profile().MathodA1(new BoundingBox(-100, 50, 100, -50), 4, 3));
+            Assert.False(new Profile().MathodA1(new BoundingBox(0, 50, 0, -50), 3, 3));
         }
 
         [Fact]
@@ -219,12 +219,12 @@ namespace OffsetPath.Tests
             Assert.Equal(5, centroid.Y, 9);
 
             var b = Square(5, 5, 10);
-            var tolerance = new ClassAg();
-            Func<Action<ClassAl, List<ClassD>, ClassAg>, double> area = op =>
+            var tolerance = new Precision();
+            Func<Action<PathProfile, List<ResultShape>, Precision>, double> area = op =>
             {
-                var result = new List<ClassD>();
+                var result = new List<ResultShape>();
                 op(b, result, tolerance);
-                return result.Sum(s => new ClassAl(s.GetExternPolygon()).ComputeArea() - Enumerable.Range(0, s.holesCount()).Sum(i => new ClassAl(s.GetHolesProfileAt(i)).ComputeArea()));
+                return result.Sum(s => new PathProfile(s.GetExternPolygon()).ComputeArea() - Enumerable.Range(0, s.holesCount()).Sum(i => new PathProfile(s.GetHolesProfileAt(i)).ComputeArea()));
             };
             Assert.Equal(75, area(a.OffsetToShapes), 6);
             Assert.Equal(175, area(a.InwardOffsetToShapes), 6);
@@ -234,7 +234,7 @@ namespace OffsetPath.Tests
         [Fact]
         public void ZigZagPathIsShortenedWithFixedEnds()
         {
-            var path = new ClassM();
+            var path = new PointPath();
             var points = new List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(3, 0), new PuntoDueD(1, 0), new PuntoDueD(4, 0), new PuntoDueD(2, 0), new PuntoDueD(5, 0) };
             Func<double> length = () => path.Zip(path.Skip(1), (p, q) => p.MethodC(q)).Sum();
             path.MethodA(points);

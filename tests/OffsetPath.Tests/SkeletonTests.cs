@@ -9,7 +9,7 @@ namespace OffsetPath.Tests
     {
         // Bones along the polygon's sides, each between the skeleton segments leaving its two
         // corners towards the given inner point.
-        private static List<ClassAa_OssaSkeletro> Bones(PresuntoSkeletroClassAe skeleton, params double[] xy)
+        private static List<SkeletonBone> Bones(Skeleton skeleton, params double[] xy)
         {
             var n = xy.Length / 2;
             double cx = 0, cy = 0;
@@ -19,19 +19,19 @@ namespace OffsetPath.Tests
                 cy += xy[2 * i + 1] / n;
             }
 
-            var arcs = new List<SkeletroBaseLineaClasseI>();
+            var arcs = new List<SkeletonLine>();
             for (var i = 0; i < n; i++)
             {
                 var corner = new PuntoDueD(xy[2 * i], xy[2 * i + 1]);
                 var dx = System.Math.Sign(cx - corner.X);
                 var dy = System.Math.Sign(cy - corner.Y);
-                arcs.Add(new SkeletroBaseLineaClasseI(corner, new PuntoDueD(corner.X + dx, corner.Y + dy)));
+                arcs.Add(new SkeletonLine(corner, new PuntoDueD(corner.X + dx, corner.Y + dy)));
             }
 
-            return Enumerable.Range(0, n).Select(i => new ClassAa_OssaSkeletro(skeleton, arcs[i], arcs[(i + 1) % n], false)).ToList();
+            return Enumerable.Range(0, n).Select(i => new SkeletonBone(skeleton, arcs[i], arcs[(i + 1) % n], false)).ToList();
         }
 
-        private static void AssertCircle(ClassAr ring)
+        private static void AssertCircle(BoneRing ring)
         {
             var bones = ring.MethodC().ToList();
             for (var i = 0; i < bones.Count; i++)
@@ -45,8 +45,8 @@ namespace OffsetPath.Tests
         [Fact]
         public void RingLinksBonesInACircleAndTheirSegmentsHoldThem()
         {
-            var bones = Bones(new PresuntoSkeletroClassAe(), 0, 0, 10, 0, 10, 10, 0, 10);
-            var ring = new ClassAr(bones, false);
+            var bones = Bones(new Skeleton(), 0, 0, 10, 0, 10, 10, 0, 10);
+            var ring = new BoneRing(bones, false);
             Assert.Equal(4, ring.MethodD());
             Assert.Equal(bones, ring.MethodC());
             AssertCircle(ring);
@@ -57,10 +57,10 @@ namespace OffsetPath.Tests
         [Fact]
         public void InsertAfterBeforeAndRemoveKeepLinksAndCount()
         {
-            var skeleton = new PresuntoSkeletroClassAe();
+            var skeleton = new Skeleton();
             var bones = Bones(skeleton, 0, 0, 10, 0, 10, 10, 0, 10);
             var spare = Bones(skeleton, 0, 0, 5, 0, 5, 5);
-            var ring = new ClassAr(bones, false);
+            var ring = new BoneRing(bones, false);
 
             ring.MethodA(bones[1], spare[0]);
             ring.MethodB(bones[1], spare[1]);
@@ -84,9 +84,9 @@ namespace OffsetPath.Tests
         [Fact]
         public void SplitGivesPartsOfOneMoreAndJoinGivesBothCountsPlusOne()
         {
-            var skeleton = new PresuntoSkeletroClassAe();
+            var skeleton = new Skeleton();
             var six = Bones(skeleton, 0, 0, 4, 0, 8, 0, 8, 8, 4, 8, 0, 8);
-            var ring = new ClassAr(six, false);
+            var ring = new BoneRing(six, false);
             skeleton.MethodA(ring);
             Assert.True(ring.MethodA(six[0], six[3], out var first, out var second, out var part1, out var part2));
             // 6 segments give parts totalling 7: after target up to start, closed by the first
@@ -102,13 +102,13 @@ namespace OffsetPath.Tests
 
             var four = Bones(skeleton, 20, 0, 24, 0, 24, 4, 20, 4);
             var five = Bones(skeleton, 30, 0, 34, 0, 36, 2, 34, 4, 30, 4);
-            var a = new ClassAr(four, false);
-            var b = new ClassAr(five, false);
+            var a = new BoneRing(four, false);
+            var b = new BoneRing(five, false);
             skeleton.MethodA(a);
             skeleton.MethodA(b);
             Assert.True(a.MethodA(four[0], five[2], out first, out second));
             // 4 and 5 segments give 10.
-            Assert.Equal(new ClassAa_OssaSkeletro[] { first, five[3], five[4], five[0], five[1], five[2], second, four[1], four[2], four[3] }, a.MethodC());
+            Assert.Equal(new SkeletonBone[] { first, five[3], five[4], five[0], five[1], five[2], second, four[1], four[2], four[3] }, a.MethodC());
             AssertCircle(a);
             Assert.DoesNotContain(b, skeleton.MethodF());
             Assert.Null(four[0].MethodS());
@@ -117,9 +117,9 @@ namespace OffsetPath.Tests
         [Fact]
         public void CollapseLeavesOneBoneAndRecordsItsReplacement()
         {
-            var skeleton = new PresuntoSkeletroClassAe();
+            var skeleton = new Skeleton();
             var three = Bones(skeleton, 0, 0, 6, 0, 0, 6);
-            var ring = new ClassAr(three, false);
+            var ring = new BoneRing(three, false);
             var last = Bones(skeleton, 0, 0, 1, 0, 0, 1)[0];
             ring.MethodA(last);
             Assert.Equal(new[] { last }, ring.MethodC());
@@ -129,13 +129,13 @@ namespace OffsetPath.Tests
             Assert.All(three, bone => Assert.Empty(bone.MethodW().MethodD()));
             Assert.All(three, bone => Assert.Equal(1, bone.MethodW().MethodJ()));
 
-            Assert.Throws<System.InvalidOperationException>(() => new ClassAr(Bones(skeleton, 0, 0, 4, 0, 4, 4, 0, 4), false).MethodA(last));
+            Assert.Throws<System.InvalidOperationException>(() => new BoneRing(Bones(skeleton, 0, 0, 4, 0, 4, 4, 0, 4), false).MethodA(last));
         }
 
         [Fact]
         public void QueueHandsBonesOutByEventOffset()
         {
-            var skeleton = new PresuntoSkeletroClassAe();
+            var skeleton = new Skeleton();
             var bones = Bones(skeleton, 0, 0, 1, 0, 2, 0, 2, 1, 0, 1);
             var offsets = new[] { 3.0, double.NaN, 1.0, double.PositiveInfinity, 2.0 };
             for (var i = 0; i < bones.Count; i++)
@@ -149,7 +149,7 @@ namespace OffsetPath.Tests
             }
 
             skeleton.RiordinaOssa();
-            var order = new List<ClassAa_OssaSkeletro>();
+            var order = new List<SkeletonBone>();
             for (var bone = skeleton.MethodH(); bone != null; bone = skeleton.MethodH())
             {
                 order.Add(bone);
@@ -163,9 +163,9 @@ namespace OffsetPath.Tests
         public void QueuedBonesTakeTheirEventsFromTheirSegmentsAndAttachments()
         {
             // A 10 x 4 rectangle: the short sides' segments meet 2 from them, the long sides' 5.
-            var skeleton = new PresuntoSkeletroClassAe();
+            var skeleton = new Skeleton();
             var bones = Bones(skeleton, 0, 0, 10, 0, 10, 4, 0, 4);
-            var ring = new ClassAr(bones, false);
+            var ring = new BoneRing(bones, false);
             skeleton.MethodA(ring);
             bones.ForEach(skeleton.MethodB);
             skeleton.MethodA(bones[0], 0.0);
@@ -175,7 +175,7 @@ namespace OffsetPath.Tests
             // The bottom bone attached to the segment at (10, 4), which meets its (10, 0) one at
             // (8, 2): its event comes down to 2 and, tied, it goes first.
             var segment = bones[2].MethodW();
-            segment.MethodA(new ClassL(segment, bones[0]));
+            segment.MethodA(new BoneAttachment(segment, bones[0]));
             skeleton.MethodB(bones[2], 0.0);
             skeleton.MethodA(0.0);
             Assert.Equal(2.0, bones[0].MethodH(), 9);

@@ -1,0 +1,280 @@
+using System;
+
+namespace OffsetPath
+{
+    /// <summary>
+    /// Circular segment: an arc with its chord, giving area, centroid, containment and distance for
+    /// the closed region between them.
+    /// </summary>
+    public class CircularSegment : OffsetPath.Geometry2D
+    {
+        public CircularSegment()
+        {
+            Arc = new OffsetPath.Arco();
+        }
+
+        public CircularSegment(OffsetPath.Arco arc)
+        {
+            Arc = new OffsetPath.Arco();
+            GetArc().MethodA(arc);
+        }
+
+        public CircularSegment(OffsetPath.Linea line, double radius, bool clockwise, bool reversed)
+        {
+            Arc = new OffsetPath.Arco();
+            GetArc().MethodA(line, radius, clockwise, reversed);
+        }
+
+        public CircularSegment(OffsetPath.PuntoDueD start, OffsetPath.PuntoIncrementale offset, double radius, bool clockwise, bool reversed)
+        {
+            Arc = new OffsetPath.Arco();
+            GetArc().MethodA(start, offset, radius, clockwise, reversed);
+        }
+
+        public CircularSegment(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
+        {
+            Arc = new OffsetPath.Arco();
+            GetArc().MethodA(start, end, radius, clockwise, reversed);
+        }
+
+        public void MethodA(OffsetPath.CircularSegment target)
+        {
+            // Writes the same arc with the reversed flag flipped into the target, giving the
+            // complementary segment on the same chord.
+            target.MethodA(GetArc().GetLinea(), GetArc().Radius, GetArc().IsClockwise, !GetArc().IsReversed);
+        }
+
+        /// <summary>
+        /// A point inside the circle is in the segment when its side of the chord matches the
+        /// reversed flag; points beyond the radius are always outside.
+        /// </summary>
+        public bool MethodA(OffsetPath.PuntoDueD point)
+        {
+            OffsetPath.PuntoDueD center = new OffsetPath.PuntoDueD(GetCenter());
+            if (point.MethodC(center) > GetArc().Radius)
+            {
+                return false;
+            }
+            if (GetArc().GetLinea().MethodB(point))
+            {
+                return GetArc().IsReversed;
+            }
+            return !GetArc().IsReversed;
+        }
+
+        public void MethodA(OffsetPath.Linea line, double radius, bool clockwise, bool reversed)
+        {
+            GetArc().MethodA(line, radius, clockwise, reversed);
+        }
+
+        public void MethodA(OffsetPath.PuntoDueD start, OffsetPath.PuntoIncrementale offset, double radius, bool clockwise, bool reversed)
+        {
+            GetArc().MethodA(start, offset, radius, clockwise, reversed);
+        }
+
+        public void MethodA(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
+        {
+            GetArc().MethodA(start, end, radius, clockwise, reversed);
+        }
+
+        public bool IsCircular()
+        {
+            return GetArc().MethodD();
+        }
+
+        /// <summary>
+        /// Perimeter of the closed segment: chord length plus arc length.
+        /// </summary>
+        public double GetLength()
+        {
+            return GetArc().GetLinea().Direction.Length() + GetArc().GetLength();
+        }
+
+        /// <summary>
+        /// Zero for points inside the segment, otherwise the nearer of arc and chord distance.
+        /// </summary>
+        public override double MethodC(OffsetPath.PuntoDueD point)
+        {
+            if (MethodA(point))
+            {
+                return 0.0;
+            }
+            double arcDistance = GetArc().MethodC(point);
+            double lineDistance = GetArc().GetLinea().MethodC(point);
+            return Math.Min(arcDistance, lineDistance);
+        }
+
+        public OffsetPath.PuntoDueD GetLineStart()
+        {
+            return GetArc().GetLinea().GetFirstPoint();
+        }
+
+        public OffsetPath.PuntoDueD GetCenter()
+        {
+            return GetArc().GetCenter();
+        }
+
+        /// <summary>
+        /// Minor segment area is r^2 (t - sin t) / 2; for r = 1 and t = pi/2 that is about 0.285.
+        /// The other branch subtracts it from the constant GeometryConstants.s times r^2.
+        /// </summary>
+        public double GetSegmentArea()
+        {
+            double sweep = GetArc().MethodC();
+            double radius = GetArc().Radius;
+            if (GetArc().IsClockwise ^ GetArc().IsReversed)
+            {
+                return radius * radius * (sweep - Math.Sin(sweep)) / 2.0;
+            }
+            return radius * radius * (OffsetPath.GeometryConstants.s - (sweep - Math.Sin(sweep)) / 2.0);
+        }
+
+        public override void CopyTo(OffsetPath.BoundingBox bounds)
+        {
+            GetArc().CopyTo(bounds);
+        }
+
+        ~CircularSegment()
+        {
+        }
+
+        public OffsetPath.Arco GetArc()
+        {
+            return Arc;
+        }
+
+        public OffsetPath.PuntoDueD GetLineEnd()
+        {
+            return GetArc().GetLinea().GetLastPoint();
+        }
+
+        /// <summary>
+        /// The projected range of the arc is widened to also cover its chord.
+        /// </summary>
+        public override void ProjectOnLine(OffsetPath.Linea line, OffsetPath.Interval range)
+        {
+            GetArc().ProjectOnLine(line, range);
+            OffsetPath.Interval lineRange = new OffsetPath.Interval();
+            GetArc().GetLinea().ProjectOnLine(line, lineRange);
+            range.MethodB(lineRange);
+        }
+
+        /// <summary>
+        /// Centroid of the segment region. The minor segment centroid lies on the chord's normal
+        /// through the center; a major segment is found as circle minus minor segment.
+        /// </summary>
+        public OffsetPath.PuntoDueD GetSegmentCentroid()
+        {
+            double sweep = GetArc().MethodC();
+            bool majorSegment = GetArc().IsReversed == GetArc().IsClockwise;
+            double radius = GetArc().Radius;
+            double radiusSquared = radius * radius;
+            double circleArea = radiusSquared * OffsetPath.GeometryConstants.s;
+            double segmentArea = radiusSquared * ((sweep - Math.Sin(sweep)) / 2.0);
+            double chordLength = GetArc().GetLinea().GetLength();
+            // The minor segment centroid lies chord cubed over twelve times its area from the
+            // center.
+            double distance = chordLength * chordLength * chordLength / (12.0 * segmentArea);
+            OffsetPath.PuntoDueD center = new OffsetPath.PuntoDueD(GetArc().GetCenter());
+            OffsetPath.Linea axis = new OffsetPath.Linea(center, GetArc().GetLinea().Direction);
+            // The chord turned away from the side GetCenter puts the center on, toward the minor
+            // segment; this holds for a half circle too, whose center is the chord middle.
+            if (GetArc().IsClockwise)
+            {
+                axis.Direction.RotateCounterClockwise();
+            }
+            else
+            {
+                axis.Direction.MethodB();
+            }
+            axis.Direction.MethodA(distance);
+            // Weighted difference: (circle area times center minus minor area times minor
+            // centroid) divided by the remaining area.
+            if (majorSegment)
+            {
+                OffsetPath.PuntoDueD minorCentroid = new OffsetPath.PuntoDueD(axis.GetLastPoint());
+                center.MethodA(circleArea);
+                minorCentroid.MethodA(segmentArea);
+                OffsetPath.PuntoDueD result = PuntoDueD.MethodA(center, minorCentroid);
+                result.MethodA(1.0 / (circleArea - segmentArea));
+                return result;
+            }
+            return axis.GetLastPoint();
+        }
+
+        public override void ProjectOnPointOffset(OffsetPath.PuntoIncrementale offset, OffsetPath.Interval range)
+        {
+            GetArc().ProjectOnPointOffset(offset, range);
+            OffsetPath.Interval lineRange = new OffsetPath.Interval();
+            GetArc().GetLinea().ProjectOnPointOffset(offset, lineRange);
+            range.MethodB(lineRange);
+        }
+
+        public double GetParameter()
+        {
+            return GetArc().GetLength();
+        }
+
+        public override void SetTolerance(OffsetPath.Precision tolerance)
+        {
+            GetArc().SetTolerance(tolerance);
+        }
+
+        /// <summary>
+        /// Zero unless MethodD reports the arc as circular.
+        /// </summary>
+        public double GetSweepAngle()
+        {
+            if (!IsCircular())
+            {
+                return 0.0;
+            }
+            return GetArc().MethodC();
+        }
+
+        public override void Transform(double factor, OffsetPath.PuntoDueD origin)
+        {
+            GetArc().Transform(factor, origin);
+        }
+
+        public OffsetPath.Linea GetLineCopy()
+        {
+            return new OffsetPath.Linea(GetArc().GetLinea());
+        }
+
+        public override void ApplyPointOffset(OffsetPath.PuntoIncrementale offset)
+        {
+            GetArc().ApplyPointOffset(offset);
+        }
+
+        /// <summary>
+        /// Sign follows the reversed flag, so bulges out of and into the profile add and remove
+        /// area in ComputeArea and ComputeCentroid.
+        /// </summary>
+        public double GetSignedArea()
+        {
+            if (GetArc().IsReversed)
+            {
+                return GetSegmentArea();
+            }
+            return -GetSegmentArea();
+        }
+
+        public override void ExpandAlongLine(OffsetPath.Linea line)
+        {
+            GetArc().ExpandAlongLine(line);
+        }
+
+        public override void ReflectAbout(OffsetPath.PuntoDueD point)
+        {
+            GetArc().ReflectAbout(point);
+        }
+
+        public override void GetStartPoint(double distance, OffsetPath.PuntoDueD point)
+        {
+            GetArc().GetStartPoint(distance, point);
+        }
+
+        protected OffsetPath.Arco Arc;
+    }
+}

@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+
+namespace OffsetPath
+{
+    /// <summary>
+    /// Closed or open profile made of line and arc segments; extends the base profile with path
+    /// building, random arc bending, centroid, area and offset-to-shape helpers.
+    /// </summary>
+    public class PathProfile : OffsetPath.OffsetProfilo2D
+    {
+        public PathProfile()
+        {
+        }
+
+        ~PathProfile()
+        {
+        }
+
+        public PathProfile(PathProfile source) :
+            base(source)
+        {
+        }
+
+        public PathProfile(OffsetPath.OffsetProfilo2D source) :
+            base(source)
+        {
+        }
+
+        /// <summary>
+        /// Uses the profile's own centroid as the reference point, so the centroid is recomputed on
+        /// every call.
+        /// </summary>
+        public void OffsetFromCentroid(double distance)
+        {
+            GetStartPoint(distance, ComputeCentroid());
+        }
+
+        /// <summary>
+        /// Starts a new path: everything is cleared and a zero-length line holds the single point
+        /// until LineTo or ArcTo replaces it.
+        /// </summary>
+        public void AddPoint(OffsetPath.PuntoDueD point)
+        {
+            ClearAll();
+            GetListaLineaArco().Add(new OffsetPath.Linea(point, point));
+        }
+
+        /// <summary>
+        /// Randomly turns edges into arcs whose radius lies between one and three times the edge
+        /// length; returns false and leaves the segments as they are when the generator cannot be
+        /// set up.
+        /// </summary>
+        public bool ApplyOffset(OffsetPath.BoundingBox bounds, int minimum, int maximum)
+        {
+            OffsetPath.Profile generator = new OffsetPath.Profile();
+            if (!generator.MathodA1(bounds, minimum, maximum))
+            {
+                return false;
+            }
+            // Range 0 to 1, so NextIntegerInRange yields 0 or 1 with equal odds, picking each
+            // arc's direction.
+            OffsetPath.RandomRange coin = new OffsetPath.RandomRange(0, 1);
+            MethodA(generator);
+            for (int i = 0; i < GetListaLineaArco().Count; i++)
+            {
+                OffsetPath.BaseLineaArco segment = GetListaLineaArco()[i];
+                bool clockwise = coin.NextIntegerInRange() > 0;
+                double length = segment.GetLength();
+                // A radius of at least the chord length keeps it above half the chord, so an arc
+                // through both ends exists; for a chord of 10 the radius falls in 10 to 30.
+                OffsetPath.RandomRange radiusRange = new OffsetPath.RandomRange(length, length * 3);
+                // The reversed flag is always the opposite of the clockwise flag for these random
+                // arcs.
+                OffsetPath.Arco arc = new OffsetPath.Arco(segment.GetFirstPoint(), segment.GetLastPoint(), radiusRange.MethodA(), clockwise, !clockwise);
+                // The arc is kept only when MethodB rejects nothing; otherwise the original
+                // straight edge stays in place.
+                if (!MethodB(arc))
+                {
+                    GetListaLineaArco()[i] = arc;
+                    // The envelope of this segment and the profile envelope grow to cover the arc
+                    // bulge; they are only ever widened here, never shrunk.
+                    arc.CopyTo(GetEnvelopes()[i]);
+                    GetEnvelope().ExpandTo(GetEnvelopes()[i]);
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Wraps each shape from the base offset into a ResultShape and appends it; result is not
+        /// cleared first.
+        /// </summary>
+        public void OffsetToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        {
+            List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
+            MethodA(other, shapes, tolerance);
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                result.Add(new OffsetPath.ResultShape(shapes[i]));
+            }
+        }
+
+        /// <summary>
+        /// Closes the outline with an arc from the last end back to the first start, then rebuilds
+        /// segment envelopes and their union; does nothing on an empty profile.
+        /// </summary>
+        public void CloseWithArc(double radius, bool clockwise, bool reversed)
+        {
+            if (GetListaLineaArco().Count != 0)
+            {
+                // Closing twice adds a second closing segment, since nothing checks whether the
+                // outline is already closed.
+                GetListaLineaArco().Add(new OffsetPath.Arco(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), GetListaLineaArco()[0].GetFirstPoint(), radius, clockwise, reversed));
+                RefreshEnvelopes();
+                UnionEnvelopes();
+            }
+        }
+
+        /// <summary>
+        /// Appends an arc from the current end point; ignored until AddPoint has started the path.
+        /// </summary>
+        public void ArcTo(OffsetPath.PuntoDueD point, double radius, bool clockwise, bool reversed)
+        {
+            if (GetListaLineaArco().Count != 0)
+            {
+                OffsetPath.Arco arc = new OffsetPath.Arco(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point, radius, clockwise, reversed);
+                // A lone zero-length line is the placeholder from AddPoint, so the first real
+                // segment replaces it instead of following it.
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.Linea && GetListaLineaArco()[0].GetLastPoint().MethodB(GetListaLineaArco()[0].GetFirstPoint()))
+                {
+                    GetListaLineaArco()[0] = arc;
+                    return;
+                }
+                // Unlike the closing methods, envelopes are not refreshed here.
+                GetListaLineaArco().Add(arc);
+            }
+        }
+
+        /// <summary>
+        /// Closes the outline with a straight line back to the first start and refreshes envelopes;
+        /// does nothing on an empty profile.
+        /// </summary>
+        public void CloseWithLine()
+        {
+            if (GetListaLineaArco().Count != 0)
+            {
+                GetListaLineaArco().Add(new OffsetPath.Linea(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), GetListaLineaArco()[0].GetFirstPoint()));
+                RefreshEnvelopes();
+                UnionEnvelopes();
+            }
+        }
+
+        /// <summary>
+        /// Appends a line from the current end point, replacing the AddPoint placeholder when it is
+        /// the only segment; ignored on an empty profile.
+        /// </summary>
+        public void LineTo(OffsetPath.PuntoDueD point)
+        {
+            if (GetListaLineaArco().Count != 0)
+            {
+                OffsetPath.Linea line = new OffsetPath.Linea(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point);
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.Linea && GetListaLineaArco()[0].GetLastPoint().MethodB(GetListaLineaArco()[0].GetFirstPoint()))
+                {
+                    GetListaLineaArco()[0] = line;
+                    return;
+                }
+                GetListaLineaArco().Add(line);
+            }
+        }
+
+        /// <summary>
+        /// Same wrapping as OffsetToShapes but driven by the base MethodB; shapes are appended to
+        /// result.
+        /// </summary>
+        public void InwardOffsetToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        {
+            List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
+            MethodB(other, shapes, tolerance);
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                result.Add(new OffsetPath.ResultShape(shapes[i]));
+            }
+        }
+
+        /// <summary>
+        /// Centroid of the chord polygon by the shoelace formula, then corrected by the area and
+        /// centroid of each arc segment, weighted by signed area.
+        /// </summary>
+        public OffsetPath.PuntoDueD ComputeCentroid()
+        {
+            OffsetPath.PuntoDueD centroid = new OffsetPath.PuntoDueD(0, 0, false);
+            double area = 0.0;
+            for (int i = 0; i < GetListaLineaArco().Count; i++)
+            {
+                OffsetPath.PuntoDueD start = GetListaLineaArco()[i].GetFirstPoint();
+                OffsetPath.PuntoDueD end = GetListaLineaArco()[i].GetLastPoint();
+                centroid.X = centroid.X + (start.X + end.X) * (start.X * end.Y - end.X * start.Y);
+                centroid.Y = centroid.Y + (start.Y + end.Y) * (start.X * end.Y - end.X * start.Y);
+                area += start.X * end.Y - end.X * start.Y;
+            }
+            // Signed area: positive for counter-clockwise vertex order; a zero area divides by
+            // zero below.
+            area /= 2.0;
+            // Polygon centroid is the sum of (xi + xi+1) * cross divided by 6A; a unit square
+            // gives 0.5, 0.5.
+            centroid.X = centroid.X / (6.0 * area);
+            centroid.Y = centroid.Y / (6.0 * area);
+            List<double> segmentAreas = new List<double>();
+            double totalArea = area;
+            List<OffsetPath.PuntoDueD> segmentCentroids = new List<OffsetPath.PuntoDueD>();
+            for (int j = 0; j < GetListaLineaArco().Count; j++)
+            {
+                if (GetListaLineaArco()[j] is OffsetPath.Arco)
+                {
+                    OffsetPath.CircularSegment segment = new OffsetPath.CircularSegment(GetListaLineaArco()[j] as OffsetPath.Arco);
+                    double segmentArea = segment.GetSignedArea();
+                    totalArea += segmentArea;
+                    segmentAreas.Add(segmentArea);
+                    segmentCentroids.Add(segment.GetSegmentCentroid());
+                }
+            }
+            // Turns the polygon centroid back into a first moment (centroid times area) so arc
+            // moments can be added to it.
+            centroid.MethodA(area);
+            for (int k = 0; k < segmentAreas.Count; k++)
+            {
+                centroid.X = centroid.X + segmentCentroids[k].X * segmentAreas[k];
+                centroid.Y = centroid.Y + segmentCentroids[k].Y * segmentAreas[k];
+            }
+            // Divides the summed moments by the total signed area of polygon plus arc segments.
+            centroid.MethodA(1.0 / totalArea);
+            return centroid;
+        }
+
+        public void OutwardOffsetToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        {
+            List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
+            MethodC(other, shapes, tolerance);
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                result.Add(new OffsetPath.ResultShape(shapes[i]));
+            }
+        }
+
+        /// <summary>
+        /// Chord polygon area plus signed arc segment areas, returned as an absolute value so
+        /// winding does not matter.
+        /// </summary>
+        public double ComputeArea()
+        {
+            double area = 0.0;
+            for (int i = 0; i < GetListaLineaArco().Count; i++)
+            {
+                // Reads the arcs field while the loop bound comes from GetListaLineaArco, so both
+                // must refer to the same list.
+                OffsetPath.PuntoDueD start = arcs[i].GetFirstPoint();
+                OffsetPath.PuntoDueD end = arcs[i].GetLastPoint();
+                area += start.X * end.Y - end.X * start.Y;
+            }
+            area /= 2.0;
+            for (int j = 0; j < GetListaLineaArco().Count; j++)
+            {
+                if (arcs[j] is OffsetPath.Arco)
+                {
+                    OffsetPath.Arco arc = arcs[j] as OffsetPath.Arco;
+                    OffsetPath.CircularSegment segment = new OffsetPath.CircularSegment(arc);
+                    area += segment.GetSignedArea();
+                }
+            }
+            return Math.Abs(area);
+        }
+    }
+}

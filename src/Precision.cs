@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+
+namespace OffsetPath
+{
+    /// <summary>
+    /// Tolerance and mode settings. Instances take the class-wide default mode at construction;
+    /// later changes to the default do not reach existing instances.
+    /// </summary>
+    public class Precision
+    {
+        public enum EnumA
+        {
+            Level0, Level1, Level2, Level3, Level4
+        }
+
+        private int counter;
+
+        private static Precision.EnumA defaultMode;
+
+        public Precision.EnumA Mode = Precision.MethodA();
+
+        private double tolerance = 0.0001;
+
+        public Precision()
+        {
+        }
+
+        public static Precision.EnumA MethodA()
+        {
+            return Precision.defaultMode;
+        }
+
+        public static void MethodA(Precision.EnumA mode)
+        {
+            Precision.defaultMode = mode;
+        }
+
+        /// <summary>
+        /// Zero is ignored so the tolerance never becomes 0; negative values are stored as their
+        /// magnitude.
+        /// </summary>
+        public void MethodA(double value)
+        {
+            if (value != 0.0)
+            {
+                this.tolerance = Math.Abs(value);
+            }
+        }
+
+        /// <summary>
+        /// Derives a tolerance from the box magnitude (MaxCorner) times GeometryConstants.e times 1000,
+        /// falling back to 1000 for an empty box. With rounding, it returns the smallest power of
+        /// ten not below that value, starting from 0.0001.
+        /// </summary>
+        public static double MethodA(BoundingBox box, bool roundToPowerOfTen)
+        {
+            PuntoDueD maxCorner = box.MaxCorner();
+            // Max of the signed coordinates, then Abs, so a box lying fully at negative
+            // coordinates uses the less negative one.
+            double value = Math.Abs(Math.Max(maxCorner.X, maxCorner.Y)) * GeometryConstants.e;
+            value *= 1000.0;
+            if (value == 0.0)
+            {
+                value = 1000.0;
+            }
+            double result;
+            if (roundToPowerOfTen)
+            {
+                double power = 0.0001;
+                while (power >= value)
+                {
+                    power /= 10.0;
+                }
+                while (power < value)
+                {
+                    power *= 10.0;
+                }
+                result = power;
+            }
+            else
+            {
+                result = value;
+            }
+            return result;
+        }
+
+        public double MethodB()
+        {
+            return this.tolerance;
+        }
+
+        public void MethodB(BoundingBox box, bool roundToPowerOfTen)
+        {
+            this.MethodA(Precision.MethodA(box, roundToPowerOfTen));
+        }
+
+        /// <summary>
+        /// Counter reset, increment and read: MethodC, MethodD and MethodE.
+        /// </summary>
+        public void MethodC()
+        {
+            this.counter = 0;
+        }
+
+        public void MethodD()
+        {
+            this.counter++;
+        }
+
+        public int MethodE()
+        {
+            return this.counter;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace OffsetPath
+{
+    /// <summary>
+    /// Classe SkeletonConnection : connessione dello scheletro, appartenente a un gruppo.
+    /// </summary>
+    public class SkeletonConnection
+    {
+        /// <summary>
+        /// Gruppo della connessione.
+        /// </summary>
+        private SkeletonGroup group;
+
+        /// <summary>
+        /// Imposta il gruppo della connessione.
+        /// </summary>
+        /// <param name="owner">Gruppo.</param>
+        public void MethodA(SkeletonGroup owner)
+        {
+            this.group = owner;
+        }
+    }
+}

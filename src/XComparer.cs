@@ -1,0 +1,28 @@
+using System;
+
+namespace OffsetPath
+{
+
+	/// <summary>
+	/// Descrizione di classU.
+	/// </summary>
+	public class XComparer : System.Collections.Generic.IComparer<PuntoDueD>
+	{
+	// Costruttori
+	public XComparer()
+		{
+		}
+
+		// Metodi
+		public int Compare(PuntoDueD A, PuntoDueD B)
+		{
+		if( !Object.ReferenceEquals(A, B) )
+		{
+			// Orders points by X only; points with equal X compare as equal whatever their Y.
+			if (A.X > B.X) return 1;
+			if (A.X < B.X) return -1;
+			}
+		return 0;
+		}
+	}
+}
