@@ -8,25 +8,25 @@ namespace OffsetPath
 	/// </summary>
 	public class AngleComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
-	public PuntoDueD a;
+	public PuntoDueD Origin;
 
 		// Metodi
-		public int Compare(PuntoDueD A, PuntoDueD B)
+		public int Compare(PuntoDueD x, PuntoDueD y)
 		{
-		if( !Object.ReferenceEquals(A, B) )
+		if( !Object.ReferenceEquals(x, y) )
 		{
-			double D1 = Angle(A);
-			double D2 = Angle(B);
-			if (D1 > D2) return 1;
-			if (D1 < D2) return -1;
+			double xAngle = Angle(x);
+			double yAngle = Angle(y);
+			if (xAngle > yAngle) return 1;
+			if (xAngle < yAngle) return -1;
 			}
 		return 0;
 		}
 
-		private double Angle(PuntoDueD P)
+		private double Angle(PuntoDueD point)
 		{
-			double angle = Math.Atan2(P.Y - a.Y, P.X - a.X);
-			return angle < 0 ? angle + GeometryConstants.ad : angle;
+			double angle = Math.Atan2(point.Y - Origin.Y, point.X - Origin.X);
+			return angle < 0 ? angle + GeometryConstants.FullTurn : angle;
 		}
 	}
 }

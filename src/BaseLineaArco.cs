@@ -8,13 +8,13 @@ namespace OffsetPath
     public abstract class BaseLineaArco : Geometry2D
     {
         /// <summary>A copy of this segment.</summary>
-        public abstract BaseLineaArco MethodA();
+        public abstract BaseLineaArco Copy();
 
         /// <summary>Adds the crossings with the given segment; true when there is any.</summary>
-        public abstract bool MethodB(BaseLineaArco curve, List<PuntoDueD> intersections);
+        public abstract bool FindIntersections(BaseLineaArco curve, List<PuntoDueD> intersections);
 
         /// <summary>Distance of the point from this segment; nearest receives the nearest point.</summary>
-        public abstract double MethodD(PuntoDueD point, PuntoDueD nearest);
+        public abstract double DistanceTo(PuntoDueD point, PuntoDueD nearest);
 
         /// <summary>Least distance between this segment and the given one, with the two nearest points.</summary>
         public abstract double DistanceBetween(BaseLineaArco curve, PuntoDueD nearestOnThis, PuntoDueD nearestOnCurve);

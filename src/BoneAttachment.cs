@@ -30,7 +30,7 @@ namespace OffsetPath
         /// Restituisce il segmento.
         /// </summary>
         /// <returns>Segmento.</returns>
-        public SkeletonLine MethodA()
+        public SkeletonLine GetSegment()
         {
             return this.segment;
         }
@@ -39,7 +39,7 @@ namespace OffsetPath
         /// Restituisce l'osso.
         /// </summary>
         /// <returns>Osso.</returns>
-        public SkeletonBone MethodE()
+        public SkeletonBone GetBone()
         {
             return this.bone;
         }

@@ -13,7 +13,7 @@ namespace OffsetPath
         /// <summary>
         /// Chiave di accesso al nodo di lista associato a ogni segmento.
         /// </summary>
-        private static SkeletonBone.SubClassA nodeKey = new SkeletonBone.SubClassA();
+        private static SkeletonBone.SlotKey nodeKey = new SkeletonBone.SlotKey();
 
         /// <summary>
         /// Parent.
@@ -28,7 +28,7 @@ namespace OffsetPath
         /// <summary>
         /// Lista di ossa.
         /// </summary>
-        private LinkedList<SkeletonBone> segments = new LinkedList<SkeletonBone>();
+        private LinkedList<SkeletonBone> bones = new LinkedList<SkeletonBone>();
 
         #endregion
 
@@ -44,7 +44,7 @@ namespace OffsetPath
             // The flag is stored before SetSegments runs, so it is already set when segments are
             // linked to this contour.
             this.isReversed = reversed;
-            this.SetSegments(sides);
+            this.SetBones(sides);
         }
 
         #endregion
@@ -54,18 +54,18 @@ namespace OffsetPath
         /// <summary>
         /// Propaga il flag dei segmenti lungo il contorno a partire dal primo segmento senza flag; se tutti hanno il flag, lo imposta su tutti.
         /// </summary>
-        public void MethodA()
+        public void PropagateFlags()
         {
             // Finds the first segment whose flag is false; the propagation loop below needs such
             // an anchor to stop on.
             SkeletonBone first = null;
             LinkedListNode<SkeletonBone> node;
-            for (node = this.segments.First; node != null; node = node.Next)
+            for (node = this.bones.First; node != null; node = node.Next)
             {
-                var segment = node.Value;
-                if (!segment.MethodE())
+                var bone = node.Value;
+                if (!bone.GetFlag())
                 {
-                    first = segment;
+                    first = bone;
                     break;
                 }
             }
@@ -74,9 +74,9 @@ namespace OffsetPath
             // on all of them.
             if (first == null)
             {
-                foreach (var item in this.segments)
+                foreach (var bone in this.bones)
                 {
-                    item.MethodE(true);
+                    bone.SetFlag(true);
                 }
             }
             else
@@ -84,19 +84,19 @@ namespace OffsetPath
                 // Walks the ring once through the next links, starting after the anchor and
                 // stopping when it comes back to it. A broken ring would make this loop run
                 // forever.
-                for (var current = first.Method(); !object.ReferenceEquals(current, first); current = current.Method())
+                for (var current = first.GetNext(); !object.ReferenceEquals(current, first); current = current.GetNext())
                 {
                     // Only flagged segments are recomputed. Each takes its value from the previous
                     // segment's MethodF, negated when MethodT is true.
-                    if (current.MethodE())
+                    if (current.GetFlag())
                     {
-                        if (current.MethodT())
+                        if (current.IsBridge())
                         {
-                            current.MethodE(!current.MethodN().MethodF());
+                            current.SetFlag(!current.GetPrevious().GetOutgoingFlag());
                         }
                         else
                         {
-                            current.MethodE(current.MethodN().MethodF());
+                            current.SetFlag(current.GetPrevious().GetOutgoingFlag());
                         }
                     }
                 }
@@ -106,44 +106,44 @@ namespace OffsetPath
         /// <summary>
         /// Sostituisce tutti i segmenti del contorno con il solo segmento indicato.
         /// </summary>
-        /// <param name="segment">Segmento da aggiungere.</param>
-        public void MethodA(SkeletonBone segment)
+        /// <param name="bone">Segmento da aggiungere.</param>
+        public void CollapseTo(SkeletonBone bone)
         {
             // Only contours with at most three segments may collapse into one segment; larger ones
             // throw.
-            if (this.MethodD() > 3)
+            if (this.GetBoneCount() > 3)
             {
                 throw new InvalidOperationException();
             }
 
             // The dictionary gathers each endpoint object once, so MethodD is called one time per
             // distinct endpoint even when neighbours share it.
-            var vertices = new Dictionary<SkeletonLine, bool>();
-            foreach (var item in this.segments)
+            var segments = new Dictionary<SkeletonLine, bool>();
+            foreach (var oldBone in this.bones)
             {
                 // Each old segment is detached from this contour and its node key is cleared
                 // before the list is emptied, so no old segment keeps a stale list node.
-                item.MethodB((BoneRing)null);
-                item.MethodC(segment);
-                item.MethodA(nodeKey, null);
-                vertices[item.MethodW()] = true;
-                vertices[item.MethodC()] = true;
+                oldBone.SetRing((BoneRing)null);
+                oldBone.SetReplacement(bone);
+                oldBone.SetSlot(nodeKey, null);
+                segments[oldBone.GetStartSegment()] = true;
+                segments[oldBone.GetEndSegment()] = true;
             }
 
-            foreach (var pair in vertices)
+            foreach (var pair in segments)
             {
-                pair.Key.MethodD(segment);
+                pair.Key.AddReplacementBone(bone);
             }
 
-            this.segments.Clear();
+            this.bones.Clear();
             {
                 // The single remaining segment is linked to itself as both next and previous,
                 // which keeps the ring invariant with a count of one.
-                LinkedListNode<SkeletonBone> node = this.segments.AddLast(segment);
-                segment.MethodA(nodeKey, node);
-                segment.MethodB(segment);
-                segment.MethodA(segment);
-                segment.MethodB(this);
+                LinkedListNode<SkeletonBone> node = this.bones.AddLast(bone);
+                bone.SetSlot(nodeKey, node);
+                bone.SetPrevious(bone);
+                bone.SetNext(bone);
+                bone.SetRing(this);
             }
         }
 
@@ -151,7 +151,7 @@ namespace OffsetPath
         /// Imposta l'oggetto <paramref name="owner" /> come parent di questo oggetto.
         /// </summary>
         /// <param name="owner">Parent.</param>
-        public void MethodA(Skeleton owner)
+        public void SetSkeleton(Skeleton owner)
         {
             this.parent = owner;
         }
@@ -161,18 +161,18 @@ namespace OffsetPath
         /// </summary>
         /// <param name="reference">Segmento di riferimento.</param>
         /// <param name="added">Segmento da inserire.</param>
-        public void MethodA(SkeletonBone reference, SkeletonBone added)
+        public void InsertAfter(SkeletonBone reference, SkeletonBone added)
         {
             // The added segment must be a different, unowned segment, and the reference must
             // belong to this contour; otherwise the linked list and the ring links would disagree.
-            if (reference == null || added == null || ReferenceEquals(added, reference) || added.MethodS() != null || !ReferenceEquals(reference.MethodS(), this))
+            if (reference == null || added == null || ReferenceEquals(added, reference) || added.GetRing() != null || !ReferenceEquals(reference.GetRing(), this))
             {
                 throw new ArgumentException();
             }
 
             // The list node is kept on the segment under nodeKey. Without it, the insertion
             // position cannot be found in constant time.
-            var referenceNode = reference.MethodA(nodeKey) as LinkedListNode<SkeletonBone>;
+            var referenceNode = reference.GetSlot(nodeKey) as LinkedListNode<SkeletonBone>;
             if (referenceNode == null)
             {
                 throw new ArgumentException();
@@ -180,14 +180,14 @@ namespace OffsetPath
 
             // The linked list is updated first, then the ring links in the order reference, added,
             // old next. This keeps the list order and the ring order identical.
-            var node = this.segments.AddAfter(referenceNode, added);
-            added.MethodA(nodeKey, node);
-            var next = reference.Method();
-            reference.MethodA(added);
-            added.MethodA(next);
-            next.MethodB(added);
-            added.MethodB(reference);
-            added.MethodB(this);
+            var node = this.bones.AddAfter(referenceNode, added);
+            added.SetSlot(nodeKey, node);
+            var next = reference.GetNext();
+            reference.SetNext(added);
+            added.SetNext(next);
+            next.SetPrevious(added);
+            added.SetPrevious(reference);
+            added.SetRing(this);
         }
 
         /// <summary>
@@ -198,7 +198,7 @@ namespace OffsetPath
         /// <param name="firstSide">Segmento di collegamento 1.</param>
         /// <param name="secondSide">Segmento di collegamento 2.</param>
         /// <returns>Esito operazione.</returns>
-        public bool MethodA(SkeletonBone start, SkeletonBone target, out SkeletonBone firstSide, out SkeletonBone secondSide)
+        public bool Join(SkeletonBone start, SkeletonBone target, out SkeletonBone firstSide, out SkeletonBone secondSide)
         {
             if (start == null || target == null)
             {
@@ -207,52 +207,52 @@ namespace OffsetPath
 
             // The segment returned by start.MethodA(0) must belong to this contour. It is the one
             // replaced by the two new connecting sides.
-            var removed = start.MethodA(0);
-            if (!ReferenceEquals(removed.MethodS(), this))
+            var removed = start.GetBoneAhead(0);
+            if (!ReferenceEquals(removed.GetRing(), this))
             {
                 throw new InvalidOperationException();
             }
 
             firstSide = null;
             secondSide = null;
-            var owner = this.MethodE();
+            var owner = this.GetSkeleton();
             var end = target;
-            var otherContour = end.MethodS();
+            var otherContour = end.GetRing();
             // The two new sides form a bridge between the contours: first from start's end to
             // target's start, second from target's start back to start's start.
-            firstSide = new SkeletonBone(start.MethodJ(), start.MethodC(), end.MethodW(), true);
-            secondSide = new SkeletonBone(start.MethodJ(), end.MethodW(), start.MethodW(), true);
+            firstSide = new SkeletonBone(start.GetSkeleton(), start.GetEndSegment(), end.GetStartSegment(), true);
+            secondSide = new SkeletonBone(start.GetSkeleton(), end.GetStartSegment(), start.GetStartSegment(), true);
             // The value from MethodH is copied onto the new sides only when start reports MethodT.
-            if (start.MethodT())
+            if (start.IsBridge())
             {
-                firstSide.MethodD(start.MethodH());
+                firstSide.SetEventOffset(start.GetEventOffset());
             }
 
-            if (start.MethodT())
+            if (start.IsBridge())
             {
-                secondSide.MethodD(start.MethodH());
+                secondSide.SetEventOffset(start.GetEventOffset());
             }
 
             // A new side whose MethodF is false gets its MethodE flag set to true.
-            if (!firstSide.MethodF())
+            if (!firstSide.GetOutgoingFlag())
             {
-                firstSide.MethodE(true);
+                firstSide.SetFlag(true);
             }
 
-            if (!secondSide.MethodF())
+            if (!secondSide.GetOutgoingFlag())
             {
-                secondSide.MethodE(true);
+                secondSide.SetFlag(true);
             }
 
             // After the join, the other contour is removed from the owner and the owner runs
             // MethodC. The removed segment is then fully unlinked so it does not point into the
             // merged ring.
             this.JoinWith(removed, firstSide, secondSide, otherContour, end);
-            owner.MethodB(otherContour);
-            owner.MethodC();
-            removed.MethodB((BoneRing)null);
-            removed.MethodB((SkeletonBone)null);
-            removed.MethodA((SkeletonBone)null);
+            owner.RemoveRing(otherContour);
+            owner.UpdateHasReversedRing();
+            removed.SetRing((BoneRing)null);
+            removed.SetPrevious((SkeletonBone)null);
+            removed.SetNext((SkeletonBone)null);
             return true;
         }
 
@@ -270,7 +270,7 @@ namespace OffsetPath
         /// </returns>
         /// <exception cref="ArgumentException">Argomento errato.</exception>
         /// <exception cref="InvalidOperationException">Operazione errata.</exception>
-        public bool MethodA(SkeletonBone start, SkeletonBone target, out SkeletonBone firstSide, out SkeletonBone secondSide, out BoneRing firstContour, out BoneRing secondContour)
+        public bool Split(SkeletonBone start, SkeletonBone target, out SkeletonBone firstSide, out SkeletonBone secondSide, out BoneRing firstContour, out BoneRing secondContour)
         {
             if (start == null || target == null)
             {
@@ -279,8 +279,8 @@ namespace OffsetPath
 
             // This has the same preconditions as the join overload, but target lies in this same
             // contour. The contour is cut in two rather than merged.
-            var removed = start.MethodA(0);
-            if (!ReferenceEquals(removed.MethodS(), this))
+            var removed = start.GetBoneAhead(0);
+            if (!ReferenceEquals(removed.GetRing(), this))
             {
                 throw new InvalidOperationException();
             }
@@ -289,41 +289,41 @@ namespace OffsetPath
             secondSide = null;
             firstContour = null;
             secondContour = null;
-            var owner = this.MethodE();
+            var owner = this.GetSkeleton();
             var end = target;
             // These are the same bridge sides as in the join: each new contour gets one of them as
             // its closing edge.
-            firstSide = new SkeletonBone(start.MethodJ(), start.MethodC(), end.MethodW(), true);
-            secondSide = new SkeletonBone(start.MethodJ(), end.MethodW(), start.MethodW(), true);
-            if (start.MethodT())
+            firstSide = new SkeletonBone(start.GetSkeleton(), start.GetEndSegment(), end.GetStartSegment(), true);
+            secondSide = new SkeletonBone(start.GetSkeleton(), end.GetStartSegment(), start.GetStartSegment(), true);
+            if (start.IsBridge())
             {
-                firstSide.MethodD(start.MethodH());
+                firstSide.SetEventOffset(start.GetEventOffset());
             }
 
-            if (start.MethodT())
+            if (start.IsBridge())
             {
-                secondSide.MethodD(start.MethodH());
+                secondSide.SetEventOffset(start.GetEventOffset());
             }
 
-            if (!firstSide.MethodF())
+            if (!firstSide.GetOutgoingFlag())
             {
-                firstSide.MethodE(true);
+                firstSide.SetFlag(true);
             }
 
-            if (!secondSide.MethodF())
+            if (!secondSide.GetOutgoingFlag())
             {
-                secondSide.MethodE(true);
+                secondSide.SetFlag(true);
             }
 
             // The owner drops this contour and gains the two new ones. This contour is left out of
             // the owner after the split.
             this.SplitInto(removed, firstSide, secondSide, end, out firstContour, out secondContour);
-            owner.MethodB(this);
-            owner.MethodA(firstContour);
-            owner.MethodA(secondContour);
-            removed.MethodB((BoneRing)null);
-            removed.MethodB((SkeletonBone)null);
-            removed.MethodA((SkeletonBone)null);
+            owner.RemoveRing(this);
+            owner.AddRing(firstContour);
+            owner.AddRing(secondContour);
+            removed.SetRing((BoneRing)null);
+            removed.SetPrevious((SkeletonBone)null);
+            removed.SetNext((SkeletonBone)null);
             return true;
         }
 
@@ -333,7 +333,7 @@ namespace OffsetPath
         /// <returns>
         ///   <c>true</c> se la linea di riferimento è invertita, <c>false</c> altrimenti.
         /// </returns>
-        public bool MethodB()
+        public bool IsReversed()
         {
             return this.isReversed;
         }
@@ -341,29 +341,29 @@ namespace OffsetPath
         /// <summary>
         /// Rimuove il segmento dal contorno.
         /// </summary>
-        /// <param name="segment">Segmento da rimuovere.</param>
-        public void MethodB(SkeletonBone segment)
+        /// <param name="bone">Segmento da rimuovere.</param>
+        public void RemoveBone(SkeletonBone bone)
         {
             // Only a segment owned by this contour can be removed; anything else throws before the
             // list changes.
-            if (segment == null || !ReferenceEquals(segment.MethodS(), this))
+            if (bone == null || !ReferenceEquals(bone.GetRing(), this))
             {
                 throw new ArgumentException();
             }
 
             // The ring is closed around the gap (previous to next) before the segment's own links
             // are cleared. Clearing first would lose the neighbours.
-            LinkedListNode<SkeletonBone> node = segment.MethodA(nodeKey) as LinkedListNode<SkeletonBone>;
-            this.segments.Remove(node);
-            segment.MethodA(nodeKey, null);
-            var previous = segment.MethodN();
-            var next = segment.Method();
-            previous.MethodA(next);
-            next.MethodB(previous);
-            segment.MethodB((BoneRing)null);
-            segment.MethodB((SkeletonBone)null);
-            segment.MethodA((SkeletonBone)null);
-            segment.MethodV();
+            LinkedListNode<SkeletonBone> node = bone.GetSlot(nodeKey) as LinkedListNode<SkeletonBone>;
+            this.bones.Remove(node);
+            bone.SetSlot(nodeKey, null);
+            var previous = bone.GetPrevious();
+            var next = bone.GetNext();
+            previous.SetNext(next);
+            next.SetPrevious(previous);
+            bone.SetRing((BoneRing)null);
+            bone.SetPrevious((SkeletonBone)null);
+            bone.SetNext((SkeletonBone)null);
+            bone.Detach();
         }
 
         /// <summary>
@@ -371,16 +371,16 @@ namespace OffsetPath
         /// </summary>
         /// <param name="reference">Segmento di riferimento.</param>
         /// <param name="added">Segmento da aggiungere.</param>
-        public void MethodB(SkeletonBone reference, SkeletonBone added)
+        public void InsertBefore(SkeletonBone reference, SkeletonBone added)
         {
             // These checks mirror the insert-after case; the added segment must not already belong
             // to any contour.
-            if (reference == null || added == null || ReferenceEquals(reference, added) || added.MethodS() != null || !ReferenceEquals(reference.MethodS(), this))
+            if (reference == null || added == null || ReferenceEquals(reference, added) || added.GetRing() != null || !ReferenceEquals(reference.GetRing(), this))
             {
                 throw new ArgumentException();
             }
 
-            var referenceNode = reference.MethodA(nodeKey) as LinkedListNode<SkeletonBone>;
+            var referenceNode = reference.GetSlot(nodeKey) as LinkedListNode<SkeletonBone>;
             if (referenceNode == null)
             {
                 throw new ArgumentException();
@@ -388,34 +388,34 @@ namespace OffsetPath
 
             // The list node is added before the reference, and the ring links are updated to
             // match: previous, added, reference.
-            var node = this.segments.AddBefore(referenceNode, added);
-            added.MethodA(nodeKey, node);
-            var previous = reference.MethodN();
-            reference.MethodB(added);
-            added.MethodB(previous);
-            previous.MethodA(added);
-            added.MethodA(reference);
-            added.MethodB(this);
+            var node = this.bones.AddBefore(referenceNode, added);
+            added.SetSlot(nodeKey, node);
+            var previous = reference.GetPrevious();
+            reference.SetPrevious(added);
+            added.SetPrevious(previous);
+            previous.SetNext(added);
+            added.SetNext(reference);
+            added.SetRing(this);
         }
 
         /// <summary>
         /// Recupera la lista dei segmenti.
         /// </summary>
         /// <returns>Segmenti.</returns>
-        public IEnumerable<SkeletonBone> MethodC()
+        public IEnumerable<SkeletonBone> GetBones()
         {
             // The live linked list is returned, so callers see later changes. Changing the contour
             // while enumerating it throws.
-            return this.segments;
+            return this.bones;
         }
 
         /// <summary>
         /// Get del numero di segmenti.
         /// </summary>
         /// <returns>Numero di segmenti.</returns>
-        public int MethodD()
+        public int GetBoneCount()
         {
-            return this.segments.Count;
+            return this.bones.Count;
         }
         #endregion
 
@@ -425,40 +425,40 @@ namespace OffsetPath
         /// Sostituisce i segmenti del contorno con <paramref name="sides" />, collegandoli ad anello.
         /// </summary>
         /// <param name="sides">Nuovi segmenti.</param>
-        private void SetSegments(IEnumerable<SkeletonBone> sides)
+        private void SetBones(IEnumerable<SkeletonBone> sides)
         {
             // Old segments lose their node key and their owner before the list is cleared, so they
             // cannot reach this contour's list any more.
-            foreach (var item in this.segments)
+            foreach (var oldBone in this.bones)
             {
-                item.MethodA(nodeKey, null);
-                item.MethodB((BoneRing)null);
+                oldBone.SetSlot(nodeKey, null);
+                oldBone.SetRing((BoneRing)null);
             }
 
-            this.segments.Clear();
+            this.bones.Clear();
             foreach (var side in sides)
             {
-                var added = this.segments.AddLast(side);
-                side.MethodA(nodeKey, added);
+                var node = this.bones.AddLast(side);
+                side.SetSlot(nodeKey, node);
             }
 
             // Each segment is linked to its predecessor. The first wraps to the last, closing the
             // ring; a single segment becomes its own neighbour.
-            if (this.segments.Count != 0)
+            if (this.bones.Count != 0)
             {
-                for (var current = this.segments.First; current != null; current = current.Next)
+                for (var current = this.bones.First; current != null; current = current.Next)
                 {
-                    var segment = current.Value;
+                    var bone = current.Value;
                     var previousNode = current.Previous;
                     if (previousNode == null)
                     {
-                        previousNode = this.segments.Last;
+                        previousNode = this.bones.Last;
                     }
 
                     var previous = previousNode.Value;
-                    previous.MethodA(segment);
-                    segment.MethodB(previous);
-                    segment.MethodB(this);
+                    previous.SetNext(bone);
+                    bone.SetPrevious(previous);
+                    bone.SetRing(this);
                 }
             }
         }
@@ -481,12 +481,12 @@ namespace OffsetPath
             {
                 firstSide
             };
-            for (var current = target.Method(); !ReferenceEquals(current, target); current = current.Method())
+            for (var current = target.GetNext(); !ReferenceEquals(current, target); current = current.GetNext())
             {
                 joined.Add(current);
                 // This guard stops the walk when the other ring never returns to target, instead
                 // of looping forever.
-                if (joined.Count >= this.MethodD() + other.MethodD())
+                if (joined.Count >= this.GetBoneCount() + other.GetBoneCount())
                 {
                     throw new CustomException(StringLookup.bj(21684542));
                 }
@@ -494,10 +494,10 @@ namespace OffsetPath
 
             joined.Add(target);
             joined.Add(secondSide);
-            for (var current = removed.Method(); !ReferenceEquals(current, removed); current = current.Method())
+            for (var current = removed.GetNext(); !ReferenceEquals(current, removed); current = current.GetNext())
             {
                 joined.Add(current);
-                if (joined.Count > this.MethodD() + other.MethodD() + 1)
+                if (joined.Count > this.GetBoneCount() + other.GetBoneCount() + 1)
                 {
                     throw new CustomException(StringLookup.bj(21684542));
                 }
@@ -505,18 +505,18 @@ namespace OffsetPath
 
             // The merged count must be both counts plus one: two new sides added, one removed
             // segment dropped. For example, 4 and 5 segments give 10.
-            if (joined.Count != this.MethodD() + other.MethodD() + 1)
+            if (joined.Count != this.GetBoneCount() + other.GetBoneCount() + 1)
             {
                 throw new CustomException(StringLookup.bj(21684695));
             }
 
             // The merged contour keeps the reversed flag only if both contours had it.
-            if (!other.MethodB())
+            if (!other.IsReversed())
             {
                 this.isReversed = false;
             }
 
-            this.SetSegments(joined);
+            this.SetBones(joined);
         }
 
         /// <summary>
@@ -536,10 +536,10 @@ namespace OffsetPath
             var firstList = new List<SkeletonBone>();
             // The first part runs from after target up to removed, then is closed by firstSide.
             // The second runs from after removed up to target, starting with secondSide.
-            for (var current = target.Method(); !ReferenceEquals(current, removed); current = current.Method())
+            for (var current = target.GetNext(); !ReferenceEquals(current, removed); current = current.GetNext())
             {
                 firstList.Add(current);
-                if (firstList.Count >= this.MethodD())
+                if (firstList.Count >= this.GetBoneCount())
                 {
                     throw new CustomException(StringLookup.bj(21684712));
                 }
@@ -547,10 +547,10 @@ namespace OffsetPath
 
             firstList.Add(firstSide);
             var secondList = new List<SkeletonBone> { secondSide };
-            for (var current = removed.Method(); !ReferenceEquals(current, target); current = current.Method())
+            for (var current = removed.GetNext(); !ReferenceEquals(current, target); current = current.GetNext())
             {
                 secondList.Add(current);
-                if (secondList.Count >= this.MethodD())
+                if (secondList.Count >= this.GetBoneCount())
                 {
                     throw new CustomException(StringLookup.bj(21684712));
                 }
@@ -559,14 +559,14 @@ namespace OffsetPath
             secondList.Add(target);
             // The two parts together must hold the original count plus one: two new sides added,
             // removed dropped. For example, 6 segments give parts totalling 7.
-            if (firstList.Count + secondList.Count != this.MethodD() + 1)
+            if (firstList.Count + secondList.Count != this.GetBoneCount() + 1)
             {
                 throw new CustomException(StringLookup.bj(21684695));
             }
 
             // Both new contours inherit this contour's reversed flag.
-            firstContour = new BoneRing(firstList, this.MethodB());
-            secondContour = new BoneRing(secondList, this.MethodB());
+            firstContour = new BoneRing(firstList, this.IsReversed());
+            secondContour = new BoneRing(secondList, this.IsReversed());
         }
 
         #endregion
@@ -574,7 +574,7 @@ namespace OffsetPath
         /// Restituisce il riferimento al parent di questa classe.
         /// </summary>
         /// <returns>Parent.</returns>
-        public Skeleton MethodE()
+        public Skeleton GetSkeleton()
         {
             return this.parent;
         }

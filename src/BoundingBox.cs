@@ -73,7 +73,7 @@ namespace OffsetPath
         /// distance. Example: this box spans X 0..2 and Y 0..2, other spans X 5..6 and Y 0..2;
         /// other lies fully to the right, so the result is 5 - 2 = 3.
         /// </summary>
-        public double MethodA(BoundingBox other)
+        public double DistanceTo(BoundingBox other)
         {
             double result;
             if (this.Intersects(other))
@@ -91,12 +91,12 @@ namespace OffsetPath
                         // The other box is up and to the right: measure from this box's
                         // max-X/max-Y corner to other's min-X/min-Y corner.
                         PuntoDueD corner = new PuntoDueD(this.GetStartPoint().X, this.GetEndPnt().Y, false);
-                        result = corner.MethodC(new PuntoDueD(other.GetEndX(), other.GetStartY(), false));
+                        result = corner.DistanceTo(new PuntoDueD(other.GetEndX(), other.GetStartY(), false));
                         return result;
                     }
                     if (other.GetEndY() < this.GetStartPoint().Y)
                     {
-                        result = this.GetStartPoint().MethodC(other.GetEndPnt());
+                        result = this.GetStartPoint().DistanceTo(other.GetEndPnt());
                         return result;
                     }
                     result = other.GetEndX() - this.GetStartPoint().X;
@@ -110,13 +110,13 @@ namespace OffsetPath
                     {
                         if (other.GetStartY() > this.GetEndPnt().Y)
                         {
-                            result = this.GetEndPnt().MethodC(other.GetStartPoint());
+                            result = this.GetEndPnt().DistanceTo(other.GetStartPoint());
                             return result;
                         }
                         if (other.GetEndY() < this.GetStartPoint().Y)
                         {
                             PuntoDueD corner = new PuntoDueD(this.GetEndPnt().X, this.GetStartPoint().Y, false);
-                            result = corner.MethodC(new PuntoDueD(other.GetStartX(), other.GetEndY(), false));
+                            result = corner.DistanceTo(new PuntoDueD(other.GetStartX(), other.GetEndY(), false));
                             return result;
                         }
                         result = this.GetEndPnt().X - other.GetStartX();
@@ -139,7 +139,7 @@ namespace OffsetPath
             return result;
         }
 
-        public void MethodA(double x)
+        public void SetStartX(double x)
         {
             this.GetStartPoint().X = x;
         }
@@ -148,7 +148,7 @@ namespace OffsetPath
         /// Scales both corners about the origin, not the centre. A negative factor swaps which
         /// corner holds the min and max, which breaks IsValid.
         /// </summary>
-        public void MethodA(PuntoDueD factors)
+        public void Scale(PuntoDueD factors)
         {
             PuntoDueD endForX = this.GetEndPnt();
             endForX.X *= factors.X;
@@ -165,7 +165,7 @@ namespace OffsetPath
         /// even though the method is named for intersection. The return is true only when that
         /// result has positive width and height.
         /// </summary>
-        public bool MethodA(BoundingBox other, BoundingBox intersection)
+        public bool GetIntersection(BoundingBox other, BoundingBox intersection)
         {
             PuntoDueD endPnt = new PuntoDueD();
             PuntoDueD startPnt = new PuntoDueD();
@@ -173,17 +173,17 @@ namespace OffsetPath
             startPnt.Y = Math.Max(this.GetStartPoint().Y, other.GetStartPoint().Y);
             endPnt.X = Math.Max(this.GetEndPnt().X, other.GetEndPnt().X);
             startPnt.X = Math.Min(this.GetStartPoint().X, other.GetStartPoint().X);
-            intersection.MethodA(endPnt, startPnt);
+            intersection.SetCorners(endPnt, startPnt);
             return intersection.IsValid();
         }
 
-        public void MethodA(PuntoDueD endPnt, PuntoDueD startPnt)
+        public void SetCorners(PuntoDueD endPnt, PuntoDueD startPnt)
         {
             this.GetEndPnt().CopyFrom(endPnt);
             this.GetStartPoint().CopyFrom(startPnt);
         }
 
-        public void MethodA(double endX, double endY, double startX, double startY)
+        public void SetCorners(double endX, double endY, double startX, double startY)
         {
             this.GetEndPnt().X = endX;
             this.GetEndPnt().Y = endY;
@@ -195,15 +195,15 @@ namespace OffsetPath
         /// Returns the value of MethodA on the two corners. ScaleY, ScaleAboutCenter,
         /// ExpandAlongLine and the rotate-about method all use it as the box centre.
         /// </summary>
-        public PuntoDueD MethodB()
+        public PuntoDueD GetCenter()
         {
-            return this.GetStartPoint().MethodA(this.GetEndPnt());
+            return this.GetStartPoint().Midpoint(this.GetEndPnt());
         }
 
         /// <summary>
         /// Strict comparisons throughout, so boxes that only touch along an edge do not count.
         /// </summary>
-        public bool MethodB(BoundingBox other)
+        public bool OverlapsXRangeBelowTop(BoundingBox other)
         {
             return other.GetEndX() < this.GetStartPoint().X && other.GetStartX() > this.GetEndPnt().X && this.GetEndPnt().Y > other.GetStartY();
         }
@@ -212,9 +212,9 @@ namespace OffsetPath
         /// Scales the X extent about the centre and leaves Y unchanged. Example: X 0..4 with factor
         /// 0.5 becomes 1..3.
         /// </summary>
-        public void MethodB(double factor)
+        public void ScaleX(double factor)
         {
-            PuntoDueD center = new PuntoDueD(this.MethodB());
+            PuntoDueD center = new PuntoDueD(this.GetCenter());
             this.GetStartPoint().X = (this.GetStartPoint().X - center.X) * factor + center.X;
             this.GetEndPnt().X = (this.GetEndPnt().X - center.X) * factor + center.X;
         }
@@ -222,7 +222,7 @@ namespace OffsetPath
         /// <summary>
         /// Collapses the box to a single point; used as the seed before IncludePoint calls.
         /// </summary>
-        public void MethodB(PuntoDueD point)
+        public void ResetTo(PuntoDueD point)
         {
             this.GetEndPnt().CopyFrom(point);
             this.GetStartPoint().CopyFrom(point);
@@ -252,20 +252,20 @@ namespace OffsetPath
         /// diagonal regions; otherwise the straight gap on one axis. Example: box X 0..2, Y 0..2
         /// and point (5, 1) gives 3.
         /// </summary>
-        public override double MethodC(PuntoDueD point)
+        public override double DistanceTo(PuntoDueD point)
         {
             double result;
             if (point.X > this.GetStartPoint().X)
             {
                 if (point.Y > this.GetEndPnt().Y)
                 {
-                    result = point.MethodC(new PuntoDueD(this.GetStartPoint().X, this.GetEndPnt().Y, false));
+                    result = point.DistanceTo(new PuntoDueD(this.GetStartPoint().X, this.GetEndPnt().Y, false));
                 }
                 else
                 {
                     if (point.Y < this.GetStartPoint().Y)
                     {
-                        result = point.MethodC(this.GetStartPoint());
+                        result = point.DistanceTo(this.GetStartPoint());
                     }
                     else
                     {
@@ -279,13 +279,13 @@ namespace OffsetPath
                 {
                     if (point.Y > this.GetEndPnt().Y)
                     {
-                        result = point.MethodC(this.GetEndPnt());
+                        result = point.DistanceTo(this.GetEndPnt());
                     }
                     else
                     {
                         if (point.Y < this.GetStartPoint().Y)
                         {
-                            result = point.MethodC(new PuntoDueD(this.GetEndPnt().X, this.GetStartPoint().Y, false));
+                            result = point.DistanceTo(new PuntoDueD(this.GetEndPnt().X, this.GetStartPoint().Y, false));
                         }
                         else
                         {
@@ -322,24 +322,24 @@ namespace OffsetPath
         /// </summary>
         public PuntoDueD MaxCorner()
         {
-            PuntoDueD puntoDueD = new PuntoDueD();
+            PuntoDueD corner = new PuntoDueD();
             if (Math.Abs(this.GetEndPnt().X) > Math.Abs(this.GetStartPoint().X))
             {
-                puntoDueD.X = this.GetEndPnt().X;
+                corner.X = this.GetEndPnt().X;
             }
             else
             {
-                puntoDueD.X = this.GetStartPoint().X;
+                corner.X = this.GetStartPoint().X;
             }
             if (Math.Abs(this.GetEndPnt().Y) > Math.Abs(this.GetStartPoint().Y))
             {
-                puntoDueD.Y = this.GetEndPnt().Y;
+                corner.Y = this.GetEndPnt().Y;
             }
             else
             {
-                puntoDueD.Y = this.GetStartPoint().Y;
+                corner.Y = this.GetStartPoint().Y;
             }
-            return puntoDueD;
+            return corner;
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace OffsetPath
 
         public void ScaleY(double factor)
         {
-            PuntoDueD center = new PuntoDueD(this.MethodB());
+            PuntoDueD center = new PuntoDueD(this.GetCenter());
             this.GetStartPoint().Y = (this.GetStartPoint().Y - center.Y) * factor + center.Y;
             this.GetEndPnt().Y = (this.GetEndPnt().Y - center.Y) * factor + center.Y;
         }
@@ -433,7 +433,7 @@ namespace OffsetPath
             return this.GetEndPnt().Y;
         }
 
-        public override void CopyTo(BoundingBox target)
+        public override void GetBounds(BoundingBox target)
         {
             target.CopyFrom(this);
         }
@@ -444,7 +444,7 @@ namespace OffsetPath
         /// </summary>
         public void ScaleAboutCenter(double factor)
         {
-            PuntoDueD center = new PuntoDueD(this.MethodB());
+            PuntoDueD center = new PuntoDueD(this.GetCenter());
             this.GetStartPoint().X = (this.GetStartPoint().X - center.X) * factor + center.X;
             this.GetStartPoint().Y = (this.GetStartPoint().Y - center.Y) * factor + center.Y;
             this.GetEndPnt().X = (this.GetEndPnt().X - center.X) * factor + center.X;
@@ -518,13 +518,13 @@ namespace OffsetPath
         public override void ProjectOnLine(Linea line, Interval range)
         {
             this.GetEndPnt().ProjectOnLine(line, range);
-            range.MethodB(this.GetStartPoint().MethodB(line));
+            range.IncludeValue(this.GetStartPoint().ProjectOnLine(line));
             // The two remaining corners are built here, because the box stores only two of its
             // four corners.
             PuntoDueD corner1 = new PuntoDueD(this.GetStartPoint().X, this.GetEndPnt().Y, false);
             PuntoDueD corner2 = new PuntoDueD(this.GetEndPnt().X, this.GetStartPoint().Y, false);
-            range.MethodB(corner1.MethodB(line));
-            range.MethodB(corner2.MethodB(line));
+            range.IncludeValue(corner1.ProjectOnLine(line));
+            range.IncludeValue(corner2.ProjectOnLine(line));
         }
 
         public double Width()
@@ -536,14 +536,14 @@ namespace OffsetPath
         /// Same pattern as ProjectOnLine, using the point-offset projection; l comes first for the
         /// same reason.
         /// </summary>
-        public override void ProjectOnPointOffset(PuntoIncrementale offset, Interval range)
+        public override void ProjectOnAxis(PuntoIncrementale offset, Interval range)
         {
-            this.GetEndPnt().ProjectOnPointOffset(offset, range);
-            range.MethodB(this.GetStartPoint().MethodA(offset));
+            this.GetEndPnt().ProjectOnAxis(offset, range);
+            range.IncludeValue(this.GetStartPoint().ProjectOnAxis(offset));
             PuntoDueD corner1 = new PuntoDueD(this.GetStartPoint().X, this.GetEndPnt().Y, false);
             PuntoDueD corner2 = new PuntoDueD(this.GetEndPnt().X, this.GetStartPoint().Y, false);
-            range.MethodB(corner1.MethodA(offset));
-            range.MethodB(corner2.MethodA(offset));
+            range.IncludeValue(corner1.ProjectOnAxis(offset));
+            range.IncludeValue(corner2.ProjectOnAxis(offset));
         }
 
         public double Height()
@@ -551,10 +551,10 @@ namespace OffsetPath
             return this.GetEndPnt().Y - this.GetStartPoint().Y;
         }
 
-        public override void SetTolerance(Precision precision)
+        public override void RoundToTolerance(Precision precision)
         {
-            this.GetEndPnt().SetTolerance(precision);
-            this.GetStartPoint().SetTolerance(precision);
+            this.GetEndPnt().RoundToTolerance(precision);
+            this.GetStartPoint().RoundToTolerance(precision);
         }
 
         public double GetStartX()
@@ -562,38 +562,38 @@ namespace OffsetPath
             return this.GetStartPoint().X;
         }
 
-        public override void Transform(double angle, PuntoDueD center)
+        public override void Scale(double angle, PuntoDueD center)
         {
-            this.GetStartPoint().Transform(angle, center);
-            this.GetEndPnt().Transform(angle, center);
+            this.GetStartPoint().Scale(angle, center);
+            this.GetEndPnt().Scale(angle, center);
         }
 
         public PuntoDueD MinCorner()
         {
-            PuntoDueD puntoDueD = new PuntoDueD();
+            PuntoDueD corner = new PuntoDueD();
             if (Math.Abs(this.GetEndPnt().X) < Math.Abs(this.GetStartPoint().X))
             {
-                puntoDueD.X = this.GetEndPnt().X;
+                corner.X = this.GetEndPnt().X;
             }
             else
             {
-                puntoDueD.X = this.GetStartPoint().X;
+                corner.X = this.GetStartPoint().X;
             }
             if (Math.Abs(this.GetEndPnt().Y) < Math.Abs(this.GetStartPoint().Y))
             {
-                puntoDueD.Y = this.GetEndPnt().Y;
+                corner.Y = this.GetEndPnt().Y;
             }
             else
             {
-                puntoDueD.Y = this.GetStartPoint().Y;
+                corner.Y = this.GetStartPoint().Y;
             }
-            return puntoDueD;
+            return corner;
         }
 
-        public override void ApplyPointOffset(PuntoIncrementale offset)
+        public override void Translate(PuntoIncrementale offset)
         {
-            this.GetEndPnt().ApplyPointOffset(offset);
-            this.GetStartPoint().ApplyPointOffset(offset);
+            this.GetEndPnt().Translate(offset);
+            this.GetStartPoint().Translate(offset);
         }
 
         /// <summary>
@@ -609,13 +609,13 @@ namespace OffsetPath
         /// Moves the whole box by the displacement q gives the centre, instead of applying q to
         /// each corner. This keeps the box axis-aligned and the same size.
         /// </summary>
-        public override void ExpandAlongLine(Linea line)
+        public override void Mirror(Linea line)
         {
-            PuntoDueD center = new PuntoDueD(this.MethodB());
+            PuntoDueD center = new PuntoDueD(this.GetCenter());
             PuntoDueD moved = new PuntoDueD(center);
-            moved.ExpandAlongLine(line);
+            moved.Mirror(line);
             PuntoIncrementale offset = new PuntoIncrementale(center, moved);
-            this.ApplyPointOffset(offset);
+            this.Translate(offset);
         }
 
         public double Area()
@@ -648,12 +648,12 @@ namespace OffsetPath
         /// with the original width and height. The box therefore stays axis-aligned and unchanged
         /// in size; it is not rotated corner by corner.
         /// </summary>
-        public override void GetStartPoint(double value, PuntoDueD origin)
+        public override void RotateClockwise(double value, PuntoDueD origin)
         {
             double halfWidth = this.Width() / 2.0;
             double halfHeight = this.Height() / 2.0;
-            PuntoDueD center = new PuntoDueD(this.MethodB());
-            center.GetStartPoint(value, origin);
+            PuntoDueD center = new PuntoDueD(this.GetCenter());
+            center.RotateClockwise(value, origin);
             this.GetEndPnt().X = center.X - halfWidth;
             this.GetEndPnt().Y = center.Y + halfHeight;
             this.GetStartPoint().X = center.X + halfWidth;

@@ -14,57 +14,57 @@ namespace OffsetPath
 		}
 
 		// Metodi
-		public void ReorderChains()
+		public void MergeOpenChains()
 		{
 		// avvicinando e inserendo in ordine i percorsi di forma errata
-		ChainList classV = new ChainList();
+		ChainList kept = new ChainList();
 		// Chains are taken from the end of the list; an open chain is merged into the first
 		// remaining open chain that shares an endpoint, otherwise it is kept.
 		while(this.Count>0)
 			{
-			SegmentChain classO_List_LineArco = this[this.Count-1];
+			SegmentChain chain = this[this.Count-1];
 			this.RemoveAt(this.Count-1);
 			// verifica direzione percorso
-			if(classO_List_LineArco.MethodA(true)==false)
+			if(chain.IsClosed(true)==false)
 				// se percorso orientato male si riordinano gli elementi
 				for(int i=0;i<this.Count;i++)
 					{
 					// solo se il percorso è errato...
 					// verifica direzione percorso
-					if(this[i].MethodA(true)==false) // se il percorso rimane orientato male
+					if(this[i].IsClosed(true)==false) // se il percorso rimane orientato male
 						// fonde al precedente
-						if(this[i].MethodA(classO_List_LineArco))
+						if(this[i].TryMerge(chain))
 							{
-							classO_List_LineArco = null;
+							chain = null;
 							// Pushing i past Count ends the for loop after the first successful
 							// merge.
 							i += Count;// uscita forzata per il for
 							}//if
 					}//for
-			if(classO_List_LineArco != null)
-				classV.Add(classO_List_LineArco);
+			if(chain != null)
+				kept.Add(chain);
 			}//while
 		// Kept chains come back in reverse order of processing, and classV is emptied.
-		AppendAndClear(classV);
+		AppendAndClear(kept);
 		}
 
 
-		public void AppendAndClear(System.Collections.Generic.List<SegmentChain> A_0)
+		public void AppendAndClear(System.Collections.Generic.List<SegmentChain> chains)
 		{
 		int i=0;
-		while(i<A_0.Count)
+		while(i<chains.Count)
 			{
-			Add(A_0[i]);
+			Add(chains[i]);
 			i++;
 			}
-		A_0.Clear();
+		chains.Clear();
 		}
 
-		public SegmentChain TakeAt(int A_0)
+		public SegmentChain TakeAt(int index)
 		{
-		SegmentChain r = this[A_0];
-		this.RemoveAt(A_0);
-		return (r);
+		SegmentChain result = this[index];
+		this.RemoveAt(index);
+		return (result);
 		}
 
 
@@ -72,31 +72,31 @@ namespace OffsetPath
 		/// Each chain from A_0 is merged into an open chain of this list when it can be; the rest
 		/// go back into A_0.
 		/// </summary>
-		public void ReorderInto(ChainList A_0)
+		public void MergeFrom(ChainList source)
 		{ 
-		ChainList classV = new ChainList();
+		ChainList leftovers = new ChainList();
 
-		while(A_0.Count>0)
+		while(source.Count>0)
 			{
-			SegmentChain classO_List_LineArco = A_0.TakeAt(A_0.Count-1);
+			SegmentChain chain = source.TakeAt(source.Count-1);
 			for(int i=0; i<this.Count; i++)
 				// solo se il percorso è errato...
 				// verifica direzione percorso
-				if(this[i].MethodA(true) == false)
+				if(this[i].IsClosed(true) == false)
 					// fonde al precedente
-					if(this[i].MethodA(classO_List_LineArco))
+					if(this[i].TryMerge(chain))
 						{
-						classO_List_LineArco = null;
+						chain = null;
 						i += Count; // uscita forzata per il for
 						}
-			if(classO_List_LineArco != null)
-				classV.Add(classO_List_LineArco);
+			if(chain != null)
+				leftovers.Add(chain);
 			}//while
 
 		// Taking from the end twice puts the leftover chains back in their original relative
 		// order.
-		while(classV.Count>0)
-			A_0.Add(classV.TakeAt(classV.Count-1));
+		while(leftovers.Count>0)
+			source.Add(leftovers.TakeAt(leftovers.Count-1));
 		}
 
 
@@ -104,22 +104,22 @@ namespace OffsetPath
 		/// Chains of A_0 that pass MethodA(A_1) move to this list; the others stay in A_0 in their
 		/// original order.
 		/// </summary>
-		public void MoveMatching(ChainList A_0, bool A_1)
+		public void MoveMatching(ChainList source, bool endsOnly)
 		{ 
-		ChainList classV = new ChainList();
-		while(A_0.Count>0)
+		ChainList leftovers = new ChainList();
+		while(source.Count>0)
 			{
-			SegmentChain classO_List_LineArco = A_0.TakeAt(A_0.Count-1);
+			SegmentChain chain = source.TakeAt(source.Count-1);
 
 			// verifica direzione percorso
-			if(classO_List_LineArco.MethodA(A_1)==true)
-				this.Add(classO_List_LineArco);
+			if(chain.IsClosed(endsOnly)==true)
+				this.Add(chain);
 			else
-				classV.Add(classO_List_LineArco);
+				leftovers.Add(chain);
 			}// while
 
-		while(classV.Count>0)
-			A_0.Add(classV.TakeAt(classV.Count-1));
+		while(leftovers.Count>0)
+			source.Add(leftovers.TakeAt(leftovers.Count-1));
 		}
 
 

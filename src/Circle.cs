@@ -16,69 +16,69 @@ namespace OffsetPath
             this.center = new PuntoDueD();
         }
 
-        public Circle(PuntoDueD centre, double r)
+        public Circle(PuntoDueD centre, double radius)
         {
             this.center = new PuntoDueD(centre);
-            this.radius = r;
+            this.radius = radius;
         }
 
         /// <summary>Il centro.</summary>
-        public PuntoDueD d()
+        public PuntoDueD GetCenter()
         {
             return this.center;
         }
 
         /// <summary>Centro e raggio.</summary>
-        public void MethodB(PuntoDueD centre, double r)
+        public void Set(PuntoDueD centre, double radius)
         {
             this.center.CopyFrom(centre);
-            this.radius = r;
+            this.radius = radius;
         }
 
         /// <summary>Il cerchio che ha per diametro il segmento p-q.</summary>
-        public void MethodA(PuntoDueD p, PuntoDueD q)
+        public void SetFromDiameter(PuntoDueD p, PuntoDueD q)
         {
-            this.MethodB(new PuntoDueD((p.X + q.X) / 2.0, (p.Y + q.Y) / 2.0), p.MethodC(q) / 2.0);
+            this.Set(new PuntoDueD((p.X + q.X) / 2.0, (p.Y + q.Y) / 2.0), p.DistanceTo(q) / 2.0);
         }
 
         /// <summary>Il cerchio per tre punti; tre punti allineati danno il cerchio sui due più lontani.</summary>
-        public void MethodB(PuntoDueD p, PuntoDueD q, PuntoDueD r)
+        public void SetThroughPoints(PuntoDueD p, PuntoDueD q, PuntoDueD r)
         {
             double bx = q.X - p.X, by = q.Y - p.Y, cx = r.X - p.X, cy = r.Y - p.Y;
             double den = 2.0 * (bx * cy - by * cx);
             if (den == 0.0)
             {
-                double pq = p.MethodC(q), pr = p.MethodC(r), qr = q.MethodC(r);
-                if (pq >= pr && pq >= qr) this.MethodA(p, q);
-                else if (pr >= qr) this.MethodA(p, r);
-                else this.MethodA(q, r);
+                double pq = p.DistanceTo(q), pr = p.DistanceTo(r), qr = q.DistanceTo(r);
+                if (pq >= pr && pq >= qr) this.SetFromDiameter(p, q);
+                else if (pr >= qr) this.SetFromDiameter(p, r);
+                else this.SetFromDiameter(q, r);
                 return;
             }
             double b2 = bx * bx + by * by, c2 = cx * cx + cy * cy;
             PuntoDueD centre = new PuntoDueD(p.X + (cy * b2 - by * c2) / den, p.Y + (bx * c2 - cx * b2) / den);
-            this.MethodB(centre, centre.MethodC(p));
+            this.Set(centre, centre.DistanceTo(p));
         }
 
         /// <summary>Vero quando il punto sta nel cerchio, bordo compreso entro la tolleranza.</summary>
-        public bool MethodA(PuntoDueD p)
+        public bool Contains(PuntoDueD point)
         {
-            return this.center.MethodC(p) <= this.radius + Math.Max(this.radius, 1.0) * GeometryConstants.e;
+            return this.center.DistanceTo(point) <= this.radius + Math.Max(this.radius, 1.0) * GeometryConstants.RelativeTolerance;
         }
 
         /// <summary>
         /// Distanza con segno del punto dal cerchio, negativa all'interno; nearest riceve il punto
         /// del cerchio più vicino.
         /// </summary>
-        public double MethodB(PuntoDueD p, PuntoDueD nearest)
+        public double DistanceTo(PuntoDueD point, PuntoDueD nearest)
         {
-            PuntoIncrementale v = new PuntoIncrementale(this.center, p);
-            double length = v.Length();
+            PuntoIncrementale radial = new PuntoIncrementale(this.center, point);
+            double length = radial.Length();
             if (length == 0.0)
             {
-                v = new PuntoIncrementale(1.0, 0.0);
+                radial = new PuntoIncrementale(1.0, 0.0);
             }
-            v.MethodA(this.radius);
-            nearest.CopyFrom(this.center.MethodB(v));
+            radial.SetLength(this.radius);
+            nearest.CopyFrom(this.center.Add(radial));
             return length - this.radius;
         }
 
@@ -87,38 +87,38 @@ namespace OffsetPath
         /// cerchio e nulla quando lo attraversa: onCircle riceve il punto del cerchio, onLine quello
         /// del segmento.
         /// </summary>
-        public double MethodA(Linea line, PuntoDueD onCircle, PuntoDueD onLine)
+        public double DistanceTo(Linea line, PuntoDueD onCircle, PuntoDueD onLine)
         {
-            double distance = line.MethodD(this.center, onLine) - this.radius;
+            double distance = line.DistanceTo(this.center, onLine) - this.radius;
             if (distance < 0.0)
             {
                 PuntoDueD start = line.GetFirstPoint(), end = line.GetLastPoint();
-                onLine.CopyFrom(this.center.MethodC(start) >= this.center.MethodC(end) ? start : end);
-                distance = Math.Min(this.center.MethodC(onLine) - this.radius, 0.0);
+                onLine.CopyFrom(this.center.DistanceTo(start) >= this.center.DistanceTo(end) ? start : end);
+                distance = Math.Min(this.center.DistanceTo(onLine) - this.radius, 0.0);
                 List<PuntoDueD> crossings = new List<PuntoDueD>();
-                if (distance == 0.0 && this.MethodB(line, crossings))
+                if (distance == 0.0 && this.FindLineIntersections(line, crossings))
                 {
                     onLine.CopyFrom(crossings[0]);
                 }
             }
-            this.MethodB(onLine, onCircle);
+            this.DistanceTo(onLine, onCircle);
             return distance;
         }
 
         /// <summary>Aggiunge le intersezioni con il segmento; vero quando ce n'è almeno una.</summary>
-        public bool MethodB(Linea line, List<PuntoDueD> intersections)
+        public bool FindLineIntersections(Linea line, List<PuntoDueD> intersections)
         {
-            PuntoIncrementale d = line.Direction;
+            PuntoIncrementale direction = line.Direction;
             double fx = line.Start.X - this.center.X, fy = line.Start.Y - this.center.Y;
-            double a = d.MethodB(d);
+            double a = direction.Dot(direction);
             if (a == 0.0)
             {
                 return false;
             }
-            double b = 2.0 * (fx * d.X + fy * d.Y);
+            double b = 2.0 * (fx * direction.X + fy * direction.Y);
             double c = fx * fx + fy * fy - this.radius * this.radius;
             double disc = b * b - 4.0 * a * c;
-            double tolerance = GeometryConstants.e * Math.Max(b * b, Math.Abs(4.0 * a * c));
+            double tolerance = GeometryConstants.RelativeTolerance * Math.Max(b * b, Math.Abs(4.0 * a * c));
             if (disc < -tolerance)
             {
                 return false;
@@ -128,9 +128,9 @@ namespace OffsetPath
             double[] ts = root == 0.0 ? new[] { -b / (2.0 * a) } : new[] { (-b - root) / (2.0 * a), (-b + root) / (2.0 * a) };
             foreach (double t in ts)
             {
-                if (t >= -GeometryConstants.e && t <= 1.0 + GeometryConstants.e)
+                if (t >= -GeometryConstants.RelativeTolerance && t <= 1.0 + GeometryConstants.RelativeTolerance)
                 {
-                    intersections.Add(new PuntoDueD(line.Start.X + t * d.X, line.Start.Y + t * d.Y));
+                    intersections.Add(new PuntoDueD(line.Start.X + t * direction.X, line.Start.Y + t * direction.Y));
                     found++;
                 }
             }
@@ -138,11 +138,11 @@ namespace OffsetPath
         }
 
         /// <summary>Aggiunge le intersezioni con l'altro cerchio; vero quando ce n'è almeno una.</summary>
-        public bool MethodA(Circle other, List<PuntoDueD> intersections)
+        public bool FindCircleIntersections(Circle other, List<PuntoDueD> intersections)
         {
             double dx = other.center.X - this.center.X, dy = other.center.Y - this.center.Y;
             double distance = Math.Sqrt(dx * dx + dy * dy);
-            double scale = Math.Max(Math.Max(this.radius, other.radius), 1.0) * GeometryConstants.e;
+            double scale = Math.Max(Math.Max(this.radius, other.radius), 1.0) * GeometryConstants.RelativeTolerance;
             if (distance == 0.0 || distance > this.radius + other.radius + scale || distance < Math.Abs(this.radius - other.radius) - scale)
             {
                 return false;
@@ -161,7 +161,7 @@ namespace OffsetPath
         /// <summary>Il riquadro del cerchio.</summary>
         public void CopyTo(BoundingBox box)
         {
-            box.MethodA(this.center.X - this.radius, this.center.Y + this.radius, this.center.X + this.radius, this.center.Y - this.radius);
+            box.SetCorners(this.center.X - this.radius, this.center.Y + this.radius, this.center.X + this.radius, this.center.Y - this.radius);
         }
     }
 }

@@ -16,70 +16,70 @@ namespace OffsetPath
         public CircularSegment(OffsetPath.Arco arc)
         {
             Arc = new OffsetPath.Arco();
-            GetArc().MethodA(arc);
+            GetArc().CopyFrom(arc);
         }
 
-        public CircularSegment(OffsetPath.Linea line, double radius, bool clockwise, bool reversed)
+        public CircularSegment(OffsetPath.Linea chord, double radius, bool clockwise, bool reversed)
         {
             Arc = new OffsetPath.Arco();
-            GetArc().MethodA(line, radius, clockwise, reversed);
+            GetArc().Set(chord, radius, clockwise, reversed);
         }
 
-        public CircularSegment(OffsetPath.PuntoDueD start, OffsetPath.PuntoIncrementale offset, double radius, bool clockwise, bool reversed)
+        public CircularSegment(OffsetPath.PuntoDueD start, OffsetPath.PuntoIncrementale direction, double radius, bool clockwise, bool reversed)
         {
             Arc = new OffsetPath.Arco();
-            GetArc().MethodA(start, offset, radius, clockwise, reversed);
+            GetArc().Set(start, direction, radius, clockwise, reversed);
         }
 
         public CircularSegment(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
         {
             Arc = new OffsetPath.Arco();
-            GetArc().MethodA(start, end, radius, clockwise, reversed);
+            GetArc().SetFromPoints(start, end, radius, clockwise, reversed);
         }
 
-        public void MethodA(OffsetPath.CircularSegment target)
+        public void CopyComplementTo(OffsetPath.CircularSegment target)
         {
             // Writes the same arc with the reversed flag flipped into the target, giving the
             // complementary segment on the same chord.
-            target.MethodA(GetArc().GetLinea(), GetArc().Radius, GetArc().IsClockwise, !GetArc().IsReversed);
+            target.Set(GetArc().GetLinea(), GetArc().Radius, GetArc().IsClockwise, !GetArc().IsReversed);
         }
 
         /// <summary>
         /// A point inside the circle is in the segment when its side of the chord matches the
         /// reversed flag; points beyond the radius are always outside.
         /// </summary>
-        public bool MethodA(OffsetPath.PuntoDueD point)
+        public bool Contains(OffsetPath.PuntoDueD point)
         {
             OffsetPath.PuntoDueD center = new OffsetPath.PuntoDueD(GetCenter());
-            if (point.MethodC(center) > GetArc().Radius)
+            if (point.DistanceTo(center) > GetArc().Radius)
             {
                 return false;
             }
-            if (GetArc().GetLinea().MethodB(point))
+            if (GetArc().GetLinea().IsClockwise(point))
             {
                 return GetArc().IsReversed;
             }
             return !GetArc().IsReversed;
         }
 
-        public void MethodA(OffsetPath.Linea line, double radius, bool clockwise, bool reversed)
+        public void Set(OffsetPath.Linea chord, double radius, bool clockwise, bool reversed)
         {
-            GetArc().MethodA(line, radius, clockwise, reversed);
+            GetArc().Set(chord, radius, clockwise, reversed);
         }
 
-        public void MethodA(OffsetPath.PuntoDueD start, OffsetPath.PuntoIncrementale offset, double radius, bool clockwise, bool reversed)
+        public void Set(OffsetPath.PuntoDueD start, OffsetPath.PuntoIncrementale direction, double radius, bool clockwise, bool reversed)
         {
-            GetArc().MethodA(start, offset, radius, clockwise, reversed);
+            GetArc().Set(start, direction, radius, clockwise, reversed);
         }
 
-        public void MethodA(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
+        public void SetFromPoints(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
         {
-            GetArc().MethodA(start, end, radius, clockwise, reversed);
+            GetArc().SetFromPoints(start, end, radius, clockwise, reversed);
         }
 
         public bool IsCircular()
         {
-            return GetArc().MethodD();
+            return GetArc().RadiusFitsChord();
         }
 
         /// <summary>
@@ -93,14 +93,14 @@ namespace OffsetPath
         /// <summary>
         /// Zero for points inside the segment, otherwise the nearer of arc and chord distance.
         /// </summary>
-        public override double MethodC(OffsetPath.PuntoDueD point)
+        public override double DistanceTo(OffsetPath.PuntoDueD point)
         {
-            if (MethodA(point))
+            if (Contains(point))
             {
                 return 0.0;
             }
-            double arcDistance = GetArc().MethodC(point);
-            double lineDistance = GetArc().GetLinea().MethodC(point);
+            double arcDistance = GetArc().DistanceTo(point);
+            double lineDistance = GetArc().GetLinea().DistanceTo(point);
             return Math.Min(arcDistance, lineDistance);
         }
 
@@ -120,18 +120,18 @@ namespace OffsetPath
         /// </summary>
         public double GetSegmentArea()
         {
-            double sweep = GetArc().MethodC();
+            double chordAngle = GetArc().GetChordAngle();
             double radius = GetArc().Radius;
             if (GetArc().IsClockwise ^ GetArc().IsReversed)
             {
-                return radius * radius * (sweep - Math.Sin(sweep)) / 2.0;
+                return radius * radius * (chordAngle - Math.Sin(chordAngle)) / 2.0;
             }
-            return radius * radius * (OffsetPath.GeometryConstants.s - (sweep - Math.Sin(sweep)) / 2.0);
+            return radius * radius * (OffsetPath.GeometryConstants.HalfTurn - (chordAngle - Math.Sin(chordAngle)) / 2.0);
         }
 
-        public override void CopyTo(OffsetPath.BoundingBox bounds)
+        public override void GetBounds(OffsetPath.BoundingBox bounds)
         {
-            GetArc().CopyTo(bounds);
+            GetArc().GetBounds(bounds);
         }
 
         ~CircularSegment()
@@ -156,7 +156,7 @@ namespace OffsetPath
             GetArc().ProjectOnLine(line, range);
             OffsetPath.Interval lineRange = new OffsetPath.Interval();
             GetArc().GetLinea().ProjectOnLine(line, lineRange);
-            range.MethodB(lineRange);
+            range.ExpandTo(lineRange);
         }
 
         /// <summary>
@@ -165,12 +165,12 @@ namespace OffsetPath
         /// </summary>
         public OffsetPath.PuntoDueD GetSegmentCentroid()
         {
-            double sweep = GetArc().MethodC();
+            double chordAngle = GetArc().GetChordAngle();
             bool majorSegment = GetArc().IsReversed == GetArc().IsClockwise;
             double radius = GetArc().Radius;
             double radiusSquared = radius * radius;
-            double circleArea = radiusSquared * OffsetPath.GeometryConstants.s;
-            double segmentArea = radiusSquared * ((sweep - Math.Sin(sweep)) / 2.0);
+            double circleArea = radiusSquared * OffsetPath.GeometryConstants.HalfTurn;
+            double segmentArea = radiusSquared * ((chordAngle - Math.Sin(chordAngle)) / 2.0);
             double chordLength = GetArc().GetLinea().GetLength();
             // The minor segment centroid lies chord cubed over twelve times its area from the
             // center.
@@ -185,56 +185,56 @@ namespace OffsetPath
             }
             else
             {
-                axis.Direction.MethodB();
+                axis.Direction.RotateClockwise();
             }
-            axis.Direction.MethodA(distance);
+            axis.Direction.SetLength(distance);
             // Weighted difference: (circle area times center minus minor area times minor
             // centroid) divided by the remaining area.
             if (majorSegment)
             {
                 OffsetPath.PuntoDueD minorCentroid = new OffsetPath.PuntoDueD(axis.GetLastPoint());
-                center.MethodA(circleArea);
-                minorCentroid.MethodA(segmentArea);
-                OffsetPath.PuntoDueD result = PuntoDueD.MethodA(center, minorCentroid);
-                result.MethodA(1.0 / (circleArea - segmentArea));
+                center.Scale(circleArea);
+                minorCentroid.Scale(segmentArea);
+                OffsetPath.PuntoDueD result = PuntoDueD.Subtract(center, minorCentroid);
+                result.Scale(1.0 / (circleArea - segmentArea));
                 return result;
             }
             return axis.GetLastPoint();
         }
 
-        public override void ProjectOnPointOffset(OffsetPath.PuntoIncrementale offset, OffsetPath.Interval range)
+        public override void ProjectOnAxis(OffsetPath.PuntoIncrementale offset, OffsetPath.Interval range)
         {
-            GetArc().ProjectOnPointOffset(offset, range);
+            GetArc().ProjectOnAxis(offset, range);
             OffsetPath.Interval lineRange = new OffsetPath.Interval();
-            GetArc().GetLinea().ProjectOnPointOffset(offset, lineRange);
-            range.MethodB(lineRange);
+            GetArc().GetLinea().ProjectOnAxis(offset, lineRange);
+            range.ExpandTo(lineRange);
         }
 
-        public double GetParameter()
+        public double GetArcLength()
         {
             return GetArc().GetLength();
         }
 
-        public override void SetTolerance(OffsetPath.Precision tolerance)
+        public override void RoundToTolerance(OffsetPath.Precision tolerance)
         {
-            GetArc().SetTolerance(tolerance);
+            GetArc().RoundToTolerance(tolerance);
         }
 
         /// <summary>
         /// Zero unless MethodD reports the arc as circular.
         /// </summary>
-        public double GetSweepAngle()
+        public double GetChordAngle()
         {
             if (!IsCircular())
             {
                 return 0.0;
             }
-            return GetArc().MethodC();
+            return GetArc().GetChordAngle();
         }
 
-        public override void Transform(double factor, OffsetPath.PuntoDueD origin)
+        public override void Scale(double factor, OffsetPath.PuntoDueD origin)
         {
-            GetArc().Transform(factor, origin);
+            GetArc().Scale(factor, origin);
         }
 
         public OffsetPath.Linea GetLineCopy()
@@ -242,9 +242,9 @@ namespace OffsetPath
             return new OffsetPath.Linea(GetArc().GetLinea());
         }
 
-        public override void ApplyPointOffset(OffsetPath.PuntoIncrementale offset)
+        public override void Translate(OffsetPath.PuntoIncrementale offset)
         {
-            GetArc().ApplyPointOffset(offset);
+            GetArc().Translate(offset);
         }
 
         /// <summary>
@@ -260,9 +260,9 @@ namespace OffsetPath
             return -GetSegmentArea();
         }
 
-        public override void ExpandAlongLine(OffsetPath.Linea line)
+        public override void Mirror(OffsetPath.Linea line)
         {
-            GetArc().ExpandAlongLine(line);
+            GetArc().Mirror(line);
         }
 
         public override void ReflectAbout(OffsetPath.PuntoDueD point)
@@ -270,9 +270,9 @@ namespace OffsetPath
             GetArc().ReflectAbout(point);
         }
 
-        public override void GetStartPoint(double distance, OffsetPath.PuntoDueD point)
+        public override void RotateClockwise(double angle, OffsetPath.PuntoDueD center)
         {
-            GetArc().GetStartPoint(distance, point);
+            GetArc().RotateClockwise(angle, center);
         }
 
         protected OffsetPath.Arco Arc;

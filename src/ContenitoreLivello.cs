@@ -14,191 +14,191 @@ namespace OffsetPath
         /// </summary>
         public void ResolveOverlaps()
         {
-            ContenitoreLivello contenitoreLivello = new ContenitoreLivello();
-            ContenitoreLivello contenitoreLivello2 = new ContenitoreLivello();
+            ContenitoreLivello unmerged = new ContenitoreLivello();
+            ContenitoreLivello mergeResult = new ContenitoreLivello();
             while (Count > 0)
             {
-                PolygonalShape polygonalShape = this[Count - 1];
+                PolygonalShape current = this[Count - 1];
                 RemoveAt(Count - 1);
-                bool flag = false;
+                bool wasMerged = false;
                 int i = 0;
-                while (i < Count && !flag)
+                while (i < Count && !wasMerged)
                 {
                     Precision settings = new Precision();
                     // The result list must hold exactly one shape for a merge; any other count is
                     // discarded and the next shape is tried.
-                    this[i].MethodB1(polygonalShape, contenitoreLivello2, settings);
-                    if (contenitoreLivello2.Count == 1)
+                    this[i].UnionShape(current, mergeResult, settings);
+                    if (mergeResult.Count == 1)
                     {
-                        this[i] = contenitoreLivello2[0];
-                        contenitoreLivello2.Clear();
-                        flag = true;
+                        this[i] = mergeResult[0];
+                        mergeResult.Clear();
+                        wasMerged = true;
                     }
                     else
                     {
-                        contenitoreLivello2.Clear();
+                        mergeResult.Clear();
                         i++;
                     }
                 }
-                if (!flag)
+                if (!wasMerged)
                 {
-                    contenitoreLivello.Add(polygonalShape);
+                    unmerged.Add(current);
                 }
             }
             // Shapes that merged with nothing are collected apart so they are not retried, then
             // put back at the end.
-            AddRange(contenitoreLivello);
+            AddRange(unmerged);
         }
 
         /// <summary>
         /// Merges overlapping shapes in rounds, admitting larger shapes each round; the settings
         /// mode is restored on exit.
         /// </summary>
-        public void ApplyOffset(Precision settings)
+        public void ResolveOverlapsInRounds(Precision settings)
         {
-            Precision.EnumA c = settings.Mode;
-            if (settings.Mode == Precision.EnumA.Level1)
+            Precision.Strategy savedMode = settings.Mode;
+            if (settings.Mode == Precision.Strategy.Level1)
             {
                 for (int i = 0; i < Count; i++)
                 {
                     this[i].NudgeFromBounds();
                 }
-                settings.Mode = Precision.EnumA.Level0;
+                settings.Mode = Precision.Strategy.Level0;
             }
-            else if (settings.Mode == Precision.EnumA.Level3)
+            else if (settings.Mode == Precision.Strategy.Level3)
             {
                 for (int j = 0; j < Count; j++)
                 {
-                    this[j].MethodA1(settings);
+                    this[j].SnapToGrid(settings);
                 }
-                settings.Mode = Precision.EnumA.Level4;
+                settings.Mode = Precision.Strategy.Level4;
             }
-            ContenitoreLivello contenitoreLivello = new ContenitoreLivello();
-            ContenitoreLivello contenitoreLivello2 = new ContenitoreLivello();
-            ContenitoreLivello contenitoreLivello3 = new ContenitoreLivello();
-            ContenitoreLivello contenitoreLivello4 = new ContenitoreLivello();
-            ContenitoreLivello contenitoreLivello5 = new ContenitoreLivello();
+            ContenitoreLivello finished = new ContenitoreLivello();
+            ContenitoreLivello heldBack = new ContenitoreLivello();
+            ContenitoreLivello pending = new ContenitoreLivello();
+            ContenitoreLivello mergeResult = new ContenitoreLivello();
+            ContenitoreLivello tooLarge = new ContenitoreLivello();
             // An empty list gives -1 and a zero minimum is replaced by 10, so the threshold grows
             // from a positive base.
-            int num = GetMinLevel();
-            if (num == 0)
+            int segmentLimit = GetMinSegmentCount();
+            if (segmentLimit == 0)
             {
-                num = 10;
+                segmentLimit = 10;
             }
-            contenitoreLivello3.AddRange(this);
+            pending.AddRange(this);
             Clear();
             do
             {
                 // The segment limit triples each round, e.g. 10, 30, 90, so every shape is
                 // eventually admitted and the loop ends.
-                num *= 3;
+                segmentLimit *= 3;
                 // Shapes held back last round because they overlap a larger pending shape are
                 // retried now.
-                AddRange(contenitoreLivello2);
-                contenitoreLivello2.Clear();
-                while (contenitoreLivello3.Count > 0)
+                AddRange(heldBack);
+                heldBack.Clear();
+                while (pending.Count > 0)
                 {
-                    PolygonalShape shape = contenitoreLivello3[contenitoreLivello3.Count - 1];
-                    contenitoreLivello3.RemoveAt(contenitoreLivello3.Count - 1);
-                    if (shape.CountSegments() > num)
+                    PolygonalShape shape = pending[pending.Count - 1];
+                    pending.RemoveAt(pending.Count - 1);
+                    if (shape.CountSegments() > segmentLimit)
                     {
-                        contenitoreLivello5.Add(shape);
+                        tooLarge.Add(shape);
                     }
                     else
                     {
                         Add(shape);
                     }
                 }
-                contenitoreLivello3.AddRange(contenitoreLivello5);
-                contenitoreLivello5.Clear();
+                pending.AddRange(tooLarge);
+                tooLarge.Clear();
                 while (Count > 0)
                 {
-                    PolygonalShape shape2 = this[Count - 1];
+                    PolygonalShape current = this[Count - 1];
                     RemoveAt(Count - 1);
-                    bool flag = false;
+                    bool wasMerged = false;
                     int i = 0;
-                    while (i < Count && !flag)
+                    while (i < Count && !wasMerged)
                     {
-                        this[i].MethodB1(shape2, contenitoreLivello4, settings);
-                        if (contenitoreLivello4.Count == 1)
+                        this[i].UnionShape(current, mergeResult, settings);
+                        if (mergeResult.Count == 1)
                         {
-                            PolygonalShape shape3 = contenitoreLivello4[contenitoreLivello4.Count - 1];
-                            contenitoreLivello4.RemoveAt(contenitoreLivello4.Count - 1);
+                            PolygonalShape merged = mergeResult[mergeResult.Count - 1];
+                            mergeResult.RemoveAt(mergeResult.Count - 1);
                             // A merged result over the limit goes back to the pending set so it is
                             // merged again in a later round.
-                            if (shape3.CountSegments() > num)
+                            if (merged.CountSegments() > segmentLimit)
                             {
                                 RemoveAt(i);
-                                contenitoreLivello3.Add(shape3);
+                                pending.Add(merged);
                             }
                             else
                             {
-                                this[i] = shape3;
+                                this[i] = merged;
                                 i++;
                             }
-                            flag = true;
+                            wasMerged = true;
                         }
                         else
                         {
                             // More than one result shape is not a merge; the settings are notified
                             // before the results are dropped.
-                            if (contenitoreLivello4.Count != 0)
+                            if (mergeResult.Count != 0)
                             {
-                                settings.MethodD();
+                                settings.IncrementCounter();
                             }
-                            contenitoreLivello4.Clear();
+                            mergeResult.Clear();
                             i++;
                         }
                     }
-                    if (!flag)
+                    if (!wasMerged)
                     {
-                        bool flag2 = false;
-                        for (int j = 0; j < contenitoreLivello3.Count; j++)
+                        bool overlapsPending = false;
+                        for (int j = 0; j < pending.Count; j++)
                         {
                             // An unmerged shape whose envelope test against a pending shape passes
                             // is kept for the next round instead of being finalised.
-                            if (shape2.GetExternPolygon().GetEnvelope().Intersects(contenitoreLivello3[j].GetExternPolygon().GetEnvelope()))
+                            if (current.GetExternPolygon().GetEnvelope().Intersects(pending[j].GetExternPolygon().GetEnvelope()))
                             {
-                                flag2 = true;
+                                overlapsPending = true;
                                 break;
                             }
                         }
-                        if (flag2)
+                        if (overlapsPending)
                         {
-                            contenitoreLivello2.Add(shape2);
+                            heldBack.Add(current);
                         }
                         else
                         {
-                            contenitoreLivello.Add(shape2);
+                            finished.Add(current);
                         }
                     }
                 }
-            } while (contenitoreLivello3.Count != 0);
+            } while (pending.Count != 0);
 
-            AddRange(contenitoreLivello);
-            contenitoreLivello.Clear();
-            settings.Mode = c;
+            AddRange(finished);
+            finished.Clear();
+            settings.Mode = savedMode;
         }
 
         /// <summary>
         /// Empties the other list, adding only the shapes that could not be merged into this one.
         /// </summary>
-        public void MergeUnique(ContenitoreLivello other)
+        public void MergeFrom(ContenitoreLivello other)
         {
-            ContenitoreLivello contenitoreLivello = new ContenitoreLivello();
+            ContenitoreLivello unmerged = new ContenitoreLivello();
             while (other.Count > 0)
             {
                 PolygonalShape shape = other[other.Count - 1];
                 other.RemoveAt(other.Count - 1);
                 if (!TryAbsorb(shape))
                 {
-                    contenitoreLivello.Add(shape);
+                    unmerged.Add(shape);
                 }
             }
-            AddRange(contenitoreLivello);
+            AddRange(unmerged);
         }
 
-        public void DistributeProfiles(List<PolygonalShape> shapes)
+        public void TakeAll(List<PolygonalShape> shapes)
         {
             AddRange(shapes);
             shapes.Clear();
@@ -215,31 +215,31 @@ namespace OffsetPath
             {
                 while (profiles.Count > 0)
                 {
-                    OffsetProfilo2D offsetProfilo2D = profiles[profiles.Count - 1];
+                    OffsetProfilo2D profile = profiles[profiles.Count - 1];
                     profiles.RemoveAt(profiles.Count - 1);
-                    if (offsetProfilo2D.GetListaLineaArco().Count > 0)
+                    if (profile.GetListaLineaArco().Count > 0)
                     {
-                        int num = Count - 1;
-                        bool flag = false;
-                        while (num > 0 && !flag)
+                        int index = Count - 1;
+                        bool placed = false;
+                        while (index > 0 && !placed)
                         {
-                            if (this[num].MethodA1(offsetProfilo2D.GetListaLineaArco()[0].GetFirstPoint()))
+                            if (this[index].ContainsPoint(profile.GetListaLineaArco()[0].GetFirstPoint()))
                             {
-                                this[num].MethodA1(offsetProfilo2D);
-                                flag = true;
+                                this[index].AddHole(profile);
+                                placed = true;
                             }
-                            num--;
+                            index--;
                         }
-                        if (!flag)
+                        if (!placed)
                         {
-                            this[0].MethodA1(offsetProfilo2D);
+                            this[0].AddHole(profile);
                         }
                     }
                 }
             }
         }
 
-        public void AddIfNew(PolygonalShape shape)
+        public void AddOrMerge(PolygonalShape shape)
         {
             if (!TryAbsorb(shape))
             {
@@ -250,18 +250,18 @@ namespace OffsetPath
         /// <summary>
         /// Returns -1 for an empty list.
         /// </summary>
-        public int GetMinLevel()
+        public int GetMinSegmentCount()
         {
-            int num = -1;
+            int minimum = -1;
             for (int i = 0; i < Count; i++)
             {
-                int num2 = this[i].CountSegments();
-                if (num < 0 || num2 < num)
+                int count = this[i].CountSegments();
+                if (minimum < 0 || count < minimum)
                 {
-                    num = num2;
+                    minimum = count;
                 }
             }
-            return num;
+            return minimum;
         }
 
         public void AddProfiles(List<OffsetProfilo2D> profiles)
@@ -269,7 +269,7 @@ namespace OffsetPath
             for (int i = 0; i < profiles.Count; i++)
             {
                 PolygonalShape shape = new PolygonalShape();
-                shape.MethodB1(profiles[i]);
+                shape.SetExternPolygon(profiles[i]);
                 Add(shape);
             }
             profiles.Clear();
@@ -281,8 +281,8 @@ namespace OffsetPath
         /// </summary>
         public bool TryAbsorb(PolygonalShape shape)
         {
-            ContenitoreLivello contenitoreLivello = new ContenitoreLivello();
-            ContenitoreLivello contenitoreLivello2 = new ContenitoreLivello();
+            ContenitoreLivello unmerged = new ContenitoreLivello();
+            ContenitoreLivello mergeResult = new ContenitoreLivello();
             Precision settings = new Precision();
             // Stops at the first merge; shapes already popped and not merged are put back
             // afterwards.
@@ -290,33 +290,33 @@ namespace OffsetPath
             {
                 PolygonalShape current = this[Count - 1];
                 RemoveAt(Count - 1);
-                current.MethodB1(shape, contenitoreLivello2, settings);
-                if (contenitoreLivello2.Count == 1)
+                current.UnionShape(shape, mergeResult, settings);
+                if (mergeResult.Count == 1)
                 {
                     shape = null;
                     current = null;
-                    AddIfNew(contenitoreLivello2[0]);
-                    contenitoreLivello2.Clear();
+                    AddOrMerge(mergeResult[0]);
+                    mergeResult.Clear();
                 }
                 else
                 {
-                    contenitoreLivello2.Clear();
-                    contenitoreLivello.Add(current);
+                    mergeResult.Clear();
+                    unmerged.Add(current);
                 }
             }
-            AddRange(contenitoreLivello);
-            contenitoreLivello.Clear();
+            AddRange(unmerged);
+            unmerged.Clear();
             return shape == null;
         }
 
-        public int GetTotalWeight()
+        public int GetTotalSegmentCount()
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < Count; i++)
             {
-                num += this[i].CountSegments();
+                total += this[i].CountSegments();
             }
-            return num;
+            return total;
         }
 
         ~ContenitoreLivello()

@@ -8,17 +8,17 @@ namespace OffsetPath
 	/// </summary>
 	public class DistanceComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
-	public PuntoDueD a;
+	public PuntoDueD Origin;
 
 		// Metodi
-		public int Compare(PuntoDueD A, PuntoDueD B)
+		public int Compare(PuntoDueD x, PuntoDueD y)
 		{
-		if( !Object.ReferenceEquals(A, B) )
+		if( !Object.ReferenceEquals(x, y) )
 		{
-			double D1 = a.MethodC(A);
-			double D2 = a.MethodC(B);
-			if (D1 > D2) return 1;
-			if (D1 < D2) return -1;
+			double xDistance = Origin.DistanceTo(x);
+			double yDistance = Origin.DistanceTo(y);
+			if (xDistance > yDistance) return 1;
+			if (xDistance < yDistance) return -1;
 			}
 		return 0;
 		}

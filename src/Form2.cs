@@ -59,7 +59,7 @@ namespace OffsetPath
             InitializeComponent();
             // Wheel events go to the form, not the panel, so the form forwards them to
             // panelCustom1.
-            MouseWheel += panelCustom1.MethodA;
+            MouseWheel += panelCustom1.ZoomWithWheel;
             // The checkbox is set after InitializeComponent so it shows the grid state the panel
             // actually has.
             chkGenera.Checked = panelCustom1.IsGrigiaAbilited();
@@ -423,7 +423,7 @@ namespace OffsetPath
             // 
             // panelCustom1
             // 
-            this.panelCustom1.MethodA(false);
+            this.panelCustom1.RefreshView(false);
             this.panelCustom1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panelCustom1.SetGriglia(true);
             this.panelCustom1.Location = new System.Drawing.Point(0, 0);
@@ -511,21 +511,21 @@ namespace OffsetPath
         }
         private void  ArcInputButton(object sender, EventArgs e)
         {
-            panelCustom1.MethodA(true);
+            panelCustom1.RefreshView(true);
         }
         private void  btnMinusZoom_Click(object sender, EventArgs e)
         {
             // Runs only while MethodE() is positive, so the value passed never drops below zero.
-            if(panelCustom1.MethodE() > 0)
+            if(panelCustom1.GetInputCount() > 0)
             {
-                panelCustom1.MethodA( panelCustom1.MethodE() - 1);
+                panelCustom1.ZoomToProfile( panelCustom1.GetInputCount() - 1);
             }
         }
         private void  btnZoom_Click(object sender, EventArgs e)
         {
-            if (panelCustom1.MethodE() > 0)
+            if (panelCustom1.GetInputCount() > 0)
             {
-                panelCustom1.MethodA(0);
+                panelCustom1.ZoomToProfile(0);
             }
         }
         private void  ChkGeneraClick(object sender, EventArgs e)
@@ -536,12 +536,12 @@ namespace OffsetPath
         {
             // Nothing is offered for saving while MethodE() is zero. ShowError relies on this,
             // because it calls this handler with null arguments.
-            if (panelCustom1.MethodE() != 0)
+            if (panelCustom1.GetInputCount() != 0)
             {
                 saveFileDialog2.FileName = string.Empty;
                 if (saveFileDialog2.ShowDialog() == DialogResult.OK)
                 {
-                    panelCustom1.MethodC(saveFileDialog2.FileName);
+                    panelCustom1.SaveProfiles(saveFileDialog2.FileName);
                 }
             }
         }
@@ -550,7 +550,7 @@ namespace OffsetPath
             openFileDialog2.FileName = string.Empty;
             if (openFileDialog2.ShowDialog() == DialogResult.OK)
             {
-                try { panelCustom1.MethodD(openFileDialog2.FileName); }
+                try { panelCustom1.LoadProfiles(openFileDialog2.FileName); }
                 catch (Exception Ecc) { ShowError(Ecc); }
             }
         }
@@ -601,9 +601,9 @@ namespace OffsetPath
                 }
                 AngoloMassimoRadiantiCurvatura = Math.PI / 180 * AngoloMassimoRadiantiCurvatura;
 
-                if (panelCustom1.MethodE() != 0)
+                if (panelCustom1.GetInputCount() != 0)
                 {
-                    PolygonalShape LastPolyInput = panelCustom1.GetLastInputedProfile(panelCustom1.MethodE() - 1);
+                    PolygonalShape LastPolyInput = panelCustom1.GetInputProfile(panelCustom1.GetInputCount() - 1);
                     // Both result lists are emptied so only this run's output is drawn.
                     panelCustom1.finalPolygonList.Clear();
                     panelCustom1.additionalPolygonList.Clear();
@@ -640,9 +640,9 @@ namespace OffsetPath
                     AngoloMassimoRadiantiCurvatura = 15; txbMig.Text = AngoloMassimoRadiantiCurvatura.ToString();
                 }
                 AngoloMassimoRadiantiCurvatura = Math.PI / 180 * AngoloMassimoRadiantiCurvatura;
-                if (panelCustom1.MethodE() != 0)
+                if (panelCustom1.GetInputCount() != 0)
                 {
-                    PolygonalShape LastPolyInput = panelCustom1.GetLastInputedProfile(panelCustom1.MethodE() - 1);
+                    PolygonalShape LastPolyInput = panelCustom1.GetInputProfile(panelCustom1.GetInputCount() - 1);
 
                     panelCustom1.finalPolygonList.Clear();
                     panelCustom1.additionalPolygonList.Clear();
@@ -680,9 +680,9 @@ namespace OffsetPath
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                double sxtMiglia = 10;
+                double offsetDistance = 10;
                 // A failed parse gives a radius of 0, not 10.
-                double.TryParse(textBox1.Text, out sxtMiglia);
+                double.TryParse(textBox1.Text, out offsetDistance);
 
                 double AngoloMassimoRadiantiCurvatura = -15;
                 double.TryParse(txbMig.Text, out AngoloMassimoRadiantiCurvatura);
@@ -697,15 +697,15 @@ namespace OffsetPath
                 // Negative level counts are clamped to 0. A failed parse also gives 0.
                 if (NumLivelli < 0) { NumLivelli = 0; txbNumeroLivelli.Text = NumLivelli.ToString(); }
 
-                if (panelCustom1.MethodE() != 0)
+                if (panelCustom1.GetInputCount() != 0)
                 {
-                    PolygonalShape LastPolyInput = panelCustom1.GetLastInputedProfile(panelCustom1.MethodE() - 1);
+                    PolygonalShape LastPolyInput = panelCustom1.GetInputProfile(panelCustom1.GetInputCount() - 1);
 
                     panelCustom1.finalPolygonList.Clear();
                     panelCustom1.additionalPolygonList.Clear();
                     GC.Collect();
                     int TempoPrimaSoluzione = Environment.TickCount;
-                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), sxtMiglia, NumLivelli, AngoloMassimoRadiantiCurvatura, panelCustom1.finalPolygonList);
+                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), offsetDistance, NumLivelli, AngoloMassimoRadiantiCurvatura, panelCustom1.finalPolygonList);
                     panelCustom1.timeTakenInMsecs = Environment.TickCount - TempoPrimaSoluzione;
                     panelCustom1.Invalidate();
                 }
@@ -720,21 +720,21 @@ namespace OffsetPath
             windowsize.Width = (int)(windowsize.Width * 0.9);
             windowsize.Height = (int)(windowsize.Height * 0.9);
             BoundingBox rectangleToInscribeEllipse = new BoundingBox(-windowsize.Width / 2, -windowsize.Height / 2, windowsize.Width / 2, windowsize.Height / 2);
-            Profile lit = new Profile();
-            int passowStep = 100;
+            Profile ellipse = new Profile();
+            int segmentsPerQuarter = 100;
             // A failed parse makes the step 0, not 100. That value is passed on for both step
             // arguments.
-            int.TryParse(txbCordX.Text, out passowStep);
-            lit.MathodA1(rectangleToInscribeEllipse, passowStep, passowStep);
+            int.TryParse(txbCordX.Text, out segmentsPerQuarter);
+            ellipse.SetEllipse(rectangleToInscribeEllipse, segmentsPerQuarter, segmentsPerQuarter);
 
             // This count is computed but not passed on.
             int NumeroArchiInput = 0;
-            for (int idxProgressivo0 = 0; idxProgressivo0 < lit.GetListaLineaArco().Count; idxProgressivo0++)
+            for (int i = 0; i < ellipse.GetListaLineaArco().Count; i++)
             {
-                if (lit.MethodB(idxProgressivo0)) NumeroArchiInput++;
+                if (ellipse.IsArc(i)) NumeroArchiInput++;
             }
-            panelCustom1.MethodA();
-            ProfileWithHoles mPolygon = new ProfileWithHoles(lit);
+            panelCustom1.ClearProfiles();
+            ProfileWithHoles mPolygon = new ProfileWithHoles(ellipse);
             panelCustom1.PlotPolygon(mPolygon);
         }
         private void  LoadFromFile(object sender, EventArgs e)
@@ -742,13 +742,13 @@ namespace OffsetPath
             openFileDialog1.FileName = string.Empty;
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                panelCustom1.MethodA();
-                panelCustom1.GetLastInputedProfile(openFileDialog1.FileName);
+                panelCustom1.ClearProfiles();
+                panelCustom1.ReadProfiles(openFileDialog1.FileName);
             }
         }
         private void  btnGeneraPasso_Click(object sender, EventArgs e)
         {
-            panelCustom1.MethodA();
+            panelCustom1.ClearProfiles();
             panelCustom1.Invalidate();
         }
         private void  SaveToFile(object sender, EventArgs e)
@@ -756,7 +756,7 @@ namespace OffsetPath
             saveFileDialog1.FileName = string.Empty;
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                panelCustom1.MethodA(saveFileDialog1.FileName);
+                panelCustom1.WriteProfiles(saveFileDialog1.FileName);
             }
         }
     }

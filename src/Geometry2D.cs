@@ -6,27 +6,27 @@ namespace OffsetPath
     /// </summary>
     public abstract class Geometry2D
     {
-        public abstract double MethodC(PuntoDueD point);
+        public abstract double DistanceTo(PuntoDueD point);
 
         /// <summary>
         /// Fills the given box with this shape's bounds; the box is overwritten, not merged.
         /// </summary>
-        public abstract void CopyTo(BoundingBox box);
+        public abstract void GetBounds(BoundingBox box);
 
         public abstract void ProjectOnLine(Linea line, Interval range);
 
-        public abstract void ProjectOnPointOffset(PuntoIncrementale offset, Interval range);
+        public abstract void ProjectOnAxis(PuntoIncrementale axis, Interval range);
 
-        public abstract void SetTolerance(Precision precision);
+        public abstract void RoundToTolerance(Precision precision);
 
-        public abstract void Transform(double angle, PuntoDueD center);
+        public abstract void Scale(double factor, PuntoDueD center);
 
-        public abstract void ApplyPointOffset(PuntoIncrementale offset);
+        public abstract void Translate(PuntoIncrementale offset);
 
-        public abstract void ExpandAlongLine(Linea line);
+        public abstract void Mirror(Linea line);
 
         public abstract void ReflectAbout(PuntoDueD point);
 
-        public abstract void GetStartPoint(double value, PuntoDueD origin);
+        public abstract void RotateClockwise(double angle, PuntoDueD center);
     }
 }

@@ -77,7 +77,7 @@ namespace OffsetPath
 			{
 			}
 		}
-		public void MethodA(BoundingBox box, Graphics graphics, Brush brush)
+		public void RiempiRettangolo(BoundingBox box, Graphics graphics, Brush brush)
 		{
 			PuntoDueD corner1 = new PuntoDueD(box.GetEndPnt());
 			PuntoDueD corner2 = new PuntoDueD(box.GetStartPoint());
@@ -103,7 +103,7 @@ namespace OffsetPath
 			{
 			}
 		}
-		public void MethodA(BoundingBox box, Graphics graphics, Pen pen)
+		public void DisegnaRettangolo(BoundingBox box, Graphics graphics, Pen pen)
 		{
 			PuntoDueD corner1 = new PuntoDueD(box.GetEndPnt());
 			PuntoDueD corner2 = new PuntoDueD(box.GetStartPoint());
@@ -127,7 +127,7 @@ namespace OffsetPath
 			{
 			}
 		}
-		public void MethodA(Triangle triangle, Graphics graphics, Brush brush)
+		public void RiempiTriangolo(Triangle triangle, Graphics graphics, Brush brush)
 		{
 			GraphicsPath graphicsPath = new GraphicsPath();
 			PuntoDueD vertexA = new PuntoDueD(triangle.VertexA);
@@ -142,13 +142,13 @@ namespace OffsetPath
 			graphics.FillPath(brush, graphicsPath);
 			graphicsPath.Dispose();
 		}
-		public void MethodA(Triangle triangle, Graphics graphics, Pen pen)
+		public void DisegnaTriangolo(Triangle triangle, Graphics graphics, Pen pen)
 		{
 			this.DisegnaLinea(new Linea(triangle.VertexA, triangle.VertexB), graphics, pen);
 			this.DisegnaLinea(new Linea(triangle.VertexB, triangle.VertexC), graphics, pen);
 			this.DisegnaLinea(new Linea(triangle.VertexC, triangle.VertexA), graphics, pen);
 		}
-		public void MethodA(PolygonalShape shape, Graphics graphics, Brush brush)
+		public void RiempiPolygonoAncheConIsole(PolygonalShape shape, Graphics graphics, Brush brush)
 		{
 			if (shape.GetExternPolygon().GetListaLineaArco().Count == 0)
 			{
@@ -157,7 +157,7 @@ namespace OffsetPath
 			// The outer profile and each hole go into one path. With FillMode.Alternate, regions
 			// inside a hole are left unfilled. Holes with two or fewer pieces are skipped.
 			GraphicsPath graphicsPath = this.BuildPath(shape.GetExternPolygon());
-			for (int i = 0; i < shape.holesCount(); i++)
+			for (int i = 0; i < shape.GetHoleCount(); i++)
 			{
 				if (shape.GetHolesProfileAt(i).GetListaLineaArco().Count > 2)
 				{
@@ -180,12 +180,12 @@ namespace OffsetPath
 		public void DisegnaPolygonoAncheConIsole(PolygonalShape shape, Graphics graphics, Pen pen)
 		{
 			this.DisegnaProfilo(shape.GetExternPolygon(), graphics, pen);
-			for (int i = 0; i < shape.holesCount(); i++)
+			for (int i = 0; i < shape.GetHoleCount(); i++)
 			{
 				this.DisegnaProfilo(shape.GetHolesProfileAt(i), graphics, pen);
 			}
 		}
-		public void MethodA(CircularSegment segment, Graphics graphics, Brush brush)
+		public void RiempiSegmentoCircolare(CircularSegment segment, Graphics graphics, Brush brush)
 		{
 			BoundingBox bounds = new BoundingBox();
 			int startAngle = 0;
@@ -217,12 +217,12 @@ namespace OffsetPath
 			graphics.FillPath(brush, graphicsPath);
 			graphicsPath.Dispose();
 		}
-		public void MethodA(CircularSegment segment, Graphics graphics, Pen pen)
+		public void DisegnaSegmentoCircolare(CircularSegment segment, Graphics graphics, Pen pen)
 		{
 			this.DisegnaArco(segment.GetArc(), graphics, pen);
 			this.DisegnaLinea(segment.GetArc().GetLinea(), graphics, pen);
 		}
-		public void MethodA(Circle circle, Graphics graphics, Brush brush)
+		public void RiempiCerchio(Circle circle, Graphics graphics, Brush brush)
 		{
 			BoundingBox bounds = new BoundingBox();
 			circle.CopyTo(bounds);
@@ -236,7 +236,7 @@ namespace OffsetPath
 			{
 			}
 		}
-		public void MethodA(Circle circle, Graphics graphics, Pen pen)
+		public void DisegnaCerchio(Circle circle, Graphics graphics, Pen pen)
 		{
 			BoundingBox bounds = new BoundingBox();
 			circle.CopyTo(bounds);
@@ -272,7 +272,7 @@ namespace OffsetPath
 			{
 			}
 		}
-		public void MethodA(OffsetProfilo2D profile, Graphics graphics, Brush brush)
+		public void RiempiProfilo(OffsetProfilo2D profile, Graphics graphics, Brush brush)
 		{
 			GraphicsPath graphicsPath = this.BuildPath(profile);
 			try
@@ -303,7 +303,7 @@ namespace OffsetPath
 			PuntoDueD center = arc.GetCenter();
 			// The circle's square is built in model coordinates and then mapped. Afterwards,
 			// GetEndPnt supplies the left x and GetStartPoint supplies the top y for GDI+.
-			bounds.MethodA(center.X - arc.Radius, center.Y + arc.Radius, center.X + arc.Radius, center.Y - arc.Radius);
+			bounds.SetCorners(center.X - arc.Radius, center.Y + arc.Radius, center.X + arc.Radius, center.Y - arc.Radius);
 			this.ToScreen(bounds.GetEndPnt());
 			this.ToScreen(bounds.GetStartPoint());
 			BoundingBox screenBounds = new BoundingBox(bounds.GetEndPnt());
@@ -320,18 +320,18 @@ namespace OffsetPath
 			PuntoIncrementale xAxis = new PuntoIncrementale(100.0, 0.0);
 			// The start angle is measured on screen from the +x axis, after the mapping, so it
 			// already reflects any axis flip.
-			double startDegrees = xAxis.ReflexAngleTo(toStart) * GeometryConstants.toDegree;
+			double startDegrees = xAxis.ReflexAngleTo(toStart) * GeometryConstants.RadiansToDegrees;
 			double sweepDegrees = 0.0;
 			// Mirroring exactly one axis reverses the turning direction on screen. The arc's own
 			// IsReversed flag is XORed with this to choose a positive or negative sweep.
 			bool mirrored = this.Scale.X * this.Scale.Y < 0.0;
 			if (arc.IsReversed ^ mirrored)
 			{
-				sweepDegrees = toStart.ReflexAngleTo(toEnd) * GeometryConstants.toDegree;
+				sweepDegrees = toStart.ReflexAngleTo(toEnd) * GeometryConstants.RadiansToDegrees;
 			}
 			else
 			{
-				sweepDegrees = -toStart.AngleTo(toEnd) * GeometryConstants.toDegree;
+				sweepDegrees = -toStart.AngleTo(toEnd) * GeometryConstants.RadiansToDegrees;
 			}
 			// The angles are truncated to whole degrees, so drawn arcs can be off from the model
 			// by up to a degree at each end.

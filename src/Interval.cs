@@ -25,7 +25,7 @@ namespace OffsetPath
             this.Max = max;
         }
 
-        public double MethodA()
+        public double GetLength()
         {
             return this.Max - this.Min;
         }
@@ -33,12 +33,12 @@ namespace OffsetPath
         /// <summary>
         /// True when other lies entirely inside this interval, endpoints included.
         /// </summary>
-        public bool MethodA(Interval other)
+        public bool Contains(Interval other)
         {
-            return this.MethodA(other.Min) && this.MethodA(other.Max);
+            return this.Contains(other.Min) && this.Contains(other.Max);
         }
 
-        public bool MethodA(double value)
+        public bool Contains(double value)
         {
             return this.Min <= value && value <= this.Max;
         }
@@ -47,7 +47,7 @@ namespace OffsetPath
         /// Strict overlap: intervals that only touch at an endpoint return false, and intersection
         /// is left unchanged in that case.
         /// </summary>
-        public bool MethodA(Interval other, Interval intersection)
+        public bool GetIntersection(Interval other, Interval intersection)
         {
             bool result;
             if (other.Min < this.Max && other.Max > this.Min)
@@ -63,7 +63,7 @@ namespace OffsetPath
             return result;
         }
 
-        public void MethodB(Interval other)
+        public void ExpandTo(Interval other)
         {
             if (other.Max > this.Max)
             {
@@ -79,7 +79,7 @@ namespace OffsetPath
         /// else-if is correct only while Min &lt;= Max. A value can then lie beyond at most one
         /// end.
         /// </summary>
-        public void MethodB(double value)
+        public void IncludeValue(double value)
         {
             if (value > this.Max)
             {

@@ -9,7 +9,7 @@ namespace OffsetPath
 	/// </summary>
 	public class LineAngleComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
-	public Linea classA;
+	public Linea Line;
 
 	// Costruttori
 	public LineAngleComparer()
@@ -22,15 +22,15 @@ namespace OffsetPath
 		if( !Object.ReferenceEquals(P1, P2) )
 		{
 			// calcolo punti sulla linea rispetto al punto classA.Start
-			PuntoIncrementale clsAtPuI0 = new PuntoIncrementale(classA.Start, P1);
-			PuntoIncrementale clsAtPuI1 = new PuntoIncrementale(classA.Start, P2);
+			PuntoIncrementale toP1 = new PuntoIncrementale(Line.Start, P1);
+			PuntoIncrementale toP2 = new PuntoIncrementale(Line.Start, P2);
 			// Same as LineReflexAngleComparer but ranked with AngleTo instead of ReflexAngleTo; classA must be set
 			// before use.
-			double D1=classA.Direction.AngleTo(clsAtPuI0);
-			double D2=classA.Direction.AngleTo(clsAtPuI1);
+			double angle1=Line.Direction.AngleTo(toP1);
+			double angle2=Line.Direction.AngleTo(toP2);
 
-			if (D1 > D2) return 1;
-			if (D1 < D2) return -1;
+			if (angle1 > angle2) return 1;
+			if (angle1 < angle2) return -1;
 			}
 		return 0;
 		}

@@ -8,7 +8,7 @@ namespace OffsetPath
 	/// </summary>
 	public class LineReflexAngleComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
-	public Linea classA;
+	public Linea Line;
 
 	// Costruttori
 	public LineReflexAngleComparer()
@@ -23,13 +23,13 @@ namespace OffsetPath
 		if( !Object.ReferenceEquals(P1, P2) )
 		{
 			// calcolo punti sulla linea rispetto al punto classA.Start
-			PuntoIncrementale clsAtPuI0 = new PuntoIncrementale(classA.Start, P1);
-			PuntoIncrementale clsAtPuI1 = new PuntoIncrementale(classA.Start, P2);
-			double D1=classA.Direction.ReflexAngleTo(clsAtPuI0);
-			double D2=classA.Direction.ReflexAngleTo(clsAtPuI1);
+			PuntoIncrementale toP1 = new PuntoIncrementale(Line.Start, P1);
+			PuntoIncrementale toP2 = new PuntoIncrementale(Line.Start, P2);
+			double angle1=Line.Direction.ReflexAngleTo(toP1);
+			double angle2=Line.Direction.ReflexAngleTo(toP2);
 
-			if (D1 > D2) return 1;
-			if (D1 < D2) return -1;
+			if (angle1 > angle2) return 1;
+			if (angle1 < angle2) return -1;
 			}
 		return 0;
 		}

@@ -31,30 +31,30 @@ namespace OffsetPath
             this.Start = new PuntoDueD();
             this.Direction = new PuntoIncrementale();
             this.Start.CopyFrom(start);
-            this.Direction.MethodA(start, end);
+            this.Direction.SetBetween(start, end);
         }
         public Linea(double x1, double y1, double x2, double y2)
         {
             this.Start = new PuntoDueD();
             this.Direction = new PuntoIncrementale();
-            this.Start.MethodA(x1, y1);
-            this.Direction.MethodA(x2 - x1, y2 - y1);
+            this.Start.Set(x1, y1);
+            this.Direction.Set(x2 - x1, y2 - y1);
         }
-        public override BaseLineaArco MethodA()
+        public override BaseLineaArco Copy()
         {
             return new Linea(this);
         }
-        public void MethodA(double value)
+        public void SetLength(double length)
         {
-            this.Direction.MethodA(value);
+            this.Direction.SetLength(length);
         }
-        public void MethodA(PuntoDueD start)
+        public void SetStartPoint(PuntoDueD start)
         {
             PuntoDueD end = new PuntoDueD(this.Start.X + this.Direction.X, this.Start.Y + this.Direction.Y);
             this.Start.CopyFrom(start);
-            this.Direction.MethodA(PuntoDueD.MethodA(end, this.Start));
+            this.Direction.Set(PuntoDueD.Subtract(end, this.Start));
         }
-        public bool MethodA(Linea other, List<PuntoDueD> intersections)
+        public bool FindRayIntersection(Linea other, List<PuntoDueD> intersections)
         {
             // Intersects this segment with the infinite-forward ray of other: t is the parameter
             // along this (0 at Start, 1 at end) and u along other; only t is bounded on both
@@ -79,28 +79,28 @@ namespace OffsetPath
             }
             return found;
         }
-        public void MethodA(PuntoDueD start, PuntoIncrementale direction)
+        public void SetStartAndDirection(PuntoDueD start, PuntoIncrementale direction)
         {
             this.Start.CopyFrom(start);
             this.Direction.CopyFrom(direction);
         }
-        public void MethodA(PuntoDueD start, PuntoDueD end)
+        public void SetStartAndEnd(PuntoDueD start, PuntoDueD end)
         {
             this.Start.CopyFrom(start);
-            this.Direction.MethodA(start, end);
+            this.Direction.SetBetween(start, end);
         }
-        public double MethodA(Linea other, PuntoDueD nearestOnThis, PuntoDueD nearestOnOther)
+        public double DistanceTo(Linea other, PuntoDueD nearestOnThis, PuntoDueD nearestOnOther)
         {
             PuntoDueD otherEnd = new PuntoDueD(other.GetLastPoint());
             PuntoIncrementale toOtherStart = new PuntoIncrementale(this.Start, other.Start);
             PuntoIncrementale toOtherEnd = new PuntoIncrementale(this.Start, otherEnd);
             PuntoDueD thisEnd = new PuntoDueD(this.GetLastPoint());
-            double projStart = toOtherStart.MethodB(this.Direction);
-            double projEnd = toOtherEnd.MethodB(this.Direction);
+            double projStart = toOtherStart.Dot(this.Direction);
+            double projEnd = toOtherEnd.Dot(this.Direction);
             if (projStart <= 0.0 && projEnd <= 0.0)
             {
                 nearestOnThis.CopyFrom(this.Start);
-                return other.MethodD(this.Start, nearestOnOther);
+                return other.DistanceTo(this.Start, nearestOnOther);
             }
             double length = this.GetLength();
             // The dot product is divided by the length here and compared with the length below, so
@@ -112,16 +112,16 @@ namespace OffsetPath
             if (projStart >= length && projEnd >= length)
             {
                 nearestOnThis.CopyFrom(thisEnd);
-                return other.MethodD(thisEnd, nearestOnOther);
+                return other.DistanceTo(thisEnd, nearestOnOther);
             }
             PuntoIncrementale toThisStart = new PuntoIncrementale(other.Start, this.Start);
             PuntoIncrementale toThisEnd = new PuntoIncrementale(other.Start, thisEnd);
-            double otherProjStart = toThisStart.MethodB(other.Direction);
-            double otherProjEnd = toThisEnd.MethodB(other.Direction);
+            double otherProjStart = toThisStart.Dot(other.Direction);
+            double otherProjEnd = toThisEnd.Dot(other.Direction);
             if (otherProjStart <= 0.0 && otherProjEnd <= 0.0)
             {
                 nearestOnOther.CopyFrom(other.Start);
-                return this.MethodD(other.Start, nearestOnThis);
+                return this.DistanceTo(other.Start, nearestOnThis);
             }
             double otherLength = other.GetLength();
             otherProjStart /= otherLength;
@@ -129,14 +129,14 @@ namespace OffsetPath
             if (otherProjStart >= otherLength && otherProjEnd >= otherLength)
             {
                 nearestOnOther.CopyFrom(otherEnd);
-                return this.MethodD(otherEnd, nearestOnThis);
+                return this.DistanceTo(otherEnd, nearestOnThis);
             }
             List<PuntoDueD> intersections = new List<PuntoDueD>();
             bool onThis = true;
             bool onOther = true;
             // A proper crossing with both parameters in [0,1) means the segments touch, so the
             // distance is 0 and both nearest points are the crossing.
-            if (this.MethodA(other, intersections, ref onThis, ref onOther, false))
+            if (this.IntersectLines(other, intersections, ref onThis, ref onOther, false))
             {
                 nearestOnOther.CopyFrom(intersections[0]);
                 nearestOnThis.CopyFrom(intersections[0]);
@@ -152,7 +152,7 @@ namespace OffsetPath
             {
                 double ratio = projStart / length;
                 pointOnThis.CopyFrom(new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio));
-                best = other.Start.MethodC(pointOnThis);
+                best = other.Start.DistanceTo(pointOnThis);
                 found = true;
                 nearestOnOther.CopyFrom(other.Start);
                 nearestOnThis.CopyFrom(pointOnThis);
@@ -161,7 +161,7 @@ namespace OffsetPath
             {
                 double ratio = projEnd / length;
                 pointOnThis.CopyFrom(new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio));
-                distance = otherEnd.MethodC(pointOnThis);
+                distance = otherEnd.DistanceTo(pointOnThis);
                 if (!found || distance < best)
                 {
                     nearestOnOther.CopyFrom(otherEnd);
@@ -174,7 +174,7 @@ namespace OffsetPath
             {
                 double ratio = otherProjStart / otherLength;
                 pointOnOther.CopyFrom(new PuntoDueD(other.Start.X + other.Direction.X * ratio, other.Start.Y + other.Direction.Y * ratio));
-                distance = this.Start.MethodC(pointOnOther);
+                distance = this.Start.DistanceTo(pointOnOther);
                 if (!found || distance < best)
                 {
                     nearestOnThis.CopyFrom(this.Start);
@@ -187,7 +187,7 @@ namespace OffsetPath
             {
                 double ratio = otherProjEnd / otherLength;
                 pointOnOther.CopyFrom(new PuntoDueD(other.Start.X + other.Direction.X * ratio, other.Start.Y + other.Direction.Y * ratio));
-                distance = thisEnd.MethodC(pointOnOther);
+                distance = thisEnd.DistanceTo(pointOnOther);
                 // The last candidate replaces the best one only when it is strictly closer.
                 if (found && distance >= best)
                 {
@@ -200,20 +200,20 @@ namespace OffsetPath
             }
             return best;
         }
-        public bool MethodA(Linea other, ref double distance, PuntoDueD pointOnThis, PuntoDueD pointOnOther)
+        public bool GetVerticalGapAbove(Linea other, ref double distance, PuntoDueD pointOnThis, PuntoDueD pointOnOther)
         {
-            double y;
-            double y2;
-            double y3;
-            double y4;
+            double thisYAtMin;
+            double thisYAtMax;
+            double otherYAtMin;
+            double otherYAtMax;
             PuntoDueD otherEnd = new PuntoDueD(other.Start.X + other.Direction.X, other.Start.Y + other.Direction.Y);
             PuntoDueD thisEnd = new PuntoDueD(this.Start.X + this.Direction.X, this.Start.Y + this.Direction.Y);
             Interval thisRange = new Interval(this.Start.X, this.Start.X);
-            thisRange.MethodB(thisEnd.X);
+            thisRange.IncludeValue(thisEnd.X);
             Interval otherRange = new Interval(other.Start.X, other.Start.X);
-            otherRange.MethodB(otherEnd.X);
+            otherRange.IncludeValue(otherEnd.X);
             Interval overlap = new Interval();
-            if (!thisRange.MethodA(otherRange, overlap))
+            if (!thisRange.GetIntersection(otherRange, overlap))
             {
                 return false;
             }
@@ -221,26 +221,26 @@ namespace OffsetPath
             // the overlap bounds.
             if (this.Direction.X == 0.0)
             {
-                y = this.Start.Y;
-                y2 = thisEnd.Y;
+                thisYAtMin = this.Start.Y;
+                thisYAtMax = thisEnd.Y;
             }
             else
             {
-                y = this.GetYAt(overlap.Min);
-                y2 = this.GetYAt(overlap.Max);
+                thisYAtMin = this.GetYAt(overlap.Min);
+                thisYAtMax = this.GetYAt(overlap.Max);
             }
             if (other.Direction.X == 0.0)
             {
-                y3 = other.Start.Y;
-                y4 = otherEnd.Y;
+                otherYAtMin = other.Start.Y;
+                otherYAtMax = otherEnd.Y;
             }
             else
             {
-                y3 = other.GetYAt(overlap.Min);
-                y4 = other.GetYAt(overlap.Max);
+                otherYAtMin = other.GetYAt(overlap.Min);
+                otherYAtMax = other.GetYAt(overlap.Max);
             }
-            double gapAtMin = y - y3;
-            double gapAtMax = y2 - y4;
+            double gapAtMin = thisYAtMin - otherYAtMin;
+            double gapAtMax = thisYAtMax - otherYAtMax;
             // This lies above other at both ends of the shared x interval, so the smaller of the
             // two vertical gaps is reported with the points where it occurs.
             if (gapAtMin > 0.0 && gapAtMax > 0.0)
@@ -251,17 +251,17 @@ namespace OffsetPath
                 {
                     distance = gapAtMax;
                     pointOnThis.X = overlap.Max;
-                    pointOnThis.Y = y2;
+                    pointOnThis.Y = thisYAtMax;
                     pointOnOther.X = overlap.Max;
-                    pointOnOther.Y = y4;
+                    pointOnOther.Y = otherYAtMax;
                 }
                 else
                 {
                     distance = gapAtMin;
                     pointOnThis.X = overlap.Min;
-                    pointOnThis.Y = y;
+                    pointOnThis.Y = thisYAtMin;
                     pointOnOther.X = overlap.Min;
-                    pointOnOther.Y = y3;
+                    pointOnOther.Y = otherYAtMin;
                 }
                 return true;
             }
@@ -273,14 +273,14 @@ namespace OffsetPath
             // distance is 0.
             distance = 0.0;
             PointList intersections = new PointList();
-            if (this.MethodB(other, intersections))
+            if (this.FindIntersections(other, intersections))
             {
                 pointOnThis.CopyFrom(intersections[0]);
                 pointOnOther.CopyFrom(intersections[0]);
             }
             return true;
         }
-        public bool MethodA(Linea other, List<PuntoDueD> intersections, ref bool onThis, ref bool onOther, bool always)
+        public bool IntersectLines(Linea other, List<PuntoDueD> intersections, ref bool onThis, ref bool onOther, bool always)
         {
             onThis = false;
             onOther = false;
@@ -308,7 +308,7 @@ namespace OffsetPath
             }
             return result;
         }
-        public bool MethodB(Linea other)
+        public bool JoinAtIntersection(Linea other)
         {
             PuntoDueD p1 = this.Start, p2 = this.GetLastPoint();
             PuntoDueD p3 = other.Start, p4 = other.GetLastPoint();
@@ -328,7 +328,7 @@ namespace OffsetPath
             }
             else
             {
-                this.MethodA(intersection);
+                this.SetStartPoint(intersection);
             }
             if (u >= 0.5)
             {
@@ -336,87 +336,87 @@ namespace OffsetPath
             }
             else
             {
-                other.MethodA(intersection);
+                other.SetStartPoint(intersection);
             }
             return true;
         }
-        public void MethodB(double factor)
+        public void Scale(double factor)
         {
             this.Start.X -= (this.Direction.X * factor - this.Direction.X) / 2.0;
             this.Start.Y -= (this.Direction.Y * factor - this.Direction.Y) / 2.0;
             this.Direction.Scale(factor);
         }
-        public bool MethodB(PuntoDueD point)
+        public bool IsClockwise(PuntoDueD point)
         {
             return Triangle.TriangleSignedArea(this.Start, this.GetLastPoint(), point) < 0.0;
         }
-        public bool MethodB(Linea other, List<PuntoDueD> intersections)
+        public bool FindIntersections(Linea other, List<PuntoDueD> intersections)
         {
             bool onThis = true;
             bool onOther = true;
-            return this.MethodA(other, intersections, ref onThis, ref onOther, false);
+            return this.IntersectLines(other, intersections, ref onThis, ref onOther, false);
         }
-        public override bool MethodB(BaseLineaArco curve, List<PuntoDueD> intersections)
+        public override bool FindIntersections(BaseLineaArco curve, List<PuntoDueD> intersections)
         {
             if (curve as Linea != null)
             {
-                return this.MethodB(curve as Linea, intersections);
+                return this.FindIntersections(curve as Linea, intersections);
             }
             if (!(curve as Arco != null))
             {
                 return false;
             }
             Arco arc = curve as Arco;
-            return arc.MethodB(this, intersections);
+            return arc.FindLineIntersections(this, intersections);
         }
-        public double MethodB(PuntoDueD point, PuntoDueD projection)
+        public double PerpendicularDistanceTo(PuntoDueD point, PuntoDueD foot)
         {
             PuntoIncrementale toPoint = new PuntoIncrementale(this.Start, point);
             // Projects onto the infinite line, not the segment, so the foot can lie beyond either
             // end. The ratio divides the dot product by the squared length.
-            double ratio = toPoint.MethodB(this.Direction) / (this.Direction.X * this.Direction.X + this.Direction.Y * this.Direction.Y);
-            projection.MethodA(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio);
-            return point.MethodC(projection);
+            double ratio = toPoint.Dot(this.Direction) / (this.Direction.X * this.Direction.X + this.Direction.Y * this.Direction.Y);
+            foot.Set(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio);
+            return point.DistanceTo(foot);
         }
-        public bool MethodB(Linea other, ref double distance, PuntoDueD pointOnThis, PuntoDueD pointOnOther)
+        public bool GetVerticalGap(Linea other, ref double distance, PuntoDueD pointOnThis, PuntoDueD pointOnOther)
         {
-            double y;
-            double y2;
-            double y3;
-            double y4;
+            double thisYAtMin;
+            double thisYAtMax;
+            double otherYAtMin;
+            double otherYAtMax;
             PuntoDueD otherEnd = new PuntoDueD(other.Start.X + other.Direction.X, other.Start.Y + other.Direction.Y);
             PuntoDueD thisEnd = new PuntoDueD(this.Start.X + this.Direction.X, this.Start.Y + this.Direction.Y);
             Interval thisRange = new Interval(this.Start.X, this.Start.X);
-            thisRange.MethodB(thisEnd.X);
+            thisRange.IncludeValue(thisEnd.X);
             Interval otherRange = new Interval(other.Start.X, other.Start.X);
-            otherRange.MethodB(otherEnd.X);
+            otherRange.IncludeValue(otherEnd.X);
             Interval overlap = new Interval();
-            if (!thisRange.MethodA(otherRange, overlap))
+            if (!thisRange.GetIntersection(otherRange, overlap))
             {
                 return false;
             }
             if (this.Direction.X == 0.0)
             {
-                y = this.Start.Y;
-                y2 = thisEnd.Y;
+                thisYAtMin = this.Start.Y;
+                thisYAtMax = thisEnd.Y;
             }
             else
             {
-                y = this.GetYAt(overlap.Min);
-                y2 = this.GetYAt(overlap.Max);
+                thisYAtMin = this.GetYAt(overlap.Min);
+                thisYAtMax = this.GetYAt(overlap.Max);
             }
             if (other.Direction.X == 0.0)
             {
-                y3 = other.Start.Y;
-                y4 = otherEnd.Y;
+                otherYAtMin = other.Start.Y;
+                otherYAtMax = otherEnd.Y;
             }
             else
             {
-                y3 = other.GetYAt(overlap.Min);
-                y4 = other.GetYAt(overlap.Max);
+                otherYAtMin = other.GetYAt(overlap.Min);
+                otherYAtMax = other.GetYAt(overlap.Max);
             }
-            double gapAtMin = y3 - y;
-            double gapAtMax = y4 - y2;
+            double gapAtMin = otherYAtMin - thisYAtMin;
+            double gapAtMax = otherYAtMax - thisYAtMax;
             // A positive product means the same sign at both ends of the interval, so the lines do
             // not cross within it.
             if (gapAtMin * gapAtMax > 0.0)
@@ -427,23 +427,23 @@ namespace OffsetPath
                 {
                     distance = gapAtMax;
                     pointOnThis.X = overlap.Max;
-                    pointOnThis.Y = y2;
+                    pointOnThis.Y = thisYAtMax;
                     pointOnOther.X = overlap.Max;
-                    pointOnOther.Y = y4;
+                    pointOnOther.Y = otherYAtMax;
                 }
                 else
                 {
                     distance = gapAtMin;
                     pointOnThis.X = overlap.Min;
-                    pointOnThis.Y = y;
+                    pointOnThis.Y = thisYAtMin;
                     pointOnOther.X = overlap.Min;
-                    pointOnOther.Y = y3;
+                    pointOnOther.Y = otherYAtMin;
                 }
                 return true;
             }
             distance = 0.0;
             PointList intersections = new PointList();
-            if (this.MethodB(other, intersections))
+            if (this.FindIntersections(other, intersections))
             {
                 pointOnThis.CopyFrom(intersections[0]);
                 pointOnOther.CopyFrom(intersections[0]);
@@ -461,15 +461,15 @@ namespace OffsetPath
             offset.Scale(factor);
             return new PuntoDueD(this.Start.X + offset.X, this.Start.Y + offset.Y);
         }
-        public override double MethodC(PuntoDueD point)
+        public override double DistanceTo(PuntoDueD point)
         {
             PuntoDueD nearest = new PuntoDueD();
-            return this.MethodD(point, nearest);
+            return this.DistanceTo(point, nearest);
         }
         public bool EndsOnOppositeSides(Linea other)
         {
-            bool startSide = this.MethodB(other.Start);
-            return startSide ^ this.MethodB(other.GetLastPoint());
+            bool startSide = this.IsClockwise(other.Start);
+            return startSide ^ this.IsClockwise(other.GetLastPoint());
         }
         public double GetYAt(double x)
         {
@@ -482,17 +482,17 @@ namespace OffsetPath
         }
         public void SetEndPoint(PuntoDueD end)
         {
-            this.Direction.MethodA(PuntoDueD.MethodA(end, this.Start));
+            this.Direction.Set(PuntoDueD.Subtract(end, this.Start));
         }
-        public override double MethodD(PuntoDueD point, PuntoDueD nearest)
+        public override double DistanceTo(PuntoDueD point, PuntoDueD nearest)
         {
             PuntoIncrementale toPoint = new PuntoIncrementale(this.Start, point);
             double length = this.GetLength();
-            double projection = toPoint.MethodB(this.Direction);
+            double projection = toPoint.Dot(this.Direction);
             if (projection < 0.0)
             {
                 nearest.CopyFrom(this.Start);
-                return point.MethodC(this.Start);
+                return point.DistanceTo(this.Start);
             }
             projection /= length;
             if (projection < length)
@@ -500,32 +500,32 @@ namespace OffsetPath
                 double ratio = projection / length;
                 PuntoDueD foot = new PuntoDueD(this.Start.X + this.Direction.X * ratio, this.Start.Y + this.Direction.Y * ratio);
                 nearest.CopyFrom(foot);
-                return point.MethodC(foot);
+                return point.DistanceTo(foot);
             }
             nearest.CopyFrom(this.GetLastPoint());
-            return point.MethodC(this.GetLastPoint());
+            return point.DistanceTo(this.GetLastPoint());
         }
-        public double DistanceToPoint(PuntoDueD point)
+        public double PerpendicularDistanceTo(PuntoDueD point)
         {
-            PuntoDueD projection = new PuntoDueD();
-            return this.MethodB(point, projection);
+            PuntoDueD foot = new PuntoDueD();
+            return this.PerpendicularDistanceTo(point, foot);
         }
         public override double DistanceBetween(BaseLineaArco curve, PuntoDueD nearestOnThis, PuntoDueD nearestOnCurve)
         {
             if (curve as Linea != null)
             {
-                return this.MethodA(curve as Linea, nearestOnThis, nearestOnCurve);
+                return this.DistanceTo(curve as Linea, nearestOnThis, nearestOnCurve);
             }
             if (!(curve as Arco != null))
             {
                 return 0.0;
             }
             Arco arc = curve as Arco;
-            return arc.MethodA(this, nearestOnThis, nearestOnCurve);
+            return arc.DistanceToLine(this, nearestOnThis, nearestOnCurve);
         }
-        public override void CopyTo(BoundingBox box)
+        public override void GetBounds(BoundingBox box)
         {
-            box.MethodB(this.Start);
+            box.ResetTo(this.Start);
             box.IncludePoint(this.GetLastPoint());
         }
         ~Linea()
@@ -568,17 +568,17 @@ namespace OffsetPath
         }
         public override void ProjectOnLine(Linea axis, Interval range)
         {
-            double value = this.Start.MethodB(axis);
+            double value = this.Start.ProjectOnLine(axis);
             range.Max = value;
             range.Min = value;
-            range.MethodB(this.GetLastPoint().MethodB(axis));
+            range.IncludeValue(this.GetLastPoint().ProjectOnLine(axis));
         }
-        public override void ProjectOnPointOffset(PuntoIncrementale axis, Interval range)
+        public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
         {
-            double value = this.Start.MethodA(axis);
+            double value = this.Start.ProjectOnAxis(axis);
             range.Max = value;
             range.Min = value;
-            range.MethodB(this.GetLastPoint().MethodA(axis));
+            range.IncludeValue(this.GetLastPoint().ProjectOnAxis(axis));
         }
         public override void Reverse()
         {
@@ -587,33 +587,33 @@ namespace OffsetPath
             this.Start.CopyFrom(this.GetLastPoint());
             this.Direction.Negate();
         }
-        public override void SetTolerance(Precision transform)
+        public override void RoundToTolerance(Precision precision)
         {
             PuntoDueD end = this.GetLastPoint();
-            end.SetTolerance(transform);
-            this.Start.SetTolerance(transform);
+            end.RoundToTolerance(precision);
+            this.Start.RoundToTolerance(precision);
             this.SetEndPoint(end);
         }
-        public override void Transform(double angle, PuntoDueD center)
+        public override void Scale(double factor, PuntoDueD center)
         {
             PuntoDueD end = new PuntoDueD(this.GetLastPoint());
-            this.Start.Transform(angle, center);
-            end.Transform(angle, center);
+            this.Start.Scale(factor, center);
+            end.Scale(factor, center);
             this.SetEndPoint(end);
         }
         public PuntoDueD GetMidPoint()
         {
             return new PuntoDueD(this.Start.X + this.Direction.X / 2.0, this.Start.Y + this.Direction.Y / 2.0);
         }
-        public override void ApplyPointOffset(PuntoIncrementale offset)
+        public override void Translate(PuntoIncrementale offset)
         {
-            this.Start.ApplyPointOffset(offset);
+            this.Start.Translate(offset);
         }
-        public override void ExpandAlongLine(Linea mirror)
+        public override void Mirror(Linea mirror)
         {
             PuntoDueD end = new PuntoDueD(this.GetLastPoint());
-            this.Start.ExpandAlongLine(mirror);
-            end.ExpandAlongLine(mirror);
+            this.Start.Mirror(mirror);
+            end.Mirror(mirror);
             this.SetEndPoint(end);
         }
         public override void ReflectAbout(PuntoDueD point)
@@ -623,10 +623,10 @@ namespace OffsetPath
             end.ReflectAbout(point);
             this.SetEndPoint(end);
         }
-        public override void GetStartPoint(double value, PuntoDueD point)
+        public override void RotateClockwise(double angle, PuntoDueD center)
         {
-            this.Start.GetStartPoint(value, point);
-            this.Direction.MethodB(value);
+            this.Start.RotateClockwise(angle, center);
+            this.Direction.RotateClockwise(angle);
         }
     }
 }

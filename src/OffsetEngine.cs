@@ -13,25 +13,25 @@ namespace AnotherPackage
         /// <summary>Porta l'angolo in [0, pi]: valore assoluto, al più pi.</summary>
         public static void AggiustaAngolo(ref double angle)
         {
-            angle = Math.Min(Math.Abs(angle), GeometryConstants.s);
+            angle = Math.Min(Math.Abs(angle), GeometryConstants.HalfTurn);
         }
 
-        public static bool MethodA(ProfileWithHoles profile, double distance, double angle, bool isFrame, ContenitoreLivello result)
+        public static bool Offset(ProfileWithHoles profile, double distance, double angle, bool isFrame, ContenitoreLivello result)
         {
             return Elaborate(Contours(profile), distance, angle, isFrame, result, null, null);
         }
 
-        public static bool MethodA(Profile profile, double distance, double angle, ContenitoreLivello result)
+        public static bool Offset(Profile profile, double distance, double angle, ContenitoreLivello result)
         {
             return Elaborate(new List<OffsetProfilo2D> { profile }, distance, angle, false, result, null, null);
         }
 
-        public static bool MethodA(ProfileWithHoles profile, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result)
+        public static bool Offset(ProfileWithHoles profile, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result)
         {
             return Elaborate(Contours(profile), distance, numberOffset, angle, result);
         }
 
-        public static bool MethodA(Profile profile, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result)
+        public static bool Offset(Profile profile, double distance, int numberOffset, double angle, IList<ContenitoreLivello> result)
         {
             return Elaborate(new List<OffsetProfilo2D> { profile }, distance, numberOffset, angle, result);
         }
@@ -41,17 +41,17 @@ namespace AnotherPackage
             return Elaborate(Contours(profile), distance, angle, isFrame, null, result, null);
         }
 
-        public static bool MethodA(Profile profile, double distance, double angle, Dictionary<Linea, IList<Profile>> result)
+        public static bool ElaborateBrokenBorder(Profile profile, double distance, double angle, Dictionary<Linea, IList<Profile>> result)
         {
             return Elaborate(new List<OffsetProfilo2D> { profile }, distance, angle, false, null, result, null);
         }
 
-        public static bool MethodA(ProfileWithHoles profile, double distance, double angle, bool isFrame, ContenitoreLivello result, Dictionary<Linea, IList<Profile>> broken, ContenitoreLivello interruptions)
+        public static bool Offset(ProfileWithHoles profile, double distance, double angle, bool isFrame, ContenitoreLivello result, Dictionary<Linea, IList<Profile>> broken, ContenitoreLivello interruptions)
         {
             return Elaborate(Contours(profile), distance, angle, isFrame, result, broken, interruptions);
         }
 
-        public static bool MethodA(Profile profile, double distance, double angle, ContenitoreLivello result, Dictionary<Linea, IList<Profile>> broken, ContenitoreLivello interruptions)
+        public static bool Offset(Profile profile, double distance, double angle, ContenitoreLivello result, Dictionary<Linea, IList<Profile>> broken, ContenitoreLivello interruptions)
         {
             return Elaborate(new List<OffsetProfilo2D> { profile }, distance, angle, false, result, broken, interruptions);
         }
@@ -60,7 +60,7 @@ namespace AnotherPackage
         private static List<OffsetProfilo2D> Contours(ProfileWithHoles profile)
         {
             List<OffsetProfilo2D> contours = new List<OffsetProfilo2D> { profile.GetExternPolygon() };
-            for (int i = 0; i < profile.holesCount(); i++)
+            for (int i = 0; i < profile.GetHoleCount(); i++)
             {
                 contours.Add(profile.GetHolesProfileAt(i));
             }
@@ -135,34 +135,34 @@ namespace AnotherPackage
                     frameKeys = keys.Count;
                 }
                 SegmentChain loop = new SegmentChain();
-                loop.MethodA((List<BaseLineaArco>)source);
+                loop.CopyFrom((List<BaseLineaArco>)source);
                 // The outline runs counterclockwise and the holes clockwise, so the material is
                 // always on the left and the offset always goes left.
-                if (OffsetGeometry.MethodA(loop) != (c > 0))
+                if (OffsetGeometry.IsClockwise(loop) != (c > 0))
                 {
                     loop.ReverseDirection();
                     tags.Reverse();
                 }
-                offsets.AddRange(MethodA(loop, tags, distance, angle, raw, rawTags));
+                offsets.AddRange(OffsetLoop(loop, tags, distance, angle, raw, rawTags));
                 sources.AddRange(source);
                 ends.Add(offsets.Count);
             }
             ChainList kept = new ChainList();
             List<ChainList> dropped = new List<ChainList>();
-            MethodA(offsets, ends, sources, distance, kept, dropped);
+            SplitLoops(offsets, ends, sources, distance, kept, dropped);
             ContenitoreLivello shapes = new ContenitoreLivello();
             List<OffsetProfilo2D> holes = new List<OffsetProfilo2D>();
             List<OffsetProfilo2D> lost = new List<OffsetProfilo2D>();
             for (int i = 0; i < kept.Count; i++)
             {
-                bool tiny = Math.Abs(OffsetGeometry.MethodB(kept[i])) <= OffsetGeometry.MethodA();
-                bool turn = OffsetGeometry.MethodA(kept[i]);
-                OffsetProfilo2D loop = MethodB(kept[i]);
+                bool tiny = Math.Abs(OffsetGeometry.GetSignedArea(kept[i])) <= OffsetGeometry.GetDistanceTolerance();
+                bool clockwise = OffsetGeometry.IsClockwise(kept[i]);
+                OffsetProfilo2D loop = ToProfile(kept[i]);
                 if (tiny)
                 {
                     lost.Add(loop);
                 }
-                else if (turn)
+                else if (clockwise)
                 {
                     holes.Add(loop);
                 }
@@ -174,12 +174,12 @@ namespace AnotherPackage
             // Each hole goes into the smallest shape around it; one in no shape is dropped.
             foreach (OffsetProfilo2D hole in holes)
             {
-                PuntoDueD point = MethodB(hole.GetListaLineaArco()[0]);
+                PuntoDueD point = Midpoint(hole.GetListaLineaArco()[0]);
                 PolygonalShape around = null;
                 double smallest = double.MaxValue;
                 foreach (PolygonalShape shape in shapes)
                 {
-                    double area = Math.Abs(OffsetGeometry.MethodB(shape.GetExternPolygon().GetListaLineaArco()));
+                    double area = Math.Abs(OffsetGeometry.GetSignedArea(shape.GetExternPolygon().GetListaLineaArco()));
                     if (area < smallest && shape.GetExternPolygon().ContainsPoint(point))
                     {
                         around = shape;
@@ -188,7 +188,7 @@ namespace AnotherPackage
                 }
                 if (around != null)
                 {
-                    around.MethodA1(hole);
+                    around.AddHole(hole);
                 }
                 else
                 {
@@ -201,7 +201,7 @@ namespace AnotherPackage
                 {
                     for (int i = 0; i < dropped[c].Count; i++)
                     {
-                        interruptions.Add(new ProfileWithHoles(MethodB(dropped[c][i])));
+                        interruptions.Add(new ProfileWithHoles(ToProfile(dropped[c][i])));
                     }
                 }
                 for (int i = 0; i < lost.Count && !isFrame; i++)
@@ -218,16 +218,16 @@ namespace AnotherPackage
             }
             if (broken != null)
             {
-                MethodA(shapes, keys, frameKeys, raw, rawTags, Math.Max(OffsetGeometry.MethodA(), distance * 1e-3), broken);
+                BreakBorder(shapes, keys, frameKeys, raw, rawTags, Math.Max(OffsetGeometry.GetDistanceTolerance(), distance * 1e-3), broken);
             }
             return true;
         }
 
         /// <summary>Profilo che prende i segmenti dell'anello (che resta vuoto).</summary>
-        private static OffsetProfilo2D MethodB(SegmentChain loop)
+        private static OffsetProfilo2D ToProfile(SegmentChain loop)
         {
             OffsetProfilo2D profile = new OffsetProfilo2D();
-            profile.MethodB(loop);
+            profile.SetListaLineaArco(loop);
             return profile;
         }
 
@@ -237,14 +237,14 @@ namespace AnotherPackage
         /// unito al successivo; raw e rawTags
         /// ricevono i pezzi con il loro segmento d'origine.
         /// </summary>
-        private static SegmentChain MethodA(SegmentChain loop, List<int> tags, double distance, double angle, List<BaseLineaArco> raw, List<int> rawTags)
+        private static SegmentChain OffsetLoop(SegmentChain loop, List<int> tags, double distance, double angle, List<BaseLineaArco> raw, List<int> rawTags)
         {
             List<int> index = new List<int>();
             List<BaseLineaArco> offset = new List<BaseLineaArco>();
             for (int i = 0; i < loop.Count; i++)
             {
-                BaseLineaArco segment = loop[i].MethodA();
-                if (OffsetGeometry.MethodA(segment, true, distance) || (segment = MethodF(loop[i], distance)) != null)
+                BaseLineaArco segment = loop[i].Copy();
+                if (OffsetGeometry.OffsetSegment(segment, true, distance) || (segment = OffsetSmallArc(loop[i], distance)) != null)
                 {
                     offset.Add(segment);
                     index.Add(i);
@@ -255,7 +255,7 @@ namespace AnotherPackage
             for (int k = 0; offset.Count > 2 && k < offset.Count; k++)
             {
                 int next = (k + 1) % offset.Count;
-                int drop = MethodD(offset[k], offset[next], offset[next], loop[index[k]], distance) ? next : MethodD(offset[k], offset[next], offset[k], loop[index[next]], distance) ? k : -1;
+                int drop = IsSwallowed(offset[k], offset[next], offset[next], loop[index[k]], distance) ? next : IsSwallowed(offset[k], offset[next], offset[k], loop[index[next]], distance) ? k : -1;
                 if (drop >= 0)
                 {
                     // The pair that the removal makes is tried next.
@@ -277,7 +277,7 @@ namespace AnotherPackage
                     vertices.Add(loop[j].GetLastPoint());
                 }
                 bool toNext;
-                joins.Add(MethodA(offset[k], offset[next], vertices, distance, angle, out toNext));
+                joins.Add(JoinOffsets(offset[k], offset[next], vertices, distance, angle, out toNext));
                 lastToNext.Add(toNext);
             }
             for (int k = 0; k < offset.Count; k++)
@@ -305,20 +305,20 @@ namespace AnotherPackage
         /// decide tra spigolo vivo (prolungati fino all'incrocio) e smusso perpendicolare alla
         /// bisettrice a distance dal vertice. Restituisce i segmenti da inserire tra i due.
         /// </summary>
-        private static List<BaseLineaArco> MethodA(BaseLineaArco first, BaseLineaArco second, List<PuntoDueD> vertices, double distance, double angle, out bool lastToSecond)
+        private static List<BaseLineaArco> JoinOffsets(BaseLineaArco first, BaseLineaArco second, List<PuntoDueD> vertices, double distance, double angle, out bool lastToSecond)
         {
             List<BaseLineaArco> join = new List<BaseLineaArco>();
             lastToSecond = false;
             PuntoDueD end = first.GetLastPoint();
             PuntoDueD start = second.GetFirstPoint();
-            if (end.MethodC(start) <= OffsetGeometry.MethodA())
+            if (end.DistanceTo(start) <= OffsetGeometry.GetDistanceTolerance())
             {
-                OffsetGeometry.MethodB(second, end);
+                OffsetGeometry.SetStartPoint(second, end);
                 return join;
             }
             PuntoDueD vertex = vertices[0];
-            PuntoIncrementale t1 = MethodA(first, true);
-            PuntoIncrementale t2 = MethodA(second, false);
+            PuntoIncrementale t1 = GetTangent(first, true);
+            PuntoIncrementale t2 = GetTangent(second, false);
             double cross = t1.Cross(t2);
             if (vertices.Count > 1)
             {
@@ -329,21 +329,21 @@ namespace AnotherPackage
                 for (int v = 0; v + 1 < vertices.Count; v++)
                 {
                     List<PuntoDueD> meet = new List<PuntoDueD>();
-                    if (!new Circle(vertices[v], distance).MethodA(new Circle(vertices[v + 1], distance), meet))
+                    if (!new Circle(vertices[v], distance).FindCircleIntersections(new Circle(vertices[v + 1], distance), meet))
                     {
                         join.Add(new Linea(from, start));
                         return join;
                     }
-                    PuntoDueD side = meet.Count > 1 && new Linea(vertices[v], vertices[v + 1]).MethodB(meet[0]) ? meet[1] : meet[0];
-                    if (from.MethodC(side) > OffsetGeometry.MethodA())
+                    PuntoDueD side = meet.Count > 1 && new Linea(vertices[v], vertices[v + 1]).IsClockwise(meet[0]) ? meet[1] : meet[0];
+                    if (from.DistanceTo(side) > OffsetGeometry.GetDistanceTolerance())
                     {
-                        join.Add(MethodC(from, side, vertices[v], distance));
+                        join.Add(ShortArc(from, side, vertices[v], distance));
                         from = side;
                     }
                 }
-                if (from.MethodC(start) > OffsetGeometry.MethodA())
+                if (from.DistanceTo(start) > OffsetGeometry.GetDistanceTolerance())
                 {
-                    join.Add(MethodC(from, start, vertices[vertices.Count - 1], distance));
+                    join.Add(ShortArc(from, start, vertices[vertices.Count - 1], distance));
                     lastToSecond = true;
                 }
                 return join;
@@ -355,18 +355,18 @@ namespace AnotherPackage
                 // straight link is left for the loop split to cut away.
                 List<PuntoDueD> crossings = new List<PuntoDueD>();
                 PuntoDueD crossing = null;
-                if (first.MethodB(second, crossings))
+                if (first.FindIntersections(second, crossings))
                 {
-                    crossings.Sort((p, q) => p.MethodC(vertex).CompareTo(q.MethodC(vertex)));
+                    crossings.Sort((p, q) => p.DistanceTo(vertex).CompareTo(q.DistanceTo(vertex)));
                     crossing = crossings[0];
                 }
                 else if (!(first is Linea && second is Linea))
                 {
-                    crossing = MethodC(first, second, new PuntoDueD((end.X + start.X) / 2.0, (end.Y + start.Y) / 2.0));
+                    crossing = CarrierCrossing(first, second, new PuntoDueD((end.X + start.X) / 2.0, (end.Y + start.Y) / 2.0));
                 }
-                if (crossing != null && MethodC(first, crossing, true))
+                if (crossing != null && TryMoveEnd(first, crossing, true))
                 {
-                    if (!MethodC(second, crossing, false))
+                    if (!TryMoveEnd(second, crossing, false))
                     {
                         join.Add(new Linea(crossing, start));
                     }
@@ -377,16 +377,16 @@ namespace AnotherPackage
             }
             Linea tangent1 = new Linea(end, t1);
             Linea tangent2 = new Linea(start, t2);
-            double corner = GeometryConstants.s - t1.AngleBetween(t2);
+            double corner = GeometryConstants.HalfTurn - t1.AngleBetween(t2);
             PuntoDueD p1;
             PuntoDueD p2;
             PuntoDueD q1;
             PuntoDueD q2;
             if (corner >= angle)
             {
-                p1 = OffsetGeometry.MethodB(tangent1, tangent2);
+                p1 = OffsetGeometry.IntersectLines(tangent1, tangent2);
                 p2 = p1;
-                q1 = p1 == null ? null : MethodC(first, second, p1);
+                q1 = p1 == null ? null : CarrierCrossing(first, second, p1);
                 q2 = q1;
             }
             else
@@ -395,29 +395,29 @@ namespace AnotherPackage
                 n1.RotateCounterClockwise();
                 PuntoIncrementale n2 = new PuntoIncrementale(t2);
                 n2.RotateCounterClockwise();
-                PuntoIncrementale bisector = OffsetGeometry.MethodA(n1, n2);
-                bisector.MethodA(distance);
-                Linea chamfer = new Linea(vertex.MethodB(bisector), bisector);
+                PuntoIncrementale bisector = OffsetGeometry.Bisector(n1, n2);
+                bisector.SetLength(distance);
+                Linea chamfer = new Linea(vertex.Add(bisector), bisector);
                 chamfer.Direction.RotateCounterClockwise();
-                p1 = OffsetGeometry.MethodB(tangent1, chamfer);
-                p2 = OffsetGeometry.MethodB(tangent2, chamfer);
-                q1 = p1 == null ? null : MethodC(first, chamfer, p1);
-                q2 = p2 == null ? null : MethodC(chamfer, second, p2);
+                p1 = OffsetGeometry.IntersectLines(tangent1, chamfer);
+                p2 = OffsetGeometry.IntersectLines(tangent2, chamfer);
+                q1 = p1 == null ? null : CarrierCrossing(first, chamfer, p1);
+                q2 = p2 == null ? null : CarrierCrossing(chamfer, second, p2);
             }
-            if (p1 == null || p2 == null || new PuntoIncrementale(end, p1).MethodB(t1) < 0.0 || new PuntoIncrementale(p2, start).MethodB(t2) < 0.0)
+            if (p1 == null || p2 == null || new PuntoIncrementale(end, p1).Dot(t1) < 0.0 || new PuntoIncrementale(p2, start).Dot(t2) < 0.0)
             {
                 join.Add(new Linea(end, start));
                 return join;
             }
             // Lines and circles are followed to the corner (the crossing of their carriers nearest
             // the crossing of the tangents); where that fails, the tangents are.
-            if (q1 != null && q2 != null && MethodC(first, q1, true))
+            if (q1 != null && q2 != null && TryMoveEnd(first, q1, true))
             {
                 if (q1 != q2)
                 {
                     join.Add(new Linea(q1, q2));
                 }
-                if (!MethodC(second, q2, false))
+                if (!TryMoveEnd(second, q2, false))
                 {
                     join.Add(new Linea(q2, start));
                     lastToSecond = true;
@@ -426,7 +426,7 @@ namespace AnotherPackage
             }
             if (first is Linea)
             {
-                OffsetGeometry.MethodA(first, p1);
+                OffsetGeometry.SetEndPoint(first, p1);
             }
             else
             {
@@ -438,7 +438,7 @@ namespace AnotherPackage
             }
             if (second is Linea)
             {
-                OffsetGeometry.MethodB(second, p2);
+                OffsetGeometry.SetStartPoint(second, p2);
             }
             else
             {
@@ -452,7 +452,7 @@ namespace AnotherPackage
         /// L'offset di un arco che si stringe a un raggio sopra zero ma sotto il minimo che
         /// OffsetGeometry sposta (OffsetGeometry.MethodC); null se l'offset sparisce o la sua corda è nulla.
         /// </summary>
-        private static BaseLineaArco MethodF(BaseLineaArco segment, double distance)
+        private static BaseLineaArco OffsetSmallArc(BaseLineaArco segment, double distance)
         {
             Arco arc = segment as Arco;
             // To the left a reversed arc closes towards its centre.
@@ -463,12 +463,12 @@ namespace AnotherPackage
             PuntoDueD centre = arc.GetCenter();
             PuntoIncrementale start = new PuntoIncrementale(centre, arc.GetFirstPoint());
             PuntoIncrementale end = new PuntoIncrementale(centre, arc.GetLastPoint());
-            start.MethodA(arc.Radius - distance);
-            end.MethodA(arc.Radius - distance);
-            PuntoDueD first = centre.MethodB(start);
-            PuntoDueD last = centre.MethodB(end);
-            double chord = first.MethodC(last);
-            return chord > OffsetGeometry.MethodA() ? new Arco(first, last, Math.Max(arc.Radius - distance, chord / 2.0), arc.IsClockwise, arc.IsReversed) : null;
+            start.SetLength(arc.Radius - distance);
+            end.SetLength(arc.Radius - distance);
+            PuntoDueD first = centre.Add(start);
+            PuntoDueD last = centre.Add(end);
+            double chord = first.DistanceTo(last);
+            return chord > OffsetGeometry.GetDistanceTolerance() ? new Arco(first, last, Math.Max(arc.Radius - distance, chord / 2.0), arc.IsClockwise, arc.IsReversed) : null;
         }
 
         /// <summary>
@@ -476,21 +476,21 @@ namespace AnotherPackage
         /// swallowed (uno dei due) ha il punto medio e l'estremo lontano dal giunto più vicini di
         /// distance a source, il segmento d'origine dell'altro.
         /// </summary>
-        private static bool MethodD(BaseLineaArco first, BaseLineaArco second, BaseLineaArco swallowed, BaseLineaArco source, double distance)
+        private static bool IsSwallowed(BaseLineaArco first, BaseLineaArco second, BaseLineaArco swallowed, BaseLineaArco source, double distance)
         {
-            double limit = distance - OffsetGeometry.MethodA();
+            double limit = distance - OffsetGeometry.GetDistanceTolerance();
             PuntoDueD far = swallowed == second ? second.GetLastPoint() : first.GetFirstPoint();
-            return first.GetLastPoint().MethodC(second.GetFirstPoint()) > OffsetGeometry.MethodA() && MethodA(first, true).Cross(MethodA(second, false)) > 0.0
-                && !first.MethodB(second, new List<PuntoDueD>()) && source.MethodC(far) < limit && source.MethodC(MethodB(swallowed)) < limit;
+            return first.GetLastPoint().DistanceTo(second.GetFirstPoint()) > OffsetGeometry.GetDistanceTolerance() && GetTangent(first, true).Cross(GetTangent(second, false)) > 0.0
+                && !first.FindIntersections(second, new List<PuntoDueD>()) && source.DistanceTo(far) < limit && source.DistanceTo(Midpoint(swallowed)) < limit;
         }
 
         /// <summary>L'arco breve da start a end attorno a centre, di raggio radius.</summary>
-        private static Arco MethodC(PuntoDueD start, PuntoDueD end, PuntoDueD centre, double radius)
+        private static Arco ShortArc(PuntoDueD start, PuntoDueD end, PuntoDueD centre, double radius)
         {
-            PuntoIncrementale middle = PuntoIncrementale.MethodB(new PuntoIncrementale(centre, start), new PuntoIncrementale(centre, end));
-            middle.MethodA(radius);
+            PuntoIncrementale middle = PuntoIncrementale.Add(new PuntoIncrementale(centre, start), new PuntoIncrementale(centre, end));
+            middle.SetLength(radius);
             Arco arc = new Arco();
-            arc.MethodA(new Linea(start, end), centre.MethodB(middle));
+            arc.SetThroughPoint(new Linea(start, end), centre.Add(middle));
             return arc;
         }
 
@@ -498,33 +498,33 @@ namespace AnotherPackage
         /// L'incrocio delle rette o dei cerchi interi che portano i due segmenti più vicino a near;
         /// null se non si incontrano.
         /// </summary>
-        private static PuntoDueD MethodC(BaseLineaArco first, BaseLineaArco second, PuntoDueD near)
+        private static PuntoDueD CarrierCrossing(BaseLineaArco first, BaseLineaArco second, PuntoDueD near)
         {
             Linea line1 = first as Linea;
             Linea line2 = second as Linea;
             if (line1 != null && line2 != null)
             {
-                return OffsetGeometry.MethodB(line1, line2);
+                return OffsetGeometry.IntersectLines(line1, line2);
             }
             Arco arc1 = first as Arco;
             Arco arc2 = second as Arco;
             List<PuntoDueD> points = new List<PuntoDueD>();
             if (arc1 != null && arc2 != null)
             {
-                new Circle(arc1.GetCenter(), arc1.Radius).MethodA(new Circle(arc2.GetCenter(), arc2.Radius), points);
+                new Circle(arc1.GetCenter(), arc1.Radius).FindCircleIntersections(new Circle(arc2.GetCenter(), arc2.Radius), points);
             }
             else
             {
                 Arco arc = arc1 ?? arc2;
                 Linea line = new Linea(line1 ?? line2);
                 // Stretched about its middle well past the circle, so the whole line is tried.
-                line.MethodB((arc.Radius + line.Start.MethodC(arc.GetCenter())) * 4.0 / Math.Max(line.GetLength(), OffsetGeometry.MethodA()) + 2.0);
-                new Circle(arc.GetCenter(), arc.Radius).MethodB(line, points);
+                line.Scale((arc.Radius + line.Start.DistanceTo(arc.GetCenter())) * 4.0 / Math.Max(line.GetLength(), OffsetGeometry.GetDistanceTolerance()) + 2.0);
+                new Circle(arc.GetCenter(), arc.Radius).FindLineIntersections(line, points);
             }
             PuntoDueD nearest = null;
             foreach (PuntoDueD point in points)
             {
-                if (nearest == null || point.MethodC(near) < nearest.MethodC(near))
+                if (nearest == null || point.DistanceTo(near) < nearest.DistanceTo(near))
                 {
                     nearest = point;
                 }
@@ -536,25 +536,25 @@ namespace AnotherPackage
         /// Porta la fine (atEnd) o l'inizio del segmento sul punto; per un arco solo se non diventa
         /// l'arco lungo che gira dall'altra parte (il punto cade prima dell'altro estremo).
         /// </summary>
-        private static bool MethodC(BaseLineaArco segment, PuntoDueD point, bool atEnd)
+        private static bool TryMoveEnd(BaseLineaArco segment, PuntoDueD point, bool atEnd)
         {
             Arco arc = segment as Arco;
             Arco before = arc != null ? new Arco(arc) : null;
             PuntoDueD moved = atEnd ? segment.GetLastPoint() : segment.GetFirstPoint();
-            if (!(atEnd ? OffsetGeometry.MethodA(segment, point) : OffsetGeometry.MethodB(segment, point)))
+            if (!(atEnd ? OffsetGeometry.SetEndPoint(segment, point) : OffsetGeometry.SetStartPoint(segment, point)))
             {
                 return false;
             }
-            if (arc != null && arc.GetLength() > before.GetLength() + 2.0 * moved.MethodC(point))
+            if (arc != null && arc.GetLength() > before.GetLength() + 2.0 * moved.DistanceTo(point))
             {
-                arc.MethodA(before);
+                arc.CopyFrom(before);
                 return false;
             }
             return true;
         }
 
         /// <summary>Versore tangente (nel verso di percorrenza) alla fine o all'inizio del segmento.</summary>
-        private static PuntoIncrementale MethodA(BaseLineaArco segment, bool atEnd)
+        private static PuntoIncrementale GetTangent(BaseLineaArco segment, bool atEnd)
         {
             PuntoIncrementale tangent;
             Arco arc = segment as Arco;
@@ -572,10 +572,10 @@ namespace AnotherPackage
                 }
                 else
                 {
-                    tangent.MethodB();
+                    tangent.RotateClockwise();
                 }
             }
-            tangent.MethodA(1.0);
+            tangent.SetLength(1.0);
             return tangent;
         }
 
@@ -587,13 +587,13 @@ namespace AnotherPackage
         /// lista per contorno), gli altri in kept. Di due pezzi che coincidono resta uno se vanno
         /// nello stesso verso, nessuno se vanno in versi opposti.
         /// </summary>
-        private static void MethodA(SegmentChain loops, List<int> ends, SegmentChain sources, double distance, ChainList kept, List<ChainList> dropped)
+        private static void SplitLoops(SegmentChain loops, List<int> ends, SegmentChain sources, double distance, ChainList kept, List<ChainList> dropped)
         {
             if (loops.Count == 0)
             {
                 return;
             }
-            double tolerance = OffsetGeometry.MethodA();
+            double tolerance = OffsetGeometry.GetDistanceTolerance();
             int[] next = new int[loops.Count];
             int[] owner = new int[loops.Count];
             for (int c = 0, begin = 0; c < ends.Count; begin = ends[c++])
@@ -607,13 +607,13 @@ namespace AnotherPackage
             List<PuntoDueD> points = new List<PuntoDueD>();
             List<int> first = new List<int>();
             List<int> second = new List<int>();
-            loops.MethodA(points, first, second);
+            loops.FindSelfIntersections(points, first, second);
             // A crossing at the joint of two neighbours is no cut.
             for (int k = points.Count - 1; k >= 0; k--)
             {
                 int a = first[k];
                 int b = second[k];
-                if ((next[a] == b && points[k].MethodC(loops[a].GetLastPoint()) <= tolerance) || (next[b] == a && points[k].MethodC(loops[b].GetLastPoint()) <= tolerance))
+                if ((next[a] == b && points[k].DistanceTo(loops[a].GetLastPoint()) <= tolerance) || (next[b] == a && points[k].DistanceTo(loops[b].GetLastPoint()) <= tolerance))
                 {
                     points.RemoveAt(k);
                     first.RemoveAt(k);
@@ -665,11 +665,11 @@ namespace AnotherPackage
                 {
                     // The pieces between cuts, taken alternately by the two calls.
                     OffsetProfilo2D profile = new OffsetProfilo2D();
-                    profile.MethodB(own);
+                    profile.SetListaLineaArco(own);
                     PointList copy = new PointList();
                     copy.AppendCopies(cuts);
-                    profile.MethodA(cuts, new List<int>(segments), pieces[c], true, true);
-                    profile.MethodA(copy, new List<int>(segments), pieces[c], true, false);
+                    profile.SplitAndKeep(cuts, new List<int>(segments), pieces[c], true, true);
+                    profile.SplitAndKeep(copy, new List<int>(segments), pieces[c], true, false);
                 }
                 count += pieces[c].Count;
             }
@@ -681,14 +681,14 @@ namespace AnotherPackage
                 foreach (SegmentChain piece in pieces[c])
                 {
                     // A cut at an end leaves a piece of no length.
-                    piece.RemoveAll(s => s.GetFirstPoint().MethodC(s.GetLastPoint()) <= tolerance);
+                    piece.RemoveAll(s => s.GetFirstPoint().DistanceTo(s.GetLastPoint()) <= tolerance);
                     if (piece.Count > 0)
                     {
-                        (MethodB(piece, near, distance, Math.Max(3, 64 / count)) ? close : far).Add(piece);
+                        (PassesNear(piece, near, distance, Math.Max(3, 64 / count)) ? close : far).Add(piece);
                     }
                 }
                 dropped.Add(new ChainList());
-                MethodB(close, dropped[c]);
+                LinkPieces(close, dropped[c]);
             }
             // Of coincident pieces, opposite ones cancel and of same-way ones one stays.
             bool[] gone = new bool[far.Count];
@@ -696,7 +696,7 @@ namespace AnotherPackage
             {
                 for (int j = i + 1; j < far.Count && !gone[i]; j++)
                 {
-                    int sense = gone[j] ? 0 : MethodE(far[i], far[j]);
+                    int sense = gone[j] ? 0 : CoincidenceSense(far[i], far[j]);
                     if (sense != 0)
                     {
                         gone[j] = true;
@@ -711,21 +711,21 @@ namespace AnotherPackage
                     far.RemoveAt(i);
                 }
             }
-            MethodB(far, kept);
+            LinkPieces(far, kept);
         }
 
         /// <summary>
         /// 1 se i due pezzi coincidono nello stesso verso, -1 se in verso opposto, 0 se no (estremi
         /// uguali e il punto medio del primo segmento di a su b).
         /// </summary>
-        private static int MethodE(SegmentChain a, SegmentChain b)
+        private static int CoincidenceSense(SegmentChain a, SegmentChain b)
         {
-            double tolerance = OffsetGeometry.MethodA();
+            double tolerance = OffsetGeometry.GetDistanceTolerance();
             PuntoDueD start = a[0].GetFirstPoint();
             PuntoDueD end = a[a.Count - 1].GetLastPoint();
-            int sense = start.MethodC(b[0].GetFirstPoint()) <= tolerance && end.MethodC(b[b.Count - 1].GetLastPoint()) <= tolerance ? 1 : start.MethodC(b[b.Count - 1].GetLastPoint()) <= tolerance && end.MethodC(b[0].GetFirstPoint()) <= tolerance ? -1 : 0;
-            PuntoDueD middle = MethodB(a[0]);
-            return sense != 0 && b.Exists(s => s.MethodC(middle) <= tolerance) ? sense : 0;
+            int sense = start.DistanceTo(b[0].GetFirstPoint()) <= tolerance && end.DistanceTo(b[b.Count - 1].GetLastPoint()) <= tolerance ? 1 : start.DistanceTo(b[b.Count - 1].GetLastPoint()) <= tolerance && end.DistanceTo(b[0].GetFirstPoint()) <= tolerance ? -1 : 0;
+            PuntoDueD middle = Midpoint(a[0]);
+            return sense != 0 && b.Exists(s => s.DistanceTo(middle) <= tolerance) ? sense : 0;
         }
 
         /// <summary>
@@ -733,9 +733,9 @@ namespace AnotherPackage
         /// proseguono, quello che svolta di più a sinistra, che tiene il materiale a sinistra. Gli
         /// anelli che si chiudono vanno in loops.
         /// </summary>
-        private static void MethodB(ChainList pieces, ChainList loops)
+        private static void LinkPieces(ChainList pieces, ChainList loops)
         {
-            double tolerance = OffsetGeometry.MethodA();
+            double tolerance = OffsetGeometry.GetDistanceTolerance();
             int count = pieces.Count;
             PuntoDueD[] starts = new PuntoDueD[count];
             int[] order = new int[count];
@@ -757,7 +757,7 @@ namespace AnotherPackage
                 used[p] = true;
                 SegmentChain chain = pieces[p];
                 PuntoDueD tail = chain[chain.Count - 1].GetLastPoint();
-                while (tail.MethodC(starts[p]) > tolerance)
+                while (tail.DistanceTo(starts[p]) > tolerance)
                 {
                     int low = Array.BinarySearch(xs, tail.X - tolerance);
                     low = low < 0 ? ~low : low;
@@ -767,13 +767,13 @@ namespace AnotherPackage
                     }
                     int next = -1;
                     double best = double.MinValue;
-                    PuntoIncrementale arriving = MethodA(chain[chain.Count - 1], true);
+                    PuntoIncrementale arriving = GetTangent(chain[chain.Count - 1], true);
                     for (int i = low; i < count && xs[i] <= tail.X + tolerance; i++)
                     {
-                        if (!used[order[i]] && starts[order[i]].MethodC(tail) <= tolerance)
+                        if (!used[order[i]] && starts[order[i]].DistanceTo(tail) <= tolerance)
                         {
-                            PuntoIncrementale leaving = MethodA(pieces[order[i]][0], false);
-                            double turn = Math.Atan2(arriving.Cross(leaving), arriving.MethodB(leaving));
+                            PuntoIncrementale leaving = GetTangent(pieces[order[i]][0], false);
+                            double turn = Math.Atan2(arriving.Cross(leaving), arriving.Dot(leaving));
                             if (turn > best)
                             {
                                 best = turn;
@@ -802,13 +802,13 @@ namespace AnotherPackage
         /// Vero se il pezzo passa più vicino di distance al contorno (segments), provato nell'inizio
         /// e nel punto medio di al più samples suoi segmenti, a passo fisso.
         /// </summary>
-        private static bool MethodB(SegmentChain loop, SegmentIndex segments, double distance, int samples)
+        private static bool PassesNear(SegmentChain loop, SegmentIndex segments, double distance, int samples)
         {
-            double limit = distance - OffsetGeometry.MethodA();
+            double limit = distance - OffsetGeometry.GetDistanceTolerance();
             int step = Math.Max(1, loop.Count / samples);
             for (int i = step / 2; i < loop.Count; i += step)
             {
-                if (segments.Near(loop[i].GetFirstPoint(), limit, null) || segments.Near(MethodB(loop[i]), limit, null))
+                if (segments.Near(loop[i].GetFirstPoint(), limit, null) || segments.Near(Midpoint(loop[i]), limit, null))
                 {
                     return true;
                 }
@@ -837,7 +837,7 @@ namespace AnotherPackage
                 for (int j = 0; j < this.segments.Count; j++)
                 {
                     this.boxes[j] = new BoundingBox();
-                    this.segments[j].CopyTo(this.boxes[j]);
+                    this.segments[j].GetBounds(this.boxes[j]);
                     if (j == 0)
                     {
                         this.bounds = new BoundingBox(this.boxes[0]);
@@ -875,7 +875,7 @@ namespace AnotherPackage
             /// <summary>Vero se un segmento passa più vicino di limit al punto; found, se c'è, li riceve tutti.</summary>
             public bool Near(PuntoDueD point, double limit, List<int> found)
             {
-                if (this.segments.Count == 0 || this.bounds.MethodC(point) >= limit)
+                if (this.segments.Count == 0 || this.bounds.DistanceTo(point) >= limit)
                 {
                     return false;
                 }
@@ -897,7 +897,7 @@ namespace AnotherPackage
                             }
                             foreach (int j in this.cells[y * this.columns + x])
                             {
-                                if (this.boxes[j].MethodC(point) < limit && this.segments[j].MethodC(point) < limit)
+                                if (this.boxes[j].DistanceTo(point) < limit && this.segments[j].DistanceTo(point) < limit)
                                 {
                                     if (found == null)
                                     {
@@ -916,10 +916,10 @@ namespace AnotherPackage
             }
         }
 
-        private static PuntoDueD MethodB(BaseLineaArco segment)
+        private static PuntoDueD Midpoint(BaseLineaArco segment)
         {
             Arco arc = segment as Arco;
-            return arc != null ? arc.MethodA(0.5) : ((Linea)segment).GetMidPoint();
+            return arc != null ? arc.PointAt(0.5) : ((Linea)segment).GetMidPoint();
         }
 
         /// <summary>
@@ -928,30 +928,30 @@ namespace AnotherPackage
         /// segmento (la corda per un arco).
         /// I pezzi del bordo esterno della cornice (chiavi sotto frameKeys) sono saltati.
         /// </summary>
-        private static void MethodA(ContenitoreLivello shapes, List<Linea> keys, int frameKeys, List<BaseLineaArco> raw, List<int> rawTags, double tolerance, Dictionary<Linea, IList<Profile>> broken)
+        private static void BreakBorder(ContenitoreLivello shapes, List<Linea> keys, int frameKeys, List<BaseLineaArco> raw, List<int> rawTags, double tolerance, Dictionary<Linea, IList<Profile>> broken)
         {
             List<BoundingBox> boxes = new List<BoundingBox>();
             for (int r = 0; r < raw.Count; r++)
             {
                 boxes.Add(new BoundingBox());
-                raw[r].CopyTo(boxes[r]);
+                raw[r].GetBounds(boxes[r]);
             }
             foreach (PolygonalShape shape in shapes)
             {
-                for (int c = -1; c < shape.holesCount(); c++)
+                for (int c = -1; c < shape.GetHoleCount(); c++)
                 {
                     SegmentChain segments = (c < 0 ? shape.GetExternPolygon() : shape.GetHolesProfileAt(c)).GetListaLineaArco();
                     List<int> tags = new List<int>();
                     int last = 0;
                     for (int i = 0; i < segments.Count; i++)
                     {
-                        PuntoDueD middle = MethodB(segments[i]);
+                        PuntoDueD middle = Midpoint(segments[i]);
                         int found = -1;
                         // Pieces follow the raw contour, so its next few pieces are tried first.
                         for (int step = 0; step < 5 && found < 0; step++)
                         {
                             int r = (last + (step % 2 == 0 ? step / 2 : -(step + 1) / 2) + raw.Count) % raw.Count;
-                            if (raw[r].MethodC(middle) <= tolerance)
+                            if (raw[r].DistanceTo(middle) <= tolerance)
                             {
                                 found = r;
                             }
@@ -959,9 +959,9 @@ namespace AnotherPackage
                         double best = double.MaxValue;
                         for (int r = 0; r < raw.Count && found < 0; r++)
                         {
-                            if (boxes[r].MethodC(middle) < best)
+                            if (boxes[r].DistanceTo(middle) < best)
                             {
-                                double d = raw[r].MethodC(middle);
+                                double d = raw[r].DistanceTo(middle);
                                 if (d < best)
                                 {
                                     best = d;
@@ -989,7 +989,7 @@ namespace AnotherPackage
                             if (tags[at] >= frameKeys)
                             {
                                 Profile open = new Profile();
-                                open.MethodB(piece);
+                                open.SetListaLineaArco(piece);
                                 IList<Profile> list;
                                 if (!broken.TryGetValue(keys[tags[at]], out list))
                                 {

@@ -18,12 +18,12 @@ namespace OffsetPath
         /// <summary>
         /// Limite di confronto tra due numeri b.
         /// </summary>
-        private static double limitB = GeometryConstants.e;
+        private static double numericTolerance = GeometryConstants.RelativeTolerance;
 
         /// <summary>
         /// Limite di confronto tra due numeri a.
         /// </summary>
-        private static double limitA = 0.0001;
+        private static double distanceTolerance = 0.0001;
 
         #endregion
 
@@ -31,9 +31,9 @@ namespace OffsetPath
         /// Recupera il limite di confronto tra due numeri a.
         /// </summary>
         /// <returns>Limite.</returns>
-        public static double MethodA()
+        public static double GetDistanceTolerance()
         {
-            return limitA;
+            return distanceTolerance;
         }
 
         /// <summary>
@@ -43,21 +43,21 @@ namespace OffsetPath
         /// <returns>
         ///   <c>true</c> se l'orientamento è orario, <c>false</c> altrimenti.
         /// </returns>
-        public static bool MethodA(SegmentChain profile)
+        public static bool IsClockwise(SegmentChain profile)
         {
             // A negative signed area means clockwise; zero area counts as counterclockwise.
-            return MethodB(profile) < 0d;
+            return GetSignedArea(profile) < 0d;
         }
 
         /// <summary>
         /// Imposta il limite di confronto tra due numeri a.
         /// </summary>
         /// <param name="limit">Limite.</param>
-        public static void MethodA(double limit)
+        public static void SetDistanceTolerance(double limit)
         {
             // Both limits are stored as absolute values, so a negative argument sets the same
             // tolerance.
-            limitA = Math.Abs(limit);
+            distanceTolerance = Math.Abs(limit);
         }
 
         /// <summary>
@@ -68,9 +68,9 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="PuntoDueD" />.
         /// </returns>
-        public static PuntoDueD MethodA(Linea first, Linea second)
+        public static PuntoDueD IntersectRays(Linea first, Linea second)
         {
-            var intersection = MethodA(first.Start, first.Direction, second.Start, second.Direction);
+            var intersection = IntersectRays(first.Start, first.Direction, second.Start, second.Direction);
             return intersection;
         }
 
@@ -82,7 +82,7 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="double" />.
         /// </returns>
-        public static double MethodA(Linea line, PuntoDueD point)
+        public static double DistanceToLine(Linea line, PuntoDueD point)
         {
             // The numerator is the cross product of the direction and the start-to-point offset;
             // dividing by the direction length gives the perpendicular distance.
@@ -108,7 +108,7 @@ namespace OffsetPath
         /// The <see cref="bool" />.
         /// </returns>
         /// <exception cref="ArgumentException">Argomento non corretto.</exception>
-        public static bool MethodA(BaseLineaArco segment, PuntoDueD endPoint)
+        public static bool SetEndPoint(BaseLineaArco segment, PuntoDueD endPoint)
         {
             var line = segment as Linea;
             if (line != null)
@@ -127,15 +127,15 @@ namespace OffsetPath
             // of the centre relative to the chord keeps the bulge on the same side.
             var centro = arc.GetCenter();
             var chord = new Linea(arc.GetFirstPoint(), endPoint);
-            var newArc = new Arco(chord, arc.Radius, chord.MethodB(centro), arc.IsReversed);
+            var newArc = new Arco(chord, arc.Radius, chord.IsClockwise(centro), arc.IsReversed);
             // If no arc of this radius fits the new chord, the original arc is left unchanged and
             // false is returned.
-            if (!newArc.MethodD())
+            if (!newArc.RadiusFitsChord())
             {
                 return false;
             }
 
-            arc.MethodA(newArc);
+            arc.CopyFrom(newArc);
             return true;
         }
 
@@ -144,7 +144,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="container">Contenitore delle forme.</param>
         /// <param name="profiles">Profili di taglio.</param>
-        public static void MethodA(ContenitoreLivello container, List<OffsetProfilo2D> profiles)
+        public static void CutShapes(ContenitoreLivello container, List<OffsetProfilo2D> profiles)
         {
             // When a shape is cut, it is replaced in place by its results. i is stepped back so
             // the first result is tested again against the remaining profiles.
@@ -154,7 +154,7 @@ namespace OffsetPath
                 for (var j = 0; j < profiles.Count; j++)
                 {
                     var results = new List<PolygonalShape>();
-                    if (MethodA(shape, profiles[j], results) && results.Count > 0)
+                    if (CutShape(shape, profiles[j], results) && results.Count > 0)
                     {
                         // Each profile is used by at most one successful cut and is then removed
                         // from the list.
@@ -182,7 +182,7 @@ namespace OffsetPath
         /// <param name="first">Vettore 1.</param>
         /// <param name="second">Vettore 2</param>
         /// <returns>Vettore risultato.</returns>
-        public static PuntoIncrementale MethodA(PuntoIncrementale first, PuntoIncrementale second)
+        public static PuntoIncrementale Bisector(PuntoIncrementale first, PuntoIncrementale second)
         {
             // Each vector is scaled by the other's length, so both get equal weight. For (2,0) and
             // (0,3), the result is (6,4), along the angle bisector.
@@ -200,14 +200,14 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="bool" />.
         /// </returns>
-        public static bool MethodA(Linea first, Linea second, PuntoDueD result)
+        public static bool TryIntersectLines(Linea first, Linea second, PuntoDueD result)
         {
-            if (!MethodA(first, second, out double x, out double y))
+            if (!TryIntersectLines(first, second, out double x, out double y))
             {
                 return false;
             }
 
-            result.MethodA(x, y);
+            result.Set(x, y);
             return true;
         }
 
@@ -220,7 +220,7 @@ namespace OffsetPath
         /// <returns>
         ///   <c>true</c> se il punto è a sinistra della linea, <c>false</c> altrimenti.
         /// </returns>
-        public static bool MethodA(Linea line, PuntoDueD point, bool includeOnLine = false)
+        public static bool IsOnLeft(Linea line, PuntoDueD point, bool includeOnLine = false)
         {
             // This is the cross product of the direction with the start-to-point offset, written
             // so that a positive value counts as left.
@@ -241,7 +241,7 @@ namespace OffsetPath
         /// <param name="offset">Offset.</param>
         /// <returns>Esito operazione.</returns>
         /// <exception cref="ArgumentException">Argomento non corretto.</exception>
-        public static bool MethodA(BaseLineaArco segment, bool inner, double offset)
+        public static bool OffsetSegment(BaseLineaArco segment, bool inner, double offset)
         {
             Linea line = segment as Linea;
             PuntoIncrementale shift;
@@ -256,11 +256,11 @@ namespace OffsetPath
                 }
                 else
                 {
-                    shift.MethodB();
+                    shift.RotateClockwise();
                 }
 
-                shift.MethodA(offset);
-                line.ApplyPointOffset(shift);
+                shift.SetLength(offset);
+                line.Translate(shift);
                 return true;
             }
 
@@ -287,21 +287,21 @@ namespace OffsetPath
 
             // An offset radius below the minimum distance (default 0.1) makes the offset fail, and
             // the arc is left unchanged.
-            if (radius < MethodC())
+            if (radius < GetMinimumDistance())
             {
                 return false;
             }
 
-            startVector.MethodA(radius);
-            endVector.MethodA(radius);
+            startVector.SetLength(radius);
+            endVector.SetLength(radius);
             var estremo = new PuntoDueD(centro);
-            estremo.ApplyPointOffset(startVector);
+            estremo.Translate(startVector);
             var endPoint = new PuntoDueD(centro);
-            endPoint.ApplyPointOffset(endVector);
+            endPoint.Translate(endVector);
             // The radius is raised to at least half the chord so the arc can still pass through
             // both endpoints.
-            radius = Math.Max(radius, estremo.MethodC(endPoint) / 2d);
-            arc.MethodA(estremo, endPoint, radius, arc.IsClockwise, arc.IsReversed);
+            radius = Math.Max(radius, estremo.DistanceTo(endPoint) / 2d);
+            arc.SetFromPoints(estremo, endPoint, radius, arc.IsClockwise, arc.IsReversed);
             return true;
         }
 
@@ -312,7 +312,7 @@ namespace OffsetPath
         /// <param name="profile">Offset 2D.</param>
         /// <param name="results">Forme risultanti.</param>
         /// <returns>Esito operazione.</returns>
-        public static bool MethodA(PolygonalShape shape, OffsetProfilo2D profile, List<PolygonalShape> results)
+        public static bool CutShape(PolygonalShape shape, OffsetProfilo2D profile, List<PolygonalShape> results)
         {
             results.Clear();
             if (profile.GetListaLineaArco().Count == 0)
@@ -322,14 +322,14 @@ namespace OffsetPath
 
             // The cut goes ahead only if the outer polygon meets the profile through MethodC or
             // contains the profile's first point.
-            if (!shape.GetExternPolygon().MethodC(profile) && !shape.GetExternPolygon().ContainsPoint(profile.GetListaLineaArco()[0].GetFirstPoint()))
+            if (!shape.GetExternPolygon().IntersectsProfile(profile) && !shape.GetExternPolygon().ContainsPoint(profile.GetListaLineaArco()[0].GetFirstPoint()))
             {
                 return false;
             }
 
             var cutter = new PolygonalShape(profile);
-            var options = new Precision { Mode = Precision.EnumA.Level2 };
-            shape.MethodA1(cutter, results, false, true, options);
+            var options = new Precision { Mode = Precision.Strategy.Level2 };
+            shape.CombineShape(cutter, results, false, true, options);
             return true;
         }
 
@@ -339,12 +339,12 @@ namespace OffsetPath
         /// <param name="arc"><see cref="Arco" />.</param>
         /// <param name="count">Numero segmenti.</param>
         /// <param name="output">Lista segmenti.</param>
-        public static void MethodA(Arco arc, int count, List<BaseLineaArco> output)
+        public static void SplitArc(Arco arc, int count, List<BaseLineaArco> output)
         {
             // A count of 0 or 1 produces one copy of the arc rather than splitting it.
             if (count <= 1)
             {
-                output.Add(arc.MethodA());
+                output.Add(arc.Copy());
                 return;
             }
 
@@ -369,7 +369,7 @@ namespace OffsetPath
             // The angular step is at least minimumDistance / radius, so no sub-arc is shorter than
             // the minimum distance. With radius 10 and the default 0.1, the minimum step is 0.01
             // rad.
-            double minimumStep = MethodC() / arc.Radius;
+            double minimumStep = GetMinimumDistance() / arc.Radius;
             step = Math.Max(step, minimumStep);
             var points = new List<PuntoDueD>();
             var direction = new PuntoIncrementale(startVector);
@@ -384,11 +384,11 @@ namespace OffsetPath
                 }
                 else
                 {
-                    direction.MethodB(step);
+                    direction.RotateClockwise(step);
                 }
 
                 var point = new PuntoDueD(center);
-                point.ApplyPointOffset(direction);
+                point.Translate(direction);
                 points.Add(point);
                 angle += step;
             }
@@ -406,7 +406,7 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="bool" />.
         /// </returns>
-        public static bool MethodA(Linea first, Linea second, out double x, out double y)
+        public static bool TryIntersectLines(Linea first, Linea second, out double x, out double y)
         {
             var x1 = first.Start.X;
             var y1 = first.Start.Y;
@@ -420,7 +420,7 @@ namespace OffsetPath
             var denominator = (y4 - y3) * (x2 - x1) - (x4 - x3) * (y2 - y1);
             // Nearly parallel lines, within limitB, count as having no intersection, and the
             // outputs are zeroed.
-            if (Math.Abs(denominator) <= MethodB())
+            if (Math.Abs(denominator) <= GetNumericTolerance())
             {
                 x = 0d;
                 y = 0d;
@@ -457,18 +457,18 @@ namespace OffsetPath
         /// <param name="matching">Profili con l'orientamento cercato.</param>
         /// <param name="others">Profili con l'orientamento opposto.</param>
         /// <exception cref="InvalidOperationException">Operazione non valida.</exception>
-        public static void MethodA(SegmentChain profile, bool clockwise, ChainList matching, ChainList others)
+        public static void SplitAtSelfIntersections(SegmentChain profile, bool clockwise, ChainList matching, ChainList others)
         {
             var points = new List<PuntoDueD>();
             var firstIndexes = new List<int>();
             var secondIndexes = new List<int>();
-            profile.MethodA(points, firstIndexes, secondIndexes);
+            profile.FindSelfIntersections(points, firstIndexes, secondIndexes);
             // With no self-intersection, the profile goes to one of the two lists by its
             // orientation. Otherwise it is split at the first crossing, and each part is processed
             // again recursively.
             if (points.Count == 0)
             {
-                if (clockwise == MethodA(profile))
+                if (clockwise == IsClockwise(profile))
                 {
                     matching.Add(profile);
                     return;
@@ -479,10 +479,10 @@ namespace OffsetPath
             }
 
             var parts = new ChainList();
-            MethodA(profile, points[0], firstIndexes[0], secondIndexes[0], parts);
+            SplitAtIntersection(profile, points[0], firstIndexes[0], secondIndexes[0], parts);
             foreach (SegmentChain part in parts)
             {
-                MethodA(part, clockwise, matching, others);
+                SplitAtSelfIntersections(part, clockwise, matching, others);
             }
         }
 
@@ -496,7 +496,7 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="PuntoDueD" />.
         /// </returns>
-        public static PuntoDueD MethodA(PuntoDueD firstStart, PuntoIncrementale firstDirection, PuntoDueD secondStart, PuntoIncrementale secondDirection)
+        public static PuntoDueD IntersectRays(PuntoDueD firstStart, PuntoIncrementale firstDirection, PuntoDueD secondStart, PuntoIncrementale secondDirection)
         {
             var x1 = firstStart.X;
             var y1 = firstStart.Y;
@@ -511,17 +511,17 @@ namespace OffsetPath
             // For parallel rays, a point is returned only when they lie on the same line. Opposite
             // directions give the midpoint of the starts; the same direction gives the start lying
             // further ahead.
-            if (Math.Abs(denominator) <= MethodB())
+            if (Math.Abs(denominator) <= GetNumericTolerance())
             {
                 var between = new PuntoIncrementale(firstStart, secondStart);
-                if (Math.Abs(between.Cross(firstDirection)) <= MethodB())
+                if (Math.Abs(between.Cross(firstDirection)) <= GetNumericTolerance())
                 {
-                    if (firstDirection.MethodB(secondDirection) <= 0d)
+                    if (firstDirection.Dot(secondDirection) <= 0d)
                     {
                         return new PuntoDueD((x1 + x3) / 2d, (y1 + y3) / 2d, false);
                     }
 
-                    if (between.MethodB(firstDirection) > 0d)
+                    if (between.Dot(firstDirection) > 0d)
                     {
                         return new PuntoDueD(secondStart);
                     }
@@ -540,7 +540,7 @@ namespace OffsetPath
                 {
                     // The point must also lie ahead of the second start, checked per axis with the
                     // limitB tolerance.
-                    if ((x - x3) * secondDirection.X > -MethodB() && (y - y3) * secondDirection.Y > -MethodB())
+                    if ((x - x3) * secondDirection.X > -GetNumericTolerance() && (y - y3) * secondDirection.Y > -GetNumericTolerance())
                     {
                         return new PuntoDueD(x, y, false);
                     }
@@ -563,7 +563,7 @@ namespace OffsetPath
         /// <param name="secondIndex">Indice secondo segmento.</param>
         /// <param name="result">Polilinee risultanti.</param>
         /// <exception cref="ArgumentException">Argomento non valido.</exception>
-        public static void MethodA(SegmentChain profile, PuntoDueD point, int firstIndex, int secondIndex, ChainList result)
+        public static void SplitAtIntersection(SegmentChain profile, PuntoDueD point, int firstIndex, int secondIndex, ChainList result)
         {
             if (firstIndex == secondIndex || firstIndex < 0 || secondIndex < 0 || firstIndex >= profile.Count || secondIndex >= profile.Count)
             {
@@ -586,16 +586,16 @@ namespace OffsetPath
                 {
                     // The boundary segments are copies from MethodA(), so trimming them leaves the
                     // input profile untouched. Middle segments are shared, not copied.
-                    var startSegment = profile[secondIndex].MethodA();
-                    MethodB(startSegment, point);
+                    var startSegment = profile[secondIndex].Copy();
+                    SetStartPoint(startSegment, point);
                     firstPart.Add(startSegment);
                 }
                 else
                 {
                     if (index == firstIndex)
                     {
-                        var endSegment = profile[firstIndex].MethodA();
-                        MethodA(endSegment, point);
+                        var endSegment = profile[firstIndex].Copy();
+                        SetEndPoint(endSegment, point);
                         firstPart.Add(endSegment);
                         break;
                     }
@@ -623,16 +623,16 @@ namespace OffsetPath
 
                 if (index2 == firstIndex)
                 {
-                    var startSegment = profile[firstIndex].MethodA();
-                    MethodB(startSegment, point);
+                    var startSegment = profile[firstIndex].Copy();
+                    SetStartPoint(startSegment, point);
                     secondPart.Add(startSegment);
                 }
                 else
                 {
                     if (index2 == secondIndex)
                     {
-                        var endSegment = profile[secondIndex].MethodA();
-                        MethodA(endSegment, point);
+                        var endSegment = profile[secondIndex].Copy();
+                        SetEndPoint(endSegment, point);
                         secondPart.Add(endSegment);
                         break;
                     }
@@ -653,9 +653,9 @@ namespace OffsetPath
         /// Recupera il limite di confronto tra due numeri b.
         /// </summary>
         /// <returns>Limite.</returns>
-        public static double MethodB()
+        public static double GetNumericTolerance()
         {
-            return limitB;
+            return numericTolerance;
         }
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="double" />.
         /// </returns>
-        public static double MethodB(SegmentChain profile)
+        public static double GetSignedArea(SegmentChain profile)
         {
             double area = 0d;
             for (var i = 0; i < profile.Count; i++)
@@ -695,9 +695,9 @@ namespace OffsetPath
         /// Imposta il limite di confronto tra due numeri b.
         /// </summary>
         /// <param name="limit">Limite.</param>
-        public static void MethodB(double limit)
+        public static void SetNumericTolerance(double limit)
         {
-            limitB = Math.Abs(limit);
+            numericTolerance = Math.Abs(limit);
         }
 
         /// <summary>
@@ -708,9 +708,9 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="PuntoDueD" />.
         /// </returns>
-        public static PuntoDueD MethodB(Linea first, Linea second)
+        public static PuntoDueD IntersectLines(Linea first, Linea second)
         {
-            if (!MethodA(first, second, out double x, out double y))
+            if (!TryIntersectLines(first, second, out double x, out double y))
             {
                 return null;
             }
@@ -726,12 +726,12 @@ namespace OffsetPath
         /// <param name="startPoint">Punto di inizio.</param>
         /// <returns>True se l'operazione è andata a buon fine.</returns>
         /// <exception cref="ArgumentException">Parametri non validi.</exception>
-        public static bool MethodB(BaseLineaArco segment, PuntoDueD startPoint)
+        public static bool SetStartPoint(BaseLineaArco segment, PuntoDueD startPoint)
         {
             var line = segment as Linea;
             if (line != null)
             {
-                line.MethodA(startPoint);
+                line.SetStartPoint(startPoint);
                 return true;
             }
 
@@ -743,13 +743,13 @@ namespace OffsetPath
 
             var centro = arc.GetCenter();
             var chord = new Linea(startPoint, arc.GetLastPoint());
-            var newArc = new Arco(chord, arc.Radius, chord.MethodB(centro), arc.IsReversed);
-            if (!newArc.MethodD())
+            var newArc = new Arco(chord, arc.Radius, chord.IsClockwise(centro), arc.IsReversed);
+            if (!newArc.RadiusFitsChord())
             {
                 return false;
             }
 
-            arc.MethodA(newArc);
+            arc.CopyFrom(newArc);
             return true;
         }
 
@@ -757,7 +757,7 @@ namespace OffsetPath
         /// Recupera la distanza minima.
         /// </summary>
         /// <returns>Distanza.</returns>
-        public static double MethodC()
+        public static double GetMinimumDistance()
         {
             return minimumDistance;
         }
@@ -766,7 +766,7 @@ namespace OffsetPath
         /// Imposta la distanza minima.
         /// </summary>
         /// <param name="distance">Distanza.</param>
-        public static void MethodC(double distance)
+        public static void SetMinimumDistance(double distance)
         {
             minimumDistance = Math.Abs(distance);
         }

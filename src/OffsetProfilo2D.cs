@@ -5,64 +5,64 @@ namespace OffsetPath
 {
 	public class OffsetProfilo2D : Geometry2D
 	{
-		protected SegmentChain arcs;
+		protected SegmentChain segments;
 		protected BoundingBox envelope;
-		protected List<BoundingBox> pointEnvelopes;
+		protected List<BoundingBox> segmentEnvelopes;
 		public OffsetProfilo2D()
 		{
-			this.arcs = new SegmentChain();
+			this.segments = new SegmentChain();
 			this.envelope = new BoundingBox();
-			this.pointEnvelopes = new List<BoundingBox>();
+			this.segmentEnvelopes = new List<BoundingBox>();
 		}
 		public OffsetProfilo2D(OffsetProfilo2D source)
 		{
-			this.arcs = new SegmentChain();
+			this.segments = new SegmentChain();
 			this.envelope = new BoundingBox();
-			this.pointEnvelopes = new List<BoundingBox>();
-			this.MethodA(source);
+			this.segmentEnvelopes = new List<BoundingBox>();
+			this.CopyFrom(source);
 		}
-		public bool MethodA(BaseLineaArco element)
+		public bool ContainsCurve(BaseLineaArco element)
 		{
 			if (!this.ContainsPoint(element.GetFirstPoint()))
 			{
 				return false;
 			}
-			PointList intersections = new PointList();
-			return !this.MethodA(element, intersections);
+			PointList crossings = new PointList();
+			return !this.FindIntersections(element, crossings);
 		}
-		public bool MethodA(PolygonalShape shape)
+		public bool OverlapsShape(PolygonalShape shape)
 		{
-			return shape.ContainsProfileFully(this);
+			return shape.Overlaps(this);
 		}
-		public void MethodA(SegmentChain elements)
+		public void Merge(SegmentChain elements)
 		{
-			this.GetListaLineaArco().MethodA(elements);
+			this.GetListaLineaArco().TryMerge(elements);
 			this.RefreshEnvelopes();
 			this.UnionEnvelopes();
 		}
-		public void MethodA(OffsetProfilo2D source)
+		public void CopyFrom(OffsetProfilo2D source)
 		{
 			this.ClearAll();
-			this.GetListaLineaArco().MethodA((List<BaseLineaArco>)source.GetListaLineaArco());
+			this.GetListaLineaArco().CopyFrom((List<BaseLineaArco>)source.GetListaLineaArco());
 			this.GetEnvelope().CopyFrom(source.GetEnvelope());
 			for (int i = 0; i < source.GetEnvelopes().Count; i++)
 			{
 				this.GetEnvelopes().Add(new BoundingBox(source.GetEnvelopes()[i]));
 			}
 		}
-		public bool MethodA(Linea line, PointList intersections)
+		public bool FindRayIntersections(Linea line, PointList intersections)
 		{
-			double distance = line.Start.MethodC(this.GetEnvelope().MethodB());
+			double distance = line.Start.DistanceTo(this.GetEnvelope().GetCenter());
 			Linea ray = new Linea(line);
 			// The line is stretched by its distance to the envelope plus width plus height, so the
 			// resulting segment reaches across the whole profile from any start point.
-			ray.Direction.MethodA(distance + this.GetEnvelope().Width() + this.GetEnvelope().Height());
-			return this.MethodA((BaseLineaArco)ray, intersections);
+			ray.Direction.SetLength(distance + this.GetEnvelope().Width() + this.GetEnvelope().Height());
+			return this.FindIntersections((BaseLineaArco)ray, intersections);
 		}
-		public bool MethodA(BaseLineaArco element, List<PuntoDueD> intersections)
+		public bool FindIntersections(BaseLineaArco element, List<PuntoDueD> intersections)
 		{
 			BoundingBox bounds = new BoundingBox();
-			element.CopyTo(bounds);
+			element.GetBounds(bounds);
 			if (!this.GetEnvelope().Intersects(bounds))
 			{
 				return false;
@@ -77,7 +77,7 @@ namespace OffsetPath
 			bool result = false;
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				if (this.GetEnvelopes()[i].Intersects(bounds) && this.GetListaLineaArco()[i].MethodB(element, found))
+				if (this.GetEnvelopes()[i].Intersects(bounds) && this.GetListaLineaArco()[i].FindIntersections(element, found))
 				{
 					result = true;
 				}
@@ -87,18 +87,18 @@ namespace OffsetPath
 			intersections.InsertRange(0, found);
 			return result;
 		}
-		public bool MethodA(OffsetProfilo2D other, List<PuntoDueD> intersections)
+		public bool FindProfileIntersections(OffsetProfilo2D other, List<PuntoDueD> intersections)
 		{
 			if (!this.GetEnvelope().Intersects(other.GetEnvelope()))
 			{
 				return false;
 			}
-			List<PuntoDueD> list = new List<PuntoDueD>();
+			List<PuntoDueD> found = new List<PuntoDueD>();
 			List<int> indices = new List<int>();
 			List<int> otherIndices = new List<int>();
-			this.GetListaLineaArco().MethodA(other.GetListaLineaArco(), list, indices, otherIndices, this.GetEnvelope(), other.GetEnvelope());
-			bool result = list.Count > 0;
-			intersections.InsertRange(0, list);
+			this.GetListaLineaArco().FindIntersections(other.GetListaLineaArco(), found, indices, otherIndices, this.GetEnvelope(), other.GetEnvelope());
+			bool result = found.Count > 0;
+			intersections.InsertRange(0, found);
 			return result;
 		}
 		/// <summary>
@@ -106,7 +106,7 @@ namespace OffsetPath
 		/// first segment's start point is tried first; then every segment is tested by its full
 		/// distance.
 		/// </summary>
-		public bool MethodA(PuntoDueD point, double tolerance)
+		public bool IsInsideOrNear(PuntoDueD point, double tolerance)
 		{
 			BoundingBox bounds = new BoundingBox(this.GetEnvelope());
 			bounds.Inflate(tolerance);
@@ -116,7 +116,7 @@ namespace OffsetPath
 				{
 					return false;
 				}
-				if (this.GetListaLineaArco()[0].GetFirstPoint().MethodC(point) < tolerance)
+				if (this.GetListaLineaArco()[0].GetFirstPoint().DistanceTo(point) < tolerance)
 				{
 					return true;
 				}
@@ -126,7 +126,7 @@ namespace OffsetPath
 				}
 				for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 				{
-					if (this.GetListaLineaArco()[i].MethodC(point) < tolerance)
+					if (this.GetListaLineaArco()[i].DistanceTo(point) < tolerance)
 					{
 						return true;
 					}
@@ -134,11 +134,11 @@ namespace OffsetPath
 			}
 			return false;
 		}
-		public void MethodA(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
+		public void Subtract(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
 		{
-			this.MethodA(other, result, false, true, options);
+			this.Combine(other, result, false, true, options);
 		}
-		public double MethodA(OffsetProfilo2D other, PuntoDueD nearest, PuntoDueD otherNearest)
+		public double SignedDistanceToProfile(OffsetProfilo2D other, PuntoDueD nearest, PuntoDueD otherNearest)
 		{
 			if (this.GetListaLineaArco().Count == 0)
 			{
@@ -158,10 +158,10 @@ namespace OffsetPath
 			}
 			int nearestIndex = 0;
 			BoundingBox otherEnvelope = other.GetEnvelope();
-			double minDistance = this.GetEnvelopes()[0].MethodA(otherEnvelope);
+			double minDistance = this.GetEnvelopes()[0].DistanceTo(otherEnvelope);
 			for (int i = 1; i < this.GetEnvelopes().Count; i++)
 			{
-				double envelopeDistance = this.GetEnvelopes()[i].MethodA(otherEnvelope);
+				double envelopeDistance = this.GetEnvelopes()[i].DistanceTo(otherEnvelope);
 				if (envelopeDistance < minDistance)
 				{
 					minDistance = envelopeDistance;
@@ -169,10 +169,10 @@ namespace OffsetPath
 				}
 			}
 			int otherIndex = 0;
-			minDistance = other.GetEnvelopes()[0].MethodA(this.GetEnvelopes()[nearestIndex]);
+			minDistance = other.GetEnvelopes()[0].DistanceTo(this.GetEnvelopes()[nearestIndex]);
 			for (int j = 1; j < other.GetEnvelopes().Count; j++)
 			{
-				double envelopeDistance = other.GetEnvelopes()[j].MethodA(this.GetEnvelopes()[nearestIndex]);
+				double envelopeDistance = other.GetEnvelopes()[j].DistanceTo(this.GetEnvelopes()[nearestIndex]);
 				if (envelopeDistance < minDistance)
 				{
 					minDistance = envelopeDistance;
@@ -192,7 +192,7 @@ namespace OffsetPath
 			PuntoDueD otherCandidate = new PuntoDueD();
 			for (int k = 0; k < this.GetListaLineaArco().Count; k++)
 			{
-				if (this.GetEnvelopes()[k].MethodA(otherEnvelope) < distance)
+				if (this.GetEnvelopes()[k].DistanceTo(otherEnvelope) < distance)
 				{
 					for (int l = 0; l < other.GetListaLineaArco().Count; l++)
 					{
@@ -228,14 +228,14 @@ namespace OffsetPath
 		/// startInside. The points and elementIndices must be the same length and must be grouped
 		/// by ascending segment index, because they are consumed in order.
 		/// </summary>
-		public void MethodA(PointList points, List<int> elementIndices, ChainList chains, bool startInside, bool keepInside)
+		public void SplitAndKeep(PointList points, List<int> elementIndices, ChainList chains, bool startInside, bool keepInside)
 		{
 			if (elementIndices.Count != points.Count)
 			{
 				return;
 			}
 			ChainList pieces = new ChainList();
-			if (this.arcs.Count < 1)
+			if (this.segments.Count < 1)
 			{
 				return;
 			}
@@ -260,7 +260,7 @@ namespace OffsetPath
 				{
 					if (inside == keepInside)
 					{
-						pieces[pieces.Count - 1].MethodA(this.GetListaLineaArco()[i]);
+						pieces[pieces.Count - 1].AddCopy(this.GetListaLineaArco()[i]);
 					}
 				}
 				else
@@ -274,7 +274,7 @@ namespace OffsetPath
 					{
 						if (inside == keepInside)
 						{
-							pieces[pieces.Count - 1].Add(parts.MethodA(0));
+							pieces[pieces.Count - 1].Add(parts.TakeAt(0));
 							inside = !keepInside;
 						}
 						else
@@ -286,7 +286,7 @@ namespace OffsetPath
 					}
 					if (inside == keepInside)
 					{
-						pieces[pieces.Count - 1].Add(parts.MethodA(parts.Count - 1));
+						pieces[pieces.Count - 1].Add(parts.TakeAt(parts.Count - 1));
 					}
 					else
 					{
@@ -296,162 +296,162 @@ namespace OffsetPath
 			}
 			chains.AppendAndClear(pieces);
 		}
-		public void MethodA(OffsetProfilo2D other, List<PolygonalShape> result, bool thisInside, bool otherInside, Precision options)
+		public void Combine(OffsetProfilo2D other, List<PolygonalShape> result, bool thisInside, bool otherInside, Precision options)
 		{
 			if (this.GetEnvelope().Intersects(other.GetEnvelope()))
 			{
 				switch (options.Mode)
 				{
-				case Precision.EnumA.Level0:
+				case Precision.Strategy.Level0:
 				{
-					ChainList classV = new ChainList();
-					ChainList classV2 = new ChainList();
+					ChainList thisChains = new ChainList();
+					ChainList otherChains = new ChainList();
 					// Level0 works directly on the exact geometry. The other modes move or snap a
 					// copy and come back through Level0; the mode is restored afterwards so the
 					// caller's options are left unchanged.
-					OffsetProfilo2D.MethodA(this, thisInside, other, otherInside, classV, classV2);
-					classV.AppendAndClear(classV2);
-					if (classV.Count > 0)
+					OffsetProfilo2D.SplitAtCrossings(this, thisInside, other, otherInside, thisChains, otherChains);
+					thisChains.AppendAndClear(otherChains);
+					if (thisChains.Count > 0)
 					{
-						classV.ReorderChains();
-						List<OffsetProfilo2D> list = new List<OffsetProfilo2D>();
-						for (int i = classV.Count - 1; i >= 0; i--)
+						thisChains.MergeOpenChains();
+						List<OffsetProfilo2D> profiles = new List<OffsetProfilo2D>();
+						for (int i = thisChains.Count - 1; i >= 0; i--)
 						{
 							// Chains that are open or have two or fewer elements cannot bound a
 							// region; they are dropped and reported through options.
-							if (classV[i].MethodA(true) && classV[i].Count > 2)
+							if (thisChains[i].IsClosed(true) && thisChains[i].Count > 2)
 							{
-								list.Add(new OffsetProfilo2D());
-								list[list.Count - 1].MethodB(classV[i]);
+								profiles.Add(new OffsetProfilo2D());
+								profiles[profiles.Count - 1].SetListaLineaArco(thisChains[i]);
 							}
 							else
 							{
-								options.MethodD();
+								options.IncrementCounter();
 							}
 						}
-						ContenitoreLivello contenitoreLivello = new ContenitoreLivello();
+						ContenitoreLivello shapes = new ContenitoreLivello();
 						// When both inside flags are set (the intersection case), each closed
 						// chain becomes its own shape. In the other cases the chains are nested
 						// into levels, and anything other than exactly one resulting shape is
 						// reported through options.
 						if (thisInside && otherInside)
 						{
-							for (int j = 0; j < list.Count; j++)
+							for (int j = 0; j < profiles.Count; j++)
 							{
-								result.Add(new PolygonalShape(list[j]));
+								result.Add(new PolygonalShape(profiles[j]));
 							}
 						}
 						else
 						{
-							PolygonalShape.MethodA1(contenitoreLivello, list);
-							if (contenitoreLivello.Count != 1)
+							PolygonalShape.GroupIntoShapes(shapes, profiles);
+							if (shapes.Count != 1)
 							{
-								options.MethodD();
+								options.IncrementCounter();
 							}
 						}
-						for (int k = 0; k < contenitoreLivello.Count; k++)
+						for (int k = 0; k < shapes.Count; k++)
 						{
-							result.Add(contenitoreLivello[k]);
+							result.Add(shapes[k]);
 						}
 					}
 					return;
 				}
-				case Precision.EnumA.Level1:
+				case Precision.Strategy.Level1:
 				{
-					OffsetProfilo2D offsetProfilo2D = new OffsetProfilo2D(other);
+					OffsetProfilo2D nudgedOther = new OffsetProfilo2D(other);
 					// Level1 nudges the other profile by a random offset so that coincident edges
 					// or touching vertices no longer line up exactly.
-					offsetProfilo2D.ApplyRandomOffset();
-					options.Mode = Precision.EnumA.Level0;
-					this.MethodA(offsetProfilo2D, result, thisInside, otherInside, options);
-					options.Mode = Precision.EnumA.Level1;
+					nudgedOther.ApplyRandomOffset();
+					options.Mode = Precision.Strategy.Level0;
+					this.Combine(nudgedOther, result, thisInside, otherInside, options);
+					options.Mode = Precision.Strategy.Level1;
 					return;
 				}
-				case Precision.EnumA.Level2:
+				case Precision.Strategy.Level2:
 				{
-					BoundingBox classAb = new BoundingBox();
-					if (this.GetEnvelope().MethodA(other.GetEnvelope(), classAb))
+					BoundingBox commonBox = new BoundingBox();
+					if (this.GetEnvelope().GetIntersection(other.GetEnvelope(), commonBox))
 					{
-						options.MethodB();
-						options.MethodB(classAb, false);
-						options.Mode = Precision.EnumA.Level3;
-						this.MethodA(other, result, thisInside, otherInside, options);
-						options.Mode = Precision.EnumA.Level2;
+						options.GetTolerance();
+						options.SetToleranceFromBox(commonBox, false);
+						options.Mode = Precision.Strategy.Level3;
+						this.Combine(other, result, thisInside, otherInside, options);
+						options.Mode = Precision.Strategy.Level2;
 					}
 					return;
 				}
-				case Precision.EnumA.Level3:
+				case Precision.Strategy.Level3:
 				{
-					OffsetProfilo2D offsetProfilo2D2 = new OffsetProfilo2D(this);
-					OffsetProfilo2D offsetProfilo2D3 = new OffsetProfilo2D(other);
-					offsetProfilo2D2.SetTolerance(options);
-					offsetProfilo2D3.SetTolerance(options);
+					OffsetProfilo2D thisCopy = new OffsetProfilo2D(this);
+					OffsetProfilo2D otherCopy = new OffsetProfilo2D(other);
+					thisCopy.RoundToTolerance(options);
+					otherCopy.RoundToTolerance(options);
 					// The shift direction follows the sign of the difference between the two
 					// envelope end points, with a magnitude of options.MethodB() on each axis. The
 					// X and Y factors differ, so the move is never along an exact diagonal; for
 					// example, with MethodB() equal to 1 and both components positive, the shift
 					// is (0.411923, 0.313131).
-					PuntoIncrementale classAtPuntoIncrementale = new PuntoIncrementale(offsetProfilo2D2.GetEnvelope().GetEndPnt(), offsetProfilo2D3.GetEnvelope().GetEndPnt());
-					double num = options.MethodB();
-					if (classAtPuntoIncrementale.X > 0.0)
+					PuntoIncrementale shift = new PuntoIncrementale(thisCopy.GetEnvelope().GetEndPnt(), otherCopy.GetEnvelope().GetEndPnt());
+					double step = options.GetTolerance();
+					if (shift.X > 0.0)
 					{
-						classAtPuntoIncrementale.X = num;
+						shift.X = step;
 					}
 					else
 					{
-						classAtPuntoIncrementale.X = -num;
+						shift.X = -step;
 					}
-					if (classAtPuntoIncrementale.Y > 0.0)
+					if (shift.Y > 0.0)
 					{
-						classAtPuntoIncrementale.Y = num;
+						shift.Y = step;
 					}
 					else
 					{
-						classAtPuntoIncrementale.Y = -num;
+						shift.Y = -step;
 					}
-					classAtPuntoIncrementale.X *= 0.411923;
-					classAtPuntoIncrementale.Y *= 0.313131;
-					offsetProfilo2D3.ApplyPointOffset(classAtPuntoIncrementale);
-					options.Mode = Precision.EnumA.Level0;
-					offsetProfilo2D2.MethodA(offsetProfilo2D3, result, thisInside, otherInside, options);
+					shift.X *= 0.411923;
+					shift.Y *= 0.313131;
+					otherCopy.Translate(shift);
+					options.Mode = Precision.Strategy.Level0;
+					thisCopy.Combine(otherCopy, result, thisInside, otherInside, options);
 					for (int l = 0; l < result.Count; l++)
 					{
-						result[l].MethodA1(options);
+						result[l].SnapToGrid(options);
 					}
-					options.Mode = Precision.EnumA.Level3;
+					options.Mode = Precision.Strategy.Level3;
 					return;
 				}
-				case Precision.EnumA.Level4:
+				case Precision.Strategy.Level4:
 				{
-					OffsetProfilo2D offsetProfilo2D4 = new OffsetProfilo2D(other);
-					PuntoIncrementale classAtPuntoIncrementale2 = new PuntoIncrementale(this.GetEnvelope().GetEndPnt(), offsetProfilo2D4.GetEnvelope().GetEndPnt());
-					double num2 = options.MethodB();
-					if (classAtPuntoIncrementale2.X > 0.0)
+					OffsetProfilo2D shiftedOther = new OffsetProfilo2D(other);
+					PuntoIncrementale otherShift = new PuntoIncrementale(this.GetEnvelope().GetEndPnt(), shiftedOther.GetEnvelope().GetEndPnt());
+					double otherStep = options.GetTolerance();
+					if (otherShift.X > 0.0)
 					{
-						classAtPuntoIncrementale2.X = num2;
+						otherShift.X = otherStep;
 					}
 					else
 					{
-						classAtPuntoIncrementale2.X = -num2;
+						otherShift.X = -otherStep;
 					}
-					if (classAtPuntoIncrementale2.Y > 0.0)
+					if (otherShift.Y > 0.0)
 					{
-						classAtPuntoIncrementale2.Y = num2;
+						otherShift.Y = otherStep;
 					}
 					else
 					{
-						classAtPuntoIncrementale2.Y = -num2;
+						otherShift.Y = -otherStep;
 					}
-					classAtPuntoIncrementale2.X *= 0.411923;
-					classAtPuntoIncrementale2.Y *= 0.313131;
-					offsetProfilo2D4.ApplyPointOffset(classAtPuntoIncrementale2);
-					options.Mode = Precision.EnumA.Level0;
-					this.MethodA(offsetProfilo2D4, result, thisInside, otherInside, options);
+					otherShift.X *= 0.411923;
+					otherShift.Y *= 0.313131;
+					shiftedOther.Translate(otherShift);
+					options.Mode = Precision.Strategy.Level0;
+					this.Combine(shiftedOther, result, thisInside, otherInside, options);
 					for (int m = 0; m < result.Count; m++)
 					{
-						result[m].MethodA1(options);
+						result[m].SnapToGrid(options);
 					}
-					options.Mode = Precision.EnumA.Level4;
+					options.Mode = Precision.Strategy.Level4;
 					return;
 				}
 				default:
@@ -459,34 +459,34 @@ namespace OffsetPath
 				}
 			}
 		}
-		public static void MethodA(OffsetProfilo2D first, bool firstInside, OffsetProfilo2D second, bool secondInside, ChainList firstChains, ChainList secondChains)
+		public static void SplitAtCrossings(OffsetProfilo2D first, bool firstInside, OffsetProfilo2D second, bool secondInside, ChainList firstChains, ChainList secondChains)
 		{
-			PointList classAq = new PointList();
-			List<int> list = new List<int>();
-			List<int> list2 = new List<int>();
-			first.GetListaLineaArco().MethodA(second.GetListaLineaArco(), classAq, list, list2, first.GetEnvelope(), second.GetEnvelope());
-			PointList classAq2 = new PointList();
+			PointList crossings = new PointList();
+			List<int> firstIndices = new List<int>();
+			List<int> secondIndices = new List<int>();
+			first.GetListaLineaArco().FindIntersections(second.GetListaLineaArco(), crossings, firstIndices, secondIndices, first.GetEnvelope(), second.GetEnvelope());
+			PointList secondCrossings = new PointList();
 			// The second profile is split on its own copy of the points, because the first split
 			// reorders them in place.
-			classAq2.ReplaceWith(classAq);
+			secondCrossings.ReplaceWith(crossings);
 			// Each profile is tested for whether its first start point lies inside the other. This
 			// decides whether each profile starts inside, and it still finds nested profiles that
 			// have no intersection points.
-			bool flag = second.ContainsPoint(first.GetListaLineaArco()[0].GetFirstPoint());
-			bool flag2 = first.ContainsPoint(second.GetListaLineaArco()[0].GetFirstPoint());
+			bool firstStartsInside = second.ContainsPoint(first.GetListaLineaArco()[0].GetFirstPoint());
+			bool secondStartsInside = first.ContainsPoint(second.GetListaLineaArco()[0].GetFirstPoint());
 			// With no intersections and no containment, the profiles are disjoint and both chain
 			// lists are left unchanged.
-			if (classAq.Count != 0 || flag || flag2)
+			if (crossings.Count != 0 || firstStartsInside || secondStartsInside)
 			{
-				first.MethodA(classAq, list, firstChains, flag, firstInside);
-				second.MethodA(classAq2, list2, secondChains, flag2, secondInside);
+				first.SplitAndKeep(crossings, firstIndices, firstChains, firstStartsInside, firstInside);
+				second.SplitAndKeep(secondCrossings, secondIndices, secondChains, secondStartsInside, secondInside);
 			}
 		}
 		/// <summary>
 		/// Reverses the segment direction and rebuilds the per-segment envelopes. The overall
 		/// envelope is left for the caller to update.
 		/// </summary>
-		protected void ResetArcs()
+		protected void Reverse()
 		{
 			this.GetListaLineaArco().ReverseDirection();
 			this.RefreshEnvelopes();
@@ -496,39 +496,39 @@ namespace OffsetPath
 			this.GetEnvelopes().Clear();
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				BoundingBox classAb = new BoundingBox();
-				this.GetListaLineaArco()[i].CopyTo(classAb);
-				this.GetEnvelopes().Add(classAb);
+				BoundingBox bounds = new BoundingBox();
+				this.GetListaLineaArco()[i].GetBounds(bounds);
+				this.GetEnvelopes().Add(bounds);
 			}
 		}
 		public SegmentChain GetListaLineaArco()
 		{
-			return this.arcs;
+			return this.segments;
 		}
 		public double TotalLength()
 		{
-			double num = 0.0;
+			double total = 0.0;
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				num += this.GetListaLineaArco()[i].GetLength();
+				total += this.GetListaLineaArco()[i].GetLength();
 			}
-			return num;
+			return total;
 		}
-		public bool MethodB(BaseLineaArco element)
+		public bool IntersectsCurve(BaseLineaArco element)
 		{
 			BoundingBox bounds = new BoundingBox();
-			element.CopyTo(bounds);
-			List<PuntoDueD> list = new List<PuntoDueD>();
+			element.GetBounds(bounds);
+			List<PuntoDueD> crossings = new List<PuntoDueD>();
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				if (this.GetEnvelopes()[i].Intersects(bounds) && this.GetListaLineaArco()[i].MethodB(element, list))
+				if (this.GetEnvelopes()[i].Intersects(bounds) && this.GetListaLineaArco()[i].FindIntersections(element, crossings))
 				{
 					return true;
 				}
 			}
 			return false;
 		}
-		public void MethodB(SegmentChain elements)
+		public void SetListaLineaArco(SegmentChain elements)
 		{
 			this.GetListaLineaArco().Clear();
 			this.GetListaLineaArco().AggiungiElementiLineaArco(elements);
@@ -539,7 +539,7 @@ namespace OffsetPath
 		/// Full containment requires that the other profile's box is inside this one, that its
 		/// first point is inside, and that no boundaries cross.
 		/// </summary>
-		public bool MethodB(OffsetProfilo2D other)
+		public bool ContainsProfile(OffsetProfilo2D other)
 		{
 			if (other.GetListaLineaArco().Count == 0)
 			{
@@ -553,51 +553,51 @@ namespace OffsetPath
 			{
 				return false;
 			}
-			return !this.MethodC(other);
+			return !this.IntersectsProfile(other);
 		}
-		public void MethodB(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
+		public void Union(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
 		{
-			this.MethodA(other, result, false, false, options);
+			this.Combine(other, result, false, false, options);
 		}
 		/// <summary>
 		/// The result is signed: negative when the element's start point is inside this profile.
 		/// Returns 0 for an empty profile or when the element touches the boundary.
 		/// </summary>
-		public double MethodC(BaseLineaArco element)
+		public double SignedDistanceToCurve(BaseLineaArco element)
 		{
 			if (this.GetListaLineaArco().Count == 0)
 			{
 				return 0.0;
 			}
-			PuntoDueD ptn1Line = new PuntoDueD();
-			PuntoDueD ptn2Line = new PuntoDueD();
-			double num = this.GetListaLineaArco()[0].DistanceBetween(element, ptn1Line, ptn2Line);
+			PuntoDueD nearest = new PuntoDueD();
+			PuntoDueD curveNearest = new PuntoDueD();
+			double minDistance = this.GetListaLineaArco()[0].DistanceBetween(element, nearest, curveNearest);
 			for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 			{
-				double num2 = this.GetListaLineaArco()[i].DistanceBetween(element, ptn1Line, ptn2Line);
-				if (num2 == 0.0)
+				double distance = this.GetListaLineaArco()[i].DistanceBetween(element, nearest, curveNearest);
+				if (distance == 0.0)
 				{
 					return 0.0;
 				}
-				if (num2 < num)
+				if (distance < minDistance)
 				{
-					num = num2;
+					minDistance = distance;
 				}
 			}
 			if (this.ContainsPoint(element.GetFirstPoint()))
 			{
-				return -num;
+				return -minDistance;
 			}
-			return num;
+			return minDistance;
 		}
-		public bool MethodC(OffsetProfilo2D other)
+		public bool IntersectsProfile(OffsetProfilo2D other)
 		{
 			if (this.GetEnvelope().Intersects(other.GetEnvelope()))
 			{
-				List<PuntoDueD> list = new List<PuntoDueD>();
+				List<PuntoDueD> crossings = new List<PuntoDueD>();
 				for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 				{
-					if (other.MethodA(this.GetListaLineaArco()[i], list))
+					if (other.FindIntersections(this.GetListaLineaArco()[i], crossings))
 					{
 						return true;
 					}
@@ -609,32 +609,32 @@ namespace OffsetPath
 		/// The result is signed distance to the boundary: negative inside, and 0 for an empty
 		/// profile.
 		/// </summary>
-		public override double MethodC(PuntoDueD point)
+		public override double DistanceTo(PuntoDueD point)
 		{
 			if (this.GetListaLineaArco().Count == 0)
 			{
 				return 0.0;
 			}
-			double num = this.GetListaLineaArco()[0].MethodC(point);
+			double minDistance = this.GetListaLineaArco()[0].DistanceTo(point);
 			for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 			{
-				double num2 = this.GetListaLineaArco()[i].MethodC(point);
-				if (num2 < num)
+				double distance = this.GetListaLineaArco()[i].DistanceTo(point);
+				if (distance < minDistance)
 				{
-					num = num2;
+					minDistance = distance;
 				}
 			}
 			if (this.ContainsPoint(point))
 			{
-				return -num;
+				return -minDistance;
 			}
-			return num;
+			return minDistance;
 		}
-		public void MethodC(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
+		public void Intersect(OffsetProfilo2D other, List<PolygonalShape> result, Precision options)
 		{
-			this.MethodA(other, result, true, true, options);
+			this.Combine(other, result, true, true, options);
 		}
-		public bool ContainsProfile(OffsetProfilo2D other)
+		public bool OverlapsProfile(OffsetProfilo2D other)
 		{
 			if (this.GetListaLineaArco().Count == 0 || other.GetListaLineaArco().Count == 0)
 			{
@@ -642,7 +642,7 @@ namespace OffsetPath
 			}
 			// Returns true if either profile's first point lies inside the other, or if their
 			// boundaries cross.
-			return other.ContainsPoint(this.GetListaLineaArco()[0].GetLastPoint()) || this.MethodC(other) || this.ContainsPoint(other.GetListaLineaArco()[0].GetLastPoint());
+			return other.ContainsPoint(this.GetListaLineaArco()[0].GetLastPoint()) || this.IntersectsProfile(other) || this.ContainsPoint(other.GetListaLineaArco()[0].GetLastPoint());
 		}
 		public bool ContainsPoint(PuntoDueD point)
 		{
@@ -650,20 +650,20 @@ namespace OffsetPath
 			{
 				return false;
 			}
-			PointList classAq = new PointList();
+			PointList crossings = new PointList();
 			// The ray length equals the envelope width, which from any point inside the envelope
 			// is enough to reach past its right edge.
-			Linea forseLineaClassA = new Linea(point, new PuntoIncrementale(this.GetEnvelope().Width(), 0.000001));
-			if (!this.MethodA((BaseLineaArco)forseLineaClassA, classAq))
+			Linea ray = new Linea(point, new PuntoIncrementale(this.GetEnvelope().Width(), 0.000001));
+			if (!this.FindIntersections((BaseLineaArco)ray, crossings))
 			{
 				return false;
 			}
-			classAq.SortByDistanceTo(forseLineaClassA.Start);
+			crossings.SortByDistanceTo(ray.Start);
 			// The test ray runs from the point to the right with a tiny upward slope, so it rarely
 			// passes exactly through a segment endpoint. The point counts as inside when the
 			// nearest crossing coincides with the point itself (on the boundary) or when the
 			// number of crossings is odd.
-			return classAq[0].MethodB(point) || (classAq.Count & 1) > 0;
+			return crossings[0].AlmostEquals(point) || (crossings.Count & 1) > 0;
 		}
 		public void ClearAll()
 		{
@@ -671,7 +671,7 @@ namespace OffsetPath
 			this.GetListaLineaArco().Clear();
 			this.GetEnvelopes().Clear();
 		}
-		public override void CopyTo(BoundingBox target)
+		public override void GetBounds(BoundingBox target)
 		{
 			target.CopyFrom(this.GetEnvelope());
 		}
@@ -685,42 +685,42 @@ namespace OffsetPath
 				this.GetListaLineaArco()[0].ProjectOnLine(line, range);
 				for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 				{
-					Interval classAj = new Interval();
-					this.GetListaLineaArco()[i].ProjectOnLine(line, classAj);
-					range.MethodB(classAj);
+					Interval segmentRange = new Interval();
+					this.GetListaLineaArco()[i].ProjectOnLine(line, segmentRange);
+					range.ExpandTo(segmentRange);
 				}
 			}
 		}
-		public override void ProjectOnPointOffset(PuntoIncrementale axis, Interval range)
+		public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
 		{
 			if (this.GetListaLineaArco().Count != 0)
 			{
-				this.GetListaLineaArco()[0].ProjectOnPointOffset(axis, range);
+				this.GetListaLineaArco()[0].ProjectOnAxis(axis, range);
 				for (int i = 1; i < this.GetListaLineaArco().Count; i++)
 				{
-					Interval classAj = new Interval();
-					this.GetListaLineaArco()[i].ProjectOnPointOffset(axis, classAj);
-					range.MethodB(classAj);
+					Interval segmentRange = new Interval();
+					this.GetListaLineaArco()[i].ProjectOnAxis(axis, segmentRange);
+					range.ExpandTo(segmentRange);
 				}
 			}
 		}
-		public override void SetTolerance(Precision options)
+		public override void RoundToTolerance(Precision options)
 		{
-			for (int i = 0; i < this.arcs.Count; i++)
+			for (int i = 0; i < this.segments.Count; i++)
 			{
-				this.arcs[i].SetTolerance(options);
+				this.segments[i].RoundToTolerance(options);
 			}
-			for (int j = 0; j < this.pointEnvelopes.Count; j++)
+			for (int j = 0; j < this.segmentEnvelopes.Count; j++)
 			{
-				this.pointEnvelopes[j].SetTolerance(options);
+				this.segmentEnvelopes[j].RoundToTolerance(options);
 			}
-			this.GetEnvelope().SetTolerance(options);
+			this.GetEnvelope().RoundToTolerance(options);
 		}
 		/// <summary>
 		/// The transform methods do nothing when the envelope list is out of step with the
 		/// segments, so they never index past the end of either list.
 		/// </summary>
-		public override void Transform(double angle, PuntoDueD center)
+		public override void Scale(double angle, PuntoDueD center)
 		{
 			if (this.GetListaLineaArco().Count != this.GetEnvelopes().Count)
 			{
@@ -728,12 +728,12 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].Transform(angle, center);
-				this.GetListaLineaArco()[i].CopyTo(this.GetEnvelopes()[i]);
+				this.GetListaLineaArco()[i].Scale(angle, center);
+				this.GetListaLineaArco()[i].GetBounds(this.GetEnvelopes()[i]);
 			}
-			this.GetEnvelope().Transform(angle, center);
+			this.GetEnvelope().Scale(angle, center);
 		}
-		public override void ApplyPointOffset(PuntoIncrementale offset)
+		public override void Translate(PuntoIncrementale offset)
 		{
 			if (this.GetListaLineaArco().Count != this.GetEnvelopes().Count)
 			{
@@ -741,12 +741,12 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].ApplyPointOffset(offset);
-				this.GetEnvelopes()[i].ApplyPointOffset(offset);
+				this.GetListaLineaArco()[i].Translate(offset);
+				this.GetEnvelopes()[i].Translate(offset);
 			}
-			this.GetEnvelope().ApplyPointOffset(offset);
+			this.GetEnvelope().Translate(offset);
 		}
-		public override void ExpandAlongLine(Linea line)
+		public override void Mirror(Linea line)
 		{
 			if (this.GetListaLineaArco().Count != this.GetEnvelopes().Count)
 			{
@@ -754,10 +754,10 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].ExpandAlongLine(line);
+				this.GetListaLineaArco()[i].Mirror(line);
 			}
-			this.ResetArcs();
-			this.GetEnvelope().ExpandAlongLine(line);
+			this.Reverse();
+			this.GetEnvelope().Mirror(line);
 		}
 		public override void ReflectAbout(PuntoDueD point)
 		{
@@ -769,10 +769,10 @@ namespace OffsetPath
 			{
 				this.GetListaLineaArco()[i].ReflectAbout(point);
 			}
-			this.ResetArcs();
+			this.Reverse();
 			this.GetEnvelope().ReflectAbout(point);
 		}
-		public override void GetStartPoint(double value, PuntoDueD point)
+		public override void RotateClockwise(double value, PuntoDueD point)
 		{
 			if (this.GetListaLineaArco().Count != this.GetEnvelopes().Count)
 			{
@@ -780,40 +780,40 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].GetStartPoint(value, point);
-				this.GetListaLineaArco()[i].CopyTo(this.GetEnvelopes()[i]);
+				this.GetListaLineaArco()[i].RotateClockwise(value, point);
+				this.GetListaLineaArco()[i].GetBounds(this.GetEnvelopes()[i]);
 			}
 			this.UnionEnvelopes();
 		}
-		public bool IsClosed()
+		public bool HasSelfIntersection()
 		{
-			return this.GetListaLineaArco().MethodA();
+			return this.GetListaLineaArco().HasSelfIntersection();
 		}
 		public bool IsClosedChecked()
 		{
-			return this.GetListaLineaArco().MethodA(false);
+			return this.GetListaLineaArco().IsClosed(false);
 		}
 		public List<BoundingBox> GetEnvelopes()
 		{
-			return this.pointEnvelopes;
+			return this.segmentEnvelopes;
 		}
 		public void ApplyRandomOffset()
 		{
 			PuntoDueD size = this.GetEnvelope().MaxCorner();
 			// The offset scale is relative to the size of the profile, so the nudge stays small at
 			// any scale. Each axis then gets a random sign.
-			double scale = Math.Max(size.X, size.Y) * GeometryConstants.e;
+			double scale = Math.Max(size.X, size.Y) * GeometryConstants.RelativeTolerance;
 			RandomRange random = new RandomRange(10.0 * scale, 100.0 * scale);
-			PuntoIncrementale scalePoint = new PuntoIncrementale(random.MethodA(), random.MethodA());
+			PuntoIncrementale offset = new PuntoIncrementale(random.NextDouble(), random.NextDouble());
 			if (random.NextBool())
 			{
-				scalePoint.X = -scalePoint.X;
+				offset.X = -offset.X;
 			}
 			if (random.NextBool())
 			{
-				scalePoint.Y = -scalePoint.Y;
+				offset.Y = -offset.Y;
 			}
-			this.ApplyPointOffset(scalePoint);
+			this.Translate(offset);
 		}
 		/// <summary>
 		/// An empty profile resets the overall envelope instead of keeping stale bounds.

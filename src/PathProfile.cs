@@ -31,16 +31,16 @@ namespace OffsetPath
         /// Uses the profile's own centroid as the reference point, so the centroid is recomputed on
         /// every call.
         /// </summary>
-        public void OffsetFromCentroid(double distance)
+        public void RotateAboutCentroid(double angle)
         {
-            GetStartPoint(distance, ComputeCentroid());
+            RotateClockwise(angle, ComputeCentroid());
         }
 
         /// <summary>
         /// Starts a new path: everything is cleared and a zero-length line holds the single point
         /// until LineTo or ArcTo replaces it.
         /// </summary>
-        public void AddPoint(OffsetPath.PuntoDueD point)
+        public void StartAt(OffsetPath.PuntoDueD point)
         {
             ClearAll();
             GetListaLineaArco().Add(new OffsetPath.Linea(point, point));
@@ -51,17 +51,17 @@ namespace OffsetPath
         /// length; returns false and leaves the segments as they are when the generator cannot be
         /// set up.
         /// </summary>
-        public bool ApplyOffset(OffsetPath.BoundingBox bounds, int minimum, int maximum)
+        public bool BuildRandomArcEllipse(OffsetPath.BoundingBox bounds, int minimum, int maximum)
         {
-            OffsetPath.Profile generator = new OffsetPath.Profile();
-            if (!generator.MathodA1(bounds, minimum, maximum))
+            OffsetPath.Profile ellipse = new OffsetPath.Profile();
+            if (!ellipse.SetEllipse(bounds, minimum, maximum))
             {
                 return false;
             }
             // Range 0 to 1, so NextIntegerInRange yields 0 or 1 with equal odds, picking each
             // arc's direction.
             OffsetPath.RandomRange coin = new OffsetPath.RandomRange(0, 1);
-            MethodA(generator);
+            CopyFrom(ellipse);
             for (int i = 0; i < GetListaLineaArco().Count; i++)
             {
                 OffsetPath.BaseLineaArco segment = GetListaLineaArco()[i];
@@ -72,15 +72,15 @@ namespace OffsetPath
                 OffsetPath.RandomRange radiusRange = new OffsetPath.RandomRange(length, length * 3);
                 // The reversed flag is always the opposite of the clockwise flag for these random
                 // arcs.
-                OffsetPath.Arco arc = new OffsetPath.Arco(segment.GetFirstPoint(), segment.GetLastPoint(), radiusRange.MethodA(), clockwise, !clockwise);
+                OffsetPath.Arco arc = new OffsetPath.Arco(segment.GetFirstPoint(), segment.GetLastPoint(), radiusRange.NextDouble(), clockwise, !clockwise);
                 // The arc is kept only when MethodB rejects nothing; otherwise the original
                 // straight edge stays in place.
-                if (!MethodB(arc))
+                if (!IntersectsCurve(arc))
                 {
                     GetListaLineaArco()[i] = arc;
                     // The envelope of this segment and the profile envelope grow to cover the arc
                     // bulge; they are only ever widened here, never shrunk.
-                    arc.CopyTo(GetEnvelopes()[i]);
+                    arc.GetBounds(GetEnvelopes()[i]);
                     GetEnvelope().ExpandTo(GetEnvelopes()[i]);
                 }
             }
@@ -91,10 +91,10 @@ namespace OffsetPath
         /// Wraps each shape from the base offset into a ResultShape and appends it; result is not
         /// cleared first.
         /// </summary>
-        public void OffsetToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        public void SubtractToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
         {
             List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
-            MethodA(other, shapes, tolerance);
+            Subtract(other, shapes, tolerance);
             for (int i = 0; i < shapes.Count; i++)
             {
                 result.Add(new OffsetPath.ResultShape(shapes[i]));
@@ -127,7 +127,7 @@ namespace OffsetPath
                 OffsetPath.Arco arc = new OffsetPath.Arco(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point, radius, clockwise, reversed);
                 // A lone zero-length line is the placeholder from AddPoint, so the first real
                 // segment replaces it instead of following it.
-                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.Linea && GetListaLineaArco()[0].GetLastPoint().MethodB(GetListaLineaArco()[0].GetFirstPoint()))
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.Linea && GetListaLineaArco()[0].GetLastPoint().AlmostEquals(GetListaLineaArco()[0].GetFirstPoint()))
                 {
                     GetListaLineaArco()[0] = arc;
                     return;
@@ -160,7 +160,7 @@ namespace OffsetPath
             if (GetListaLineaArco().Count != 0)
             {
                 OffsetPath.Linea line = new OffsetPath.Linea(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point);
-                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.Linea && GetListaLineaArco()[0].GetLastPoint().MethodB(GetListaLineaArco()[0].GetFirstPoint()))
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.Linea && GetListaLineaArco()[0].GetLastPoint().AlmostEquals(GetListaLineaArco()[0].GetFirstPoint()))
                 {
                     GetListaLineaArco()[0] = line;
                     return;
@@ -173,10 +173,10 @@ namespace OffsetPath
         /// Same wrapping as OffsetToShapes but driven by the base MethodB; shapes are appended to
         /// result.
         /// </summary>
-        public void InwardOffsetToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        public void UnionToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
         {
             List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
-            MethodB(other, shapes, tolerance);
+            Union(other, shapes, tolerance);
             for (int i = 0; i < shapes.Count; i++)
             {
                 result.Add(new OffsetPath.ResultShape(shapes[i]));
@@ -222,21 +222,21 @@ namespace OffsetPath
             }
             // Turns the polygon centroid back into a first moment (centroid times area) so arc
             // moments can be added to it.
-            centroid.MethodA(area);
+            centroid.Scale(area);
             for (int k = 0; k < segmentAreas.Count; k++)
             {
                 centroid.X = centroid.X + segmentCentroids[k].X * segmentAreas[k];
                 centroid.Y = centroid.Y + segmentCentroids[k].Y * segmentAreas[k];
             }
             // Divides the summed moments by the total signed area of polygon plus arc segments.
-            centroid.MethodA(1.0 / totalArea);
+            centroid.Scale(1.0 / totalArea);
             return centroid;
         }
 
-        public void OutwardOffsetToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        public void IntersectToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
         {
             List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
-            MethodC(other, shapes, tolerance);
+            Intersect(other, shapes, tolerance);
             for (int i = 0; i < shapes.Count; i++)
             {
                 result.Add(new OffsetPath.ResultShape(shapes[i]));
@@ -254,16 +254,16 @@ namespace OffsetPath
             {
                 // Reads the arcs field while the loop bound comes from GetListaLineaArco, so both
                 // must refer to the same list.
-                OffsetPath.PuntoDueD start = arcs[i].GetFirstPoint();
-                OffsetPath.PuntoDueD end = arcs[i].GetLastPoint();
+                OffsetPath.PuntoDueD start = segments[i].GetFirstPoint();
+                OffsetPath.PuntoDueD end = segments[i].GetLastPoint();
                 area += start.X * end.Y - end.X * start.Y;
             }
             area /= 2.0;
             for (int j = 0; j < GetListaLineaArco().Count; j++)
             {
-                if (arcs[j] is OffsetPath.Arco)
+                if (segments[j] is OffsetPath.Arco)
                 {
-                    OffsetPath.Arco arc = arcs[j] as OffsetPath.Arco;
+                    OffsetPath.Arco arc = segments[j] as OffsetPath.Arco;
                     OffsetPath.CircularSegment segment = new OffsetPath.CircularSegment(arc);
                     area += segment.GetSignedArea();
                 }

@@ -16,7 +16,7 @@ namespace OffsetPath
         {
         }
 
-        public void SortByAngle()
+        public void SortByX()
         {
             XComparer comparer = new XComparer();
 
@@ -52,14 +52,14 @@ namespace OffsetPath
         /// An empty list resets the bounds; otherwise the first point sets them and the rest widen
         /// them.
         /// </summary>
-        public void WriteTo(OffsetPath.BoundingBox bounds)
+        public void GetBounds(OffsetPath.BoundingBox bounds)
         {
             if (Count == 0)
             {
                 bounds.Reset();
                 return;
             }
-            bounds.MethodB(this[0]);
+            bounds.ResetTo(this[0]);
             for (int i = 1; i < Count; i++)
             {
                 bounds.IncludePoint(this[i]);
@@ -75,10 +75,10 @@ namespace OffsetPath
             }
         }
 
-        public void SortByLineDistance(OffsetPath.Linea line)
+        public void SortByLineAngle(OffsetPath.Linea line)
         {
             OffsetPath.LineAngleComparer comparer = new OffsetPath.LineAngleComparer();
-            comparer.classA = line;
+            comparer.Line = line;
 
             Sort(comparer);
         }
@@ -97,17 +97,17 @@ namespace OffsetPath
                 int third = 0;
                 double diameter = 0.0;
                 FindDiametricPair(ref first, ref second, ref diameter);
-                circle.MethodA(this[first], this[second]);
+                circle.SetFromDiameter(this[first], this[second]);
                 bool hasThird = false;
                 for (int i = 0; i < Count; i++)
                 {
                     if (i != first && i != second)
                     {
                         OffsetPath.PuntoDueD point = this[i];
-                        if (!circle.MethodA(point))
+                        if (!circle.Contains(point))
                         {
                             third = i;
-                            circle.MethodB(this[first], this[second], this[third]);
+                            circle.SetThroughPoints(this[first], this[second], this[third]);
                             hasThird = true;
                             break;
                         }
@@ -120,11 +120,11 @@ namespace OffsetPath
                         if (j != first && j != second && j != third)
                         {
                             OffsetPath.PuntoDueD point = this[j];
-                            if (!circle.MethodA(point))
+                            if (!circle.Contains(point))
                             {
-                                double toFirst = this[j].MethodC(this[first]);
-                                double toSecond = this[j].MethodC(this[second]);
-                                double toThird = this[j].MethodC(this[third]);
+                                double toFirst = this[j].DistanceTo(this[first]);
+                                double toSecond = this[j].DistanceTo(this[second]);
+                                double toThird = this[j].DistanceTo(this[third]);
                                 // The outside point replaces whichever anchor it is closest to;
                                 // ties fall through to the later anchors.
                                 if (toFirst < toSecond && toFirst < toThird)
@@ -139,7 +139,7 @@ namespace OffsetPath
                                 {
                                     third = j;
                                 }
-                                circle.MethodB(this[first], this[second], this[third]);
+                                circle.SetThroughPoints(this[first], this[second], this[third]);
                             }
                         }
                     }
@@ -148,13 +148,13 @@ namespace OffsetPath
             }
             else if (Count == 2)
             {
-                circle.MethodA(this[0], this[1]);
+                circle.SetFromDiameter(this[0], this[1]);
                 return;
             }
             else if (Count == 1)
             {
                 // One point gives a circle of radius zero at that point.
-                circle.MethodB(this[0], 0.0);
+                circle.Set(this[0], 0.0);
             }
         }
 
@@ -184,19 +184,19 @@ namespace OffsetPath
             // Seeds with a point other than index so the point is never compared with itself.
             if (index == 0)
             {
-                distance = this[1].MethodC(this[index]);
+                distance = this[1].DistanceTo(this[index]);
                 farthest = 1;
             }
             else
             {
-                distance = this[0].MethodC(this[index]);
+                distance = this[0].DistanceTo(this[index]);
                 farthest = 0;
             }
             for (int i = 1; i < Count; i++)
             {
                 if (i != index)
                 {
-                    double candidate = this[i].MethodC(this[index]);
+                    double candidate = this[i].DistanceTo(this[index]);
                     if (candidate > distance)
                     {
                         distance = candidate;
@@ -280,13 +280,13 @@ namespace OffsetPath
             OffsetPath.PuntoIncrementale halfSpan = new OffsetPath.PuntoIncrementale(this[first], this[second]);
             halfSpan.Scale(0.5);
             // Circle centered halfway between the pair with radius half their distance.
-            OffsetPath.Circle circle = new OffsetPath.Circle(OffsetPath.PuntoDueD.MethodB(this[first], new OffsetPath.PuntoDueD(halfSpan)), distance / 2.0);
+            OffsetPath.Circle circle = new OffsetPath.Circle(OffsetPath.PuntoDueD.Add(this[first], new OffsetPath.PuntoDueD(halfSpan)), distance / 2.0);
             for (int i = 0; i < Count; i++)
             {
                 if (i != first && i != second)
                 {
                     OffsetPath.PuntoDueD point = this[i];
-                    if (!circle.MethodA(point))
+                    if (!circle.Contains(point))
                     {
                         double farthestDistance = 0.0;
                         int farthest = FindFarthestFrom(i, ref farthestDistance);
@@ -356,7 +356,7 @@ namespace OffsetPath
                 int j = i + 1;
                 while (j < Count)
                 {
-                    if (this[i].MethodB(this[j]))
+                    if (this[i].AlmostEquals(this[j]))
                     {
                         RemoveAt(j);
                     }
@@ -368,10 +368,10 @@ namespace OffsetPath
             }
         }
 
-        public void SortByLineSide(OffsetPath.Linea line)
+        public void SortByLineReflexAngle(OffsetPath.Linea line)
         {
             OffsetPath.LineReflexAngleComparer comparer = new OffsetPath.LineReflexAngleComparer();
-            comparer.classA = line;
+            comparer.Line = line;
 
             Sort(comparer);
         }
@@ -443,7 +443,7 @@ namespace OffsetPath
         public void SortByDistanceTo(OffsetPath.PuntoDueD origin)
         {
             OffsetPath.DistanceComparer comparer = new OffsetPath.DistanceComparer();
-            comparer.a = origin;
+            comparer.Origin = origin;
 
             Sort(comparer);
         }
@@ -451,7 +451,7 @@ namespace OffsetPath
         public void SortByAngleFrom(OffsetPath.PuntoDueD origin)
         {
             OffsetPath.AngleComparer comparer = new OffsetPath.AngleComparer();
-            comparer.a = origin;
+            comparer.Origin = origin;
 
             Sort(comparer);
         }

@@ -20,7 +20,7 @@ namespace OffsetPath
 
             this.ExternProfile = new OffsetProfilo2D(polygonal.GetExternPolygon());
 
-            for (int i = 0; i < polygonal.holesCount(); i++)
+            for (int i = 0; i < polygonal.GetHoleCount(); i++)
             {
                 this.PolygonHoles.Add(new OffsetProfilo2D(polygonal.GetHolesProfileAt(i)));
             }
@@ -37,23 +37,23 @@ namespace OffsetPath
             return this.ExternProfile;
         }
 
-        public void MethodA1(Linea classA0)
+        public void Mirror(Linea axis)
         {
-            this.ExternProfile.ExpandAlongLine(classA0);
+            this.ExternProfile.Mirror(axis);
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                this.PolygonHoles[i].ExpandAlongLine(classA0);
+                this.PolygonHoles[i].Mirror(axis);
             }
         }
 
-        public void MethodA1(BoundingBox A_0)
+        public void GetBounds(BoundingBox bounds)
         {
-            A_0.CopyFrom(ExternProfile.GetEnvelope());
+            bounds.CopyFrom(ExternProfile.GetEnvelope());
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                A_0.ExpandTo(this.PolygonHoles[i].GetEnvelope());
+                bounds.ExpandTo(this.PolygonHoles[i].GetEnvelope());
             }
         }
 
@@ -61,16 +61,16 @@ namespace OffsetPath
         /// A curve belongs to the shape only if the outline accepts it and no hole either meets it
         /// or contains its point h().
         /// </summary>
-        public bool MethodA1(BaseLineaArco A_0)
+        public bool ContainsCurve(BaseLineaArco curve)
         {
-            if (!this.ExternProfile.MethodA(A_0))
+            if (!this.ExternProfile.ContainsCurve(curve))
             {
                 return false;
             }
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                if (this.PolygonHoles[i].MethodB(A_0) || this.PolygonHoles[i].ContainsPoint(A_0.GetFirstPoint()))
+                if (this.PolygonHoles[i].IntersectsCurve(curve) || this.PolygonHoles[i].ContainsPoint(curve.GetFirstPoint()))
                 {
                     return false;
                 }
@@ -79,67 +79,67 @@ namespace OffsetPath
             return true;
         }
 
-        public void MethodA1(Precision A_0)
+        public void SnapToGrid(Precision settings)
         {
-            this.ExternProfile.SetTolerance(A_0);
+            this.ExternProfile.RoundToTolerance(settings);
 
             for (int i = 0; i < PolygonHoles.Count; i++)
             {
-                GetHolesProfileAt(i).SetTolerance(A_0);
+                GetHolesProfileAt(i).RoundToTolerance(settings);
             }
         }
 
         /// <summary>
         /// Holes are deep-copied, while the outline is handed to ExternProfile.MethodA.
         /// </summary>
-        public void MethodA1(PolygonalShape A_0)
+        public void CopyFrom(PolygonalShape source)
         {
-            ExternProfile.MethodA(A_0.GetExternPolygon());
+            ExternProfile.CopyFrom(source.GetExternPolygon());
 
             this.PolygonHoles.Clear();
 
-            for (int i = 0; i < A_0.holesCount(); i++)
+            for (int i = 0; i < source.GetHoleCount(); i++)
             {
-                this.PolygonHoles.Add(new OffsetProfilo2D(A_0.GetHolesProfileAt(i)));
+                this.PolygonHoles.Add(new OffsetProfilo2D(source.GetHolesProfileAt(i)));
             }
         }
 
-        public void MethodA1(PuntoIncrementale A_0)
+        public void Translate(PuntoIncrementale offset)
         {
-            this.ExternProfile.ApplyPointOffset(A_0);
+            this.ExternProfile.Translate(offset);
 
             for (int i = 0; i < PolygonHoles.Count; i++)
             {
-                PolygonHoles[i].ApplyPointOffset(A_0);
+                PolygonHoles[i].Translate(offset);
             }
         }
 
         /// <summary>
         /// The profile is stored by reference, not copied.
         /// </summary>
-        public void MethodA1(OffsetProfilo2D A_0)
+        public void AddHole(OffsetProfilo2D hole)
         {
-            this.PolygonHoles.Add(A_0);
+            this.PolygonHoles.Add(hole);
         }
 
-        public void MethodA1(int A_0)
+        public void RemoveHoleAt(int index)
         {
-            this.PolygonHoles.RemoveAt(A_0);
+            this.PolygonHoles.RemoveAt(index);
         }
 
         /// <summary>
         /// A point in a hole counts as outside the shape.
         /// </summary>
-        public bool MethodA1(PuntoDueD A_0)
+        public bool ContainsPoint(PuntoDueD point)
         {
-            if (!this.ExternProfile.ContainsPoint(A_0))
+            if (!this.ExternProfile.ContainsPoint(point))
             {
                 return false;
             }
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                if (this.PolygonHoles[i].ContainsPoint(A_0))
+                if (this.PolygonHoles[i].ContainsPoint(point))
                 {
                     return false;
                 }
@@ -148,9 +148,9 @@ namespace OffsetPath
             return true;
         }
 
-        public void MethodA1(Linea classA0, Interval A_1)
+        public void ProjectOnLine(Linea line, Interval range)
         {
-            this.ExternProfile.ProjectOnLine(classA0, A_1);
+            this.ExternProfile.ProjectOnLine(line, range);
         }
 
         /// <summary>
@@ -159,24 +159,24 @@ namespace OffsetPath
         /// distance of that hole's first hit, so the order along the line is kept. This assumes
         /// each hole's hits arrive already sorted.
         /// </summary>
-        public bool MethodA1(Linea classA0, PointList A_1)
+        public bool FindRayIntersections(Linea line, PointList intersections)
         {
-            PointList list = new PointList();
+            PointList hits = new PointList();
 
-            this.ExternProfile.MethodA(classA0, list);
-            A_1.TakeAll(list);
+            this.ExternProfile.FindRayIntersections(line, hits);
+            intersections.TakeAll(hits);
 
             for (int i = 0; i < PolygonHoles.Count; i++)
             {
-                if (PolygonHoles[i].MethodA(classA0, list))
+                if (PolygonHoles[i].FindRayIntersections(line, hits))
                 {
-                    double k = classA0.Start.MethodC(list[0]);
+                    double firstHitDistance = line.Start.DistanceTo(hits[0]);
 
                     int j = 0;
 
-                    while (j < A_1.Count)
+                    while (j < intersections.Count)
                     {
-                        if (classA0.Start.MethodC(A_1[j]) >= k)
+                        if (line.Start.DistanceTo(intersections[j]) >= firstHitDistance)
                         {
                             break;
                         }
@@ -184,46 +184,46 @@ namespace OffsetPath
                         ++j;
                     }
 
-                    A_1.InsertRange(j, list);
-                    list.Clear();
+                    intersections.InsertRange(j, hits);
+                    hits.Clear();
                 }
             }
 
-            return (A_1.Count > 0);
+            return (intersections.Count > 0);
         }
 
-        public bool MethodA1(BaseLineaArco A_0, PointList A_1)
+        public bool FindIntersections(BaseLineaArco curve, PointList intersections)
         {
-            PointList list = new PointList();
+            PointList hits = new PointList();
 
-            ExternProfile.MethodA(A_0, list);
+            ExternProfile.FindIntersections(curve, hits);
 
             int j;
 
             for (j = 0; j < this.PolygonHoles.Count; j++)
             {
-                this.PolygonHoles[j].MethodA(A_0, list);
+                this.PolygonHoles[j].FindIntersections(curve, hits);
             }
 
-            bool flag;
+            bool found;
 
-            if (list.Count == 0)
+            if (hits.Count == 0)
             {
-                flag = false;
+                found = false;
             }
             else
             {
-                flag = true;
+                found = true;
             }
 
-            A_1.TakeAll(list);
+            intersections.TakeAll(hits);
 
-            return flag;
+            return found;
         }
 
-        public void MethodA1(PuntoIncrementale A_0, Interval A_1)
+        public void ProjectOnDirection(PuntoIncrementale direction, Interval range)
         {
-            this.ExternProfile.ProjectOnPointOffset(A_0, A_1);
+            this.ExternProfile.ProjectOnAxis(direction, range);
         }
 
         /// <summary>
@@ -231,137 +231,137 @@ namespace OffsetPath
         /// candidate that holds its first point, and candidates inside a profile become its holes.
         /// Profiles left unassigned become one shape each. A_1 is emptied as a side effect.
         /// </summary>
-        public static void MethodA1(List<PolygonalShape> A_0, List<OffsetProfilo2D> A_1)
+        public static void GroupIntoShapes(List<PolygonalShape> shapes, List<OffsetProfilo2D> profiles)
         {
-            List<OffsetProfilo2D> list = new List<OffsetProfilo2D>();
+            List<OffsetProfilo2D> unassigned = new List<OffsetProfilo2D>();
 
-            List<PolygonalShape> list2 = new List<PolygonalShape>();
+            List<PolygonalShape> shapesWithHoles = new List<PolygonalShape>();
 
             // Works backwards so RemoveAt(i) does not shift the entries still waiting to be read.
-            for (int i = A_1.Count - 1; i >= 0; i--)
+            for (int i = profiles.Count - 1; i >= 0; i--)
             {
-                bool flag = false;
+                bool assigned = false;
 
-                OffsetProfilo2D p = A_1[i];
+                OffsetProfilo2D profile = profiles[i];
 
-                A_1.RemoveAt(i);
+                profiles.RemoveAt(i);
 
-                int num4;
+                int shapeIndex;
 
-                for (num4 = 0; num4 < list2.Count; num4++)
+                for (shapeIndex = 0; shapeIndex < shapesWithHoles.Count; shapeIndex++)
                 {
                     // Containment is decided by the first point of the first segment only, so
                     // every profile needs at least one segment.
-                    if (list2[num4].GetExternPolygon().ContainsPoint(p.GetListaLineaArco()[0].GetFirstPoint()))
+                    if (shapesWithHoles[shapeIndex].GetExternPolygon().ContainsPoint(profile.GetListaLineaArco()[0].GetFirstPoint()))
                     {
-                        list2[num4].MethodA1(p);
+                        shapesWithHoles[shapeIndex].AddHole(profile);
 
-                        flag = true;
+                        assigned = true;
 
                         break;
                     }
                 }
 
-                if (!flag)
+                if (!assigned)
                 {
-                    int num7 = 0;
+                    int candidateIndex = 0;
 
-                    bool flag2 = false;
+                    bool isOutline = false;
 
-                    while (num7 < list.Count)
+                    while (candidateIndex < unassigned.Count)
                     {
                         // Once p has claimed a candidate as its outline (flag2), further tests
                         // only gather more holes into that same new shape.
-                        if (!flag2 && list[num7].ContainsPoint(p.GetListaLineaArco()[0].GetFirstPoint()))
+                        if (!isOutline && unassigned[candidateIndex].ContainsPoint(profile.GetListaLineaArco()[0].GetFirstPoint()))
                         {
-                            list2.Add(new PolygonalShape());
+                            shapesWithHoles.Add(new PolygonalShape());
 
-                            list2[list2.Count - 1].MethodB1(list[num7]);
+                            shapesWithHoles[shapesWithHoles.Count - 1].SetExternPolygon(unassigned[candidateIndex]);
 
-                            list.RemoveAt(num7);
+                            unassigned.RemoveAt(candidateIndex);
 
-                            list2[list2.Count - 1].MethodA1(p);
+                            shapesWithHoles[shapesWithHoles.Count - 1].AddHole(profile);
 
-                            flag = true;
+                            assigned = true;
 
                             break;
                         }
                         else
                         {
-                            if (p.ContainsPoint(list[num7].GetListaLineaArco()[0].GetFirstPoint()))
+                            if (profile.ContainsPoint(unassigned[candidateIndex].GetListaLineaArco()[0].GetFirstPoint()))
                             {
-                                if (!flag2)
+                                if (!isOutline)
                                 {
-                                    flag2 = true;
+                                    isOutline = true;
 
-                                    list2.Add(new PolygonalShape());
+                                    shapesWithHoles.Add(new PolygonalShape());
 
-                                    list2[list2.Count - 1].MethodB1(p);
+                                    shapesWithHoles[shapesWithHoles.Count - 1].SetExternPolygon(profile);
 
-                                    list2[list2.Count - 1].MethodA1(list[num7]);
+                                    shapesWithHoles[shapesWithHoles.Count - 1].AddHole(unassigned[candidateIndex]);
 
-                                    list.RemoveAt(num7);
+                                    unassigned.RemoveAt(candidateIndex);
                                 }
                                 else
                                 {
-                                    list2[list2.Count - 1].MethodA1(list[num7]);
+                                    shapesWithHoles[shapesWithHoles.Count - 1].AddHole(unassigned[candidateIndex]);
 
-                                    list.RemoveAt(num7);
+                                    unassigned.RemoveAt(candidateIndex);
                                 }
-                                flag = true;
+                                assigned = true;
                             }
                             else
                             {
                                 // The index moves on only when nothing was removed, because
                                 // RemoveAt already shifts the next candidate into num7.
-                                num7++;
+                                candidateIndex++;
                             }
                         }
                     }
                 }
 
-                if (!flag)
+                if (!assigned)
                 {
-                    list.Add(p);
+                    unassigned.Add(profile);
                 }
             }
 
-            for (int j = 0; j < list.Count; j++)
+            for (int j = 0; j < unassigned.Count; j++)
             {
-                PolygonalShape polygonal = new PolygonalShape();
-                polygonal.MethodB1(list[j]);
-                A_0.Add(polygonal);
+                PolygonalShape shape = new PolygonalShape();
+                shape.SetExternPolygon(unassigned[j]);
+                shapes.Add(shape);
             }
 
             // Shapes that received holes come after the standalone ones.
-            A_0.AddRange(list2);
+            shapes.AddRange(shapesWithHoles);
         }
 
-        public void MethodA1(double A_0, PuntoDueD A_1)
+        public void Rotate(double angle, PuntoDueD center)
         {
-            this.ExternProfile.GetStartPoint(A_0, A_1);
+            this.ExternProfile.RotateClockwise(angle, center);
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                this.PolygonHoles[i].GetStartPoint(A_0, A_1);
+                this.PolygonHoles[i].RotateClockwise(angle, center);
             }
         }
 
-        public void MethodA1(int A_0, OffsetProfilo2D A_1)
+        public void SetHole(int index, OffsetProfilo2D hole)
         {
-            this.PolygonHoles[A_0] = A_1;
+            this.PolygonHoles[index] = hole;
         }
 
-        public bool MethodA1(PuntoDueD A_0, double A_1)
+        public bool IsInsideOrNear(PuntoDueD point, double tolerance)
         {
-            if (ExternProfile.MethodA(A_0, A_1))
+            if (ExternProfile.IsInsideOrNear(point, tolerance))
             {
                 return true;
             }
 
             for (int k = 0; k < this.PolygonHoles.Count; k++)
             {
-                if (this.PolygonHoles[k].MethodA(A_0, A_1))
+                if (this.PolygonHoles[k].IsInsideOrNear(point, tolerance))
                 {
                     return true;
                 }
@@ -376,63 +376,63 @@ namespace OffsetPath
         /// early. The sign stays positive only if the outline gave a negative value and no hole
         /// did.
         /// </summary>
-        public double MethodA1(OffsetProfilo2D A_0, PuntoDueD A_1, PuntoDueD A_2)
+        public double SignedDistanceToProfile(OffsetProfilo2D profile, PuntoDueD nearest, PuntoDueD profileNearest)
         {
-            var num2 = new PuntoDueD();
+            var bestNearest = new PuntoDueD();
 
-            var num = new PuntoDueD();
+            var bestProfileNearest = new PuntoDueD();
 
-            double num3 = ExternProfile.MethodA(A_0, A_1, A_2);
+            double distance = ExternProfile.SignedDistanceToProfile(profile, nearest, profileNearest);
 
-            if (num3 == 0.0)
+            if (distance == 0.0)
             {
                 return 0.0;
             }
 
             // The points from the outline are saved, because each hole's call overwrites A_1 and
             // A_2 even when that hole is not the closest.
-            num2.CopyFrom(A_1);
-            num.CopyFrom(A_2);
+            bestNearest.CopyFrom(nearest);
+            bestProfileNearest.CopyFrom(profileNearest);
 
-            bool flag = num3 < 0.0;
+            bool inside = distance < 0.0;
 
-            num3 = Math.Abs(num3);
+            distance = Math.Abs(distance);
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                double num4 = this.PolygonHoles[i].MethodA(A_0, A_1, A_2);
+                double holeDistance = this.PolygonHoles[i].SignedDistanceToProfile(profile, nearest, profileNearest);
 
-                if (num4 == 0.0)
+                if (holeDistance == 0.0)
                 {
                     return 0.0;
                 }
 
-                if (num4 < 0.0)
+                if (holeDistance < 0.0)
                 {
-                    flag = false;
+                    inside = false;
                 }
 
-                if (Math.Abs(num4) < num3)
+                if (Math.Abs(holeDistance) < distance)
                 {
-                    num2.CopyFrom(A_1);
-                    num.CopyFrom(A_2);
-                    num3 = Math.Abs(num4);
+                    bestNearest.CopyFrom(nearest);
+                    bestProfileNearest.CopyFrom(profileNearest);
+                    distance = Math.Abs(holeDistance);
                 }
             }
-            A_1.CopyFrom(num2);
-            A_2.CopyFrom(num);
+            nearest.CopyFrom(bestNearest);
+            profileNearest.CopyFrom(bestProfileNearest);
 
-            if (flag)
+            if (inside)
             {
-                return num3;
+                return distance;
             }
 
-            return -num3;
+            return -distance;
         }
 
-        public void MethodA1(PolygonalShape A_0, List<PolygonalShape> A_1, Precision A_2)
+        public void SubtractShape(PolygonalShape other, List<PolygonalShape> result, Precision settings)
         {
-            this.MethodA1(A_0, A_1, false, true, A_2);
+            this.CombineShape(other, result, false, true, settings);
         }
 
         /// <summary>
@@ -441,56 +441,56 @@ namespace OffsetPath
         /// Nothing is added to A_1 when either outline is empty or the two envelopes do not
         /// overlap.
         /// </summary>
-        public void MethodA1(PolygonalShape A_0, List<PolygonalShape> A_1, bool A_2, bool A_3, Precision A_4)
+        public void CombineShape(PolygonalShape other, List<PolygonalShape> result, bool keepThisInside, bool keepOtherInside, Precision settings)
         {
-            if ((this.ExternProfile.GetListaLineaArco().Count != 0) && (A_0.GetExternPolygon().GetListaLineaArco().Count != 0))
+            if ((this.ExternProfile.GetListaLineaArco().Count != 0) && (other.GetExternPolygon().GetListaLineaArco().Count != 0))
             {
-                if (this.ExternProfile.GetEnvelope().Intersects(A_0.GetExternPolygon().GetEnvelope()))
+                if (this.ExternProfile.GetEnvelope().Intersects(other.GetExternPolygon().GetEnvelope()))
                 {
                     // A_4.Mode chooses the strategy. Level0 computes directly, and the other
                     // levels move the geometry and then run Level0. Each of those levels restores
                     // its own mode afterwards, so A_4 ends in the state it started in.
-                    switch (A_4.Mode)
+                    switch (settings.Mode)
                     {
-                        case Precision.EnumA.Level0:
+                        case Precision.Strategy.Level0:
                             {
-                                var list = new List<OffsetProfilo2D>();
+                                var keptHoles = new List<OffsetProfilo2D>();
 
-                                var list2 = new List<OffsetProfilo2D>();
+                                var otherKeptHoles = new List<OffsetProfilo2D>();
 
-                                var classV = new ChainList();
+                                var chains = new ChainList();
 
-                                var classV2 = new ChainList();
+                                var otherChains = new ChainList();
 
                                 // Intersection points and open chains from both shapes are
                                 // collected into classV and classV2. Hole profiles that no
                                 // crossing touches go straight into list and list2.
-                                PolygonalShape.MethodA1(this, A_2, A_0, A_3, classV, classV2, list, list2, A_4);
+                                PolygonalShape.SplitAtCrossings(this, keepThisInside, other, keepOtherInside, chains, otherChains, keptHoles, otherKeptHoles, settings);
 
                                 // Both shapes' chains must sit in one container before
                                 // ReorderChains can join them into closed loops.
-                                classV.AppendAndClear(classV2);
+                                chains.AppendAndClear(otherChains);
 
-                                if (classV.Count > 0)
+                                if (chains.Count > 0)
                                 {
-                                    classV.ReorderChains();
+                                    chains.MergeOpenChains();
 
-                                    var list3 = new List<OffsetProfilo2D>();
+                                    var loops = new List<OffsetProfilo2D>();
 
-                                    for (int i = classV.Count - 1; i >= 0; i--)
+                                    for (int i = chains.Count - 1; i >= 0; i--)
                                     {
-                                        SegmentChain classO_List_LineArco = classV[i];
+                                        SegmentChain chain = chains[i];
 
                                         // A chain that does not close into a loop is dropped, and
                                         // A_4.MethodD is called to record it.
-                                        if (classO_List_LineArco.MethodA(true))
+                                        if (chain.IsClosed(true))
                                         {
-                                            list3.Add(new OffsetProfilo2D());
-                                            list3[list3.Count - 1].MethodB(classO_List_LineArco);
+                                            loops.Add(new OffsetProfilo2D());
+                                            loops[loops.Count - 1].SetListaLineaArco(chain);
                                         }
                                         else
                                         {
-                                            A_4.MethodD();
+                                            settings.IncrementCounter();
                                         }
                                     }
 
@@ -499,160 +499,160 @@ namespace OffsetPath
                                     // The closed loops are grouped into shapes by containment. The
                                     // untouched holes are then distributed among the resulting
                                     // shapes.
-                                    PolygonalShape.MethodA1(containerLayers, list3);
+                                    PolygonalShape.GroupIntoShapes(containerLayers, loops);
 
-                                    containerLayers.DistributeProfiles(list);
-                                    containerLayers.DistributeProfiles(list2);
+                                    containerLayers.DistributeProfiles(keptHoles);
+                                    containerLayers.DistributeProfiles(otherKeptHoles);
 
                                     // With both flags false, only one result shape is accepted as
                                     // normal. Any other count is reported through A_4.MethodD.
-                                    if (!A_2 && !A_3 && containerLayers.Count != 1)
+                                    if (!keepThisInside && !keepOtherInside && containerLayers.Count != 1)
                                     {
-                                        A_4.MethodD();
+                                        settings.IncrementCounter();
                                     }
 
-                                    A_1.AddRange(containerLayers);
+                                    result.AddRange(containerLayers);
 
                                     containerLayers.Clear();
                                 }
                                 break;
                             }
-                        case Precision.EnumA.Level1:
+                        case Precision.Strategy.Level1:
                             {
                                 // Works on a copy, so the caller's A_0 is never moved.
-                                var polygonalShape = new PolygonalShape(A_0);
+                                var movedOther = new PolygonalShape(other);
 
-                                polygonalShape.NudgeFromBounds();
+                                movedOther.NudgeFromBounds();
 
                                 // The mode is switched to Level0 before recursing; otherwise this
                                 // case would call itself again with no end.
-                                A_4.Mode = Precision.EnumA.Level0;
+                                settings.Mode = Precision.Strategy.Level0;
 
-                                this.MethodA1(polygonalShape, A_1, A_2, A_3, A_4);
+                                this.CombineShape(movedOther, result, keepThisInside, keepOtherInside, settings);
 
-                                A_4.Mode = Precision.EnumA.Level1;
+                                settings.Mode = Precision.Strategy.Level1;
                                 break;
                             }
-                        case Precision.EnumA.Level2:
+                        case Precision.Strategy.Level2:
                             {
-                                var interval = new BoundingBox();
+                                var commonBox = new BoundingBox();
 
                                 // The retry runs only when the two envelopes produce an interval.
                                 // That interval is handed to A_4 before the recursion under
                                 // Level3.
-                                bool localclass1 = ExternProfile.GetEnvelope().MethodA(A_0.GetExternPolygon().GetEnvelope(), interval);
+                                bool isValid = ExternProfile.GetEnvelope().GetIntersection(other.GetExternPolygon().GetEnvelope(), commonBox);
 
-                                if (localclass1)
+                                if (isValid)
                                 {
-                                    A_4.MethodB(interval, false);
+                                    settings.SetToleranceFromBox(commonBox, false);
 
-                                    A_4.Mode = Precision.EnumA.Level3;
+                                    settings.Mode = Precision.Strategy.Level3;
 
-                                    this.MethodA1(A_0, A_1, A_2, A_3, A_4);
+                                    this.CombineShape(other, result, keepThisInside, keepOtherInside, settings);
 
-                                    A_4.Mode = Precision.EnumA.Level2;
+                                    settings.Mode = Precision.Strategy.Level2;
                                 }
                                 break;
                             }
-                        case Precision.EnumA.Level3:
+                        case Precision.Strategy.Level3:
                             {
                                 // Both inputs are copied so the caller's shapes are left unmoved.
                                 // Tolerance is set on the copies, not the originals.
-                                var polygonalShape1 = new PolygonalShape(this);
-                                var polygonalShape2 = new PolygonalShape(A_0);
+                                var movedThis = new PolygonalShape(this);
+                                var movedOther = new PolygonalShape(other);
 
-                                polygonalShape1.MethodA1(A_4);
-                                polygonalShape2.MethodA1(A_4);
+                                movedThis.SnapToGrid(settings);
+                                movedOther.SnapToGrid(settings);
 
                                 // The sign of each component of the vector between the two
                                 // envelope end points decides which way the second shape moves.
                                 // Only the signs are kept; each magnitude is replaced by
                                 // A_4.MethodB().
-                                var classAtPuntoIncrementale = new PuntoIncrementale(polygonalShape1.GetExternPolygon().GetEnvelope().GetEndPnt(), polygonalShape2.GetExternPolygon().GetEnvelope().GetEndPnt());
+                                var shift = new PuntoIncrementale(movedThis.GetExternPolygon().GetEnvelope().GetEndPnt(), movedOther.GetExternPolygon().GetEnvelope().GetEndPnt());
 
-                                double num = A_4.MethodB();
-                                if (classAtPuntoIncrementale.X > 0.0)
+                                double step = settings.GetTolerance();
+                                if (shift.X > 0.0)
                                 {
-                                    classAtPuntoIncrementale.X = num;
+                                    shift.X = step;
                                 }
                                 else
                                 {
-                                    classAtPuntoIncrementale.X = -num;
+                                    shift.X = -step;
                                 }
-                                if (classAtPuntoIncrementale.Y > 0.0)
+                                if (shift.Y > 0.0)
                                 {
-                                    classAtPuntoIncrementale.Y = num;
+                                    shift.Y = step;
                                 }
                                 else
                                 {
-                                    classAtPuntoIncrementale.Y = -num;
+                                    shift.Y = -step;
                                 }
 
                                 // The X and Y factors differ, so the move is not along the
                                 // diagonal. For example, with MethodB() = 1 and both signs
                                 // positive, the offset is (0.411923, 0.313131).
-                                classAtPuntoIncrementale.X = classAtPuntoIncrementale.X * 0.411923;
-                                classAtPuntoIncrementale.Y = classAtPuntoIncrementale.Y * 0.313131;
+                                shift.X = shift.X * 0.411923;
+                                shift.Y = shift.Y * 0.313131;
 
-                                polygonalShape2.MethodA1(classAtPuntoIncrementale);
+                                movedOther.Translate(shift);
 
-                                A_4.Mode = Precision.EnumA.Level0;
+                                settings.Mode = Precision.Strategy.Level0;
 
                                 // The operation recurses on the moved copies. Tolerance is then
                                 // applied to every shape in A_1, including any that were there
                                 // before this call.
-                                polygonalShape1.MethodA1(polygonalShape2, A_1, A_2, A_3, A_4);
+                                movedThis.CombineShape(movedOther, result, keepThisInside, keepOtherInside, settings);
 
-                                for (int j = 0; j < A_1.Count; j++)
+                                for (int j = 0; j < result.Count; j++)
                                 {
-                                    A_1[j].MethodA1(A_4);
+                                    result[j].SnapToGrid(settings);
                                 }
 
-                                A_4.Mode = Precision.EnumA.Level3;
+                                settings.Mode = Precision.Strategy.Level3;
                                 break;
                             }
-                        case Precision.EnumA.Level4:
+                        case Precision.Strategy.Level4:
                             {
-                                var polygonalShape3 = new PolygonalShape(A_0);
+                                var movedOther = new PolygonalShape(other);
 
                                 // Same move as Level3, but only A_0's copy is moved and no
                                 // tolerance is applied beforehand.
-                                var classAtPuntoIncrementale2 = new PuntoIncrementale(this.ExternProfile.GetEnvelope().GetEndPnt(), polygonalShape3.GetExternPolygon().GetEnvelope().GetEndPnt());
+                                var shift = new PuntoIncrementale(this.ExternProfile.GetEnvelope().GetEndPnt(), movedOther.GetExternPolygon().GetEnvelope().GetEndPnt());
 
-                                double num2 = A_4.MethodB();
+                                double step = settings.GetTolerance();
 
-                                if (classAtPuntoIncrementale2.X > 0.0)
+                                if (shift.X > 0.0)
                                 {
-                                    classAtPuntoIncrementale2.X = num2;
+                                    shift.X = step;
                                 }
                                 else
                                 {
-                                    classAtPuntoIncrementale2.X = -num2;
+                                    shift.X = -step;
                                 }
-                                if (classAtPuntoIncrementale2.Y > 0.0)
+                                if (shift.Y > 0.0)
                                 {
-                                    classAtPuntoIncrementale2.Y = num2;
+                                    shift.Y = step;
                                 }
                                 else
                                 {
-                                    classAtPuntoIncrementale2.Y = -num2;
+                                    shift.Y = -step;
                                 }
 
-                                classAtPuntoIncrementale2.X = classAtPuntoIncrementale2.X * 0.411923;
-                                classAtPuntoIncrementale2.Y = classAtPuntoIncrementale2.Y * 0.313131;
+                                shift.X = shift.X * 0.411923;
+                                shift.Y = shift.Y * 0.313131;
 
-                                polygonalShape3.MethodA1(classAtPuntoIncrementale2);
+                                movedOther.Translate(shift);
 
-                                A_4.Mode = Precision.EnumA.Level0;
+                                settings.Mode = Precision.Strategy.Level0;
 
-                                this.MethodA1(polygonalShape3, A_1, A_2, A_3, A_4);
+                                this.CombineShape(movedOther, result, keepThisInside, keepOtherInside, settings);
 
-                                for (int k = 0; k < A_1.Count; k++)
+                                for (int k = 0; k < result.Count; k++)
                                 {
-                                    A_1[k].MethodA1(A_4);
+                                    result[k].SnapToGrid(settings);
                                 }
 
-                                A_4.Mode = Precision.EnumA.Level4;
+                                settings.Mode = Precision.Strategy.Level4;
                                 break;
                             }
                         default:
@@ -666,169 +666,169 @@ namespace OffsetPath
         /// profile into chains in A_4 and A_5. Holes that nothing crosses are copied to A_6 and A_7
         /// only when their inside/outside test matches the keep flag.
         /// </summary>
-        public static void MethodA1(PolygonalShape classD4_0, bool A_1, PolygonalShape A_2, bool A_3, ChainList A_4, ChainList A_5, List<OffsetProfilo2D> A_6, List<OffsetProfilo2D> A_7, Precision A_8)
+        public static void SplitAtCrossings(PolygonalShape first, bool keepFirstInside, PolygonalShape second, bool keepSecondInside, ChainList firstChains, ChainList secondChains, List<OffsetProfilo2D> firstKeptHoles, List<OffsetProfilo2D> secondKeptHoles, Precision settings)
         {
-            if ((classD4_0.GetExternPolygon().GetListaLineaArco().Count != 0) && (A_2.GetExternPolygon().GetListaLineaArco().Count != 0))
+            if ((first.GetExternPolygon().GetListaLineaArco().Count != 0) && (second.GetExternPolygon().GetListaLineaArco().Count != 0))
             {
-                var list = new PointList();
+                var crossings = new PointList();
 
-                var list2 = new PointList();
+                var firstCrossings = new PointList();
 
-                var classAq = new PointList();
+                var secondCrossings = new PointList();
 
-                List<int> list3 = new List<int>();
+                List<int> firstIndices = new List<int>();
 
-                List<int> list4 = new List<int>();
+                List<int> secondIndices = new List<int>();
 
-                List<PointList> list5 = new List<PointList>();
+                List<PointList> firstHoleCrossings = new List<PointList>();
 
-                List<PointList> list6 = new List<PointList>();
+                List<PointList> secondHoleCrossings = new List<PointList>();
 
-                List<List<int>> list7 = new List<List<int>>();
+                List<List<int>> firstHoleIndices = new List<List<int>>();
 
-                List<List<int>> list8 = new List<List<int>>();
+                List<List<int>> secondHoleIndices = new List<List<int>>();
 
-                int num = classD4_0.holesCount();
-                int num2 = A_2.holesCount();
+                int firstHoleCount = first.GetHoleCount();
+                int secondHoleCount = second.GetHoleCount();
 
                 // Crossing points between the two outer outlines go into list. Their segment
                 // indices on each outline go into list3 and list4.
-                classD4_0.GetExternPolygon().GetListaLineaArco().MethodA(A_2.GetExternPolygon().GetListaLineaArco(), list, list3, list4, classD4_0.GetExternPolygon().GetEnvelope(), A_2.GetExternPolygon().GetEnvelope());
+                first.GetExternPolygon().GetListaLineaArco().FindIntersections(second.GetExternPolygon().GetListaLineaArco(), crossings, firstIndices, secondIndices, first.GetExternPolygon().GetEnvelope(), second.GetExternPolygon().GetEnvelope());
 
                 // list2 holds copies of the crossings on this shape's outline. classAq receives
                 // the originals, which will split A_2's outline.
-                list2.AppendCopies(list);
+                firstCrossings.AppendCopies(crossings);
 
-                classAq.TakeAll(list);
+                secondCrossings.TakeAll(crossings);
 
-                for (int i = 0; i < num2; i++)
+                for (int i = 0; i < secondHoleCount; i++)
                 {
-                    list6.Add(new PointList());
-                    list8.Add(new List<int>());
+                    secondHoleCrossings.Add(new PointList());
+                    secondHoleIndices.Add(new List<int>());
 
                     // Holes of A_2 whose envelope misses this shape's outline are skipped, but
                     // still get an empty entry so the indices stay aligned with the holes.
-                    if (classD4_0.GetExternPolygon().GetEnvelope().Intersects(A_2.GetHolesProfileAt(i).GetEnvelope()))
+                    if (first.GetExternPolygon().GetEnvelope().Intersects(second.GetHolesProfileAt(i).GetEnvelope()))
                     {
-                        classD4_0.GetExternPolygon().GetListaLineaArco().MethodA(A_2.GetHolesProfileAt(i).GetListaLineaArco(), list, list3, list8[i], classD4_0.GetExternPolygon().GetEnvelope(), A_2.GetHolesProfileAt(i).GetEnvelope());
+                        first.GetExternPolygon().GetListaLineaArco().FindIntersections(second.GetHolesProfileAt(i).GetListaLineaArco(), crossings, firstIndices, secondHoleIndices[i], first.GetExternPolygon().GetEnvelope(), second.GetHolesProfileAt(i).GetEnvelope());
 
-                        list2.AppendCopies(list);
+                        firstCrossings.AppendCopies(crossings);
 
-                        list6[i].TakeAll(list);
+                        secondHoleCrossings[i].TakeAll(crossings);
                     }
                 }
 
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < firstHoleCount; j++)
                 {
-                    list5.Add(new PointList());
-                    list7.Add(new List<int>());
+                    firstHoleCrossings.Add(new PointList());
+                    firstHoleIndices.Add(new List<int>());
 
-                    if (A_2.GetExternPolygon().GetEnvelope().Intersects(classD4_0.GetHolesProfileAt(j).GetEnvelope()))
+                    if (second.GetExternPolygon().GetEnvelope().Intersects(first.GetHolesProfileAt(j).GetEnvelope()))
                     {
-                        A_2.GetExternPolygon().GetListaLineaArco().MethodA(classD4_0.GetHolesProfileAt(j).GetListaLineaArco(), list, list4, list7[j], A_2.GetExternPolygon().GetEnvelope(), classD4_0.GetHolesProfileAt(j).GetEnvelope());
+                        second.GetExternPolygon().GetListaLineaArco().FindIntersections(first.GetHolesProfileAt(j).GetListaLineaArco(), crossings, secondIndices, firstHoleIndices[j], second.GetExternPolygon().GetEnvelope(), first.GetHolesProfileAt(j).GetEnvelope());
 
-                        classAq.AppendCopies(list);
+                        secondCrossings.AppendCopies(crossings);
 
-                        list5[j].TakeAll(list);
+                        firstHoleCrossings[j].TakeAll(crossings);
                     }
                 }
                 // Whether each outline's first point lies inside the other shape. This decides
                 // which side to keep when a profile has no crossings.
-                bool flag = A_2.MethodA1(classD4_0.GetExternPolygon().GetListaLineaArco()[0].GetFirstPoint());
+                bool firstStartsInside = second.ContainsPoint(first.GetExternPolygon().GetListaLineaArco()[0].GetFirstPoint());
 
-                bool flag2 = classD4_0.MethodA1(A_2.GetExternPolygon().GetListaLineaArco()[0].GetFirstPoint());
+                bool secondStartsInside = first.ContainsPoint(second.GetExternPolygon().GetListaLineaArco()[0].GetFirstPoint());
 
-                if (((list2.Count != 0) || (classAq.Count != 0)) || (flag || flag2))
+                if (((firstCrossings.Count != 0) || (secondCrossings.Count != 0)) || (firstStartsInside || secondStartsInside))
                 {
-                    classD4_0.GetExternPolygon().MethodA(list2, list3, A_4, flag, A_1);
+                    first.GetExternPolygon().SplitAndKeep(firstCrossings, firstIndices, firstChains, firstStartsInside, keepFirstInside);
 
-                    A_2.GetExternPolygon().MethodA(classAq, list4, A_5, flag2, A_3);
+                    second.GetExternPolygon().SplitAndKeep(secondCrossings, secondIndices, secondChains, secondStartsInside, keepSecondInside);
 
                     // Each crossing should enter and leave, so an odd count means a degenerate
                     // touch. It is reported rather than thrown.
-                    if ((list2.Count % 2) != 0)
+                    if ((firstCrossings.Count % 2) != 0)
                     {
-                        A_8.MethodD();
+                        settings.IncrementCounter();
                     }
 
-                    if ((classAq.Count % 2) != 0)
+                    if ((secondCrossings.Count % 2) != 0)
                     {
-                        A_8.MethodD();
+                        settings.IncrementCounter();
                     }
 
                     // Crossings between holes of the two shapes are added last, so both outlines
                     // have already been split before the holes are.
-                    for (int k = 0; k < num; k++)
+                    for (int k = 0; k < firstHoleCount; k++)
                     {
-                        for (int l = 0; l < num2; l++)
+                        for (int l = 0; l < secondHoleCount; l++)
                         {
-                            OffsetProfilo2D holesProfileAt = classD4_0.GetHolesProfileAt(k);
-                            OffsetProfilo2D hole = A_2.GetHolesProfileAt(l);
+                            OffsetProfilo2D firstHole = first.GetHolesProfileAt(k);
+                            OffsetProfilo2D secondHole = second.GetHolesProfileAt(l);
 
-                            if (holesProfileAt.GetEnvelope().Intersects(hole.GetEnvelope()))
+                            if (firstHole.GetEnvelope().Intersects(secondHole.GetEnvelope()))
                             {
-                                holesProfileAt.GetListaLineaArco().MethodA(hole.GetListaLineaArco(), list, list7[k], list8[l], holesProfileAt.GetEnvelope(), hole.GetEnvelope());
+                                firstHole.GetListaLineaArco().FindIntersections(secondHole.GetListaLineaArco(), crossings, firstHoleIndices[k], secondHoleIndices[l], firstHole.GetEnvelope(), secondHole.GetEnvelope());
                                 // The k side stores copies and the l side takes the originals, so
                                 // the two hole lists never share the same point objects.
-                                list5[k].AppendCopies(list);
-                                list6[l].TakeAll(list);
+                                firstHoleCrossings[k].AppendCopies(crossings);
+                                secondHoleCrossings[l].TakeAll(crossings);
                             }
                         }
                     }
 
-                    for (int m = 0; m < num; m++)
+                    for (int m = 0; m < firstHoleCount; m++)
                     {
-                        OffsetProfilo2D offsetProfilo2D = classD4_0.GetHolesProfileAt(m);
+                        OffsetProfilo2D firstHole = first.GetHolesProfileAt(m);
 
-                        if ((list5[m].Count % 2) != 0)
+                        if ((firstHoleCrossings[m].Count % 2) != 0)
                         {
-                            A_8.MethodD();
+                            settings.IncrementCounter();
                         }
 
-                        if (offsetProfilo2D.GetListaLineaArco().Count != 0)
+                        if (firstHole.GetListaLineaArco().Count != 0)
                         {
-                            bool flag3 = A_2.MethodA1(offsetProfilo2D.GetListaLineaArco()[0].GetFirstPoint());
+                            bool holeStartsInside = second.ContainsPoint(firstHole.GetListaLineaArco()[0].GetFirstPoint());
 
-                            if (list5[m].Count == 0)
+                            if (firstHoleCrossings[m].Count == 0)
                             {
                                 // A hole with no crossings is kept whole only when its position
                                 // relative to the other shape matches the keep flag for its own
                                 // shape.
-                                if (flag3 == A_1)
+                                if (holeStartsInside == keepFirstInside)
                                 {
-                                    A_6.Add(new OffsetProfilo2D(offsetProfilo2D));
+                                    firstKeptHoles.Add(new OffsetProfilo2D(firstHole));
                                 }
                             }
                             else
                             {
-                                offsetProfilo2D.MethodA(list5[m], list7[m], A_4, flag3, A_1);
+                                firstHole.SplitAndKeep(firstHoleCrossings[m], firstHoleIndices[m], firstChains, holeStartsInside, keepFirstInside);
                             }
                         }
                     }
 
-                    for (int n = 0; n < num2; n++)
+                    for (int n = 0; n < secondHoleCount; n++)
                     {
-                        OffsetProfilo2D offsetProfilo2D2 = A_2.GetHolesProfileAt(n);
+                        OffsetProfilo2D secondHole = second.GetHolesProfileAt(n);
 
-                        if ((list6[n].Count % 2) != 0)
+                        if ((secondHoleCrossings[n].Count % 2) != 0)
                         {
-                            A_8.MethodD();
+                            settings.IncrementCounter();
                         }
                         
-                        if (offsetProfilo2D2.GetListaLineaArco().Count != 0)
+                        if (secondHole.GetListaLineaArco().Count != 0)
                         {
-                            bool flag4 = classD4_0.MethodA1(offsetProfilo2D2.GetListaLineaArco()[0].GetFirstPoint());
+                            bool holeStartsInside = first.ContainsPoint(secondHole.GetListaLineaArco()[0].GetFirstPoint());
 
-                            if (list6[n].Count == 0)
+                            if (secondHoleCrossings[n].Count == 0)
                             {
-                                if (flag4 == A_3)
+                                if (holeStartsInside == keepSecondInside)
                                 {
-                                    A_7.Add(new OffsetProfilo2D(offsetProfilo2D2));
+                                    secondKeptHoles.Add(new OffsetProfilo2D(secondHole));
                                 }
                             }
                             else
                             {
-                                offsetProfilo2D2.MethodA(list6[n], list8[n], A_5, flag4, A_3);
+                                secondHole.SplitAndKeep(secondHoleCrossings[n], secondHoleIndices[n], secondChains, holeStartsInside, keepSecondInside);
                             }
                         }
                     }
@@ -836,16 +836,16 @@ namespace OffsetPath
             }
         }
 
-        public bool MethodB1(BaseLineaArco A_0)
+        public bool IntersectsCurve(BaseLineaArco curve)
         {
-            if (ExternProfile.MethodB(A_0))
+            if (ExternProfile.IntersectsCurve(curve))
             {
                 return true;
             }
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                if (this.PolygonHoles[i].MethodB(A_0))
+                if (this.PolygonHoles[i].IntersectsCurve(curve))
                 {
                     return true;
                 }
@@ -855,16 +855,16 @@ namespace OffsetPath
         }
 
 
-        public bool MethodB1(PolygonalShape A_0)
+        public bool ContainsShape(PolygonalShape other)
         {
-            if (!ContainsProfile(A_0.GetExternPolygon()))
+            if (!ContainsProfile(other.GetExternPolygon()))
             {
                 return false;
             }
 
-            for (int i = 0; i < A_0.holesCount(); i++)
+            for (int i = 0; i < other.GetHoleCount(); i++)
             {
-                if (!ContainsProfile(A_0.GetHolesProfileAt(i)))
+                if (!ContainsProfile(other.GetHolesProfileAt(i)))
                 {
                     return false;
                 }
@@ -876,99 +876,99 @@ namespace OffsetPath
         /// <summary>
         /// This replaces the outline by reference, with no copy.
         /// </summary>
-        public void MethodB1(OffsetProfilo2D A_0)
+        public void SetExternPolygon(OffsetProfilo2D outline)
         {
-            this.ExternProfile = A_0;
+            this.ExternProfile = outline;
         }
 
-        public OffsetProfilo2D GetHolesProfileAt(int A_0)
+        public OffsetProfilo2D GetHolesProfileAt(int index)
         {
-            return this.PolygonHoles[A_0];
+            return this.PolygonHoles[index];
         }
 
-        public void MethodB1(PuntoDueD A_0)
+        public void Mirror(PuntoDueD center)
         {
-            this.ExternProfile.ReflectAbout(A_0);
+            this.ExternProfile.ReflectAbout(center);
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                this.PolygonHoles[i].ReflectAbout(A_0);
+                this.PolygonHoles[i].ReflectAbout(center);
             }
         }
 
-        public void MethodB1(double A_0, PuntoDueD A_1)
+        public void Scale(double factor, PuntoDueD center)
         {
-            this.ExternProfile.Transform(A_0, A_1);
+            this.ExternProfile.Scale(factor, center);
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                this.PolygonHoles[i].Transform(A_0, A_1);
+                this.PolygonHoles[i].Scale(factor, center);
             }
         }
 
-        public void MethodB1(PolygonalShape A_0, List<PolygonalShape> A_1, Precision A_2)
+        public void UnionShape(PolygonalShape other, List<PolygonalShape> result, Precision settings)
         {
-            this.MethodA1(A_0, A_1, false, false, A_2);
+            this.CombineShape(other, result, false, false, settings);
         }
 
         /// <summary>
         /// Uses the same sign rule as the point version, with 0 for contact ending the loop.
         /// </summary>
-        public double SignedDistanceToCurve(BaseLineaArco A_0)
+        public double SignedDistanceToCurve(BaseLineaArco curve)
         {
-            double num = this.ExternProfile.MethodC(A_0);
+            double distance = this.ExternProfile.SignedDistanceToCurve(curve);
 
-            if (num == 0.0)
+            if (distance == 0.0)
             {
                 return 0.0;
             }
 
-            bool flag = num < 0.0;
+            bool inside = distance < 0.0;
 
-            num = Math.Abs(num);
+            distance = Math.Abs(distance);
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                double num2 = this.PolygonHoles[i].MethodC(A_0);
+                double holeDistance = this.PolygonHoles[i].SignedDistanceToCurve(curve);
 
-                if (num2 == 0.0)
+                if (holeDistance == 0.0)
                 {
                     return 0.0;
                 }
 
-                if (num2 < 0.0)
+                if (holeDistance < 0.0)
                 {
-                    flag = false;
+                    inside = false;
                 }
 
-                if (Math.Abs(num2) < num)
+                if (Math.Abs(holeDistance) < distance)
                 {
-                    num = Math.Abs(num2);
+                    distance = Math.Abs(holeDistance);
                 }
             }
 
-            if (flag)
+            if (inside)
             {
-                return num;
+                return distance;
             }
 
-            return -num;
+            return -distance;
         }
 
         /// <summary>
         /// The sense is reversed: this checks that this shape's material contains A_0's outline,
         /// and that no hole of A_0 meets this outline.
         /// </summary>
-        public bool IsWithin(PolygonalShape A_0)
+        public bool Overlaps(PolygonalShape other)
         {
-            if (!this.ContainsProfileFully(A_0.GetExternPolygon()))
+            if (!this.Overlaps(other.GetExternPolygon()))
             {
                 return false;
             }
 
-            for (int i = 0; i < A_0.holesCount(); i++)
+            for (int i = 0; i < other.GetHoleCount(); i++)
             {
-                if (A_0.GetHolesProfileAt(i).MethodB(this.ExternProfile))
+                if (other.GetHolesProfileAt(i).ContainsProfile(this.ExternProfile))
                 {
                     return false;
                 }
@@ -977,16 +977,16 @@ namespace OffsetPath
             return true;
         }
 
-        public bool ContainsProfile(OffsetProfilo2D A_0)
+        public bool ContainsProfile(OffsetProfilo2D profile)
         {
-            if (!this.ExternProfile.MethodB(A_0))
+            if (!this.ExternProfile.ContainsProfile(profile))
             {
                 return false;
             }
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                if (this.PolygonHoles[i].ContainsProfile(A_0))
+                if (this.PolygonHoles[i].OverlapsProfile(profile))
                 {
                     return false;
                 }
@@ -998,69 +998,69 @@ namespace OffsetPath
         /// <summary>
         /// No early exit here: a zero distance still goes through every hole.
         /// </summary>
-        public double SignedDistanceToPoint(PuntoDueD A_0)
+        public double SignedDistanceToPoint(PuntoDueD point)
         {
-            double num = this.ExternProfile.MethodC(A_0);
+            double distance = this.ExternProfile.DistanceTo(point);
 
-            bool flag = num < 0.0;
+            bool inside = distance < 0.0;
 
-            num = Math.Abs(num);
+            distance = Math.Abs(distance);
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                double num2 = this.PolygonHoles[i].MethodC(A_0);
+                double holeDistance = this.PolygonHoles[i].DistanceTo(point);
 
-                if (num2 < 0.0)
+                if (holeDistance < 0.0)
                 {
-                    flag = false;
+                    inside = false;
                 }
 
-                if (Math.Abs(num2) < num)
+                if (Math.Abs(holeDistance) < distance)
                 {
-                    num = Math.Abs(num2);
+                    distance = Math.Abs(holeDistance);
                 }
             }
 
-            if (flag)
+            if (inside)
             {
-                return num;
+                return distance;
             }
 
-            return -num;
+            return -distance;
         }
 
-        public void IntersectShape(PolygonalShape A_0, List<PolygonalShape> A_1, Precision A_2)
+        public void IntersectShape(PolygonalShape other, List<PolygonalShape> result, Precision settings)
         {
-            this.MethodA1(A_0, A_1, true, true, A_2);
+            this.CombineShape(other, result, true, true, settings);
         }
 
         /// <summary>
         /// Holes are inserted at the front, so they come before the outline and in reverse order.
         /// </summary>
-        public bool HasClosedLoops()
+        public bool HasSelfIntersections()
         {
-            var ExternLayer = new SegmentChain();
+            var allSegments = new SegmentChain();
            
-            ExternLayer.InsertRange(0, this.ExternProfile.GetListaLineaArco());
+            allSegments.InsertRange(0, this.ExternProfile.GetListaLineaArco());
             
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                ExternLayer.InsertRange(0, this.PolygonHoles[i].GetListaLineaArco());
+                allSegments.InsertRange(0, this.PolygonHoles[i].GetListaLineaArco());
             }
 
-            return ExternLayer.MethodA();
+            return allSegments.HasSelfIntersection();
         }
 
-        public bool OverlapsProfile(OffsetProfilo2D A_0)
+        public bool IntersectsProfile(OffsetProfilo2D profile)
         {
-            if (this.ExternProfile.MethodC(A_0))
+            if (this.ExternProfile.IntersectsProfile(profile))
             {
                 return true;
             }
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                if (PolygonHoles[i].MethodC(A_0))
+                if (PolygonHoles[i].IntersectsProfile(profile))
                 {
                     return true;
                 }
@@ -1076,37 +1076,37 @@ namespace OffsetPath
         /// </summary>
         public void NudgeFromBounds()
         {
-            PuntoDueD tmp = ExternProfile.GetEnvelope().MaxCorner();
+            PuntoDueD maxCorner = ExternProfile.GetEnvelope().MaxCorner();
 
-            double num = Math.Max(tmp.X, tmp.Y) * GeometryConstants.e;
+            double scale = Math.Max(maxCorner.X, maxCorner.Y) * GeometryConstants.RelativeTolerance;
 
-            var classAm = new RandomRange(num * 10.0, num * 100.0);
+            var range = new RandomRange(scale * 10.0, scale * 100.0);
 
-            var classAtPuntoIncrementale = new PuntoIncrementale(classAm.MethodA(), classAm.MethodA());
+            var shift = new PuntoIncrementale(range.NextDouble(), range.NextDouble());
 
-            if (classAm.NextBool())
+            if (range.NextBool())
             {
-                classAtPuntoIncrementale.X = -classAtPuntoIncrementale.X;
+                shift.X = -shift.X;
             }
 
-            if (classAm.NextBool())
+            if (range.NextBool())
             {
-                classAtPuntoIncrementale.Y = -classAtPuntoIncrementale.Y;
+                shift.Y = -shift.Y;
             }
 
-            this.MethodA1(classAtPuntoIncrementale);
+            this.Translate(shift);
         }
 
-        public bool ContainsProfileFully(OffsetProfilo2D A_0)
+        public bool Overlaps(OffsetProfilo2D profile)
         {
-            if (!this.ExternProfile.ContainsProfile(A_0))
+            if (!this.ExternProfile.OverlapsProfile(profile))
             {
                 return false;
             }
 
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                if (PolygonHoles[i].MethodB(A_0))
+                if (PolygonHoles[i].ContainsProfile(profile))
                 {
                     return false;
                 }
@@ -1115,7 +1115,7 @@ namespace OffsetPath
             return true;
         }
 
-        public int holesCount()
+        public int GetHoleCount()
         {
             return this.PolygonHoles.Count;
         }
@@ -1127,16 +1127,16 @@ namespace OffsetPath
 
         public int CountSegments()
         {
-            int num = 0;
+            int count = 0;
 
-            num += this.ExternProfile.GetListaLineaArco().Count;
+            count += this.ExternProfile.GetListaLineaArco().Count;
             
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                num += this.PolygonHoles[i].GetListaLineaArco().Count;
+                count += this.PolygonHoles[i].GetListaLineaArco().Count;
             }
 
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -1157,7 +1157,7 @@ namespace OffsetPath
         {
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                if (!this.ExternProfile.MethodB(this.PolygonHoles[i]))
+                if (!this.ExternProfile.ContainsProfile(this.PolygonHoles[i]))
                 {
                     return false;
                 }
@@ -1168,7 +1168,7 @@ namespace OffsetPath
                 for (int j = i + 1; j < this.PolygonHoles.Count; j++)
                 {
 
-                    if (this.PolygonHoles[i].ContainsProfile(this.PolygonHoles[j]))
+                    if (this.PolygonHoles[i].OverlapsProfile(this.PolygonHoles[j]))
                     {
                         return false;
                     }
@@ -1183,16 +1183,16 @@ namespace OffsetPath
         /// <summary>
         /// This adds each profile's TotalLength; holes are added, not subtracted.
         /// </summary>
-        public double ComputeArea()
+        public double GetTotalLength()
         {
-            double num = this.ExternProfile.TotalLength();
+            double length = this.ExternProfile.TotalLength();
            
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
-                num += this.PolygonHoles[i].TotalLength();
+                length += this.PolygonHoles[i].TotalLength();
             }
 
-            return num;
+            return length;
         }
 
             

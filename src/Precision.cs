@@ -9,16 +9,16 @@ namespace OffsetPath
     /// </summary>
     public class Precision
     {
-        public enum EnumA
+        public enum Strategy
         {
             Level0, Level1, Level2, Level3, Level4
         }
 
         private int counter;
 
-        private static Precision.EnumA defaultMode;
+        private static Precision.Strategy defaultMode;
 
-        public Precision.EnumA Mode = Precision.MethodA();
+        public Precision.Strategy Mode = Precision.GetDefaultMode();
 
         private double tolerance = 0.0001;
 
@@ -26,12 +26,12 @@ namespace OffsetPath
         {
         }
 
-        public static Precision.EnumA MethodA()
+        public static Precision.Strategy GetDefaultMode()
         {
             return Precision.defaultMode;
         }
 
-        public static void MethodA(Precision.EnumA mode)
+        public static void SetDefaultMode(Precision.Strategy mode)
         {
             Precision.defaultMode = mode;
         }
@@ -40,7 +40,7 @@ namespace OffsetPath
         /// Zero is ignored so the tolerance never becomes 0; negative values are stored as their
         /// magnitude.
         /// </summary>
-        public void MethodA(double value)
+        public void SetTolerance(double value)
         {
             if (value != 0.0)
             {
@@ -53,12 +53,12 @@ namespace OffsetPath
         /// falling back to 1000 for an empty box. With rounding, it returns the smallest power of
         /// ten not below that value, starting from 0.0001.
         /// </summary>
-        public static double MethodA(BoundingBox box, bool roundToPowerOfTen)
+        public static double ComputeTolerance(BoundingBox box, bool roundToPowerOfTen)
         {
             PuntoDueD maxCorner = box.MaxCorner();
             // Max of the signed coordinates, then Abs, so a box lying fully at negative
             // coordinates uses the less negative one.
-            double value = Math.Abs(Math.Max(maxCorner.X, maxCorner.Y)) * GeometryConstants.e;
+            double value = Math.Abs(Math.Max(maxCorner.X, maxCorner.Y)) * GeometryConstants.RelativeTolerance;
             value *= 1000.0;
             if (value == 0.0)
             {
@@ -85,30 +85,30 @@ namespace OffsetPath
             return result;
         }
 
-        public double MethodB()
+        public double GetTolerance()
         {
             return this.tolerance;
         }
 
-        public void MethodB(BoundingBox box, bool roundToPowerOfTen)
+        public void SetToleranceFromBox(BoundingBox box, bool roundToPowerOfTen)
         {
-            this.MethodA(Precision.MethodA(box, roundToPowerOfTen));
+            this.SetTolerance(Precision.ComputeTolerance(box, roundToPowerOfTen));
         }
 
         /// <summary>
         /// Counter reset, increment and read: MethodC, MethodD and MethodE.
         /// </summary>
-        public void MethodC()
+        public void ResetCounter()
         {
             this.counter = 0;
         }
 
-        public void MethodD()
+        public void IncrementCounter()
         {
             this.counter++;
         }
 
-        public int MethodE()
+        public int GetCounter()
         {
             return this.counter;
         }

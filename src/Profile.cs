@@ -19,10 +19,10 @@ namespace OffsetPath
         /// <summary>La spezzata per i punti; se non è aperta, chiusa con il lato dall'ultimo al primo.</summary>
         public Profile(List<PuntoDueD> points, bool open)
         {
-            this.MethodA(points, !open);
+            this.SetPolyline(points, !open);
         }
 
-        private void MethodA(List<PuntoDueD> points, bool closed)
+        private void SetPolyline(List<PuntoDueD> points, bool closed)
         {
             SegmentChain segments = new SegmentChain();
             for (int i = 0; i + 1 < points.Count; i++)
@@ -33,35 +33,35 @@ namespace OffsetPath
             {
                 segments.Add(new Linea(points[points.Count - 1], points[0]));
             }
-            this.MethodB(segments);
+            this.SetListaLineaArco(segments);
         }
 
         /// <summary>
         /// L'ellisse inscritta nel riquadro, in senso antiorario, fatta di minimum segmenti per
         /// quarto; falso quando non si può fare (numero sotto 1, minimum sopra maximum, riquadro vuoto).
         /// </summary>
-        public bool MathodA1(BoundingBox box, int minimum, int maximum)
+        public bool SetEllipse(BoundingBox box, int minimum, int maximum)
         {
-            double a = Math.Abs(box.Width()) / 2.0;
-            double b = Math.Abs(box.Height()) / 2.0;
-            if (minimum < 1 || minimum > maximum || a == 0.0 || b == 0.0)
+            double radiusX = Math.Abs(box.Width()) / 2.0;
+            double radiusY = Math.Abs(box.Height()) / 2.0;
+            if (minimum < 1 || minimum > maximum || radiusX == 0.0 || radiusY == 0.0)
             {
                 return false;
             }
-            PuntoDueD centre = box.MethodB();
+            PuntoDueD centre = box.GetCenter();
             List<PuntoDueD> points = new List<PuntoDueD>();
             int count = 4 * minimum;
             for (int i = 0; i < count; i++)
             {
-                double angle = GeometryConstants.ad * i / count;
-                points.Add(new PuntoDueD(centre.X + a * Math.Cos(angle), centre.Y + b * Math.Sin(angle)));
+                double angle = GeometryConstants.FullTurn * i / count;
+                points.Add(new PuntoDueD(centre.X + radiusX * Math.Cos(angle), centre.Y + radiusY * Math.Sin(angle)));
             }
-            this.MethodA(points, true);
+            this.SetPolyline(points, true);
             return true;
         }
 
         /// <summary>Vero quando il segmento i è un arco.</summary>
-        public bool MethodB(int i)
+        public bool IsArc(int i)
         {
             return this.GetListaLineaArco()[i] is Arco;
         }

@@ -14,7 +14,7 @@ namespace OffsetPath
         }
 
         /// <summary>Il foro di indice i, come profilo senza fori.</summary>
-        public Profile b(int i)
+        public Profile GetHoleAsProfile(int i)
         {
             return new Profile(this.GetHolesProfileAt(i));
         }

@@ -13,87 +13,87 @@ namespace OffsetPath
         /// <summary>
         /// Only X and Y are copied; AngleStart stays false.
         /// </summary>
-        public PuntoDueD(PuntoIncrementale A_0)
+        public PuntoDueD(PuntoIncrementale vector)
         {
-            X = A_0.X;
-            Y = A_0.Y;
+            X = vector.X;
+            Y = vector.Y;
         }
 
-        public PuntoDueD(PuntoDueD A_0)
+        public PuntoDueD(PuntoDueD other)
         {
-            X = A_0.X;
-            Y = A_0.Y;
-            AngleStart = A_0.AngleStart;
+            X = other.X;
+            Y = other.Y;
+            AngleStart = other.AngleStart;
         }
 
-        public PuntoDueD(float x0, float y, bool angleStart = false)
+        public PuntoDueD(float x, float y, bool angleStart = false)
         {
-            X = x0;
+            X = x;
             Y = y;
             // The float inputs are widened and rounded to 11 decimal places; these values replace
             // the ones assigned just above.
-            X = Math.Round((double)x0, 11);
+            X = Math.Round((double)x, 11);
             Y = Math.Round((double)y, 11);
             AngleStart = angleStart;
         }
 
-        public PuntoDueD(double x0, double y, bool angleStart = false)
+        public PuntoDueD(double x, double y, bool angleStart = false)
         {
-            X = x0;
+            X = x;
             Y = y;
             AngleStart = angleStart;
         }
 
-        public void MethodA(Linea classA0)
+        public void MoveOntoLine(Linea line)
         {
             // Moves this point onto the infinite line through Start along Direction. t is
             // MethodB(Direction) over |Direction|², and the point becomes Start + t·Direction.
             // With Start (0,0), Direction (2,0) and point (1,3): t = 2/4 = 0.5, giving (1,0). A
             // zero-length Direction gives 0/0, so both coordinates become NaN.
-            PuntoIncrementale vectw2 = null;
+            PuntoIncrementale projection = null;
 
-            PuntoIncrementale vector = new PuntoIncrementale(classA0.Start, this);
+            PuntoIncrementale toPoint = new PuntoIncrementale(line.Start, this);
             
-            double num = vector.MethodB(classA0.Direction) / (classA0.Direction.X * classA0.Direction.X + classA0.Direction.Y * classA0.Direction.Y);
-            PuntoIncrementale vector2 = new PuntoIncrementale(classA0.Direction)
+            double fraction = toPoint.Dot(line.Direction) / (line.Direction.X * line.Direction.X + line.Direction.Y * line.Direction.Y);
+            PuntoIncrementale along = new PuntoIncrementale(line.Direction)
             {
-                X = classA0.Direction.X * num,
-                Y = classA0.Direction.Y * num
+                X = line.Direction.X * fraction,
+                Y = line.Direction.Y * fraction
             };
-            vectw2 = vector2;
-            MethodA((classA0.Start.X + vectw2.X), (classA0.Start.Y + vectw2.Y));
+            projection = along;
+            Set((line.Start.X + projection.X), (line.Start.Y + projection.Y));
         }
 
-        public double MethodA(PuntoIncrementale A_0)
+        public double ProjectOnAxis(PuntoIncrementale axis)
         {
             // Treats this point as a vector from the origin and divides MethodB(A_0) by A_0's
             // length; a zero-length A_0 divides by zero.
-            PuntoIncrementale vector = new PuntoIncrementale(X, Y);
-            double item = vector.MethodB(A_0);
-            return (item / A_0.Length());
+            PuntoIncrementale position = new PuntoIncrementale(X, Y);
+            double dot = position.Dot(axis);
+            return (dot / axis.Length());
         }
 
-        public void MethodA(double A_0)
+        public void Scale(double factor)
         {
-            X *= A_0;
-            Y *= A_0;
+            X *= factor;
+            Y *= factor;
         }
 
-        public PuntoDueD MethodA(PuntoDueD A_0)
+        public PuntoDueD Midpoint(PuntoDueD other)
         {
             // Midpoint; the result's AngleStart is false.
-            return new PuntoDueD((X + A_0.X) / 2.0, (Y + A_0.Y) / 2.0);
+            return new PuntoDueD((X + other.X) / 2.0, (Y + other.Y) / 2.0);
         }
 
-        public void MethodA(double A_0, double A_1)
+        public void Set(double x, double y)
         {
-            X = A_0;
-            Y = A_1;
+            X = x;
+            Y = y;
         }
 
-        public static PuntoDueD MethodA(PuntoDueD A_0, PuntoDueD A_1)
+        public static PuntoDueD Subtract(PuntoDueD first, PuntoDueD second)
         {
-            return new PuntoDueD(A_0.X - A_1.X, A_0.Y - A_1.Y);
+            return new PuntoDueD(first.X - second.X, first.Y - second.Y);
         }
 
         /// <summary>
@@ -101,93 +101,93 @@ namespace OffsetPath
         /// false with A_2 false. Past the end it returns false with A_2 true. Otherwise A_1 gets
         /// the foot point and A_2 is left as it was.
         /// </summary>
-        public bool MethodA(Linea classA0, PuntoDueD A_1, ref bool A_2)
+        public bool TryProjectOnSegment(Linea segment, PuntoDueD foot, ref bool pastEnd)
         {
-            PuntoIncrementale vector = new PuntoIncrementale(X - classA0.Start.X, Y - classA0.Start.Y);
-            double item = vector.MethodB(classA0.Direction);
+            PuntoIncrementale toPoint = new PuntoIncrementale(X - segment.Start.X, Y - segment.Start.Y);
+            double along = toPoint.Dot(segment.Direction);
             
-            if (item < 0.0)
+            if (along < 0.0)
             {
-                A_2 = false;
+                pastEnd = false;
                 return false;
             }
 
-            double num2 = classA0.Direction.Length();
+            double length = segment.Direction.Length();
             // item becomes a length along the segment and is compared with the segment's length. A
             // point projecting exactly onto the end still counts as on the segment.
-            item /= num2;
+            along /= length;
             
-            if (item > num2)
+            if (along > length)
             {
-                A_2 = true;
+                pastEnd = true;
                 return false;
             }
 
             // Fraction of Direction. With Start (0,0), Direction (4,0) and point (1,2): item 4/4 =
             // 1, fraction 0.25, so A_1 = (1,0).
-            double num = item / num2;
-            PuntoIncrementale vector2 = new PuntoIncrementale(classA0.Direction);
-            vector2.Scale(num);
-            A_1.MethodA((classA0.Start.X + vector2.X), (classA0.Start.Y + vector2.Y));
+            double fraction = along / length;
+            PuntoIncrementale offset = new PuntoIncrementale(segment.Direction);
+            offset.Scale(fraction);
+            foot.Set((segment.Start.X + offset.X), (segment.Start.Y + offset.Y));
             return true;
         }
 
-        public void MethodB()
+        public void NegateX()
         {
             X = -X;
         }
 
-        public double MethodB(Linea classA0)
+        public double ProjectOnLine(Linea line)
         {
-            PuntoIncrementale vector = new PuntoIncrementale(classA0.Start, this);
-            double item = vector.MethodB(classA0.Direction);
+            PuntoIncrementale toPoint = new PuntoIncrementale(line.Start, this);
+            double dot = toPoint.Dot(line.Direction);
 
-            return (item / classA0.Direction.Length());
+            return (dot / line.Direction.Length());
         }
 
-        public PuntoDueD MethodB(PuntoIncrementale A_0)
+        public PuntoDueD Add(PuntoIncrementale vector)
         {
-            return new PuntoDueD((X + A_0.X), (Y + A_0.Y));
+            return new PuntoDueD((X + vector.X), (Y + vector.Y));
         }
 
-        public void MethodB(double A_0)
+        public void Divide(double divisor)
         {
-            X /= A_0;
-            Y /= A_0;
+            X /= divisor;
+            Y /= divisor;
         }
 
-        public bool MethodB(PuntoDueD A_0)
+        public bool AlmostEquals(PuntoDueD other)
         {
-            bool flag;
+            bool sameX;
 
             // Each coordinate is compared by difference relative to this point's value, so
             // a.MethodB(b) and b.MethodB(a) can differ. A zero coordinate here needs an exact zero
             // in A_0. For X = 2 and A_0.X = 2.02 the relative difference is 0.01.
             if (X == 0.0)
             {
-                flag = A_0.X == 0;
+                sameX = other.X == 0;
             }
             else
             {
-                flag = (Math.Abs(((A_0.X - X) / X)) < GeometryConstants.e);
+                sameX = (Math.Abs(((other.X - X) / X)) < GeometryConstants.RelativeTolerance);
             }
 
-            if (!flag)
+            if (!sameX)
             {
                 return false;
             }
 
             if (Y == 0.0)
             {
-                return A_0.Y == 0.0;
+                return other.Y == 0.0;
             }
 
-            return (Math.Abs(((A_0.Y - Y) / Y)) < GeometryConstants.e);
+            return (Math.Abs(((other.Y - Y) / Y)) < GeometryConstants.RelativeTolerance);
         }
 
-        public static PuntoDueD MethodB(PuntoDueD A_0, PuntoDueD A_1)
+        public static PuntoDueD Add(PuntoDueD first, PuntoDueD second)
         {
-            return new PuntoDueD(A_0.X + A_1.X, A_0.Y + A_1.Y);
+            return new PuntoDueD(first.X + second.X, first.Y + second.Y);
         }
 
         public void NegateY()
@@ -195,43 +195,43 @@ namespace OffsetPath
             Y = -Y;
         }
 
-        public override double MethodC(PuntoDueD A_0)
+        public override double DistanceTo(PuntoDueD other)
         {
-            double num = X - A_0.X;
-            double num2 = Y - A_0.Y;
-            return Math.Sqrt((num * num) + (num2 * num2));
+            double dx = X - other.X;
+            double dy = Y - other.Y;
+            return Math.Sqrt((dx * dx) + (dy * dy));
         }
 
-        public PuntoIncrementale VectorTo(PuntoDueD A_0)
+        public PuntoIncrementale VectorTo(PuntoDueD other)
         {
-            return new PuntoIncrementale(A_0.X - X, A_0.Y - Y);
+            return new PuntoIncrementale(other.X - X, other.Y - Y);
         }
 
-        public void CopyFrom(PuntoDueD A_0)
+        public void CopyFrom(PuntoDueD other)
         {
-            X = A_0.X;
-            Y = A_0.Y;
-            AngleStart = A_0.AngleStart;
+            X = other.X;
+            Y = other.Y;
+            AngleStart = other.AngleStart;
         }
 
-        public override void CopyTo(BoundingBox A_0)
+        public override void GetBounds(BoundingBox box)
         {
-            A_0.MethodB(this);
+            box.ResetTo(this);
         }
 
         ~PuntoDueD() { }
 
-        public override void ProjectOnLine(Linea classA0, Interval A_1)
+        public override void ProjectOnLine(Linea line, Interval range)
         {
             // A point projects to a single value, so Min equals Max.
-            A_1.Max = MethodB(classA0);
-            A_1.Min = A_1.Max;
+            range.Max = ProjectOnLine(line);
+            range.Min = range.Max;
         }
 
-        public override void ProjectOnPointOffset(PuntoIncrementale A_0, Interval A_1)
+        public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
         {
-            A_1.Max = MethodA(A_0);
-            A_1.Min = A_1.Max;
+            range.Max = ProjectOnAxis(axis);
+            range.Min = range.Max;
         }
 
         /// <summary>
@@ -239,83 +239,83 @@ namespace OffsetPath
         /// from zero. With a step of 0.5, X = -1.3 gives floor(2.6 + 0.5) = 3, so X = -1.5; X =
         /// 0.25 gives 0.5.
         /// </summary>
-        public override void SetTolerance(Precision A_0)
+        public override void RoundToTolerance(Precision precision)
         {
-            double num = Math.Abs((X / A_0.MethodB()));
-            num += 0.5;
-            num = Math.Floor(num);
+            double stepsX = Math.Abs((X / precision.GetTolerance()));
+            stepsX += 0.5;
+            stepsX = Math.Floor(stepsX);
             if (X < 0.0)
             {
-                X = -num * A_0.MethodB();
+                X = -stepsX * precision.GetTolerance();
             }
             else
             {
-                X = num * A_0.MethodB();
+                X = stepsX * precision.GetTolerance();
             }
 
-            double num2 = Math.Abs((Y / A_0.MethodB()));
-            num2 += 0.5;
-            num2 = Math.Floor(num2);
+            double stepsY = Math.Abs((Y / precision.GetTolerance()));
+            stepsY += 0.5;
+            stepsY = Math.Floor(stepsY);
 
             if (Y < 0.0)
             {
-                Y = -num2 * A_0.MethodB();
+                Y = -stepsY * precision.GetTolerance();
                 return;
             }
             
-            Y = num2 * A_0.MethodB();
+            Y = stepsY * precision.GetTolerance();
         }
 
         /// <summary>
         /// Scales this point's offset from A_1 by A_0 around A_1. A_0 = 1 leaves the point in place
         /// and 0 moves it onto A_1.
         /// </summary>
-        public override void Transform(double A_0, PuntoDueD A_1)
+        public override void Scale(double factor, PuntoDueD center)
         {
-            PuntoIncrementale vector = new PuntoIncrementale(A_1, this);
-            vector.Scale(A_0);
-            X = A_1.X + vector.X;
-            Y = A_1.Y + vector.Y;
+            PuntoIncrementale fromCenter = new PuntoIncrementale(center, this);
+            fromCenter.Scale(factor);
+            X = center.X + fromCenter.X;
+            Y = center.Y + fromCenter.Y;
         }
 
-        public override void ApplyPointOffset(PuntoIncrementale A_0)
+        public override void Translate(PuntoIncrementale offset)
         {
-            X += A_0.X;
-            Y += A_0.Y;
+            X += offset.X;
+            Y += offset.Y;
         }
 
-        public override void ExpandAlongLine(Linea classA0)
+        public override void Mirror(Linea line)
         {
             // Finds the foot of the perpendicular on the line, then reflects through it, which
             // mirrors the point across the line. Across the x-axis, (1,2) becomes (1,-2).
-            PuntoIncrementale vector = new PuntoIncrementale(classA0.Start, this);
+            PuntoIncrementale toPoint = new PuntoIncrementale(line.Start, this);
 
-            double num = classA0.Direction.Length();
-            double item = vector.MethodB(classA0.Direction) / num;
+            double length = line.Direction.Length();
+            double along = toPoint.Dot(line.Direction) / length;
 
-            double num3 = item / num;
-            PuntoIncrementale vector2 = new PuntoIncrementale(classA0.Direction);
+            double fraction = along / length;
+            PuntoIncrementale offset = new PuntoIncrementale(line.Direction);
 
-            vector2.Scale(num3);
-            PuntoDueD pdueD = new PuntoDueD(classA0.Start.MethodB(vector2));
-            ReflectAbout(pdueD);
+            offset.Scale(fraction);
+            PuntoDueD foot = new PuntoDueD(line.Start.Add(offset));
+            ReflectAbout(foot);
         }
 
-        public override void ReflectAbout(PuntoDueD A_0)
+        public override void ReflectAbout(PuntoDueD center)
         {
             // Point reflection through A_0, giving 2·A_0 − this; AngleStart is taken from the new
             // point built from A_0.
-            PuntoIncrementale vector = new PuntoIncrementale(this, A_0);
-            CopyFrom(A_0.MethodB(vector));
+            PuntoIncrementale toCenter = new PuntoIncrementale(this, center);
+            CopyFrom(center.Add(toCenter));
         }
 
-        public override void GetStartPoint(double A_0, PuntoDueD A_1)
+        public override void RotateClockwise(double angle, PuntoDueD center)
         {
-            PuntoIncrementale vector = new PuntoIncrementale(A_1, this);
+            PuntoIncrementale fromCenter = new PuntoIncrementale(center, this);
 
-            vector.MethodB(A_0);
-            X = (A_1.X + vector.X);
-            Y = (A_1.Y + vector.Y);
+            fromCenter.RotateClockwise(angle);
+            X = (center.X + fromCenter.X);
+            Y = (center.Y + fromCenter.Y);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace OffsetPath
         /// <summary>
         /// Converte il vettore in un versore.
         /// </summary>
-        public void MethodA()
+        public void Normalize()
         {
             double length = this.Length();
             if (length != 0d)
@@ -94,7 +94,7 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="bool" />.
         /// </returns>
-        public bool MethodA(PuntoIncrementale other)
+        public bool AlmostEquals(PuntoIncrementale other)
         {
             bool sameX;
             if (this.X == 0d)
@@ -105,7 +105,7 @@ namespace OffsetPath
             {
                 // The relative tolerance GeometryConstants.e is used for non-zero values. A zero coordinate
                 // must be exactly zero in the other vector.
-                sameX = Math.Abs((other.X - this.X) / this.X) < GeometryConstants.e;
+                sameX = Math.Abs((other.X - this.X) / this.X) < GeometryConstants.RelativeTolerance;
             }
 
             bool sameY;
@@ -115,7 +115,7 @@ namespace OffsetPath
             }
             else
             {
-                sameY = Math.Abs((other.Y - this.Y) / this.Y) < GeometryConstants.e;
+                sameY = Math.Abs((other.Y - this.Y) / this.Y) < GeometryConstants.RelativeTolerance;
             }
 
             if (sameX)
@@ -130,11 +130,11 @@ namespace OffsetPath
         /// Imposta la lunghezza del vettore a <paramref name="length" />.
         /// </summary>
         /// <param name="length">Lunghezza.</param>
-        public void MethodA(double length)
+        public void SetLength(double length)
         {
             // The vector is normalised first. A zero vector stays zero, so setting its length has
             // no effect.
-            this.MethodA();
+            this.Normalize();
             this.X *= length;
             this.Y *= length;
         }
@@ -143,7 +143,7 @@ namespace OffsetPath
         /// Imposta le due coordinate del vettore con le coordinate del punto.
         /// </summary>
         /// <param name="point">Punto.</param>
-        public void MethodA(PuntoDueD point)
+        public void Set(PuntoDueD point)
         {
             this.X = point.X;
             this.Y = point.Y;
@@ -157,7 +157,7 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="PuntoIncrementale" />.
         /// </returns>
-        public static PuntoIncrementale MethodA(PuntoIncrementale first, PuntoIncrementale second)
+        public static PuntoIncrementale Subtract(PuntoIncrementale first, PuntoIncrementale second)
         {
             return new PuntoIncrementale(first.X - second.X, first.Y - second.Y);
         }
@@ -167,7 +167,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="x">Coordinata x.</param>
         /// <param name="y">Coordinata y.</param>
-        public void MethodA(double x, double y)
+        public void Set(double x, double y)
         {
             this.X = x;
             this.Y = y;
@@ -178,7 +178,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="start">Punto iniziale.</param>
         /// <param name="end">Punto finale.</param>
-        public void MethodA(PuntoDueD start, PuntoDueD end)
+        public void SetBetween(PuntoDueD start, PuntoDueD end)
         {
             this.X = end.X - start.X;
             this.Y = end.Y - start.Y;
@@ -187,7 +187,7 @@ namespace OffsetPath
         /// <summary>
         /// Ruota il vettore di 90° in senso orario.
         /// </summary>
-        public void MethodB()
+        public void RotateClockwise()
         {
             double oldX = this.X;
             this.X = this.Y;
@@ -201,7 +201,7 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="double" />.
         /// </returns>
-        public double MethodB(PuntoIncrementale other)
+        public double Dot(PuntoIncrementale other)
         {
             return this.X * other.X + this.Y * other.Y;
         }
@@ -210,11 +210,11 @@ namespace OffsetPath
         /// Ruota il vettore in senso orario di <paramref name="angle" />.
         /// </summary>
         /// <param name="angle">Angolo di rotazione.</param>
-        public void MethodB(double angle)
+        public void RotateClockwise(double angle)
         {
             // A clockwise turn by angle is done as a counterclockwise turn by GeometryConstants.ad minus
             // angle.
-            this.Rotate(GeometryConstants.ad - angle);
+            this.Rotate(GeometryConstants.FullTurn - angle);
         }
 
         /// <summary>
@@ -225,7 +225,7 @@ namespace OffsetPath
         /// <returns>
         /// The <see cref="PuntoIncrementale" />.
         /// </returns>
-        public static PuntoIncrementale MethodB(PuntoIncrementale first, PuntoIncrementale second)
+        public static PuntoIncrementale Add(PuntoIncrementale first, PuntoIncrementale second)
         {
             return new PuntoIncrementale(first.X + second.X, first.Y + second.Y);
         }
@@ -255,7 +255,7 @@ namespace OffsetPath
             double angle = other.GetAngle() - this.GetAngle();
             if (angle < 0d)
             {
-                angle += GeometryConstants.ad;
+                angle += GeometryConstants.FullTurn;
             }
 
             return angle;
@@ -292,7 +292,7 @@ namespace OffsetPath
         {
             // This is the complement of AngleTo within GeometryConstants.ad, giving the angle measured the
             // other way round.
-            return GeometryConstants.ad - this.AngleTo(other);
+            return GeometryConstants.FullTurn - this.AngleTo(other);
         }
 
         /// <summary>
@@ -326,7 +326,7 @@ namespace OffsetPath
         {
             // The cosine is clamped to [-1, 1] so rounding cannot send Acos out of its domain. A
             // zero-length vector still gives NaN.
-            double cosine = this.MethodB(other) / (this.Length() * other.Length());
+            double cosine = this.Dot(other) / (this.Length() * other.Length());
             return Math.Acos(Math.Min(Math.Max(cosine, -1d), 1d));
         }
 
@@ -344,7 +344,7 @@ namespace OffsetPath
             {
                 if (this.X > 0d)
                 {
-                    return GeometryConstants.k;
+                    return GeometryConstants.QuarterTurn;
                 }
 
                 return 4.71238898038469;
@@ -357,7 +357,7 @@ namespace OffsetPath
                     return 0d;
                 }
 
-                return GeometryConstants.s;
+                return GeometryConstants.HalfTurn;
             }
 
             // The angle comes from Atan(X / Y), so it is measured from the Y axis. The branches
@@ -365,12 +365,12 @@ namespace OffsetPath
             double angle = Math.Atan(this.X / this.Y);
             if (this.Y < 0d)
             {
-                return angle + GeometryConstants.s;
+                return angle + GeometryConstants.HalfTurn;
             }
 
             if (this.X < 0d)
             {
-                angle += GeometryConstants.ad;
+                angle += GeometryConstants.FullTurn;
             }
 
             return angle;

@@ -24,35 +24,35 @@ namespace OffsetPath
             Maximum = maximum;
         }
 
-        public double MethodA()
+        public double NextDouble()
         {
             // Uniform in [Minimum, Maximum); with Minimum greater than Maximum the value falls in
             // the reversed span.
             return Minimum + (Maximum - Minimum) * random.NextDouble();
         }
 
-        public void MethodA(double minimum)
+        public void SetMinimum(double minimum)
         {
             Minimum = minimum;
         }
 
-        public void MethodA(double minimum, double maximum)
+        public void SetRange(double minimum, double maximum)
         {
             Minimum = minimum;
             Maximum = maximum;
         }
 
-        public double MethodB()
+        public double GetMaximum()
         {
             return Maximum;
         }
 
-        public void MethodB(double maximum)
+        public void SetMaximum(double maximum)
         {
             Maximum = maximum;
         }
 
-        public double MethodC()
+        public double GetMinimum()
         {
             return Minimum;
         }
@@ -64,10 +64,10 @@ namespace OffsetPath
         public int NextIntegerInRange()
         {
             OffsetPath.RandomRange range = new OffsetPath.RandomRange(Math.Ceiling(Minimum), Math.Floor(Maximum) + 1.0);
-            double value = range.MethodA();
+            double value = range.NextDouble();
             // Guards the upper end of the widened range so the result never exceeds
             // floor(Maximum).
-            if (value == (int)range.MethodB())
+            if (value == (int)range.GetMaximum())
             {
                 return (int)(value - 1.0);
             }

@@ -15,25 +15,25 @@ namespace OffsetPath
 
 
 		// Metodi
-		public bool MethodA()
+		public bool HasSelfIntersection()
 		{
 		// Every segment gets a wrapper holding its bounding box, filled by f, so the sort and
 		// pruning below work on boxes rather than on curves.
-		List<SubClassA> R = new List<SubClassA>();
+		List<SegmentBox> entries = new List<SegmentBox>();
 		int i;
-		SubClassA r;
+		SegmentBox entry;
 		for(i=0; i<this.Count;i++)
 			{
-			r = new SubClassA();
-			r.Line= this[i];
-			r.Line.CopyTo(r.Geometry);
-			R.Add(r);
+			entry = new SegmentBox();
+			entry.Segment= this[i];
+			entry.Segment.GetBounds(entry.Bounds);
+			entries.Add(entry);
 			}
 
-		SubClassB subClassB = new SubClassB(); // necessario "new"
+		MinXComparer comparer = new MinXComparer(); // necessario "new"
 
 		// Sorting
-		R.Sort(subClassB);
+		entries.Sort(comparer);
 
 		// primo for cicla sui percorsi i
 		int i1 = 0; // primo contatore
@@ -41,16 +41,16 @@ namespace OffsetPath
 		object found = false; // bool found
 		// Stops at the first pair that really crosses; found is boxed as object, so each test
 		// unboxes it back to bool.
-		while((i1<R.Count) && (!(bool)found))
+		while((i1<entries.Count) && (!(bool)found))
 			{
 			int i2 = i1+1; // secondo contatore
-			double maxX = R[i1].Geometry.GetStartX();
+			double maxX = entries[i1].Bounds.GetStartX();
 			// The box's end corner holds its smallest X, so after the sort the inner loop only
 			// advances while a later box starts left of the current box's largest X.
-			while( (!(bool)found) && (i2<R.Count) && (R[i2].Geometry.GetEndX()<maxX) )
+			while( (!(bool)found) && (i2<entries.Count) && (entries[i2].Bounds.GetEndX()<maxX) )
 				{
 				// qui gestione doppio for
-				if(R[i1].Geometry.Intersects(R[i2].Geometry) && R[i1].Line.MethodB(R[i2].Line, listaInters))
+				if(entries[i1].Bounds.Intersects(entries[i2].Bounds) && entries[i1].Segment.FindIntersections(entries[i2].Segment, listaInters))
 					found = true;
 				i2++;
 				}
@@ -65,17 +65,17 @@ namespace OffsetPath
 		/// Adds a copy rather than the given object; a type that is neither of these two is
 		/// silently ignored.
 		/// </summary>
-		public void MethodA(BaseLineaArco A_0)
+		public void AddCopy(BaseLineaArco segment)
 		{
-		if(A_0 is Linea)
+		if(segment is Linea)
 			{
-			this.Add(new Linea(A_0 as Linea));
+			this.Add(new Linea(segment as Linea));
 			return;
 			}
 
-		if(A_0 is Arco)
+		if(segment is Arco)
 			{
-			this.Add(new Arco(A_0 as Arco));
+			this.Add(new Arco(segment as Arco));
 			return;
 			}
 		}
@@ -85,59 +85,59 @@ namespace OffsetPath
 		/// Replaces the contents with whatever A_0[i].MethodA() returns for each element; an empty
 		/// input leaves this list empty.
 		/// </summary>
-		public void MethodA(List<BaseLineaArco> A_0)
+		public void CopyFrom(List<BaseLineaArco> segments)
 		{
 		this.Clear();
 		int i = 0;
-		while(i<A_0.Count)
+		while(i<segments.Count)
 			{
-			this.Add(A_0[i].MethodA());
+			this.Add(segments[i].Copy());
 			i++;
 			}
 		}
 
 
 		// merge
-		public bool MethodA(SegmentChain A_0)
+		public bool TryMerge(SegmentChain other)
 		{
 		// verifichiamo che entrambi i percorsi abbiano elementi
 		if(this.Count<1)
 			return false;
 		// An empty path can never share an endpoint, so no merge is tried.
-		if(A_0.Count<1)
+		if(other.Count<1)
 			return false;
 
 		// verifichiamo se gli estremi di uno coincidono
-		if(this[0].GetFirstPoint().MethodB(A_0[0].GetFirstPoint()))
+		if(this[0].GetFirstPoint().AlmostEquals(other[0].GetFirstPoint()))
 			{
 			// Both starts coincide: reversing this path makes its end meet the start of A_0. This
 			// path and A_0 are both changed, and A_0 is emptied on success.
 			this.ReverseDirection();
 			// A_0.percorso aggiunto coda a coda
-			this.AggiungiElementiLineaArco(A_0);
+			this.AggiungiElementiLineaArco(other);
 			return true;
 			}
 		// Start of this meets end of A_0: reversing both keeps them in the same order, tail to
 		// head.
-		if(this[0].GetFirstPoint().MethodB(A_0[A_0.Count-1].GetLastPoint()))
+		if(this[0].GetFirstPoint().AlmostEquals(other[other.Count-1].GetLastPoint()))
 			{
 			this.ReverseDirection();
-			A_0.ReverseDirection();
+			other.ReverseDirection();
 			// A_0.percorso aggiunto coda a coda
-			this.AggiungiElementiLineaArco(A_0);
+			this.AggiungiElementiLineaArco(other);
 			return true;
 			}
-		if(this[this.Count-1].GetLastPoint().MethodB(A_0[0].GetFirstPoint()))
+		if(this[this.Count-1].GetLastPoint().AlmostEquals(other[0].GetFirstPoint()))
 			{
 			// aggiungiamo gli elementi di A_0 a this.percorso
-			this.AggiungiElementiLineaArco(A_0);
+			this.AggiungiElementiLineaArco(other);
 			return true;
 			}
 		// Both ends coincide, so only A_0 is reversed before appending.
-		if(this[this.Count-1].GetLastPoint().MethodB(A_0[A_0.Count-1].GetLastPoint()))
+		if(this[this.Count-1].GetLastPoint().AlmostEquals(other[other.Count-1].GetLastPoint()))
 			{
-			A_0.ReverseDirection();
-			this.AggiungiElementiLineaArco(A_0);
+			other.ReverseDirection();
+			this.AggiungiElementiLineaArco(other);
 			return true;
 			}
 		return false;
@@ -148,20 +148,20 @@ namespace OffsetPath
 		/// With A_0 true, only the first start and the last end are compared, which tests for a
 		/// closed path; an empty list throws here.
 		/// </summary>
-		public bool MethodA(bool A_0)
+		public bool IsClosed(bool endsOnly)
 		{
-		int i = this.Count;
-		if(A_0)
-			return this[0].GetFirstPoint().MethodB(this[i-1].GetLastPoint());
+		int count = this.Count;
+		if(endsOnly)
+			return this[0].GetFirstPoint().AlmostEquals(this[count-1].GetLastPoint());
 
 		// verifica direzione percorso
 		int i1;
-		for(i1=0; i1<i; i1++)
+		for(i1=0; i1<count; i1++)
 			{
 			// The modulo wraps the last segment back to the first, so an open path always fails
 			// this full check.
-			int ii1= (i1+1) % i;
-			if(!this[i1].GetLastPoint().MethodB(this[ii1].GetFirstPoint() ))
+			int next= (i1+1) % count;
+			if(!this[i1].GetLastPoint().AlmostEquals(this[next].GetFirstPoint() ))
 				return false;
 			}
 		return true;
@@ -169,14 +169,14 @@ namespace OffsetPath
 
 
 		// elimina raccordi troppo piccoli
-		public void MethodA(double A_0)
+		public void RemoveShorterThan(double minLength)
 		{
 		// Segments whose g() is below A_0 are removed; i is stepped back so the element shifted
 		// into slot i is still checked.
 		int i;
 		for(i=0;i<this.Count;i++)
 			{
-			if(this[i].GetLength()<A_0)
+			if(this[i].GetLength()<minLength)
 				{
 				this.RemoveAt(i);
 				i--;
@@ -188,11 +188,11 @@ namespace OffsetPath
 		/// <summary>
 		/// Removes and returns the element at A_0; an index out of range throws.
 		/// </summary>
-		public BaseLineaArco MethodA(int A_0)
+		public BaseLineaArco TakeAt(int index)
 		{
-		BaseLineaArco r = this[A_0];
-		this.RemoveAt(A_0);
-		return (r);
+		BaseLineaArco result = this[index];
+		this.RemoveAt(index);
+		return (result);
 		}
 
 
@@ -200,47 +200,47 @@ namespace OffsetPath
 		/// Each intersection point found is appended to A_0, with the indices of both segments
 		/// added to A_1 and A_2 in step, so the three lists stay parallel.
 		/// </summary>
-		public void MethodA(List<PuntoDueD> A_0, List<int> A_1, List<int> A_2)
+		public void FindSelfIntersections(List<PuntoDueD> points, List<int> firstIndices, List<int> secondIndices)
 		{
-		List<SubClassA> R = new List<SubClassA>();
+		List<SegmentBox> entries = new List<SegmentBox>();
 		int i;
-		SubClassA r;
+		SegmentBox entry;
 		for(i=0; i<this.Count;i++)
 			{
-			r = new SubClassA();
-			r.Line= this[i];
-			r.Line.CopyTo(r.Geometry);
+			entry = new SegmentBox();
+			entry.Segment= this[i];
+			entry.Segment.GetBounds(entry.Bounds);
 			// The original position is kept because sorting reorders the wrappers.
-			r.Index = i;
-			R.Add(r);
+			entry.Index = i;
+			entries.Add(entry);
 			}
 
-		SubClassB subClassB = new SubClassB(); // necessario "new"
+		MinXComparer comparer = new MinXComparer(); // necessario "new"
 
 		// Sorting
-		R.Sort(subClassB);
+		entries.Sort(comparer);
 
 		// primo for cicla sui percorsi i
 		int i1 = 0; // primo contatore
 		List<PuntoDueD> listaInters = new List<PuntoDueD>();
-		while(i1<R.Count)
+		while(i1<entries.Count)
 			{
 			int i2 = i1+1; // secondo contatore
-			double maxX = R[i1].Geometry.GetStartX();
-			while( (i2<R.Count) && (R[i2].Geometry.GetEndX()<maxX) )
+			double maxX = entries[i1].Bounds.GetStartX();
+			while( (i2<entries.Count) && (entries[i2].Bounds.GetEndX()<maxX) )
 				{
 				// qui gestione doppio for
-				if(R[i1].Geometry.Intersects( R[i2].Geometry ))
-				 if(R[i1].Line.MethodB(R[i2].Line, listaInters))
+				if(entries[i1].Bounds.Intersects( entries[i2].Bounds ))
+				 if(entries[i1].Segment.FindIntersections(entries[i2].Segment, listaInters))
 					{
 					// The shared buffer is drained completely here so points from one pair never
 					// carry over into the next.
 					while(listaInters.Count>0)
 						{
-						A_0.Add(listaInters[listaInters.Count-1]);
+						points.Add(listaInters[listaInters.Count-1]);
 						listaInters.RemoveAt(listaInters.Count-1);
-						A_1.Add(R[i1].Index); // indici curve sx
-						A_2.Add(R[i2].Index); // indici curve dx
+						firstIndices.Add(entries[i1].Index); // indici curve sx
+						secondIndices.Add(entries[i2].Index); // indici curve dx
 						}
 					}
 				i2++;
@@ -254,64 +254,64 @@ namespace OffsetPath
 		/// Segments of this path (subA true) are kept only if they touch box A_5, and those of A_0
 		/// only if they touch A_4; this pre-filters before the pairwise search.
 		/// </summary>
-		public void MethodA(List<BaseLineaArco> A_0, List<PuntoDueD> A_1, List<int> A_2, List<int> A_3, BoundingBox A_4, BoundingBox A_5)
+		public void FindIntersections(List<BaseLineaArco> other, List<PuntoDueD> points, List<int> thisIndices, List<int> otherIndices, BoundingBox otherBounds, BoundingBox thisBounds)
 		{
-		List<SubClassA> R = new List<SubClassA>();
+		List<SegmentBox> entries = new List<SegmentBox>();
 		int i;
-		SubClassA r;
+		SegmentBox entry;
 		for(i=0; i<this.Count;i++)
 			{
-			r = new SubClassA();
-			r.Line = this[i];
-			r.Line.CopyTo(r.Geometry);
-			r.Index = i;
-			r.subA = true;
-			if(A_5.Intersects(r.Geometry))
-				R.Add(r);
+			entry = new SegmentBox();
+			entry.Segment = this[i];
+			entry.Segment.GetBounds(entry.Bounds);
+			entry.Index = i;
+			entry.InThisChain = true;
+			if(thisBounds.Intersects(entry.Bounds))
+				entries.Add(entry);
 			}
-		for(i=0; i<A_0.Count;i++)
+		for(i=0; i<other.Count;i++)
 			{
-			r = new SubClassA();
-			r.Line= A_0[i];
-			r.Line.CopyTo(r.Geometry);
-			r.Index = i;
-			r.subA = false;
-			if(A_4.Intersects(r.Geometry))
-				R.Add(r);
+			entry = new SegmentBox();
+			entry.Segment= other[i];
+			entry.Segment.GetBounds(entry.Bounds);
+			entry.Index = i;
+			entry.InThisChain = false;
+			if(otherBounds.Intersects(entry.Bounds))
+				entries.Add(entry);
 			}
 
-		SubClassB subClassB = new SubClassB(); // necessario "new"
+		MinXComparer comparer = new MinXComparer(); // necessario "new"
 
 		// Sorting
-		R.Sort(subClassB);
+		entries.Sort(comparer);
 
 		// primo for cicla sui percorsi i
 		int i1 = 0; // primo contatore
 		List<PuntoDueD> listaInters = new List<PuntoDueD>();
-		while(i1<R.Count)
+		while(i1<entries.Count)
 			{
 			int i2 = i1+1; // secondo contatore
-			double maxX = R[i1].Geometry.GetStartX();
-			while( (i2<R.Count) && (R[i2].Geometry.GetEndX()<maxX) )
+			double maxX = entries[i1].Bounds.GetStartX();
+			while( (i2<entries.Count) && (entries[i2].Bounds.GetEndX()<maxX) )
 				{
 				// qui gestione doppio for
-				if((R[i1].subA ^ R[i2].subA) && (R[i1].Geometry.Intersects(R[i2].Geometry)) )
-				if(R[i1].Line.MethodB(R[i2].Line, listaInters))
+				if((entries[i1].InThisChain ^ entries[i2].InThisChain) && (entries[i1].Bounds.Intersects(entries[i2].Bounds)) )
+				if(entries[i1].Segment.FindIntersections(entries[i2].Segment, listaInters))
 					{
 					while(listaInters.Count>0)
 						{
-						A_1.Add(listaInters[listaInters.Count-1]);
+						points.Add(listaInters[listaInters.Count-1]);
 						listaInters.RemoveAt(listaInters.Count-1);
 						// A_2 always gets the index from this path and A_3 the index from A_0,
 						// whatever order the sort gave them.
-						if(R[i1].subA)
-							A_2.Add(R[i1].Index);
+						if(entries[i1].InThisChain)
+							thisIndices.Add(entries[i1].Index);
 						else
-							A_2.Add(R[i2].Index);
-						if(R[i1].subA)
-							A_3.Add(R[i2].Index);
+							thisIndices.Add(entries[i2].Index);
+						if(entries[i1].InThisChain)
+							otherIndices.Add(entries[i2].Index);
 						else
-							A_3.Add(R[i1].Index);
+							otherIndices.Add(entries[i1].Index);
 						}
 					}
 				i2++;
@@ -337,13 +337,13 @@ namespace OffsetPath
 		}
 
 
-		public void ReplaceItems(List<BaseLineaArco> A_0)
+		public void ReplaceItems(List<BaseLineaArco> segments)
 		{
 		this.Clear();
 		int i=0;
-		while(i<A_0.Count)
+		while(i<segments.Count)
 			{
-			this.Add(A_0[i]);
+			this.Add(segments[i]);
 			i++;
 			}
 		}
@@ -352,16 +352,16 @@ namespace OffsetPath
 		/// <summary>
 		/// The appended elements are shared, not copied, and A_0 is emptied afterwards.
 		/// </summary>
-		public void AggiungiElementiLineaArco(List<BaseLineaArco> A_0)
+		public void AggiungiElementiLineaArco(List<BaseLineaArco> segments)
 		{
 		int i = 0;
-		while(i<A_0.Count)
+		while(i<segments.Count)
 			{
-			Add(A_0[i]);
+			Add(segments[i]);
 			i++;
 			}
 		//distrugge elementi
-		A_0.Clear();
+		segments.Clear();
 		}
 
 
@@ -372,38 +372,38 @@ namespace OffsetPath
 
 
 		//classe interna
-		public class SubClassA
+		public class SegmentBox
 			{
-			public BaseLineaArco Line; // campo classe
-			public bool subA = true; // campo per distinguere sub-percorso (A)
-			public BoundingBox Geometry = new BoundingBox(); // campo classe
+			public BaseLineaArco Segment; // campo classe
+			public bool InThisChain = true; // campo per distinguere sub-percorso (A)
+			public BoundingBox Bounds = new BoundingBox(); // campo classe
 			public int Index;
 
-			public SubClassA() {;}
+			public SegmentBox() {;}
 
 			} // SubClassA
 
 		
 		//classe interna
-		public class SubClassB: IComparer<SubClassA>
+		public class MinXComparer: IComparer<SegmentBox>
 			{
 			// Costruttori
-			public SubClassB() {;}
+			public MinXComparer() {;}
 
 
 			// Metodi
-			public int Compare(SubClassA l1, SubClassA l2)
+			public int Compare(SegmentBox l1, SegmentBox l2)
 			{
 			// The same instance compares equal; otherwise the order is by the X of the box end
 			// point only.
 			if( Object.ReferenceEquals(l1, l2) )
 				return (0);
 
-			double d=l1.Geometry.GetEndPnt().X;
-			double d1=l2.Geometry.GetEndPnt().X;
-			if(d>d1)
+			double x1=l1.Bounds.GetEndPnt().X;
+			double x2=l2.Bounds.GetEndPnt().X;
+			if(x1>x2)
 				return (1);
-			if(d==d1)
+			if(x1==x2)
 				return (0);
 			return (-1);
 			}

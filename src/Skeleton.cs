@@ -16,7 +16,7 @@ namespace OffsetPath
         /// <summary>
         /// valore flag
         /// </summary>
-        private bool hasActiveRing;
+        private bool hasReversedRing;
         /// <summary>
         /// collection of ring
         /// </summary>
@@ -52,12 +52,12 @@ namespace OffsetPath
         /// Shared slot key under which each bone stores its node in pendingBones; a non-null slot
         /// means the bone is already queued.
         /// </summary>
-        private static SkeletonBone.SubClassA pendingKey = new SkeletonBone.SubClassA();
+        private static SkeletonBone.SlotKey pendingKey = new SkeletonBone.SlotKey();
         /// <summary>
         /// Metodo () restituisce 
         /// </summary>
         /// <returns>valore</returns>
-        public double MethodA()
+        public double GetCompletedOffset()
         {
             // While any bone is still in bones this reports double.MinValue; the offset last
             // passed to MethodA(double) is returned only once bones is empty.
@@ -68,69 +68,69 @@ namespace OffsetPath
             return currentOffset;
         }
 
-        private void EnqueueBone(SkeletonBone a)
+        private void EnqueueBone(SkeletonBone bone)
         {
             // Queue a bone only when MethodAa holds and its slot is empty, so a bone touched by
             // several updates appears at most once in pendingBones.
-            if (a.MethodAa() && (a.MethodA(pendingKey) == null))
+            if (bone.IsActive() && (bone.GetSlot(pendingKey) == null))
             {
-                LinkedListNode<SkeletonBone> node = this.pendingBones.AddLast(a);
+                LinkedListNode<SkeletonBone> node = this.pendingBones.AddLast(bone);
                 // Store the node on the bone so the slot check above sees it as queued until
                 // MethodA(double) or MethodI clears it.
-                a.MethodA(pendingKey, node);
+                bone.SetSlot(pendingKey, node);
             }
         }
         /// <summary>
         /// Metodo (ab) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro bbox</param>
-        public void MethodA(BoundingBox A_0)
+        /// <param name="bounds">parametro bbox</param>
+        public void SetBounds(BoundingBox bounds)
         {
             // Copies values into the existing box, so a reference obtained earlier from MethodE
             // sees the new bounds.
-            this.boundingBox.CopyFrom(A_0);
+            this.boundingBox.CopyFrom(bounds);
         }
 
         /// <summary>
         /// Metodo (ar) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        public void MethodA(BoneRing A_0)
+        /// <param name="ring">parametro</param>
+        public void AddRing(BoneRing ring)
         {
-            this.rings.Add(A_0);
+            this.rings.Add(ring);
             // The ring gets this instance as its owner; MethodB(BoneRing) passes null to detach it.
-            A_0.MethodA(this);
+            ring.SetSkeleton(this);
         }
         /// <summary>
         /// metodo non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        public void MethodA(SkeletonConnection A_0)
+        /// <param name="connection">parametro</param>
+        public void AddConnection(SkeletonConnection connection)
         {
-            this.connections.Add(A_0);
+            this.connections.Add(connection);
         }
 
         /// <summary>
         /// Metodo (double) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        public void MethodA(double A_0)
+        /// <param name="offset">parametro</param>
+        public void UpdateEvents(double offset)
         {
             // The new offset is stored before the queued bones are recomputed against it.
-            this.currentOffset = A_0;
+            this.currentOffset = offset;
             if (this.pendingBones.Count != 0)
             {
-                foreach (SkeletonBone structa in this.pendingBones)
+                foreach (SkeletonBone bone in this.pendingBones)
                 {
-                    if (structa.MethodAa())
+                    if (bone.IsActive())
                     {
                         // A true result from a bone's recompute marks bones for a re-sort.
-                        if (structa.MethodA(A_0))
+                        if (bone.UpdateEvent(offset))
                         {
                             this.needsSort = true;
                         }
                         // Clearing the slot lets later updates queue this bone again.
-                        structa.MethodA(pendingKey, null);
+                        bone.SetSlot(pendingKey, null);
                     }
                 }
                 // Cleared only after the loop, because a LinkedList cannot be changed while
@@ -143,11 +143,11 @@ namespace OffsetPath
         /// <summary>
         /// Metodo (int) restituisce SkeletonConnection
         /// </summary>
-        /// <param name="A_0">parametro</param>
+        /// <param name="index">parametro</param>
         /// <returns>valore</returns>
-        public SkeletonConnection MethodA(int A_0)
+        public SkeletonConnection GetConnection(int index)
         {
-            return this.connections[A_0];
+            return this.connections[index];
         }
 
         /// <summary>
@@ -161,67 +161,67 @@ namespace OffsetPath
             // The same reference always compares equal.
             if (!object.ReferenceEquals(a, b))
             {
-                if (!a.MethodI() && !b.MethodI())
+                if (!a.HasEventOffset() && !b.HasEventOffset())
                 {
                     return 0;
                 }
-                if (!a.MethodI() && b.MethodI())
+                if (!a.HasEventOffset() && b.HasEventOffset())
                 {
                     return -1;
                 }
-                if (a.MethodI() && !b.MethodI())
+                if (a.HasEventOffset() && !b.HasEventOffset())
                 {
                     return 1;
                 }
-                bool flag = (double.IsNaN(a.MethodH()) || double.IsInfinity(a.MethodH()));
-                bool flag2 = (double.IsNaN(b.MethodH()) || double.IsInfinity(b.MethodH()));
-                if (flag && flag2)
+                bool aHasNoEvent = (double.IsNaN(a.GetEventOffset()) || double.IsInfinity(a.GetEventOffset()));
+                bool bHasNoEvent = (double.IsNaN(b.GetEventOffset()) || double.IsInfinity(b.GetEventOffset()));
+                if (aHasNoEvent && bHasNoEvent)
                 {
                     return 0;
                 }
-                if (flag)
+                if (aHasNoEvent)
                 {
                     return -1;
                 }
-                if (flag2)
+                if (bHasNoEvent)
                 {
                     return 1;
                 }
                 // Differences up to OffsetGeometry.MethodB() count as a tie and fall through to the
                 // flag tie-breaks below. A MethodG or MethodT true sorts later; a MethodD true
                 // sorts earlier.
-                if (Math.Abs(a.MethodH() - b.MethodH()) > OffsetGeometry.MethodB())
+                if (Math.Abs(a.GetEventOffset() - b.GetEventOffset()) > OffsetGeometry.GetNumericTolerance())
                 {
-                    if (a.MethodH() > b.MethodH())
+                    if (a.GetEventOffset() > b.GetEventOffset())
                     {
                         return -1;
                     }
-                    if (a.MethodH() < b.MethodH())
+                    if (a.GetEventOffset() < b.GetEventOffset())
                     {
                         return 1;
                     }
                 }
-                if (a.MethodG() && !b.MethodG())
+                if (a.IsEventFromAttachment() && !b.IsEventFromAttachment())
                 {
                     return 1;
                 }
-                if (!a.MethodG() && b.MethodG())
+                if (!a.IsEventFromAttachment() && b.IsEventFromAttachment())
                 {
                     return -1;
                 }
-                if (a.MethodT() && !b.MethodT())
+                if (a.IsBridge() && !b.IsBridge())
                 {
                     return 1;
                 }
-                if (!a.MethodT() && b.MethodT())
+                if (!a.IsBridge() && b.IsBridge())
                 {
                     return -1;
                 }
-                if (a.MethodD() && !b.MethodD())
+                if (a.IsEventFromSegments() && !b.IsEventFromSegments())
                 {
                     return -1;
                 }
-                if (!a.MethodD() && b.MethodD())
+                if (!a.IsEventFromSegments() && b.IsEventFromSegments())
                 {
                     return 1;
                 }
@@ -231,43 +231,43 @@ namespace OffsetPath
         /// <summary>
         /// Metodo (double) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        /// <param name="A_1">parametro double</param>
-        public void MethodA(SkeletonBone A_0, double A_1)
+        /// <param name="bone">parametro</param>
+        /// <param name="offset">parametro double</param>
+        public void UpdateNeighbours(SkeletonBone bone, double offset)
         {
             // Each bone from A_0.methodY() has its W segment refreshed, which also queues every
             // bone that segment owns.
-            foreach (SkeletonBone structa in A_0.methodY())
+            foreach (SkeletonBone neighbour in bone.GetAffectedBones())
             {
-                this.UpdateSegment(structa.MethodW(), A_1, true);
+                this.UpdateSegment(neighbour.GetStartSegment(), offset, true);
             }
         }
         /// <summary>
         /// Metodo (skelbaselineai) non restituisce nulla
         /// </summary>
-        /// <param name="a">parametro</param>
-        /// <param name="b">parametro double</param>
-        /// <param name="c">parametro bool</param>
-        private void UpdateSegment(SkeletonLine a, double b, bool c)
+        /// <param name="segment">parametro</param>
+        /// <param name="offset">parametro double</param>
+        /// <param name="queueOwnedBones">parametro bool</param>
+        private void UpdateSegment(SkeletonLine segment, double offset, bool queueOwnedBones)
         {
-            if (c)
+            if (queueOwnedBones)
             {
-                foreach (SkeletonBone structa in a.MethodD())
+                foreach (SkeletonBone bone in segment.GetOwnedBones())
                 {
-                    this.EnqueueBone(structa);
+                    this.EnqueueBone(bone);
                 }
             }
-            IEnumerable<BoneAttachment> enumerable = a.GetAttachments();
+            IEnumerable<BoneAttachment> attachments = segment.GetAttachments();
             // A segment has no attachment list until its first BoneAttachment is added, so null is normal
             // here.
-            if (enumerable != null)
+            if (attachments != null)
             {
-                foreach (BoneAttachment structf in enumerable)
+                foreach (BoneAttachment attachment in attachments)
                 {
-                    SkeletonBone e = structf.MethodE();
-                    if (e.MethodAa() && e.MethodA(structf, b))
+                    SkeletonBone attachedBone = attachment.GetBone();
+                    if (attachedBone.IsActive() && attachedBone.UpdateEventFromAttachment(attachment, offset))
                     {
-                        this.EnqueueBone(e);
+                        this.EnqueueBone(attachedBone);
                     }
                 }
             }
@@ -276,53 +276,53 @@ namespace OffsetPath
         /// <summary>
         /// Metodo (ossaskel) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">agomento principale</param>
-        /// <param name="A_1">agomento inizio</param>
-        /// <param name="A_2">agomento fine</param>
-        /// <param name="A_3">parametro</param>
-        public void MethodA(SkeletonBone A_0, SkeletonBone A_1, SkeletonBone A_2, double A_3)
+        /// <param name="bone">agomento principale</param>
+        /// <param name="firstSide">agomento inizio</param>
+        /// <param name="secondSide">agomento fine</param>
+        /// <param name="offset">parametro</param>
+        public void UpdateSides(SkeletonBone bone, SkeletonBone firstSide, SkeletonBone secondSide, double offset)
         {
             // Refreshes the W segment of A_0 and both segments of A_1 and A_2. It then queues the
             // MethodN and Method neighbours of A_1 and A_2.
-            this.UpdateSegment(A_0.MethodW(), A_3, true);
-            this.UpdateSegment(A_1.MethodC(), A_3, true);
-            this.UpdateSegment(A_1.MethodW(), A_3, true);
-            this.UpdateSegment(A_2.MethodC(), A_3, true);
-            this.UpdateSegment(A_2.MethodW(), A_3, true);
-            this.EnqueueBone(A_1.MethodN());
-            this.EnqueueBone(A_1.Method());
-            this.EnqueueBone(A_2.MethodN());
-            this.EnqueueBone(A_2.Method());
+            this.UpdateSegment(bone.GetStartSegment(), offset, true);
+            this.UpdateSegment(firstSide.GetEndSegment(), offset, true);
+            this.UpdateSegment(firstSide.GetStartSegment(), offset, true);
+            this.UpdateSegment(secondSide.GetEndSegment(), offset, true);
+            this.UpdateSegment(secondSide.GetStartSegment(), offset, true);
+            this.EnqueueBone(firstSide.GetPrevious());
+            this.EnqueueBone(firstSide.GetNext());
+            this.EnqueueBone(secondSide.GetPrevious());
+            this.EnqueueBone(secondSide.GetNext());
         }
 
         /// <summary>
         /// Metodo (ossaskel, ossaskel, ossaskel, BoneRing, BoneRing, double) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        /// <param name="A_1">parametro</param>
-        /// <param name="A_2">parametro</param>
-        /// <param name="A_3">parametro</param>
-        /// <param name="A_4">parametro</param>
-        /// <param name="A_5">parametro</param>
-        public void MethodA(SkeletonBone A_0, SkeletonBone A_1, SkeletonBone A_2, BoneRing A_3, BoneRing A_4, double A_5)
+        /// <param name="bone">parametro</param>
+        /// <param name="firstSide">parametro</param>
+        /// <param name="secondSide">parametro</param>
+        /// <param name="firstRing">parametro</param>
+        /// <param name="secondRing">parametro</param>
+        /// <param name="offset">parametro</param>
+        public void UpdateSides(SkeletonBone bone, SkeletonBone firstSide, SkeletonBone secondSide, BoneRing firstRing, BoneRing secondRing, double offset)
         {
             // Same updates as the four-argument overload; A_3 and A_4 are not read here.
-            this.UpdateSegment(A_0.MethodW(), A_5, true);
-            this.UpdateSegment(A_1.MethodC(), A_5, true);
-            this.UpdateSegment(A_1.MethodW(), A_5, true);
-            this.UpdateSegment(A_2.MethodC(), A_5, true);
-            this.UpdateSegment(A_2.MethodW(), A_5, true);
-            this.EnqueueBone(A_1.MethodN());
-            this.EnqueueBone(A_1.Method());
-            this.EnqueueBone(A_2.MethodN());
-            this.EnqueueBone(A_2.Method());
+            this.UpdateSegment(bone.GetStartSegment(), offset, true);
+            this.UpdateSegment(firstSide.GetEndSegment(), offset, true);
+            this.UpdateSegment(firstSide.GetStartSegment(), offset, true);
+            this.UpdateSegment(secondSide.GetEndSegment(), offset, true);
+            this.UpdateSegment(secondSide.GetStartSegment(), offset, true);
+            this.EnqueueBone(firstSide.GetPrevious());
+            this.EnqueueBone(firstSide.GetNext());
+            this.EnqueueBone(secondSide.GetPrevious());
+            this.EnqueueBone(secondSide.GetNext());
         }
 
         /// <summary>
         /// Metodo () restituisce int
         /// </summary>
         /// <returns>valore</returns>
-        public int MethodB()
+        public int GetBoneCount()
         {
             return this.bones.Count;
         }
@@ -330,10 +330,10 @@ namespace OffsetPath
         /// <summary>
         /// metodo (ossasckel) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        public void MethodB(SkeletonBone A_0)
+        /// <param name="bone">parametro</param>
+        public void AddBone(SkeletonBone bone)
         {
-            this.bones.Add(A_0);
+            this.bones.Add(bone);
             // A new bone may break the order, so the next RiordinaOssa call sorts.
             this.needsSort = true;
         }
@@ -341,88 +341,88 @@ namespace OffsetPath
         /// <summary>
         /// metodo (BoneRing) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        public void MethodB(BoneRing A_0)
+        /// <param name="ring">parametro</param>
+        public void RemoveRing(BoneRing ring)
         {
             // A null ring throws ArgumentNullException, and a ring not held here throws
             // InvalidOperationException. The ring's owner is cleared only after a successful
             // removal.
-            if (A_0 == null)
+            if (ring == null)
             {
                 throw new ArgumentNullException();
             }
-            if (!this.rings.Remove(A_0))
+            if (!this.rings.Remove(ring))
             {
                 throw new InvalidOperationException();
             }
-            A_0.MethodA((Skeleton)null);
+            ring.SetSkeleton((Skeleton)null);
         }
 
         /// <summary>
         /// metodo (int) restituisce SkeletonBone
         /// </summary>
-        /// <param name="A_0">parametro</param>
+        /// <param name="index">parametro</param>
         /// <returns>valore</returns>
-        public SkeletonBone MethodB(int A_0)
+        public SkeletonBone GetBone(int index)
         {
-            return this.bones[A_0];
+            return this.bones[index];
         }
         /// <summary>
         /// Metodo (ossaskel, double) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        /// <param name="A_1">parametro</param>
-        public void MethodB(SkeletonBone A_0, double A_1)
+        /// <param name="bone">parametro</param>
+        /// <param name="offset">parametro</param>
+        public void UpdateAttachments(SkeletonBone bone, double offset)
         {
             // With c false the owned bones are not queued; only attachments whose update returns
             // true are.
-            this.UpdateSegment(A_0.MethodW(), A_1, false);
+            this.UpdateSegment(bone.GetStartSegment(), offset, false);
         }
 
         /// <summary>
         /// Metodo (ossaskel, ossaskel, ossaskel, double) non restituisce nulla
         /// </summary>
-        /// <param name="A_0">parametro</param>
-        /// <param name="A_1">parametro</param>
-        /// <param name="A_2">parametro</param>
-        /// <param name="A_3">parametro</param>
-        public void MethodB(SkeletonBone A_0, SkeletonBone A_1, SkeletonBone A_2, double A_3)
+        /// <param name="bone">parametro</param>
+        /// <param name="first">parametro</param>
+        /// <param name="second">parametro</param>
+        /// <param name="offset">parametro</param>
+        public void UpdateAroundBone(SkeletonBone bone, SkeletonBone first, SkeletonBone second, double offset)
         {
             // Refreshes the W segments of A_1 and A_2, both segments of A_0, and the facing
             // segments of A_0's two neighbours. It then queues those neighbours.
-            this.UpdateSegment(A_1.MethodW(), A_3, true);
-            this.UpdateSegment(A_2.MethodW(), A_3, true);
-            this.UpdateSegment(A_0.MethodC(), A_3, true);
-            this.UpdateSegment(A_0.MethodW(), A_3, true);
-            this.UpdateSegment(A_0.MethodN().MethodC(), A_3, true);
-            this.UpdateSegment(A_0.Method().MethodW(), A_3, true);
-            this.EnqueueBone(A_0.MethodN());
-            this.EnqueueBone(A_0.Method());
+            this.UpdateSegment(first.GetStartSegment(), offset, true);
+            this.UpdateSegment(second.GetStartSegment(), offset, true);
+            this.UpdateSegment(bone.GetEndSegment(), offset, true);
+            this.UpdateSegment(bone.GetStartSegment(), offset, true);
+            this.UpdateSegment(bone.GetPrevious().GetEndSegment(), offset, true);
+            this.UpdateSegment(bone.GetNext().GetStartSegment(), offset, true);
+            this.EnqueueBone(bone.GetPrevious());
+            this.EnqueueBone(bone.GetNext());
         }
 
         /// <summary>
         /// Metodo () non restituisce nulla
         /// </summary>
-        public void MethodC()
+        public void UpdateHasReversedRing()
         {
             // hasActiveRing is cached here; MethodJ returns only the cached value, so call this
             // after rings change.
-            foreach (BoneRing structar in this.rings)
+            foreach (BoneRing ring in this.rings)
             {
-                if (structar.MethodB())
+                if (ring.IsReversed())
                 {
-                    this.hasActiveRing = true;
+                    this.hasReversedRing = true;
                     return;
                 }
             }
-            this.hasActiveRing = false;
+            this.hasReversedRing = false;
         }
 
         /// <summary>
         /// Metodo () restituisce int
         /// </summary>
         /// <returns>valore</returns>
-        public int MethodD()
+        public int GetConnectionCount()
         {
             return this.connections.Count;
         }
@@ -431,7 +431,7 @@ namespace OffsetPath
         /// Metodo () restituisce ab
         /// </summary>
         /// <returns>valore</returns>
-        public BoundingBox MethodE()
+        public BoundingBox GetBounds()
         {
             return this.boundingBox;
         }
@@ -440,7 +440,7 @@ namespace OffsetPath
         /// metodo () restituisce ritorto
         /// </summary>
         /// <returns>valore</returns>
-        public IEnumerable<BoneRing> MethodF()
+        public IEnumerable<BoneRing> GetRings()
         {
             return this.rings;
         }
@@ -448,20 +448,20 @@ namespace OffsetPath
         /// <summary>
         /// Metodo () non restituisce nulla
         /// </summary>
-        public void MethodG()
+        public void AddReplacementBones()
         {
-            foreach (BoneRing structar in this.rings)
+            foreach (BoneRing ring in this.rings)
             {
-                foreach (SkeletonBone structa in structar.MethodC())
+                foreach (SkeletonBone bone in ring.GetBones())
                 {
                     // For each ring bone with a MethodK successor, the successor's start inherits
                     // the AngleStart flag and the successor joins bones. A null successor is
                     // skipped.
-                    SkeletonBone item = structa.MethodK();
-                    if (item != null)
+                    SkeletonBone replacement = bone.GetReplacement();
+                    if (replacement != null)
                     {
-                        item.GetLineaImp().Start.AngleStart = structa.GetLineaImp().Start.AngleStart;
-                        this.bones.Add(item);
+                        replacement.GetLine().Start.AngleStart = bone.GetLine().Start.AngleStart;
+                        this.bones.Add(replacement);
                     }
                 }
             }
@@ -474,7 +474,7 @@ namespace OffsetPath
         /// Metodo () restituisce ossaskel
         /// </summary>
         /// <returns>valore</returns>
-        public SkeletonBone MethodH()
+        public SkeletonBone TakeNextBone()
         {
             // Returns null when no bones remain; otherwise removes and returns the last element,
             // which is the next bone in CompareBones order.
@@ -482,25 +482,25 @@ namespace OffsetPath
             {
                 return null;
             }
-            SkeletonBone structa = this.bones[this.bones.Count - 1];
+            SkeletonBone bone = this.bones[this.bones.Count - 1];
             this.bones.RemoveAt(this.bones.Count - 1);
-            return structa;
+            return bone;
         }
 
         /// <summary>
         /// Metodo () non restituisce nulla
         /// </summary>
-        public void MethodI()
+        public void Reset()
         {
             this.rings.Clear();
             this.needsSort = false;
             this.bones.Clear();
             // Pending slots are cleared before the list, so the bones can be queued again after
             // the reset.
-            foreach (SkeletonBone structa in this.pendingBones)
-                structa.MethodA(pendingKey, null);
+            foreach (SkeletonBone bone in this.pendingBones)
+                bone.SetSlot(pendingKey, null);
             this.pendingBones.Clear();
-            this.hasActiveRing = false;
+            this.hasReversedRing = false;
             this.connections.Clear();
         }
 
@@ -508,9 +508,9 @@ namespace OffsetPath
         /// Metodo () restituisce bool
         /// </summary>
         /// <returns>valore</returns>
-        public bool MethodJ()
+        public bool HasReversedRing()
         {
-            return this.hasActiveRing;
+            return this.hasReversedRing;
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace OffsetPath
         /// <summary>
         /// Chiave di uno slot: ogni istanza individua uno slot distinto su ogni osso.
         /// </summary>
-        public class SubClassA
+        public class SlotKey
         {
         }
 
@@ -69,7 +69,7 @@ namespace OffsetPath
         /// <summary>
         /// Valori degli slot, per chiave.
         /// </summary>
-        private Dictionary<SubClassA, object> slots = new Dictionary<SubClassA, object>();
+        private Dictionary<SlotKey, object> slots = new Dictionary<SlotKey, object>();
 
         /// <summary>
         /// Flag impostato dal contorno.
@@ -131,7 +131,7 @@ namespace OffsetPath
         /// Restituisce l'osso successivo nel contorno.
         /// </summary>
         /// <returns>Osso successivo.</returns>
-        public SkeletonBone Method()
+        public SkeletonBone GetNext()
         {
             return this.next;
         }
@@ -140,7 +140,7 @@ namespace OffsetPath
         /// Restituisce l'osso precedente nel contorno.
         /// </summary>
         /// <returns>Osso precedente.</returns>
-        public SkeletonBone MethodN()
+        public SkeletonBone GetPrevious()
         {
             return this.previous;
         }
@@ -149,7 +149,7 @@ namespace OffsetPath
         /// Imposta l'osso successivo.
         /// </summary>
         /// <param name="bone">Osso successivo.</param>
-        public void MethodA(SkeletonBone bone)
+        public void SetNext(SkeletonBone bone)
         {
             this.next = bone;
         }
@@ -158,7 +158,7 @@ namespace OffsetPath
         /// Imposta l'osso precedente.
         /// </summary>
         /// <param name="bone">Osso precedente.</param>
-        public void MethodB(SkeletonBone bone)
+        public void SetPrevious(SkeletonBone bone)
         {
             this.previous = bone;
         }
@@ -167,7 +167,7 @@ namespace OffsetPath
         /// Restituisce il contorno che contiene l'osso.
         /// </summary>
         /// <returns>Contorno.</returns>
-        public BoneRing MethodS()
+        public BoneRing GetRing()
         {
             return this.ring;
         }
@@ -176,7 +176,7 @@ namespace OffsetPath
         /// Imposta il contorno che contiene l'osso (null lo stacca).
         /// </summary>
         /// <param name="owner">Contorno.</param>
-        public void MethodB(BoneRing owner)
+        public void SetRing(BoneRing owner)
         {
             var old = this.ring;
             this.ring = owner;
@@ -185,16 +185,16 @@ namespace OffsetPath
             // Moving from one ring to another keeps it held once.
             if (old == null && owner != null)
             {
-                this.startSegment.MethodC(this);
+                this.startSegment.AddOwnedBone(this);
                 if (!ReferenceEquals(this.endSegment, this.startSegment))
                 {
-                    this.endSegment.MethodC(this);
+                    this.endSegment.AddOwnedBone(this);
                 }
             }
             else if (old != null && owner == null)
             {
-                this.startSegment.MethodB(this);
-                this.endSegment.MethodB(this);
+                this.startSegment.RemoveOwnedBone(this);
+                this.endSegment.RemoveOwnedBone(this);
             }
         }
 
@@ -203,7 +203,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="key">Chiave.</param>
         /// <returns>Valore, null se lo slot è vuoto.</returns>
-        public object MethodA(SubClassA key)
+        public object GetSlot(SlotKey key)
         {
             this.slots.TryGetValue(key, out object value);
             return value;
@@ -214,7 +214,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="key">Chiave.</param>
         /// <param name="value">Valore.</param>
-        public void MethodA(SubClassA key, object value)
+        public void SetSlot(SlotKey key, object value)
         {
             if (value == null)
             {
@@ -230,7 +230,7 @@ namespace OffsetPath
         /// Restituisce il segmento di scheletro iniziale.
         /// </summary>
         /// <returns>Segmento.</returns>
-        public SkeletonLine MethodW()
+        public SkeletonLine GetStartSegment()
         {
             return this.startSegment;
         }
@@ -239,7 +239,7 @@ namespace OffsetPath
         /// Restituisce il segmento di scheletro finale.
         /// </summary>
         /// <returns>Segmento.</returns>
-        public SkeletonLine MethodC()
+        public SkeletonLine GetEndSegment()
         {
             return this.endSegment;
         }
@@ -248,7 +248,7 @@ namespace OffsetPath
         /// Registra l'osso che sostituisce questo.
         /// </summary>
         /// <param name="bone">Osso sostitutivo.</param>
-        public void MethodC(SkeletonBone bone)
+        public void SetReplacement(SkeletonBone bone)
         {
             // BoneRing.MethodA(bone) detaches the bone from its ring first, which already releases
             // it from its segments, and then tells each segment of the replacement through
@@ -260,7 +260,7 @@ namespace OffsetPath
         /// Indica se l'osso è ancora attivo, cioè non è stato sostituito.
         /// </summary>
         /// <returns><c>true</c> se attivo.</returns>
-        public bool MethodAa()
+        public bool IsActive()
         {
             return this.replacement == null;
         }
@@ -269,7 +269,7 @@ namespace OffsetPath
         /// Indica se l'evento viene dall'incrocio dei due segmenti dell'osso.
         /// </summary>
         /// <returns><c>true</c> in tal caso.</returns>
-        public bool MethodD()
+        public bool IsEventFromSegments()
         {
             return this.eventFromSegments;
         }
@@ -278,7 +278,7 @@ namespace OffsetPath
         /// Imposta l'offset dell'evento.
         /// </summary>
         /// <param name="offset">Offset.</param>
-        public void MethodD(double offset)
+        public void SetEventOffset(double offset)
         {
             this.eventOffset = offset;
             this.eventFromSegments = false;
@@ -290,7 +290,7 @@ namespace OffsetPath
         /// Restituisce il flag impostato dal contorno.
         /// </summary>
         /// <returns>Flag.</returns>
-        public bool MethodE()
+        public bool GetFlag()
         {
             return this.flag;
         }
@@ -299,7 +299,7 @@ namespace OffsetPath
         /// Imposta il flag.
         /// </summary>
         /// <param name="value">Valore.</param>
-        public void MethodE(bool value)
+        public void SetFlag(bool value)
         {
             this.flag = value;
         }
@@ -308,7 +308,7 @@ namespace OffsetPath
         /// Restituisce il valore che l'osso passa al successivo nel contorno: il suo flag.
         /// </summary>
         /// <returns>Valore.</returns>
-        public bool MethodF()
+        public bool GetOutgoingFlag()
         {
             return this.flag;
         }
@@ -317,7 +317,7 @@ namespace OffsetPath
         /// Indica se l'evento viene da un aggancio.
         /// </summary>
         /// <returns><c>true</c> in tal caso.</returns>
-        public bool MethodG()
+        public bool IsEventFromAttachment()
         {
             return this.eventFromAttachment;
         }
@@ -326,7 +326,7 @@ namespace OffsetPath
         /// Indica se l'offset dell'evento è stato calcolato o impostato.
         /// </summary>
         /// <returns><c>true</c> in tal caso.</returns>
-        public bool MethodI()
+        public bool HasEventOffset()
         {
             return !double.IsNaN(this.eventOffset);
         }
@@ -335,7 +335,7 @@ namespace OffsetPath
         /// Indica se l'osso è un lato di collegamento.
         /// </summary>
         /// <returns><c>true</c> in tal caso.</returns>
-        public bool MethodT()
+        public bool IsBridge()
         {
             return this.isBridge;
         }
@@ -344,7 +344,7 @@ namespace OffsetPath
         /// Restituisce l'offset dell'evento.
         /// </summary>
         /// <returns>Offset (infinito se non c'è evento).</returns>
-        public double MethodH()
+        public double GetEventOffset()
         {
             return this.eventOffset;
         }
@@ -354,12 +354,12 @@ namespace OffsetPath
         /// </summary>
         /// <param name="steps">Passi.</param>
         /// <returns>Osso.</returns>
-        public SkeletonBone MethodA(int steps)
+        public SkeletonBone GetBoneAhead(int steps)
         {
             var bone = this;
             for (var i = 0; i < steps; i++)
             {
-                bone = bone.Method();
+                bone = bone.GetNext();
             }
 
             return bone;
@@ -370,7 +370,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="offset">Offset corrente.</param>
         /// <returns><c>true</c> se l'evento è cambiato.</returns>
-        public bool MethodA(double offset)
+        public bool UpdateEvent(double offset)
         {
             // The event is where the bone's two segments meet, at its distance from the bone's
             // line; one behind the current offset, or none, leaves the bone without event. The
@@ -385,7 +385,7 @@ namespace OffsetPath
             this.eventAttachment = null;
             if (attachment != null)
             {
-                this.MethodA(attachment, offset);
+                this.UpdateEventFromAttachment(attachment, offset);
             }
 
             var changed = !SameOffset(old, this.eventOffset) || !SameOffset(this.reckonedOffset, this.eventOffset);
@@ -399,13 +399,13 @@ namespace OffsetPath
         /// <param name="attachment">Aggancio.</param>
         /// <param name="offset">Offset corrente.</param>
         /// <returns><c>true</c> se l'evento è cambiato.</returns>
-        public bool MethodA(BoneAttachment attachment, double offset)
+        public bool UpdateEventFromAttachment(BoneAttachment attachment, double offset)
         {
             // The attached segment meets one of the bone's own segments; the nearer meeting
             // replaces the event only when it comes earlier.
-            var segment = attachment.MethodA();
+            var segment = attachment.GetSegment();
             var candidate = Math.Min(this.EventOffset(segment, this.startSegment, offset), this.EventOffset(segment, this.endSegment, offset));
-            if (double.IsInfinity(candidate) || (!double.IsNaN(this.eventOffset) && candidate >= this.eventOffset - OffsetGeometry.MethodB()))
+            if (double.IsInfinity(candidate) || (!double.IsNaN(this.eventOffset) && candidate >= this.eventOffset - OffsetGeometry.GetNumericTolerance()))
             {
                 return false;
             }
@@ -421,7 +421,7 @@ namespace OffsetPath
         /// Restituisce lo scheletro dell'osso.
         /// </summary>
         /// <returns>Scheletro.</returns>
-        public Skeleton MethodJ()
+        public Skeleton GetSkeleton()
         {
             return this.skeleton;
         }
@@ -430,7 +430,7 @@ namespace OffsetPath
         /// Restituisce l'osso che prosegue questo (quello che lo sostituisce), null se non c'è.
         /// </summary>
         /// <returns>Osso.</returns>
-        public SkeletonBone MethodK()
+        public SkeletonBone GetReplacement()
         {
             return this.replacement;
         }
@@ -438,9 +438,9 @@ namespace OffsetPath
         /// <summary>
         /// Scollega l'osso dal contorno e dai suoi vicini.
         /// </summary>
-        public void MethodV()
+        public void Detach()
         {
-            this.MethodB((BoneRing)null);
+            this.SetRing((BoneRing)null);
             this.next = null;
             this.previous = null;
         }
@@ -449,7 +449,7 @@ namespace OffsetPath
         /// Restituisce le ossa toccate dall'evento di questo: il precedente, questo e il successivo.
         /// </summary>
         /// <returns>Ossa.</returns>
-        public IEnumerable<SkeletonBone> methodY()
+        public IEnumerable<SkeletonBone> GetAffectedBones()
         {
             var bones = new List<SkeletonBone>();
             foreach (var bone in new[] { this.previous, this, this.next })
@@ -467,7 +467,7 @@ namespace OffsetPath
         /// Restituisce la linea dell'osso.
         /// </summary>
         /// <returns>Linea.</returns>
-        public Linea GetLineaImp()
+        public Linea GetLine()
         {
             return this.line;
         }
@@ -485,14 +485,14 @@ namespace OffsetPath
         /// <returns>Offset, infinito se non si incontrano o se il punto è prima dell'offset corrente.</returns>
         private double EventOffset(SkeletonLine first, SkeletonLine second, double offset)
         {
-            var point = OffsetGeometry.MethodA(first.Start, first.Direction, second.Start, second.Direction);
+            var point = OffsetGeometry.IntersectRays(first.Start, first.Direction, second.Start, second.Direction);
             if (point == null)
             {
                 return double.PositiveInfinity;
             }
 
-            var distance = OffsetGeometry.MethodA(this.line, point);
-            return distance < offset - OffsetGeometry.MethodB() ? double.PositiveInfinity : distance;
+            var distance = OffsetGeometry.DistanceToLine(this.line, point);
+            return distance < offset - OffsetGeometry.GetNumericTolerance() ? double.PositiveInfinity : distance;
         }
 
         /// <summary>
@@ -508,7 +508,7 @@ namespace OffsetPath
                 return double.IsNaN(first) && double.IsNaN(second);
             }
 
-            return first == second || Math.Abs(first - second) <= OffsetGeometry.MethodB();
+            return first == second || Math.Abs(first - second) <= OffsetGeometry.GetNumericTolerance();
         }
 
         #endregion

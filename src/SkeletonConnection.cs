@@ -14,7 +14,7 @@ namespace OffsetPath
         /// Imposta il gruppo della connessione.
         /// </summary>
         /// <param name="owner">Gruppo.</param>
-        public void MethodA(SkeletonGroup owner)
+        public void SetGroup(SkeletonGroup owner)
         {
             this.group = owner;
         }

@@ -11,45 +11,45 @@ namespace OffsetPath
         {
         }
 
-        public IEnumerable<SkeletonConnection> MethodA()
+        public IEnumerable<SkeletonConnection> GetConnections()
         {
-            return items.Keys;
+            return connections.Keys;
         }
 
-        public void MethodA(SkeletonConnection item)
+        public void AddConnection(SkeletonConnection connection)
         {
-            items[item] = true;
+            connections[connection] = true;
         }
 
-        public void MethodA(Profile node)
+        public void AddProfile(Profile profile)
         {
-            nodes[node] = true;
+            profiles[profile] = true;
         }
 
         /// <summary>
         /// Merges another group into this one and marks it absorbed; each moved item is pointed
         /// back at this group.
         /// </summary>
-        public void MethodA(SkeletonGroup other)
+        public void Absorb(SkeletonGroup other)
         {
             // Only one of the two groups may own a main node; two main nodes throw.
-            if (mainNode == null)
+            if (mainProfile == null)
             {
-                mainNode = other.mainNode;
+                mainProfile = other.mainProfile;
                 mainFlag = other.mainFlag;
             }
-            else if (other.mainNode != null)
+            else if (other.mainProfile != null)
             {
                 throw new CustomException(StringLookup.bj(21684575));
             }
-            foreach (var current in other.MethodB())
+            foreach (var profile in other.GetProfiles())
             {
-                MethodA(current);
+                AddProfile(profile);
             }
-            foreach (var current2 in other.MethodA())
+            foreach (var connection in other.GetConnections())
             {
-                MethodA(current2);
-                current2.MethodA(this);
+                AddConnection(connection);
+                connection.SetGroup(this);
             }
             other.absorbed = true;
         }
@@ -57,43 +57,43 @@ namespace OffsetPath
         /// <summary>
         /// Setting the same main node again only updates the flag; a different node throws.
         /// </summary>
-        public void MethodA(Profile node, bool flag)
+        public void SetMainProfile(Profile profile, bool flag)
         {
-            if (mainNode != null && !ReferenceEquals(mainNode, node))
+            if (mainProfile != null && !ReferenceEquals(mainProfile, profile))
             {
                 throw new CustomException(StringLookup.bj(21684593));
             }
-            mainNode = node;
+            mainProfile = profile;
             mainFlag = flag;
         }
 
-        public IEnumerable<Profile> MethodB()
+        public IEnumerable<Profile> GetProfiles()
         {
-            return nodes.Keys;
+            return profiles.Keys;
         }
 
-        public Profile MethodC()
+        public Profile GetMainProfile()
         {
-            return mainNode;
+            return mainProfile;
         }
 
-        public bool MethodD()
+        public bool IsAbsorbed()
         {
             return absorbed;
         }
 
-        public bool Method()
+        public bool GetMainFlag()
         {
             return mainFlag;
         }
 
-        private Profile mainNode;
+        private Profile mainProfile;
 
         private bool mainFlag;
 
-        private Dictionary<Profile, bool> nodes = new Dictionary<Profile, bool>();
+        private Dictionary<Profile, bool> profiles = new Dictionary<Profile, bool>();
 
-        private Dictionary<SkeletonConnection, bool> items = new Dictionary<SkeletonConnection, bool>();
+        private Dictionary<SkeletonConnection, bool> connections = new Dictionary<SkeletonConnection, bool>();
 
         private bool absorbed;
     }

@@ -21,135 +21,135 @@ namespace OffsetPath
         /// Separate from ownedBones; filled through MethodD(bone) and read through MethodA(int) and
         /// MethodJ.
         /// </summary>
-        private List<SkeletonBone> bones;
+        private List<SkeletonBone> replacementBones;
         private Linea baseLine;
         private SkeletonConnection connection;
         private SkeletonBone secondBone;
         private SkeletonBone firstBone;
 
-        public SkeletonLine(Linea classA0)
-            : base(classA0)
+        public SkeletonLine(Linea line)
+            : base(line)
         {
             ownedBones = new List<SkeletonBone>();
             hashCode = null;
-            bones = new List<SkeletonBone>();
+            replacementBones = new List<SkeletonBone>();
         }
 
-        public SkeletonLine(PuntoDueD A_0, PuntoDueD A_1)
-            : base(A_0, A_1)
+        public SkeletonLine(PuntoDueD start, PuntoDueD end)
+            : base(start, end)
         {
             ownedBones = new List<SkeletonBone>();
             hashCode = null;
-            bones = new List<SkeletonBone>();
+            replacementBones = new List<SkeletonBone>();
         }
 
-        public void MethodA(Linea classA0)
+        public void SetBaseLine(Linea line)
         {
-            baseLine = classA0;
+            baseLine = line;
         }
 
-        public void MethodA(SkeletonBone A_0)
+        public void SetFirstBone(SkeletonBone bone)
         {
-            firstBone = A_0;
+            firstBone = bone;
         }
 
-        public void MethodA(SkeletonConnection A_0)
+        public void SetConnection(SkeletonConnection value)
         {
             // The connection can be set once; setting the same instance again is allowed, while
             // any other value, including null, throws.
-            if (connection != null && !object.ReferenceEquals(connection, A_0))
+            if (connection != null && !object.ReferenceEquals(connection, value))
             {
                 throw new InvalidOperationException();
             }
-            connection = A_0;
+            connection = value;
         }
 
-        public void MethodA(SkeletonLine A_0)
+        public void SetPreviousSegment(SkeletonLine segment)
         {
-            previousSegment = A_0;
+            previousSegment = segment;
         }
 
-        public void MethodA(BoneAttachment A_0)
+        public void AddAttachment(BoneAttachment attachment)
         {
             // An attachment must point back at this segment through MethodA().
-            if (A_0 == null || A_0.MethodA() != this)
+            if (attachment == null || attachment.GetSegment() != this)
             {
 
                 throw new ArgumentException();
             }
             if (attachments == null)
                 attachments = new LinkedList<BoneAttachment>();
-            attachments.AddLast(A_0);
+            attachments.AddLast(attachment);
         }
 
-        public SkeletonBone MethodA(int A_0)
+        public SkeletonBone GetReplacementBone(int index)
         {
-            return bones[A_0];
+            return replacementBones[index];
         }
 
-        public SkeletonBone MethodB()
+        public SkeletonBone GetSecondBone()
         {
             return secondBone;
         }
 
-        public void MethodB(SkeletonBone A_0)
+        public void RemoveOwnedBone(SkeletonBone bone)
         {
-            if (A_0.MethodS() != null)
+            if (bone.GetRing() != null)
             {
 
                 throw new InvalidOperationException();
             }
-            ownedBones.Remove(A_0);
+            ownedBones.Remove(bone);
         }
 
-        public void MethodB(SkeletonLine A_0)
+        public void SetNextSegment(SkeletonLine segment)
         {
-            nextSegment = A_0;
+            nextSegment = segment;
         }
 
-        public SkeletonBone MethodB(int A_0)
+        public SkeletonBone GetOwnedBone(int index)
         {
-            return ownedBones[A_0];
+            return ownedBones[index];
         }
 
-        public SkeletonConnection MethodC()
+        public SkeletonConnection GetConnection()
         {
             return connection;
         }
 
-        public void MethodC(SkeletonBone A_0)
+        public void AddOwnedBone(SkeletonBone bone)
         {
-            if (A_0.MethodS() == null)
+            if (bone.GetRing() == null)
             {
                 throw new InvalidOperationException();
             }
-            ownedBones.Add(A_0);
+            ownedBones.Add(bone);
         }
 
         /// <summary>
         /// Enumerates ownedBones, not the list filled by MethodD(bone).
         /// </summary>
-        public IEnumerable<SkeletonBone> MethodD()
+        public IEnumerable<SkeletonBone> GetOwnedBones()
         {
             return ownedBones;
         }
 
-        public void MethodD(SkeletonBone A_0)
+        public void AddReplacementBone(SkeletonBone bone)
         {
-            bones.Add(A_0);
+            replacementBones.Add(bone);
         }
 
-        public SkeletonBone MethodE()
+        public SkeletonBone GetFirstBone()
         {
             return firstBone;
         }
 
-        public void MethodE(SkeletonBone A_0)
+        public void SetSecondBone(SkeletonBone bone)
         {
-            secondBone = A_0;
+            secondBone = bone;
         }
 
-        public SkeletonLine MethodF()
+        public SkeletonLine GetPreviousSegment()
         {
             return previousSegment;
         }
@@ -166,9 +166,9 @@ namespace OffsetPath
             return hashCode.Value;
         }
 
-        public int MethodJ()
+        public int GetReplacementBoneCount()
         {
-            return bones.Count;
+            return replacementBones.Count;
         }
 
         public SkeletonLine GetNextSegment()

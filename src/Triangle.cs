@@ -38,7 +38,7 @@ namespace OffsetPath
         /// (area 0) counts as inside only for counter-clockwise triangles, because 0 &lt; 0 is
         /// false.
         /// </summary>
-        public bool MethodA(PuntoDueD point)
+        public bool Contains(PuntoDueD point)
         {
             bool negative = this.SignedArea() < 0.0;
             bool result;
@@ -72,11 +72,11 @@ namespace OffsetPath
         /// The result is negative when the point is inside, with magnitude equal to the distance to
         /// the nearest edge.
         /// </summary>
-        public double MethodA(PuntoDueD point, PuntoDueD closest)
+        public double DistanceTo(PuntoDueD point, PuntoDueD closest)
         {
             double result;
             double signedArea = this.SignedArea();
-            bool option = true;
+            bool pastEnd = true;
             Linea edgeAB = new Linea(this.GetVertexA(), this.GetVertexB());
             Linea edgeBC = new Linea(this.GetVertexB(), this.GetVertexC());
             Linea edgeCA = new Linea(this.GetVertexC(), this.GetVertexA());
@@ -89,17 +89,17 @@ namespace OffsetPath
                 double lengthCA = edgeCA.GetLength();
                 if (lengthAB > lengthBC && lengthAB > lengthCA)
                 {
-                    result = edgeAB.MethodD(point, closest);
+                    result = edgeAB.DistanceTo(point, closest);
                 }
                 else
                 {
                     if (lengthBC > lengthCA)
                     {
-                        result = edgeBC.MethodD(point, closest);
+                        result = edgeBC.DistanceTo(point, closest);
                     }
                     else
                     {
-                        result = edgeCA.MethodD(point, closest);
+                        result = edgeCA.DistanceTo(point, closest);
                     }
                 }
             }
@@ -110,11 +110,11 @@ namespace OffsetPath
                 Linea secondEdge = null;
                 // Collects the edges the point lies outside of, after correcting for winding. Zero
                 // edges means inside; one means an edge region; two means a vertex region.
-                if (edgeAB.MethodB(point) ^ clockwise)
+                if (edgeAB.IsClockwise(point) ^ clockwise)
                 {
                     firstEdge = edgeAB;
                 }
-                if (edgeBC.MethodB(point) ^ clockwise)
+                if (edgeBC.IsClockwise(point) ^ clockwise)
                 {
                     if (firstEdge != null)
                     {
@@ -125,7 +125,7 @@ namespace OffsetPath
                         firstEdge = edgeBC;
                     }
                 }
-                if (edgeCA.MethodB(point) ^ clockwise)
+                if (edgeCA.IsClockwise(point) ^ clockwise)
                 {
                     if (firstEdge != null)
                     {
@@ -143,15 +143,15 @@ namespace OffsetPath
                     double minDistance = 0.0;
                     // Inside the triangle: take the nearest foot over all edges. The same foot
                     // object is reused, so each hit is copied into closest at once.
-                    if (point.MethodA(edgeAB, foot, ref option))
+                    if (point.TryProjectOnSegment(edgeAB, foot, ref pastEnd))
                     {
-                        minDistance = point.MethodC(foot);
+                        minDistance = point.DistanceTo(foot);
                         closest.CopyFrom(foot);
                         found = true;
                     }
-                    if (point.MethodA(edgeBC, foot, ref option))
+                    if (point.TryProjectOnSegment(edgeBC, foot, ref pastEnd))
                     {
-                        double distance = point.MethodC(foot);
+                        double distance = point.DistanceTo(foot);
                         if (!found || distance < minDistance)
                         {
                             minDistance = distance;
@@ -159,9 +159,9 @@ namespace OffsetPath
                             found = true;
                         }
                     }
-                    if (point.MethodA(edgeCA, foot, ref option))
+                    if (point.TryProjectOnSegment(edgeCA, foot, ref pastEnd))
                     {
-                        double distance = point.MethodC(foot);
+                        double distance = point.DistanceTo(foot);
                         if (!found || distance < minDistance)
                         {
                             minDistance = distance;
@@ -177,24 +177,24 @@ namespace OffsetPath
                 {
                     if (secondEdge == null)
                     {
-                        result = firstEdge.MethodD(point, closest);
+                        result = firstEdge.DistanceTo(point, closest);
                     }
                     else
                     {
                         // Outside two edges at once: try a perpendicular foot on each edge. If
                         // neither lands, the nearest point is the vertex the two edges share.
                         PuntoDueD foot = new PuntoDueD();
-                        if (point.MethodA(firstEdge, foot, ref option))
+                        if (point.TryProjectOnSegment(firstEdge, foot, ref pastEnd))
                         {
                             closest.CopyFrom(foot);
-                            result = foot.MethodC(point);
+                            result = foot.DistanceTo(point);
                         }
                         else
                         {
-                            if (point.MethodA(secondEdge, foot, ref option))
+                            if (point.TryProjectOnSegment(secondEdge, foot, ref pastEnd))
                             {
                                 closest.CopyFrom(foot);
-                                result = foot.MethodC(point);
+                                result = foot.DistanceTo(point);
                             }
                             else
                             {
@@ -205,18 +205,18 @@ namespace OffsetPath
                                     if (secondEdge == edgeBC)
                                     {
                                         closest.CopyFrom(this.GetVertexB());
-                                        result = point.MethodC(this.GetVertexB());
+                                        result = point.DistanceTo(this.GetVertexB());
                                     }
                                     else
                                     {
                                         closest.CopyFrom(this.GetVertexA());
-                                        result = point.MethodC(this.GetVertexA());
+                                        result = point.DistanceTo(this.GetVertexA());
                                     }
                                 }
                                 else
                                 {
                                     closest.CopyFrom(this.GetVertexC());
-                                    result = point.MethodC(this.GetVertexC());
+                                    result = point.DistanceTo(this.GetVertexC());
                                 }
                             }
                         }
@@ -231,12 +231,12 @@ namespace OffsetPath
         /// triangle. The signed point distances are compared directly, so any vertex inside the
         /// other triangle wins with a negative value.
         /// </summary>
-        public double MethodA(Triangle other, PuntoDueD closestOnThis, PuntoDueD closestOnOther)
+        public double DistanceTo(Triangle other, PuntoDueD closestOnThis, PuntoDueD closestOnOther)
         {
             PuntoDueD candidate = new PuntoDueD();
-            double distance = this.MethodA(other.GetVertexA(), closestOnThis);
+            double distance = this.DistanceTo(other.GetVertexA(), closestOnThis);
             closestOnOther.CopyFrom(other.GetVertexA());
-            double current = this.MethodA(other.GetVertexB(), candidate);
+            double current = this.DistanceTo(other.GetVertexB(), candidate);
             double result;
             if (current < distance)
             {
@@ -244,28 +244,28 @@ namespace OffsetPath
                 closestOnThis.CopyFrom(candidate);
                 distance = current;
             }
-            current = this.MethodA(other.GetVertexC(), candidate);
+            current = this.DistanceTo(other.GetVertexC(), candidate);
             if (current < distance)
             {
                 closestOnOther.CopyFrom(other.GetVertexC());
                 closestOnThis.CopyFrom(candidate);
                 distance = current;
             }
-            current = other.MethodA(this.GetVertexA(), candidate);
+            current = other.DistanceTo(this.GetVertexA(), candidate);
             if (current < distance)
             {
                 closestOnOther.CopyFrom(candidate);
                 closestOnThis.CopyFrom(this.GetVertexA());
                 distance = current;
             }
-            current = other.MethodA(this.GetVertexB(), candidate);
+            current = other.DistanceTo(this.GetVertexB(), candidate);
             if (current < distance)
             {
                 closestOnOther.CopyFrom(candidate);
                 closestOnThis.CopyFrom(this.GetVertexB());
                 distance = current;
             }
-            current = other.MethodA(this.GetVertexC(), candidate);
+            current = other.DistanceTo(this.GetVertexC(), candidate);
             if (current < distance)
             {
                 closestOnOther.CopyFrom(candidate);
@@ -279,12 +279,12 @@ namespace OffsetPath
         /// <summary>
         /// True when p0, p1, p2 turn clockwise (negative signed area).
         /// </summary>
-        public static bool MethodA(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
+        public static bool IsClockwise(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
         {
             return Triangle.TriangleSignedArea(p0, p1, p2) < 0.0;
         }
 
-        public PuntoDueD MethodB()
+        public PuntoDueD GetCircumcenter()
         {
             return Triangle.ComputeCircumcenter(this.GetVertexA(), this.GetVertexB(), this.GetVertexC());
         }
@@ -295,30 +295,30 @@ namespace OffsetPath
         /// repeated from p1. The two lines are intersected. intersections[0] is read with no count
         /// check, so this throws when the lines do not meet.
         /// </summary>
-        public static PuntoDueD MethodB(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
+        public static PuntoDueD ComputeIncenter(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
         {
             Linea side01 = new Linea(p0, p1);
-            side01.MethodA(new Linea(p0, p2).GetLength());
-            Linea bisector0 = new Linea(p0, p2.MethodA(side01.GetLastPoint()));
+            side01.SetLength(new Linea(p0, p2).GetLength());
+            Linea bisector0 = new Linea(p0, p2.Midpoint(side01.GetLastPoint()));
             Linea side10 = new Linea(p1, p0);
-            side10.MethodA(new Linea(p1, p2).GetLength());
-            Linea bisector1 = new Linea(p1, p2.MethodA(side10.GetLastPoint()));
+            side10.SetLength(new Linea(p1, p2).GetLength());
+            Linea bisector1 = new Linea(p1, p2.Midpoint(side10.GetLastPoint()));
             List<PuntoDueD> intersections = new List<PuntoDueD>();
-            bool firstFlag = true;
-            bool secondFlag = true;
-            bisector0.MethodA(bisector1, intersections, ref firstFlag, ref secondFlag, true);
+            bool onFirst = true;
+            bool onSecond = true;
+            bisector0.IntersectLines(bisector1, intersections, ref onFirst, ref onSecond, true);
             return intersections[0];
         }
 
-        public double MethodC()
+        public double Perimeter()
         {
-            return this.GetVertexA().MethodC(this.GetVertexB()) + this.GetVertexB().MethodC(this.GetVertexC()) + this.GetVertexC().MethodC(this.GetVertexA());
+            return this.GetVertexA().DistanceTo(this.GetVertexB()) + this.GetVertexB().DistanceTo(this.GetVertexC()) + this.GetVertexC().DistanceTo(this.GetVertexA());
         }
 
-        public override double MethodC(PuntoDueD point)
+        public override double DistanceTo(PuntoDueD point)
         {
             PuntoDueD closest = new PuntoDueD();
-            return this.MethodA(point, closest);
+            return this.DistanceTo(point, closest);
         }
 
         /// <summary>
@@ -327,51 +327,51 @@ namespace OffsetPath
         /// by which side of p0-p1 p2 lies on), anchors them at the opposite vertices, and
         /// intersects them. It returns the origin when the intersection fails.
         /// </summary>
-        public static PuntoDueD MethodC(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
+        public static PuntoDueD ComputeFermatPoint(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
         {
             Linea side01 = new Linea(p0, p1);
             Linea side12 = new Linea(p1, p2);
             Linea side20 = new Linea(p2, p0);
-            double angle1 = GeometryConstants.s - side01.Direction.AngleBetween(side12.Direction);
+            double angle1 = GeometryConstants.HalfTurn - side01.Direction.AngleBetween(side12.Direction);
             PuntoDueD result;
-            if (angle1 >= GeometryConstants.ae)
+            if (angle1 >= GeometryConstants.ThirdTurn)
             {
                 result = new PuntoDueD(p1);
             }
             else
             {
-                if (angle1 < GeometryConstants.ac)
+                if (angle1 < GeometryConstants.SixthTurn)
                 {
-                    double angle2 = GeometryConstants.s - side12.Direction.AngleBetween(side20.Direction);
-                    if (angle2 >= GeometryConstants.ae)
+                    double angle2 = GeometryConstants.HalfTurn - side12.Direction.AngleBetween(side20.Direction);
+                    if (angle2 >= GeometryConstants.ThirdTurn)
                     {
                         result = new PuntoDueD(p2);
                         return result;
                     }
                     // The third interior angle is GeometryConstants.s minus the other two, so p0 needs no
                     // AngleBetween call of its own.
-                    if (GeometryConstants.s - angle1 - angle2 >= GeometryConstants.ae)
+                    if (GeometryConstants.HalfTurn - angle1 - angle2 >= GeometryConstants.ThirdTurn)
                     {
                         result = new PuntoDueD(p0);
                         return result;
                     }
                 }
-                if (side01.MethodB(p2))
+                if (side01.IsClockwise(p2))
                 {
-                    side01.Direction.Rotate(GeometryConstants.ac);
-                    side12.Direction.Rotate(GeometryConstants.ac);
+                    side01.Direction.Rotate(GeometryConstants.SixthTurn);
+                    side12.Direction.Rotate(GeometryConstants.SixthTurn);
                 }
                 else
                 {
-                    side01.Direction.MethodB(GeometryConstants.ac);
-                    side12.Direction.MethodB(GeometryConstants.ac);
+                    side01.Direction.RotateClockwise(GeometryConstants.SixthTurn);
+                    side12.Direction.RotateClockwise(GeometryConstants.SixthTurn);
                 }
-                side01.MethodA(p2);
-                side12.MethodA(p0);
+                side01.SetStartPoint(p2);
+                side12.SetStartPoint(p0);
                 List<PuntoDueD> intersections = new List<PuntoDueD>();
-                bool firstFlag = true;
-                bool secondFlag = true;
-                if (side01.MethodA(side12, intersections, ref firstFlag, ref secondFlag, false))
+                bool onFirst = true;
+                bool onSecond = true;
+                if (side01.IntersectLines(side12, intersections, ref onFirst, ref onSecond, false))
                 {
                     result = intersections[0];
                 }
@@ -385,7 +385,7 @@ namespace OffsetPath
 
         public PuntoDueD FermatPoint()
         {
-            return Triangle.MethodC(this.GetVertexA(), this.GetVertexB(), this.GetVertexC());
+            return Triangle.ComputeFermatPoint(this.GetVertexA(), this.GetVertexB(), this.GetVertexC());
         }
 
         /// <summary>
@@ -399,12 +399,12 @@ namespace OffsetPath
             Linea side12 = new Linea(p1, p2);
             side01.Start.CopyFrom(side01.GetMidPoint());
             side12.Start.CopyFrom(side12.GetMidPoint());
-            side01.Direction.MethodB();
-            side12.Direction.MethodB();
+            side01.Direction.RotateClockwise();
+            side12.Direction.RotateClockwise();
             List<PuntoDueD> intersections = new List<PuntoDueD>();
-            bool firstFlag = true;
-            bool secondFlag = true;
-            side01.MethodA(side12, intersections, ref firstFlag, ref secondFlag, true);
+            bool onFirst = true;
+            bool onSecond = true;
+            side01.IntersectLines(side12, intersections, ref onFirst, ref onSecond, true);
             PuntoDueD result = new PuntoDueD(0.0, 0.0, false);
             if (intersections.Count == 1)
             {
@@ -436,9 +436,9 @@ namespace OffsetPath
         /// <summary>
         /// Writes the triangle's bounding box into box: seeded at vertex A, then grown by B and C.
         /// </summary>
-        public override void CopyTo(BoundingBox box)
+        public override void GetBounds(BoundingBox box)
         {
-            box.MethodB(this.GetVertexA());
+            box.ResetTo(this.GetVertexA());
             box.IncludePoint(this.GetVertexB());
             box.IncludePoint(this.GetVertexC());
         }
@@ -479,8 +479,8 @@ namespace OffsetPath
         public override void ProjectOnLine(Linea line, Interval range)
         {
             this.GetVertexA().ProjectOnLine(line, range);
-            range.MethodB(this.GetVertexB().MethodB(line));
-            range.MethodB(this.GetVertexC().MethodB(line));
+            range.IncludeValue(this.GetVertexB().ProjectOnLine(line));
+            range.IncludeValue(this.GetVertexC().ProjectOnLine(line));
         }
 
         public PuntoDueD GetVertexA()
@@ -488,11 +488,11 @@ namespace OffsetPath
             return this.VertexA;
         }
 
-        public override void ProjectOnPointOffset(PuntoIncrementale offset, Interval range)
+        public override void ProjectOnAxis(PuntoIncrementale offset, Interval range)
         {
-            this.GetVertexA().ProjectOnPointOffset(offset, range);
-            range.MethodB(this.GetVertexB().MethodA(offset));
-            range.MethodB(this.GetVertexC().MethodA(offset));
+            this.GetVertexA().ProjectOnAxis(offset, range);
+            range.IncludeValue(this.GetVertexB().ProjectOnAxis(offset));
+            range.IncludeValue(this.GetVertexC().ProjectOnAxis(offset));
         }
 
         public bool IsDegenerate()
@@ -500,11 +500,11 @@ namespace OffsetPath
             return this.SignedArea() == 0.0;
         }
 
-        public override void SetTolerance(Precision precision)
+        public override void RoundToTolerance(Precision precision)
         {
-            this.GetVertexA().SetTolerance(precision);
-            this.GetVertexB().SetTolerance(precision);
-            this.GetVertexC().SetTolerance(precision);
+            this.GetVertexA().RoundToTolerance(precision);
+            this.GetVertexB().RoundToTolerance(precision);
+            this.GetVertexC().RoundToTolerance(precision);
         }
 
         public PuntoDueD GetVertexB()
@@ -512,11 +512,11 @@ namespace OffsetPath
             return this.VertexB;
         }
 
-        public override void Transform(double angle, PuntoDueD center)
+        public override void Scale(double angle, PuntoDueD center)
         {
-            this.GetVertexA().Transform(angle, center);
-            this.GetVertexB().Transform(angle, center);
-            this.GetVertexC().Transform(angle, center);
+            this.GetVertexA().Scale(angle, center);
+            this.GetVertexB().Scale(angle, center);
+            this.GetVertexC().Scale(angle, center);
         }
 
         public double SignedArea()
@@ -524,18 +524,18 @@ namespace OffsetPath
             return Triangle.TriangleSignedArea(this.GetVertexA(), this.GetVertexB(), this.GetVertexC());
         }
 
-        public override void ApplyPointOffset(PuntoIncrementale offset)
+        public override void Translate(PuntoIncrementale offset)
         {
-            this.GetVertexA().ApplyPointOffset(offset);
-            this.GetVertexB().ApplyPointOffset(offset);
-            this.GetVertexC().ApplyPointOffset(offset);
+            this.GetVertexA().Translate(offset);
+            this.GetVertexB().Translate(offset);
+            this.GetVertexC().Translate(offset);
         }
 
-        public override void ExpandAlongLine(Linea line)
+        public override void Mirror(Linea line)
         {
-            this.GetVertexA().ExpandAlongLine(line);
-            this.GetVertexB().ExpandAlongLine(line);
-            this.GetVertexC().ExpandAlongLine(line);
+            this.GetVertexA().Mirror(line);
+            this.GetVertexB().Mirror(line);
+            this.GetVertexC().Mirror(line);
         }
 
         public override void ReflectAbout(PuntoDueD point)
@@ -545,11 +545,11 @@ namespace OffsetPath
             this.GetVertexC().ReflectAbout(point);
         }
 
-        public override void GetStartPoint(double value, PuntoDueD origin)
+        public override void RotateClockwise(double value, PuntoDueD origin)
         {
-            this.GetVertexA().GetStartPoint(value, origin);
-            this.GetVertexB().GetStartPoint(value, origin);
-            this.GetVertexC().GetStartPoint(value, origin);
+            this.GetVertexA().RotateClockwise(value, origin);
+            this.GetVertexB().RotateClockwise(value, origin);
+            this.GetVertexC().RotateClockwise(value, origin);
         }
     }
 }

@@ -30,12 +30,12 @@ namespace OffsetPath
 
 
 	// Metodi
-	public void MethodA()
+	public void FitToViewport()
 	{
-	float d3 = Viewport.Width;
-	float d4 = Viewport.Height;
+	float viewportWidth = Viewport.Width;
+	float viewportHeight = Viewport.Height;
 	// A Viewport of height zero, or a Source of height zero, gives an infinite or undefined ratio.
-	float d5 = d3 / d4;
+	float viewportAspect = viewportWidth / viewportHeight;
 
 	// questa è l'area finestra in unità delle distanze
 	Target.CopyFrom(Source);
@@ -44,22 +44,22 @@ namespace OffsetPath
 	// Scale.X,Scale.Y servono per la trasformazione INCREMENTALE
 
 	// res è il rapporto d'aspetto dell'area di partenza in unità delle distanze
-	float res = (float)Source.Width() / (float)Source.Height();
+	float sourceAspect = (float)Source.Width() / (float)Source.Height();
 	// The fit is decided by the wider aspect; e.g. a Source of 200x100 (2.0) in a 400x400 viewport
 	// (1.0) gives Scale 2 and grows Target in Y by a factor of 2.
-	if (res >= d5) // d5 rapp. aspetto immagine definitiva
+	if (sourceAspect >= viewportAspect) // d5 rapp. aspetto immagine definitiva
 		{
 		// High will fit, determine how much to increase the width in order to maintain the aspect ratio
-		Scale.X = d3 / (float)Source.Width();
+		Scale.X = viewportWidth / (float)Source.Width();
 		Scale.Y = Scale.X;
-		Target.ScaleY((double)(res / d5));
+		Target.ScaleY((double)(sourceAspect / viewportAspect));
 		}
 	else
 		{
 		// Width will fit, determine how much to increase the height in order to maintain the aspect ratio
-		Scale.Y = d4 / (float)Source.Height();
+		Scale.Y = viewportHeight / (float)Source.Height();
 		Scale.X = Scale.Y;
-		Target.MethodB((double)(d5 / res));
+		Target.ScaleX((double)(viewportAspect / sourceAspect));
 		}
 
 	if(FlipX)
@@ -69,54 +69,54 @@ namespace OffsetPath
 
 
 	// re-centra la finestra (in coordinate estese a pieno schermo)
-	PuntoDueD r = Source.MethodB();
+	PuntoDueD sourceCenter = Source.GetCenter();
 
 	// centro dell'area grafica dello schermo
-	Point pnt2 = new Point(Viewport.X+Viewport.Width/2, Viewport.Y+Viewport.Height/2);
+	Point viewportCenter = new Point(Viewport.X+Viewport.Width/2, Viewport.Y+Viewport.Height/2);
 
 	// posiziona CentPunRif (punto centr.rif.) dati i fatt. Z.I.
-	Origin.X = r.X - (double)pnt2.X/Scale.X;
+	Origin.X = sourceCenter.X - (double)viewportCenter.X/Scale.X;
 
 	// Origin is placed so that the Source centre maps to the viewport centre; the scale sign is
 	// already included here, so flips move Origin too.
-	Origin.Y = r.Y - (double)pnt2.Y/Scale.Y;
+	Origin.Y = sourceCenter.Y - (double)viewportCenter.Y/Scale.Y;
 	}
 
 
 	/// <summary>
 	/// A_0 is a pixel offset, turned into drawing units through Scale before the Source is moved.
 	/// </summary>
-	public void MethodA(PuntoIncrementale A_0)
+	public void TranslateByPixels(PuntoIncrementale pixelOffset)
 	{
-	Source.ApplyPointOffset(new PuntoIncrementale(A_0.X/this.Scale.X, A_0.Y/this.Scale.Y));
+	Source.Translate(new PuntoIncrementale(pixelOffset.X/this.Scale.X, pixelOffset.Y/this.Scale.Y));
 	}
 
 
-	public void MethodA(double A_0)
+	public void Zoom(double factor)
 	{
-	this.Source.ScaleAboutCenter(A_0);
+	this.Source.ScaleAboutCenter(factor);
 	}
 
 
-	public PuntoDueD MethodA(Point A_0)
+	public PuntoDueD FromScreen(Point pixel)
 	{
 	// Inverse of the mapping below: pixel / Scale + Origin.
-	PuntoDueD puntoDueD = new PuntoDueD(this.Origin.X+(double)A_0.X/this.Scale.X, this.Origin.Y+(double)A_0.Y/this.Scale.Y, false);
-	return (puntoDueD);
+	PuntoDueD point = new PuntoDueD(this.Origin.X+(double)pixel.X/this.Scale.X, this.Origin.Y+(double)pixel.Y/this.Scale.Y, false);
+	return (point);
 	}
 
 
-	public Point MethodA(PuntoDueD A_0)
+	public Point ToScreen(PuntoDueD point)
 	{
 	// Casting to int truncates toward zero, so values are not rounded to the nearest pixel.
-	Point pnt = new Point((int)((A_0.X - this.Origin.X)*this.Scale.X), (int)((A_0.Y - this.Origin.Y)*this.Scale.Y));
-	return (pnt);
+	Point pixel = new Point((int)((point.X - this.Origin.X)*this.Scale.X), (int)((point.Y - this.Origin.Y)*this.Scale.Y));
+	return (pixel);
 	}
 
 
-	public void MethodB(PuntoIncrementale A_0)
+	public void Translate(PuntoIncrementale offset)
 	{
-	this.Source.ApplyPointOffset(A_0);
+	this.Source.Translate(offset);
 	}
 
 

@@ -39,7 +39,7 @@ namespace OffsetPath.Tests
                 arcs.Add(new Arco(start, end, radius, false, true));
             }
             OffsetProfilo2D profile = new OffsetProfilo2D();
-            profile.MethodB(arcs);
+            profile.SetListaLineaArco(arcs);
             return new Profile(profile);
         }
 
@@ -67,7 +67,7 @@ namespace OffsetPath.Tests
             new double[] { 184.7759065022573, -57.40251485476356, 200, 0 },
         };
 
-        private static double Area(OffsetProfilo2D profile) => Math.Abs(OffsetGeometry.MethodB(profile.GetListaLineaArco()));
+        private static double Area(OffsetProfilo2D profile) => Math.Abs(OffsetGeometry.GetSignedArea(profile.GetListaLineaArco()));
 
         private static double Width(OffsetProfilo2D profile) => profile.GetEnvelope().Width();
 
@@ -86,10 +86,10 @@ namespace OffsetPath.Tests
             double nearest = double.MaxValue;
             foreach (BaseLineaArco segment in contour.GetListaLineaArco())
             {
-                PuntoDueD middle = segment is Arco ? ((Arco)segment).MethodA(0.5) : ((Linea)segment).GetMidPoint();
+                PuntoDueD middle = segment is Arco ? ((Arco)segment).PointAt(0.5) : ((Linea)segment).GetMidPoint();
                 foreach (BaseLineaArco side in profile.GetListaLineaArco())
                 {
-                    nearest = Math.Min(nearest, Math.Min(side.MethodC(middle), side.MethodC(segment.GetFirstPoint())));
+                    nearest = Math.Min(nearest, Math.Min(side.DistanceTo(middle), side.DistanceTo(segment.GetFirstPoint())));
                 }
             }
             return nearest;
@@ -179,12 +179,12 @@ namespace OffsetPath.Tests
         public void HoleGrowsAndNarrowPartsSplit()
         {
             ProfileWithHoles holed = new ProfileWithHoles(Square(0, 100));
-            holed.MethodA1(Square(40, 60));
+            holed.AddHole(Square(40, 60));
             ContenitoreLivello result = new ContenitoreLivello();
             Assert.True(OffsetPathMainClass.Elaborate(holed, -10, Angle, result));
             PolygonalShape shape = Assert.Single(result);
             AssertBox(shape.GetExternPolygon(), 10, 90);
-            Assert.Equal(1, shape.holesCount());
+            Assert.Equal(1, shape.GetHoleCount());
             AssertBox(shape.GetHolesProfileAt(0), 30, 70);
 
             // The base of the U is thinner than twice the distance: two arms 10x70 are left, and
@@ -201,7 +201,7 @@ namespace OffsetPath.Tests
 
             // A wide hole in the base grows into both arms and cuts each of them.
             ProfileWithHoles withHole = new ProfileWithHoles(UShape());
-            withHole.MethodA1(Polygon(30, 8, 70, 8, 70, 12, 30, 12));
+            withHole.AddHole(Polygon(30, 8, 70, 8, 70, 12, 30, 12));
             ContenitoreLivello cut = new ContenitoreLivello();
             Assert.True(OffsetPathMainClass.Elaborate(withHole, -15, Angle, cut));
             Assert.Equal(2, cut.Count);
@@ -225,10 +225,10 @@ namespace OffsetPath.Tests
 
             // The hole grown to 10..50 lies on the L's shrunk sides, which it takes out with it.
             ProfileWithHoles holed = new ProfileWithHoles(Polygon(0, 0, 200, 0, 200, 60, 60, 60, 60, 150, 0, 150));
-            holed.MethodA1(Square(20, 40));
+            holed.AddHole(Square(20, 40));
             ContenitoreLivello parts = new ContenitoreLivello();
             Assert.True(OffsetPathMainClass.Elaborate(holed, -10, Angle, parts));
-            Assert.Equal(9200, parts.Sum(p => Area(p.GetExternPolygon()) - Enumerable.Range(0, p.holesCount()).Sum(i => Area(p.GetHolesProfileAt(i)))), 3);
+            Assert.Equal(9200, parts.Sum(p => Area(p.GetExternPolygon()) - Enumerable.Range(0, p.GetHoleCount()).Sum(i => Area(p.GetHolesProfileAt(i)))), 3);
         }
 
         [Fact]
@@ -242,7 +242,7 @@ namespace OffsetPath.Tests
                 segments.Add(s.Length == 4 ? (BaseLineaArco)new Linea(start, end) : new Arco(start, end, s[4], s[5] == 1, s[6] == 1));
             }
             OffsetProfilo2D profile = new OffsetProfilo2D();
-            profile.MethodB(segments);
+            profile.SetListaLineaArco(segments);
             ContenitoreLivello result = new ContenitoreLivello();
             Assert.True(OffsetPathMainClass.Elaborate(new ProfileWithHoles(profile), -110, Angle, result));
             Assert.True(Nearest(Assert.Single(result).GetExternPolygon(), profile) >= 110 - 1e-3);
@@ -256,7 +256,7 @@ namespace OffsetPath.Tests
             rounded.Add(new Linea(79.95, 100, 0, 100));
             rounded.Add(new Linea(0, 100, 0, 0));
             OffsetProfilo2D square = new OffsetProfilo2D();
-            square.MethodB(rounded);
+            square.SetListaLineaArco(rounded);
             result.Clear();
             Assert.True(OffsetPathMainClass.Elaborate(new ProfileWithHoles(square), -20, Angle, result));
             Assert.Equal(3600, Area(Assert.Single(result).GetExternPolygon()), 2);
@@ -277,7 +277,7 @@ namespace OffsetPath.Tests
 
             // A ring 30 wide: at 20 the grown hole swallows the shrunk outline, so one level.
             ProfileWithHoles ring = new ProfileWithHoles(Square(0, 100));
-            ring.MethodA1(Square(30, 70));
+            ring.AddHole(Square(30, 70));
             Assert.True(OffsetPathMainClass.Elaborate(ring, -10, 0, Angle, levels));
             PolygonalShape first = Assert.Single(Assert.Single(levels));
             AssertBox(first.GetHolesProfileAt(0), 20, 80);
@@ -295,7 +295,7 @@ namespace OffsetPath.Tests
             {
                 BaseLineaArco piece = Assert.Single(Assert.Single(side.Value).GetListaLineaArco());
                 Assert.Equal(80, piece.GetLength(), 6);
-                Assert.Equal(10, side.Key.DistanceToPoint(((Linea)piece).GetMidPoint()), 6);
+                Assert.Equal(10, side.Key.PerpendicularDistanceTo(((Linea)piece).GetMidPoint()), 6);
             }
 
             // Outward through the frame: only the square's own sides, 120 long; the frame's border

@@ -20,14 +20,14 @@ namespace OffsetPath.Tests
             outline.Add(new Arco(new PuntoDueD(200, 100), new PuntoDueD(0, 100), 150.25, true, false));
             outline.Add(new Linea(new PuntoDueD(0, 100), new PuntoDueD(0, 0)));
             OffsetProfilo2D profile = new OffsetProfilo2D();
-            profile.MethodB(outline);
+            profile.SetListaLineaArco(outline);
             ProfileWithHoles shape = new ProfileWithHoles(profile);
             SegmentChain hole = new SegmentChain();
             hole.Add(new Arco(new PuntoDueD(130.1, 50), new PuntoDueD(69.9, 50), 30.1, false, true));
             hole.Add(new Arco(new PuntoDueD(69.9, 50), new PuntoDueD(130.1, 50), 30.1, false, true));
             OffsetProfilo2D holeProfile = new OffsetProfilo2D();
-            holeProfile.MethodB(hole);
-            shape.MethodA1(holeProfile);
+            holeProfile.SetListaLineaArco(hole);
+            shape.AddHole(holeProfile);
             return shape;
         }
 
@@ -65,18 +65,18 @@ namespace OffsetPath.Tests
                 PanelCustom panel = new PanelCustom();
                 panel.PlotPolygon(shape);
                 panel.PlotPolygon(new ProfileWithHoles(shape.GetHolesProfileAt(0)));
-                panel.MethodC(path);
+                panel.SaveProfiles(path);
 
                 PanelCustom loaded = new PanelCustom();
                 loaded.PlotPolygon(new ProfileWithHoles(shape.GetExternPolygon()));
-                loaded.MethodD(path);
-                Assert.Equal(2, loaded.MethodE());
-                Assert.Equal(1, loaded.GetLastInputedProfile(0).holesCount());
-                Assert.Equal(0, loaded.GetLastInputedProfile(1).holesCount());
-                StessoProfilo(shape.GetExternPolygon(), loaded.GetLastInputedProfile(0).GetExternPolygon());
-                StessoProfilo(shape.GetHolesProfileAt(0), loaded.GetLastInputedProfile(0).GetHolesProfileAt(0));
-                StessoProfilo(shape.GetHolesProfileAt(0), loaded.GetLastInputedProfile(1).GetExternPolygon());
-                Assert.True(loaded.GetLastInputedProfile(0).GetExternPolygon().ContainsPoint(new PuntoDueD(20, 20)));
+                loaded.LoadProfiles(path);
+                Assert.Equal(2, loaded.GetInputCount());
+                Assert.Equal(1, loaded.GetInputProfile(0).GetHoleCount());
+                Assert.Equal(0, loaded.GetInputProfile(1).GetHoleCount());
+                StessoProfilo(shape.GetExternPolygon(), loaded.GetInputProfile(0).GetExternPolygon());
+                StessoProfilo(shape.GetHolesProfileAt(0), loaded.GetInputProfile(0).GetHolesProfileAt(0));
+                StessoProfilo(shape.GetHolesProfileAt(0), loaded.GetInputProfile(1).GetExternPolygon());
+                Assert.True(loaded.GetInputProfile(0).GetExternPolygon().ContainsPoint(new PuntoDueD(20, 20)));
             }
             finally
             {
@@ -100,15 +100,15 @@ namespace OffsetPath.Tests
                 PanelCustom panel = new PanelCustom();
                 ProfileWithHoles shape = ProfiloConArcoEForo();
                 panel.PlotPolygon(shape);
-                Assert.Throws<FormatException>(() => panel.MethodD(path));
-                Assert.Equal(1, panel.MethodE());
-                Assert.Same(shape, panel.GetLastInputedProfile(0));
+                Assert.Throws<FormatException>(() => panel.LoadProfiles(path));
+                Assert.Equal(1, panel.GetInputCount());
+                Assert.Same(shape, panel.GetInputProfile(0));
             }
             finally
             {
                 File.Delete(path);
             }
-            Assert.Throws<FileNotFoundException>(() => new PanelCustom().GetLastInputedProfile(path));
+            Assert.Throws<FileNotFoundException>(() => new PanelCustom().ReadProfiles(path));
         }
 
         [Fact]
@@ -118,16 +118,16 @@ namespace OffsetPath.Tests
             panel.Size = new Size(400, 300);
             ViewTransform view = (ViewTransform)typeof(PanelCustom).GetField("vista", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
             // Start: one drawing unit per pixel, origin at the panel centre, Y up.
-            Assert.Equal(new Point(200, 150), view.MethodA(new PuntoDueD(0, 0)));
-            Assert.Equal(new Point(210, 140), view.MethodA(new PuntoDueD(10, 10)));
+            Assert.Equal(new Point(200, 150), view.ToScreen(new PuntoDueD(0, 0)));
+            Assert.Equal(new Point(210, 140), view.ToScreen(new PuntoDueD(10, 10)));
 
             panel.PlotPolygon(new ProfileWithHoles(new Profile(new System.Collections.Generic.List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(10, 10) }, false)));
             panel.PlotPolygon(ProfiloConArcoEForo());
-            panel.MethodA(1);
+            panel.ZoomToProfile(1);
             BoundingBox box = new BoundingBox();
-            panel.GetLastInputedProfile(1).MethodA1(box);
-            Point topLeft = view.MethodA(box.GetEndPnt());
-            Point bottomRight = view.MethodA(box.GetStartPoint());
+            panel.GetInputProfile(1).GetBounds(box);
+            Point topLeft = view.ToScreen(box.GetEndPnt());
+            Point bottomRight = view.ToScreen(box.GetStartPoint());
             // The box is inside the panel with a margin, centred, and fills most of one side.
             Assert.InRange(topLeft.X, 1, 60);
             Assert.InRange(topLeft.Y, 1, 100);
@@ -137,17 +137,17 @@ namespace OffsetPath.Tests
             Assert.InRange(topLeft.X + bottomRight.X - 400, -2, 2);
             Assert.InRange(topLeft.Y + bottomRight.Y - 300, -2, 2);
 
-            PuntoDueD centre = view.MethodA(new Point(200, 150));
+            PuntoDueD centre = view.FromScreen(new Point(200, 150));
             double scale = view.Scale.X;
-            panel.MethodA(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120));
+            panel.ZoomWithWheel(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120));
             Assert.True(view.Scale.X > scale);
-            Assert.Equal(new Point(200, 150), view.MethodA(centre));
-            panel.MethodA(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
-            panel.MethodA(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
+            Assert.Equal(new Point(200, 150), view.ToScreen(centre));
+            panel.ZoomWithWheel(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
+            panel.ZoomWithWheel(panel, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
             Assert.True(view.Scale.X < scale);
 
-            panel.MethodA(true);
-            Assert.Equal(new Point(210, 140), view.MethodA(new PuntoDueD(10, 10)));
+            panel.RefreshView(true);
+            Assert.Equal(new Point(210, 140), view.ToScreen(new PuntoDueD(10, 10)));
         }
 
         [Fact]
@@ -158,13 +158,13 @@ namespace OffsetPath.Tests
                 PanelCustom panel = (PanelCustom)typeof(Form2).GetField("panelCustom1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                 Size size = panel.Size;
                 typeof(Form2).GetMethod("btnGeneraRandom_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-                Assert.Equal(1, panel.MethodE());
-                OffsetProfilo2D ellipse = panel.GetLastInputedProfile(0).GetExternPolygon();
+                Assert.Equal(1, panel.GetInputCount());
+                OffsetProfilo2D ellipse = panel.GetInputProfile(0).GetExternPolygon();
                 Assert.Equal(4000, ellipse.GetListaLineaArco().Count);
                 Assert.Equal((int)(size.Width * 0.9) / 2 * 2, ellipse.GetEnvelope().Width(), 6);
                 Assert.Equal((int)(size.Height * 0.9) / 2 * 2, ellipse.GetEnvelope().Height(), 6);
-                Assert.Equal(0.0, ellipse.GetEnvelope().MethodB().X, 6);
-                Assert.Equal(0.0, ellipse.GetEnvelope().MethodB().Y, 6);
+                Assert.Equal(0.0, ellipse.GetEnvelope().GetCenter().X, 6);
+                Assert.Equal(0.0, ellipse.GetEnvelope().GetCenter().Y, 6);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace OffsetPath.Tests
         static PathProfile Square(double x, double y, double side)
         {
             var square = new PathProfile();
-            square.AddPoint(new PuntoDueD(x, y));
+            square.StartAt(new PuntoDueD(x, y));
             square.LineTo(new PuntoDueD(x + side, y));
             square.LineTo(new PuntoDueD(x + side, y + side));
             square.LineTo(new PuntoDueD(x, y + side));
@@ -39,15 +39,15 @@ namespace OffsetPath.Tests
             list.Add(new Linea(new PuntoDueD(-10, 0), new PuntoDueD(10, 0)));
             list.Add(new Arco(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true));
             var halfDisc = new OffsetProfilo2D();
-            halfDisc.MethodB(list);
+            halfDisc.SetListaLineaArco(list);
             Assert.True(halfDisc.ContainsPoint(new PuntoDueD(0, 2)));
             Assert.False(halfDisc.ContainsPoint(new PuntoDueD(9, 1)));
             Assert.False(halfDisc.ContainsPoint(new PuntoDueD(0, -1)));
 
             // Within the tolerance of the first segment's middle, just outside, and of another segment.
-            Assert.True(square.MethodA(new PuntoDueD(5, -0.05), 0.1));
-            Assert.True(square.MethodA(new PuntoDueD(10.05, 5), 0.1));
-            Assert.False(square.MethodA(new PuntoDueD(5, -0.5), 0.1));
+            Assert.True(square.IsInsideOrNear(new PuntoDueD(5, -0.05), 0.1));
+            Assert.True(square.IsInsideOrNear(new PuntoDueD(10.05, 5), 0.1));
+            Assert.False(square.IsInsideOrNear(new PuntoDueD(5, -0.5), 0.1));
         }
 
         [Fact]
@@ -55,26 +55,26 @@ namespace OffsetPath.Tests
         {
             var outer = Polygon(0, 0, 100, 0, 100, 100, 0, 100);
             var inner = Polygon(10, 10, 20, 10, 20, 20, 10, 20);
-            Assert.Equal(-10, outer.MethodA(inner, new PuntoDueD(), new PuntoDueD()), 9);
-            Assert.Equal(-10, inner.MethodA(outer, new PuntoDueD(), new PuntoDueD()), 9);
-            Assert.Equal(100, Polygon(120, 0, 130, 0, 130, 10, 120, 10).MethodA(inner, new PuntoDueD(), new PuntoDueD()), 9);
+            Assert.Equal(-10, outer.SignedDistanceToProfile(inner, new PuntoDueD(), new PuntoDueD()), 9);
+            Assert.Equal(-10, inner.SignedDistanceToProfile(outer, new PuntoDueD(), new PuntoDueD()), 9);
+            Assert.Equal(100, Polygon(120, 0, 130, 0, 130, 10, 120, 10).SignedDistanceToProfile(inner, new PuntoDueD(), new PuntoDueD()), 9);
 
             // Side by side, sharing the edge x = 2, and one on top of the other.
             var box = new BoundingBox(0, 2, 2, 0);
-            Assert.Equal(0, box.MethodA(new BoundingBox(2, 3, 4, 1)));
-            Assert.Equal(0, new BoundingBox(2, 3, 4, 1).MethodA(box));
-            Assert.Equal(0, box.MethodA(new BoundingBox(1, 4, 3, 2)));
-            Assert.Equal(1, box.MethodA(new BoundingBox(1, 5, 3, 3)));
+            Assert.Equal(0, box.DistanceTo(new BoundingBox(2, 3, 4, 1)));
+            Assert.Equal(0, new BoundingBox(2, 3, 4, 1).DistanceTo(box));
+            Assert.Equal(0, box.DistanceTo(new BoundingBox(1, 4, 3, 2)));
+            Assert.Equal(1, box.DistanceTo(new BoundingBox(1, 5, 3, 3)));
         }
 
         [Fact]
         public void LineCrossingsOfAShapeListEachHoleOnce()
         {
             var shape = new ProfileWithHoles(Polygon(0, 0, 100, 0, 100, 100, 0, 100));
-            shape.MethodA1(Polygon(10, 40, 30, 40, 30, 60, 10, 60));
-            shape.MethodA1(Polygon(60, 40, 80, 40, 80, 60, 60, 60));
+            shape.AddHole(Polygon(10, 40, 30, 40, 30, 60, 10, 60));
+            shape.AddHole(Polygon(60, 40, 80, 40, 80, 60, 60, 60));
             var hits = new PointList();
-            Assert.True(shape.MethodA1(new Linea(new PuntoDueD(-10, 50), new PuntoDueD(110, 50)), hits));
+            Assert.True(shape.FindRayIntersections(new Linea(new PuntoDueD(-10, 50), new PuntoDueD(110, 50)), hits));
             Assert.Equal(new[] { 0.0, 10, 30, 60, 80, 100 }, hits.Select(p => Math.Round(p.X, 9)).OrderBy(x => x));
         }
 
@@ -117,10 +117,10 @@ namespace OffsetPath.Tests
         public void PointsAboveALineAlongXAreOnItsLeft()
         {
             var line = new Linea(new PuntoDueD(0, 0), new PuntoDueD(10, 0));
-            Assert.True(OffsetGeometry.MethodA(line, new PuntoDueD(5, 1), false));
-            Assert.False(OffsetGeometry.MethodA(line, new PuntoDueD(5, -1), false));
-            Assert.False(OffsetGeometry.MethodA(line, new PuntoDueD(5, 0), false));
-            Assert.True(OffsetGeometry.MethodA(line, new PuntoDueD(5, 0), true));
+            Assert.True(OffsetGeometry.IsOnLeft(line, new PuntoDueD(5, 1), false));
+            Assert.False(OffsetGeometry.IsOnLeft(line, new PuntoDueD(5, -1), false));
+            Assert.False(OffsetGeometry.IsOnLeft(line, new PuntoDueD(5, 0), false));
+            Assert.True(OffsetGeometry.IsOnLeft(line, new PuntoDueD(5, 0), true));
         }
 
         [Fact]
@@ -160,17 +160,17 @@ namespace OffsetPath.Tests
             // Upper half of the circle of radius 5 about the origin.
             var arc = new Arco(new PuntoDueD(5, 0), new PuntoDueD(-5, 0), 5, false, true);
             var hits = new List<PuntoDueD>();
-            Assert.True(arc.MethodB(new Linea(new PuntoDueD(-10, 3), new PuntoDueD(10, 3)), hits));
+            Assert.True(arc.FindLineIntersections(new Linea(new PuntoDueD(-10, 3), new PuntoDueD(10, 3)), hits));
             Assert.Equal(2, hits.Count);
             Assert.All(hits, p => Assert.Equal(3, p.Y, 9));
             Assert.Equal(new[] { -4.0, 4 }, hits.Select(p => Math.Round(p.X, 9)).OrderBy(x => x));
             // The lower half of the circle is not on the arc.
-            Assert.False(arc.MethodB(new Linea(new PuntoDueD(-10, -3), new PuntoDueD(10, -3)), new List<PuntoDueD>()));
+            Assert.False(arc.FindLineIntersections(new Linea(new PuntoDueD(-10, -3), new PuntoDueD(10, -3)), new List<PuntoDueD>()));
 
             // Upper half of the circle of radius 5 about (6,0) crosses the first at (3,4).
             var other = new Arco(new PuntoDueD(11, 0), new PuntoDueD(1, 0), 5, false, true);
             hits.Clear();
-            Assert.True(arc.MethodB(other, hits));
+            Assert.True(arc.FindIntersections(other, hits));
             var hit = Assert.Single(hits);
             Assert.Equal(3, hit.X, 9);
             Assert.Equal(4, hit.Y, 9);
@@ -185,17 +185,17 @@ namespace OffsetPath.Tests
                 Assert.Equal(5 - (20 - Math.Sqrt(300)), arc.DistanceBetween(line, new PuntoDueD(), new PuntoDueD()), 9);
             // A segment under the chord, inside the circle: nearest to the arc are its ends.
             foreach (var line in new[] { new Linea(new PuntoDueD(-5, -5), new PuntoDueD(5, -5)), new Linea(new PuntoDueD(5, -5), new PuntoDueD(-5, -5)) })
-                Assert.Equal(20 - new PuntoDueD(5, -5).MethodC(new PuntoDueD(0, -Math.Sqrt(300))), arc.DistanceBetween(line, new PuntoDueD(), new PuntoDueD()), 9);
+                Assert.Equal(20 - new PuntoDueD(5, -5).DistanceTo(new PuntoDueD(0, -Math.Sqrt(300))), arc.DistanceBetween(line, new PuntoDueD(), new PuntoDueD()), 9);
         }
 
         [Fact]
         public void EllipseGeneratorInscribedInTheBox()
         {
             var ellipse = new Profile();
-            Assert.True(ellipse.MathodA1(new BoundingBox(-100, 50, 100, -50), 3, 3));
+            Assert.True(ellipse.SetEllipse(new BoundingBox(-100, 50, 100, -50), 3, 3));
             var segments = ellipse.GetListaLineaArco();
             Assert.Equal(12, segments.Count);
-            Assert.True(segments.MethodA(true));
+            Assert.True(segments.IsClosed(true));
             foreach (var s in segments)
             {
                 var p = s.GetFirstPoint();
@@ -204,9 +204,9 @@ namespace OffsetPath.Tests
             Assert.Equal(200, ellipse.GetEnvelope().Width(), 9);
             Assert.Equal(100, ellipse.GetEnvelope().Height(), 9);
 
-            Assert.False(new Profile().MathodA1(new BoundingBox(-100, 50, 100, -50), 0, 0));
-            Assert.False(new Profile().MathodA1(new BoundingBox(-100, 50, 100, -50), 4, 3));
-            Assert.False(new Profile().MathodA1(new BoundingBox(0, 50, 0, -50), 3, 3));
+            Assert.False(new Profile().SetEllipse(new BoundingBox(-100, 50, 100, -50), 0, 0));
+            Assert.False(new Profile().SetEllipse(new BoundingBox(-100, 50, 100, -50), 4, 3));
+            Assert.False(new Profile().SetEllipse(new BoundingBox(0, 50, 0, -50), 3, 3));
         }
 
         [Fact]
@@ -224,11 +224,11 @@ namespace OffsetPath.Tests
             {
                 var result = new List<ResultShape>();
                 op(b, result, tolerance);
-                return result.Sum(s => new PathProfile(s.GetExternPolygon()).ComputeArea() - Enumerable.Range(0, s.holesCount()).Sum(i => new PathProfile(s.GetHolesProfileAt(i)).ComputeArea()));
+                return result.Sum(s => new PathProfile(s.GetExternPolygon()).ComputeArea() - Enumerable.Range(0, s.GetHoleCount()).Sum(i => new PathProfile(s.GetHolesProfileAt(i)).ComputeArea()));
             };
-            Assert.Equal(75, area(a.OffsetToShapes), 6);
-            Assert.Equal(175, area(a.InwardOffsetToShapes), 6);
-            Assert.Equal(25, area(a.OutwardOffsetToShapes), 6);
+            Assert.Equal(75, area(a.SubtractToShapes), 6);
+            Assert.Equal(175, area(a.UnionToShapes), 6);
+            Assert.Equal(25, area(a.IntersectToShapes), 6);
         }
 
         [Fact]
@@ -236,17 +236,17 @@ namespace OffsetPath.Tests
         {
             var path = new PointPath();
             var points = new List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(3, 0), new PuntoDueD(1, 0), new PuntoDueD(4, 0), new PuntoDueD(2, 0), new PuntoDueD(5, 0) };
-            Func<double> length = () => path.Zip(path.Skip(1), (p, q) => p.MethodC(q)).Sum();
-            path.MethodA(points);
+            Func<double> length = () => path.Zip(path.Skip(1), (p, q) => p.DistanceTo(q)).Sum();
+            path.TakeFrom(points);
             double before = length();
-            path.MethodA();
+            path.RelocateNearby();
             Assert.True(length() < before);
             Assert.Equal(5, length(), 9);
             Assert.Equal(0, path.First.Value.X);
             Assert.Equal(5, path.Last.Value.X);
 
             // RelocateNodes moves 10 between 5 and 20, and goes on with the next point.
-            path.MethodA(new List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(5, 0), new PuntoDueD(20, 0) });
+            path.TakeFrom(new List<PuntoDueD> { new PuntoDueD(0, 0), new PuntoDueD(10, 0), new PuntoDueD(5, 0), new PuntoDueD(20, 0) });
             path.RelocateNodes();
             Assert.Equal(new[] { 0.0, 5, 10, 20 }, path.Select(p => p.X));
         }

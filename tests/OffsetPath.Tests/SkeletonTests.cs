@@ -33,12 +33,12 @@ namespace OffsetPath.Tests
 
         private static void AssertCircle(BoneRing ring)
         {
-            var bones = ring.MethodC().ToList();
+            var bones = ring.GetBones().ToList();
             for (var i = 0; i < bones.Count; i++)
             {
-                Assert.Same(bones[(i + 1) % bones.Count], bones[i].Method());
-                Assert.Same(bones[(i + bones.Count - 1) % bones.Count], bones[i].MethodN());
-                Assert.Same(ring, bones[i].MethodS());
+                Assert.Same(bones[(i + 1) % bones.Count], bones[i].GetNext());
+                Assert.Same(bones[(i + bones.Count - 1) % bones.Count], bones[i].GetPrevious());
+                Assert.Same(ring, bones[i].GetRing());
             }
         }
 
@@ -47,11 +47,11 @@ namespace OffsetPath.Tests
         {
             var bones = Bones(new Skeleton(), 0, 0, 10, 0, 10, 10, 0, 10);
             var ring = new BoneRing(bones, false);
-            Assert.Equal(4, ring.MethodD());
-            Assert.Equal(bones, ring.MethodC());
+            Assert.Equal(4, ring.GetBoneCount());
+            Assert.Equal(bones, ring.GetBones());
             AssertCircle(ring);
             // Each corner segment holds the two bones that meet there.
-            Assert.Equal(new[] { bones[0], bones[3] }, bones[0].MethodW().MethodD());
+            Assert.Equal(new[] { bones[0], bones[3] }, bones[0].GetStartSegment().GetOwnedBones());
         }
 
         [Fact]
@@ -62,23 +62,23 @@ namespace OffsetPath.Tests
             var spare = Bones(skeleton, 0, 0, 5, 0, 5, 5);
             var ring = new BoneRing(bones, false);
 
-            ring.MethodA(bones[1], spare[0]);
-            ring.MethodB(bones[1], spare[1]);
-            Assert.Equal(new[] { bones[0], spare[1], bones[1], spare[0], bones[2], bones[3] }, ring.MethodC());
+            ring.InsertAfter(bones[1], spare[0]);
+            ring.InsertBefore(bones[1], spare[1]);
+            Assert.Equal(new[] { bones[0], spare[1], bones[1], spare[0], bones[2], bones[3] }, ring.GetBones());
             AssertCircle(ring);
 
-            ring.MethodB(bones[1]);
-            Assert.Equal(5, ring.MethodD());
+            ring.RemoveBone(bones[1]);
+            Assert.Equal(5, ring.GetBoneCount());
             AssertCircle(ring);
-            Assert.Null(bones[1].MethodS());
-            Assert.Null(bones[1].Method());
-            Assert.Null(bones[1].MethodN());
-            Assert.DoesNotContain(bones[1], bones[1].MethodW().MethodD());
+            Assert.Null(bones[1].GetRing());
+            Assert.Null(bones[1].GetNext());
+            Assert.Null(bones[1].GetPrevious());
+            Assert.DoesNotContain(bones[1], bones[1].GetStartSegment().GetOwnedBones());
 
             // A bone already in a ring, or a reference outside this one, is refused.
-            Assert.Throws<System.ArgumentException>(() => ring.MethodA(bones[0], bones[2]));
-            Assert.Throws<System.ArgumentException>(() => ring.MethodB(bones[1], spare[2]));
-            Assert.Throws<System.ArgumentException>(() => ring.MethodB(bones[1]));
+            Assert.Throws<System.ArgumentException>(() => ring.InsertAfter(bones[0], bones[2]));
+            Assert.Throws<System.ArgumentException>(() => ring.InsertBefore(bones[1], spare[2]));
+            Assert.Throws<System.ArgumentException>(() => ring.RemoveBone(bones[1]));
         }
 
         [Fact]
@@ -87,31 +87,31 @@ namespace OffsetPath.Tests
             var skeleton = new Skeleton();
             var six = Bones(skeleton, 0, 0, 4, 0, 8, 0, 8, 8, 4, 8, 0, 8);
             var ring = new BoneRing(six, false);
-            skeleton.MethodA(ring);
-            Assert.True(ring.MethodA(six[0], six[3], out var first, out var second, out var part1, out var part2));
+            skeleton.AddRing(ring);
+            Assert.True(ring.Split(six[0], six[3], out var first, out var second, out var part1, out var part2));
             // 6 segments give parts totalling 7: after target up to start, closed by the first
             // side; the second side, then after start up to target.
-            Assert.Equal(new[] { six[4], six[5], first }, part1.MethodC());
-            Assert.Equal(new[] { second, six[1], six[2], six[3] }, part2.MethodC());
+            Assert.Equal(new[] { six[4], six[5], first }, part1.GetBones());
+            Assert.Equal(new[] { second, six[1], six[2], six[3] }, part2.GetBones());
             AssertCircle(part1);
             AssertCircle(part2);
-            Assert.Equal(new[] { part1, part2 }, skeleton.MethodF());
-            Assert.Null(six[0].MethodS());
-            Assert.Same(six[0].MethodC(), first.MethodW());
-            Assert.Same(six[3].MethodW(), first.MethodC());
+            Assert.Equal(new[] { part1, part2 }, skeleton.GetRings());
+            Assert.Null(six[0].GetRing());
+            Assert.Same(six[0].GetEndSegment(), first.GetStartSegment());
+            Assert.Same(six[3].GetStartSegment(), first.GetEndSegment());
 
             var four = Bones(skeleton, 20, 0, 24, 0, 24, 4, 20, 4);
             var five = Bones(skeleton, 30, 0, 34, 0, 36, 2, 34, 4, 30, 4);
             var a = new BoneRing(four, false);
             var b = new BoneRing(five, false);
-            skeleton.MethodA(a);
-            skeleton.MethodA(b);
-            Assert.True(a.MethodA(four[0], five[2], out first, out second));
+            skeleton.AddRing(a);
+            skeleton.AddRing(b);
+            Assert.True(a.Join(four[0], five[2], out first, out second));
             // 4 and 5 segments give 10.
-            Assert.Equal(new SkeletonBone[] { first, five[3], five[4], five[0], five[1], five[2], second, four[1], four[2], four[3] }, a.MethodC());
+            Assert.Equal(new SkeletonBone[] { first, five[3], five[4], five[0], five[1], five[2], second, four[1], four[2], four[3] }, a.GetBones());
             AssertCircle(a);
-            Assert.DoesNotContain(b, skeleton.MethodF());
-            Assert.Null(four[0].MethodS());
+            Assert.DoesNotContain(b, skeleton.GetRings());
+            Assert.Null(four[0].GetRing());
         }
 
         [Fact]
@@ -121,15 +121,15 @@ namespace OffsetPath.Tests
             var three = Bones(skeleton, 0, 0, 6, 0, 0, 6);
             var ring = new BoneRing(three, false);
             var last = Bones(skeleton, 0, 0, 1, 0, 0, 1)[0];
-            ring.MethodA(last);
-            Assert.Equal(new[] { last }, ring.MethodC());
+            ring.CollapseTo(last);
+            Assert.Equal(new[] { last }, ring.GetBones());
             AssertCircle(ring);
-            Assert.All(three, bone => Assert.Same(last, bone.MethodK()));
-            Assert.All(three, bone => Assert.False(bone.MethodAa()));
-            Assert.All(three, bone => Assert.Empty(bone.MethodW().MethodD()));
-            Assert.All(three, bone => Assert.Equal(1, bone.MethodW().MethodJ()));
+            Assert.All(three, bone => Assert.Same(last, bone.GetReplacement()));
+            Assert.All(three, bone => Assert.False(bone.IsActive()));
+            Assert.All(three, bone => Assert.Empty(bone.GetStartSegment().GetOwnedBones()));
+            Assert.All(three, bone => Assert.Equal(1, bone.GetStartSegment().GetReplacementBoneCount()));
 
-            Assert.Throws<System.InvalidOperationException>(() => new BoneRing(Bones(skeleton, 0, 0, 4, 0, 4, 4, 0, 4), false).MethodA(last));
+            Assert.Throws<System.InvalidOperationException>(() => new BoneRing(Bones(skeleton, 0, 0, 4, 0, 4, 4, 0, 4), false).CollapseTo(last));
         }
 
         [Fact]
@@ -142,15 +142,15 @@ namespace OffsetPath.Tests
             {
                 if (!double.IsNaN(offsets[i]))
                 {
-                    bones[i].MethodD(offsets[i]);
+                    bones[i].SetEventOffset(offsets[i]);
                 }
 
-                skeleton.MethodB(bones[i]);
+                skeleton.AddBone(bones[i]);
             }
 
             skeleton.RiordinaOssa();
             var order = new List<SkeletonBone>();
-            for (var bone = skeleton.MethodH(); bone != null; bone = skeleton.MethodH())
+            for (var bone = skeleton.TakeNextBone(); bone != null; bone = skeleton.TakeNextBone())
             {
                 order.Add(bone);
             }
@@ -166,27 +166,27 @@ namespace OffsetPath.Tests
             var skeleton = new Skeleton();
             var bones = Bones(skeleton, 0, 0, 10, 0, 10, 4, 0, 4);
             var ring = new BoneRing(bones, false);
-            skeleton.MethodA(ring);
-            bones.ForEach(skeleton.MethodB);
-            skeleton.MethodA(bones[0], 0.0);
-            skeleton.MethodA(0.0);
-            Assert.Equal(new[] { 5.0, 2.0, 5.0, 2.0 }, bones.Select(bone => bone.MethodH()), new Tolerance());
+            skeleton.AddRing(ring);
+            bones.ForEach(skeleton.AddBone);
+            skeleton.UpdateNeighbours(bones[0], 0.0);
+            skeleton.UpdateEvents(0.0);
+            Assert.Equal(new[] { 5.0, 2.0, 5.0, 2.0 }, bones.Select(bone => bone.GetEventOffset()), new Tolerance());
 
             // The bottom bone attached to the segment at (10, 4), which meets its (10, 0) one at
             // (8, 2): its event comes down to 2 and, tied, it goes first.
-            var segment = bones[2].MethodW();
-            segment.MethodA(new BoneAttachment(segment, bones[0]));
-            skeleton.MethodB(bones[2], 0.0);
-            skeleton.MethodA(0.0);
-            Assert.Equal(2.0, bones[0].MethodH(), 9);
-            Assert.True(bones[0].MethodG());
-            Assert.Same(bones[0], skeleton.MethodH());
-            Assert.Equal(new[] { 2.0, 2.0, 5.0 }, new[] { skeleton.MethodH(), skeleton.MethodH(), skeleton.MethodH() }.Select(bone => bone.MethodH()), new Tolerance());
+            var segment = bones[2].GetStartSegment();
+            segment.AddAttachment(new BoneAttachment(segment, bones[0]));
+            skeleton.UpdateAttachments(bones[2], 0.0);
+            skeleton.UpdateEvents(0.0);
+            Assert.Equal(2.0, bones[0].GetEventOffset(), 9);
+            Assert.True(bones[0].IsEventFromAttachment());
+            Assert.Same(bones[0], skeleton.TakeNextBone());
+            Assert.Equal(new[] { 2.0, 2.0, 5.0 }, new[] { skeleton.TakeNextBone(), skeleton.TakeNextBone(), skeleton.TakeNextBone() }.Select(bone => bone.GetEventOffset()), new Tolerance());
 
             // Past an event, the bone has none.
-            Assert.True(bones[1].MethodA(3.0));
-            Assert.True(double.IsPositiveInfinity(bones[1].MethodH()));
-            Assert.False(bones[1].MethodA(3.0));
+            Assert.True(bones[1].UpdateEvent(3.0));
+            Assert.True(double.IsPositiveInfinity(bones[1].GetEventOffset()));
+            Assert.False(bones[1].UpdateEvent(3.0));
         }
 
         private class Tolerance : IEqualityComparer<double>
