@@ -515,7 +515,7 @@ namespace OffsetPath
         }
         private void  btnMinusZoom_Click(object sender, EventArgs e)
         {
-            // Runs only while MethodE() is positive, so the value passed never drops below zero.
+            // Runs only while GetInputCount() is positive, so the value passed never drops below zero.
             if(panelCustom1.GetInputCount() > 0)
             {
                 panelCustom1.ZoomToProfile( panelCustom1.GetInputCount() - 1);
@@ -534,7 +534,7 @@ namespace OffsetPath
         }
         private void  btnSalva_Click(object sender, EventArgs e)
         {
-            // Nothing is offered for saving while MethodE() is zero. ShowError relies on this,
+            // Nothing is offered for saving while GetInputCount() is zero. ShowError relies on this,
             // because it calls this handler with null arguments.
             if (panelCustom1.GetInputCount() != 0)
             {
@@ -556,8 +556,8 @@ namespace OffsetPath
         }
         private void  myTimer_Tick(object sender, EventArgs e)
         {
-            // Four-step cycle, starting from 0: cosine profile, solution, doubling step, halving
-            // step. Example: counts 4, 5, 6 and 7 run the same steps as 0, 1, 2 and 3.
+            // Four-step cycle, starting from 0: ellipse ("Genera Cosine"), solution, doubling step,
+            // halving step. Example: counts 4, 5, 6 and 7 run the same steps as 0, 1, 2 and 3.
             if (ConteggioSimulazione % 4 == 1) btnGeneraSol_Click(null, null);
             else if (ConteggioSimulazione % 4 == 2) btnRaddoppio_Click(null, null);
             else if (ConteggioSimulazione % 4 == 3) btnDimezza_Click(null, null);
@@ -577,9 +577,9 @@ namespace OffsetPath
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
-                double MigliaDelta = 10;
-                // If parsing fails, TryParse sets the value to 0, not 10. The clamp below then
-                // turns it into 1.
+                double MigliaDelta;
+                // If parsing fails, TryParse sets the value to 0. The clamp below then turns it
+                // into 1.
                 double.TryParse(txbNumIterazioni.Text, out MigliaDelta);
                 // Offsets smaller than 1 in magnitude are raised to ±1 and written back to the
                 // box. Example: 0.3 becomes 1, and -0.2 becomes -1.
@@ -589,9 +589,8 @@ namespace OffsetPath
                     txbNumIterazioni.Text = MigliaDelta.ToString();
                 }
 
-                // The -15 is overwritten by TryParse. A failed parse gives 0, which is within
-                // range and so stays as 0°.
-                double AngoloMassimoRadiantiCurvatura = -15;
+                // A failed parse gives 0, which is within range and so stays as 0°.
+                double AngoloMassimoRadiantiCurvatura;
                 double.TryParse(txbMig.Text, out AngoloMassimoRadiantiCurvatura);
                 // Only 0 to 90 degrees is accepted; anything else resets to 15. Below, the value
                 // is converted to radians. Example: 15° gives about 0.2618 rad.
@@ -607,12 +606,11 @@ namespace OffsetPath
                     // Both result lists are emptied so only this run's output is drawn.
                     panelCustom1.finalPolygonList.Clear();
                     panelCustom1.additionalPolygonList.Clear();
-                    double MigliaOffset = MigliaDelta;
                     // Collecting before the timing starts keeps a pending collection out of
                     // timeTakenInMsecs.
                     GC.Collect();
                     int TempoPrimaSoluzione = Environment.TickCount;
-                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), MigliaOffset, AngoloMassimoRadiantiCurvatura, panelCustom1.additionalPolygonList);
+                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), MigliaDelta, AngoloMassimoRadiantiCurvatura, panelCustom1.additionalPolygonList);
                     // TickCount has a resolution of roughly 10–16 ms, so short runs can show 0.
                     panelCustom1.timeTakenInMsecs = Environment.TickCount - TempoPrimaSoluzione;
                     panelCustom1.Invalidate();
@@ -625,7 +623,7 @@ namespace OffsetPath
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
-                double MigliaDelta = 10;
+                double MigliaDelta;
                 double.TryParse(txbNumIterazioni.Text, out MigliaDelta);
                 if (Math.Abs(MigliaDelta) < 1)
                 {
@@ -633,7 +631,7 @@ namespace OffsetPath
                     txbNumIterazioni.Text = MigliaDelta.ToString();
                 }
 
-                double AngoloMassimoRadiantiCurvatura = -15;
+                double AngoloMassimoRadiantiCurvatura;
                 double.TryParse(txbMig.Text, out AngoloMassimoRadiantiCurvatura);
                 if (AngoloMassimoRadiantiCurvatura < 0 || AngoloMassimoRadiantiCurvatura > 90)
                 {
@@ -646,13 +644,12 @@ namespace OffsetPath
 
                     panelCustom1.finalPolygonList.Clear();
                     panelCustom1.additionalPolygonList.Clear();
-                    double MigliaOffset = MigliaDelta;
                     GC.Collect();
                     int TempoPrimaSoluzione = Environment.TickCount;
                     // This overload fills a dictionary of sections instead of the panel list. Each
                     // Profile inside is then wrapped as a ProfileWithHoles to be drawn.
                     Dictionary<Linea, IList<Profile>> Soluzioni = new Dictionary<Linea, IList<Profile>>();
-                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), MigliaOffset, AngoloMassimoRadiantiCurvatura, Soluzioni);
+                    OffsetPathMainClass.Elaborate(new ProfileWithHoles(LastPolyInput), MigliaDelta, AngoloMassimoRadiantiCurvatura, Soluzioni);
                     panelCustom1.timeTakenInMsecs = Environment.TickCount - TempoPrimaSoluzione;
                     foreach (KeyValuePair<Linea, IList<Profile>> kvp in Soluzioni)
                     {
@@ -680,11 +677,11 @@ namespace OffsetPath
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                double offsetDistance = 10;
-                // A failed parse gives a radius of 0, not 10.
+                double offsetDistance;
+                // A failed parse gives a radius of 0.
                 double.TryParse(textBox1.Text, out offsetDistance);
 
-                double AngoloMassimoRadiantiCurvatura = -15;
+                double AngoloMassimoRadiantiCurvatura;
                 double.TryParse(txbMig.Text, out AngoloMassimoRadiantiCurvatura);
                 if (AngoloMassimoRadiantiCurvatura < 0 || AngoloMassimoRadiantiCurvatura > 90)
                 {
@@ -692,7 +689,7 @@ namespace OffsetPath
                 }
                 AngoloMassimoRadiantiCurvatura = Math.PI / 180 * AngoloMassimoRadiantiCurvatura;
 
-                int NumLivelli = 1;
+                int NumLivelli;
                 int.TryParse(txbNumeroLivelli.Text, out NumLivelli);
                 // Negative level counts are clamped to 0. A failed parse also gives 0.
                 if (NumLivelli < 0) { NumLivelli = 0; txbNumeroLivelli.Text = NumLivelli.ToString(); }
@@ -721,9 +718,8 @@ namespace OffsetPath
             windowsize.Height = (int)(windowsize.Height * 0.9);
             BoundingBox rectangleToInscribeEllipse = new BoundingBox(-windowsize.Width / 2, -windowsize.Height / 2, windowsize.Width / 2, windowsize.Height / 2);
             Profile ellipse = new Profile();
-            int segmentsPerQuarter = 100;
-            // A failed parse makes the step 0, not 100. That value is passed on for both step
-            // arguments.
+            int segmentsPerQuarter;
+            // A failed parse makes the step 0. That value is passed on for both step arguments.
             int.TryParse(txbCordX.Text, out segmentsPerQuarter);
             ellipse.SetEllipse(rectangleToInscribeEllipse, segmentsPerQuarter, segmentsPerQuarter);
 

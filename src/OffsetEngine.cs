@@ -135,7 +135,7 @@ namespace AnotherPackage
                     frameKeys = keys.Count;
                 }
                 SegmentChain loop = new SegmentChain();
-                loop.CopyFrom((List<BaseLineaArco>)source);
+                loop.CopyFrom(source);
                 // The outline runs counterclockwise and the holes clockwise, so the material is
                 // always on the left and the offset always goes left.
                 if (OffsetGeometry.IsClockwise(loop) != (c > 0))
@@ -450,7 +450,7 @@ namespace AnotherPackage
 
         /// <summary>
         /// L'offset di un arco che si stringe a un raggio sopra zero ma sotto il minimo che
-        /// OffsetGeometry sposta (OffsetGeometry.MethodC); null se l'offset sparisce o la sua corda è nulla.
+        /// OffsetGeometry sposta (OffsetGeometry.GetMinimumDistance); null se l'offset sparisce o la sua corda è nulla.
         /// </summary>
         private static BaseLineaArco OffsetSmallArc(BaseLineaArco segment, double distance)
         {

@@ -7,9 +7,9 @@ namespace OffsetPath
     public static class OffsetPathMainClass
     {
 
-        #region elaborare lato di offset
+        #region elaborare profilo di offset
 
-        /// <summary>Costruisce il lato rettangolare corrispondente a un riquadro.</summary>
+        /// <summary>Costruisce il profilo rettangolare corrispondente a un riquadro.</summary>
         /// <param name="box">Riquadro di partenza.</param>
         public static Profile BuildRectangle(BoundingBox box)
         { List<PuntoDueD> corners = new List<PuntoDueD>();
@@ -33,20 +33,19 @@ namespace OffsetPath
 
         public static bool Elaborate(Profile profile, double offsetDistance, Dictionary<Linea, IList<Profile>> broken)
         { return Elaborate(profile, offsetDistance, 0, broken); }
-        /// <summary>Calcola il riquadro del lato, allargato in base alla distanza d'offset e all'angolo.</summary>
-        /// <param name="profile">Lato di partenza.</param>
+        /// <summary>Calcola il riquadro del profilo, allargato in base alla distanza d'offset e all'angolo.</summary>
+        /// <param name="profile">Profilo di partenza.</param>
         /// <param name="offsetDistance">Distanza dell'offset.</param>
         /// <param name="angle">Angolo per la svolta dell'offset.</param>
         public static BoundingBox GetFrameBounds(Profile profile, double offsetDistance, double angle)
         { OffsetEngine.AggiustaAngolo(ref angle);
             BoundingBox box = new BoundingBox();
             profile.GetBounds(box);
-            double distanzaOff = offsetDistance;
             // Dividing by the sine of half the turn angle widens the margin as corners get
-            // sharper. For example, distance 2 and A_2 = π/2 give 2 / sin(π/4) ≈ 2.83, so the box
+            // sharper. For example, distance 2 and angle = π/2 give 2 / sin(π/4) ≈ 2.83, so the box
             // grows by about 14.1 on each side. A zero sine gives an infinite or NaN size, which
-            // b() turns into a null result.
-            distanzaOff /= Math.Sin(angle / 2);
+            // BuildFrame turns into a null result.
+            double distanzaOff = offsetDistance / Math.Sin(angle / 2);
             // The factor 5 is extra margin so the frame stays clear of the offset contour after
             // chamfered corners are added.
             box.Inflate(distanzaOff * 5);
@@ -70,7 +69,7 @@ namespace OffsetPath
             {
                 results.Clear();
                 // A fresh option object with Level2 mode is used for each attempt.
-                Precision precision; precision = new Precision();
+                Precision precision = new Precision();
                 precision.Mode = Precision.Strategy.Level2;
                 container[i].CombineShape(shape, results, firstOption, secondOption, precision);
                 if (results.Count > 0) { container.RemoveAt(i); container.InsertRange(i, results); return; }
@@ -78,7 +77,7 @@ namespace OffsetPath
             container.Add(shape);
         }
 
-        /// <summary>Offset con più percorsi risultato.</summary>
+        /// <summary>Offset del profilo con fori: le forme risultato sono aggiunte al contenitore.</summary>
         /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="angle">Angolo per la svolta dell'offset.</param>
@@ -101,7 +100,7 @@ namespace OffsetPath
                 return true;
             }
         }
-        /// <summary>Offset con generazione rotte del perimetro.</summary>
+        /// <summary>Offset del profilo con fori come bordo spezzato: i pezzi vanno nel dizionario, per segmento d'origine.</summary>
         /// <param name="profilo">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="angleChamfer">Angolo per la svolta dell'offset.</param>
@@ -123,15 +122,15 @@ namespace OffsetPath
             return true;
         }
 
-        /// <summary>Offset con più path risultato.</summary>
+        /// <summary>Offset ripetuto del profilo con fori, con angolo 0: un contenitore per livello.</summary>
         /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="numberOffset">Numero degli offset.</param>
         /// <param name="result">Lista dei contenitori risultato.</param>
         public static bool Elaborate(ProfileWithHoles profile, double offsetDistance, int numberOffset, IList<ContenitoreLivello> result)
         { return Elaborate(profile, offsetDistance, numberOffset, 0, result); }
-        /// <summary>Offset con più percorsi risultato.</summary>
-        /// <param name="profile">Lato d'offsettare.</param>
+        /// <summary>Offset del profilo: le forme risultato sono aggiunte al contenitore.</summary>
+        /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="angle">Angolo per la svolta dell'offset.</param>
         /// <param name="result">Contenitore dei percorsi risultato.</param>
@@ -139,14 +138,14 @@ namespace OffsetPath
         {
             if (profile == null || result == null) { throw new ArgumentNullException(); }
             // Only strictly negative distances take the direct path. Zero still goes through the
-            // frame, unlike the profile overloads, where zero is handled directly.
+            // frame, unlike the ProfileWithHoles overloads, where zero is handled directly.
             if (offsetDistance < 0) { return OffsetEngine.Offset(profile, Math.Abs(offsetDistance), angle, result); }
             ProfileWithHoles frame = BuildFrame(profile, offsetDistance, angle);
             if (frame == null) { return false; }
             return OffsetEngine.Offset(frame, Math.Abs(offsetDistance), angle, true, result);
         }
-        /// <summary>Offset con generazione rotte del perimetro.</summary>
-        /// <param name="profile">Lato d'offsettare.</param>
+        /// <summary>Offset del profilo come bordo spezzato: i pezzi vanno nel dizionario, per segmento d'origine.</summary>
+        /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="angle">Angolo per la svolta dell'offset.</param>
         /// <param name="broken">Dizionario risultato.</param>
@@ -165,15 +164,15 @@ namespace OffsetPath
 
             return OffsetEngine.ElaborateBrokenBorder(frame, Math.Abs(offsetDistance), angle, true, broken);
         }
-        /// <summary>Offset con più path risultato.</summary>
-        /// <param name="profile">Lato d'offsettare.</param>
+        /// <summary>Offset ripetuto del profilo, con angolo 0: un contenitore per livello.</summary>
+        /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="numberOffset">Numero degli offset.</param>
         /// <param name="result">Lista dei contenitori risultato.</param>
         public static bool Elaborate(Profile profile, double offsetDistance, int numberOffset, IList<ContenitoreLivello> result)
         { return Elaborate(profile, offsetDistance, numberOffset, 0, result); }
 
-        /// <summary>Offset con più percorsi risultato.</summary>
+        /// <summary>Offset del profilo con fori, con angolo 0, verso forme, bordo spezzato e percorsi d'interruzione.</summary>
         /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="result">Contenitore dei percorsi risultato.</param>
@@ -181,7 +180,7 @@ namespace OffsetPath
         /// <param name="interruptions">Contenitore dei path d'interruzione.</param>
         public static bool Elaborate(ProfileWithHoles profile, double offsetDistance, ContenitoreLivello result, Dictionary<Linea, IList<Profile>> broken, ContenitoreLivello interruptions)
         { return Elaborate(profile, offsetDistance, 0, result, broken, interruptions); }
-        /// <summary>Offset con più path risultato.</summary>
+        /// <summary>Offset ripetuto del profilo con fori: la lista è svuotata e riceve un contenitore per livello.</summary>
         /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="numberOffset">Numero degli offset.</param>
@@ -228,8 +227,8 @@ namespace OffsetPath
 
             return true;
         }
-        /// <summary>Offset con più path risultato.</summary>
-        /// <param name="profile">Lato d'offsettare.</param>
+        /// <summary>Offset del profilo, con angolo 0, verso forme, bordo spezzato e percorsi d'interruzione.</summary>
+        /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="result">Contenitore dei percorsi risultato.</param>
         /// <param name="broken">Dizionario risultato</param>
@@ -237,8 +236,8 @@ namespace OffsetPath
         public static bool Elaborate(Profile profile, double offsetDistance, ContenitoreLivello result, Dictionary<Linea, IList<Profile>> broken, ContenitoreLivello interruptions)
         { return Elaborate(profile, offsetDistance, 0, result, broken, interruptions); }
 
-        /// <summary>Offset con più path risultato.</summary>
-        /// <param name="profile">Lato d'offsettare.</param>
+        /// <summary>Offset ripetuto del profilo: un contenitore per livello.</summary>
+        /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="numberOffset">Numero degli offset.</param>
         /// <param name="angleToChamfer">Angolo per la svolta dell'offset.</param>
@@ -266,7 +265,7 @@ namespace OffsetPath
                 {
                     for (int j = 0; j < shape.GetHoleCount(); j++)
                     {
-                        ProfileWithHoles rebuilt = new ProfileWithHoles(new ProfileWithHoles(shape.GetHolesProfileAt(j)));
+                        ProfileWithHoles rebuilt = new ProfileWithHoles(shape.GetHolesProfileAt(j));
                         level.Add(rebuilt);
                     }
                 }
@@ -287,11 +286,11 @@ namespace OffsetPath
 
             return true;
         }
-        /// <summary>Offset con più path risultato.</summary>
+        /// <summary>Offset del profilo con fori verso forme, bordo spezzato e percorsi d'interruzione; i risultati null sono saltati.</summary>
         /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="angle">Angolo per la svolta dell'offset.</param>
-        /// <param name="result">Contenitore de percorsi risultato.</param>
+        /// <param name="result">Contenitore dei percorsi risultato.</param>
         /// <param name="broken">Dizionario risultato.</param>
         /// <param name="interruptions">Contenitore dei path d'interruzione.</param>
         public static bool Elaborate(ProfileWithHoles profile, double offsetDistance, double angle, ContenitoreLivello result, Dictionary<Linea, IList<Profile>> broken, ContenitoreLivello interruptions)
@@ -302,9 +301,9 @@ namespace OffsetPath
             else
             {
                 if (!Elaborate(new Profile(profile.GetExternPolygon()), offsetDistance, angle, result, broken, interruptions)) { return false; }
-                // Hole offsets are collected apart, then merged into A_3 with AddShapeToLevel, so
-                // they cut into the outer shapes instead of being listed beside them. When A_3 is
-                // null, holes still write into A_4 and A_5.
+                // Hole offsets are collected apart, then merged into result with AddShapeToLevel,
+                // so they cut into the outer shapes instead of being listed beside them. When result
+                // is null, holes still write into broken and interruptions.
                 ContenitoreLivello holeShapes = (result != null) ? new ContenitoreLivello() : null;
                 for (int i = 0; i < profile.GetHoleCount(); i++)
                     Elaborate(profile.GetHoleAsProfile(i), -offsetDistance, angle, holeShapes, broken, interruptions);
@@ -316,8 +315,8 @@ namespace OffsetPath
                 return true;
             }
         }
-        /// <summary>Offset con più path risultato.</summary>
-        /// <param name="profile">Lato d'offsettare.</param>
+        /// <summary>Offset del profilo verso forme, bordo spezzato e percorsi d'interruzione; i risultati null sono saltati.</summary>
+        /// <param name="profile">Profilo d'offsettare.</param>
         /// <param name="offsetDistance">Distanza d'offset.</param>
         /// <param name="angle">Angolo per la svolta dell'offset.</param>
         /// <param name="result">Contenitore dei percorsi risultato.</param>
@@ -335,7 +334,7 @@ namespace OffsetPath
             if (frame == null) { return false; }
 
             // The frame offset goes to a scratch container, because its shapes must be rebuilt
-            // before they reach A_3. A_4 and A_5 receive output directly.
+            // before they reach result. broken and interruptions receive output directly.
             ContenitoreLivello frameShapes = (result != null) ? new ContenitoreLivello() : null;
             
             if (!OffsetEngine.Offset(frame, Math.Abs(offsetDistance), angle, true, frameShapes, broken, interruptions))
@@ -351,7 +350,7 @@ namespace OffsetPath
                 {
                     for (int j = 0; j < shape.GetHoleCount(); j++)
                     {
-                        ProfileWithHoles rebuilt = new ProfileWithHoles(new ProfileWithHoles(shape.GetHolesProfileAt(j)));
+                        ProfileWithHoles rebuilt = new ProfileWithHoles(shape.GetHolesProfileAt(j));
                         result.Add(rebuilt);
                     }
                 }
@@ -372,7 +371,7 @@ namespace OffsetPath
 
         /// <summary>
         /// Builds a profile whose outer border is the inflated bounding rectangle and whose only
-        /// hole is A_0. An outward offset of A_0 then becomes an inward offset of this frame.
+        /// hole is profile. An outward offset of profile then becomes an inward offset of this frame.
         /// Returns null when the inflated box has a NaN or infinite size.
         /// </summary>
         public static ProfileWithHoles BuildFrame(Profile profile, double distance, double angle)

@@ -16,7 +16,7 @@ namespace OffsetPath
         {
         }
 
-        /// <summary>La spezzata per i punti; se non è aperta, chiusa con il lato dall'ultimo al primo.</summary>
+        /// <summary>La spezzata per i punti; se non è aperta e ha più di due punti, chiusa con il lato dall'ultimo al primo.</summary>
         public Profile(List<PuntoDueD> points, bool open)
         {
             this.SetPolyline(points, !open);
