@@ -294,7 +294,6 @@ namespace OffsetPath
                 if (mergeResult.Count == 1)
                 {
                     shape = null;
-                    current = null;
                     AddOrMerge(mergeResult[0]);
                     mergeResult.Clear();
                 }

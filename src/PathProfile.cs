@@ -5,9 +5,10 @@ namespace OffsetPath
 {
     /// <summary>
     /// Closed or open profile made of line and arc segments; extends the base profile with path
-    /// building, random arc bending, centroid, area and offset-to-shape helpers.
+    /// building, random arc bending, centroid, area and helpers that wrap the base union,
+    /// intersection and subtraction results as shapes.
     /// </summary>
-    public class PathProfile : OffsetPath.OffsetProfilo2D
+    public class PathProfile : OffsetProfilo2D
     {
         public PathProfile()
         {
@@ -22,7 +23,7 @@ namespace OffsetPath
         {
         }
 
-        public PathProfile(OffsetPath.OffsetProfilo2D source) :
+        public PathProfile(OffsetProfilo2D source) :
             base(source)
         {
         }
@@ -40,41 +41,42 @@ namespace OffsetPath
         /// Starts a new path: everything is cleared and a zero-length line holds the single point
         /// until LineTo or ArcTo replaces it.
         /// </summary>
-        public void StartAt(OffsetPath.PuntoDueD point)
+        public void StartAt(PuntoDueD point)
         {
             ClearAll();
-            GetListaLineaArco().Add(new OffsetPath.Linea(point, point));
+            GetListaLineaArco().Add(new Linea(point, point));
         }
 
         /// <summary>
-        /// Randomly turns edges into arcs whose radius lies between one and three times the edge
-        /// length; returns false and leaves the segments as they are when the generator cannot be
-        /// set up.
+        /// Replaces the profile with the ellipse polygon inscribed in bounds (Profile.SetEllipse),
+        /// then randomly turns its edges into arcs whose radius lies between one and three times the
+        /// edge length; returns false and leaves the segments as they are when the ellipse cannot be
+        /// built.
         /// </summary>
-        public bool BuildRandomArcEllipse(OffsetPath.BoundingBox bounds, int minimum, int maximum)
+        public bool BuildRandomArcEllipse(BoundingBox bounds, int minimum, int maximum)
         {
-            OffsetPath.Profile ellipse = new OffsetPath.Profile();
+            Profile ellipse = new Profile();
             if (!ellipse.SetEllipse(bounds, minimum, maximum))
             {
                 return false;
             }
             // Range 0 to 1, so NextIntegerInRange yields 0 or 1 with equal odds, picking each
             // arc's direction.
-            OffsetPath.RandomRange coin = new OffsetPath.RandomRange(0, 1);
+            RandomRange coin = new RandomRange(0, 1);
             CopyFrom(ellipse);
             for (int i = 0; i < GetListaLineaArco().Count; i++)
             {
-                OffsetPath.BaseLineaArco segment = GetListaLineaArco()[i];
+                BaseLineaArco segment = GetListaLineaArco()[i];
                 bool clockwise = coin.NextIntegerInRange() > 0;
                 double length = segment.GetLength();
                 // A radius of at least the chord length keeps it above half the chord, so an arc
                 // through both ends exists; for a chord of 10 the radius falls in 10 to 30.
-                OffsetPath.RandomRange radiusRange = new OffsetPath.RandomRange(length, length * 3);
+                RandomRange radiusRange = new RandomRange(length, length * 3);
                 // The reversed flag is always the opposite of the clockwise flag for these random
                 // arcs.
-                OffsetPath.Arco arc = new OffsetPath.Arco(segment.GetFirstPoint(), segment.GetLastPoint(), radiusRange.NextDouble(), clockwise, !clockwise);
-                // The arc is kept only when MethodB rejects nothing; otherwise the original
-                // straight edge stays in place.
+                Arco arc = new Arco(segment.GetFirstPoint(), segment.GetLastPoint(), radiusRange.NextDouble(), clockwise, !clockwise);
+                // The arc is kept only when it crosses no segment of the profile (IntersectsCurve);
+                // otherwise the original straight edge stays in place.
                 if (!IntersectsCurve(arc))
                 {
                     GetListaLineaArco()[i] = arc;
@@ -88,16 +90,16 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Wraps each shape from the base offset into a ResultShape and appends it; result is not
+        /// Wraps each shape from the base Subtract into a ResultShape and appends it; result is not
         /// cleared first.
         /// </summary>
-        public void SubtractToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        public void SubtractToShapes(PathProfile other, List<ResultShape> result, Precision tolerance)
         {
-            List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
+            List<PolygonalShape> shapes = new List<PolygonalShape>();
             Subtract(other, shapes, tolerance);
             for (int i = 0; i < shapes.Count; i++)
             {
-                result.Add(new OffsetPath.ResultShape(shapes[i]));
+                result.Add(new ResultShape(shapes[i]));
             }
         }
 
@@ -111,23 +113,23 @@ namespace OffsetPath
             {
                 // Closing twice adds a second closing segment, since nothing checks whether the
                 // outline is already closed.
-                GetListaLineaArco().Add(new OffsetPath.Arco(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), GetListaLineaArco()[0].GetFirstPoint(), radius, clockwise, reversed));
+                GetListaLineaArco().Add(new Arco(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), GetListaLineaArco()[0].GetFirstPoint(), radius, clockwise, reversed));
                 RefreshEnvelopes();
                 UnionEnvelopes();
             }
         }
 
         /// <summary>
-        /// Appends an arc from the current end point; ignored until AddPoint has started the path.
+        /// Appends an arc from the current end point; ignored until StartAt has started the path.
         /// </summary>
-        public void ArcTo(OffsetPath.PuntoDueD point, double radius, bool clockwise, bool reversed)
+        public void ArcTo(PuntoDueD point, double radius, bool clockwise, bool reversed)
         {
             if (GetListaLineaArco().Count != 0)
             {
-                OffsetPath.Arco arc = new OffsetPath.Arco(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point, radius, clockwise, reversed);
-                // A lone zero-length line is the placeholder from AddPoint, so the first real
+                Arco arc = new Arco(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point, radius, clockwise, reversed);
+                // A lone zero-length line is the placeholder from StartAt, so the first real
                 // segment replaces it instead of following it.
-                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.Linea && GetListaLineaArco()[0].GetLastPoint().AlmostEquals(GetListaLineaArco()[0].GetFirstPoint()))
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is Linea && GetListaLineaArco()[0].GetLastPoint().AlmostEquals(GetListaLineaArco()[0].GetFirstPoint()))
                 {
                     GetListaLineaArco()[0] = arc;
                     return;
@@ -145,22 +147,22 @@ namespace OffsetPath
         {
             if (GetListaLineaArco().Count != 0)
             {
-                GetListaLineaArco().Add(new OffsetPath.Linea(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), GetListaLineaArco()[0].GetFirstPoint()));
+                GetListaLineaArco().Add(new Linea(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), GetListaLineaArco()[0].GetFirstPoint()));
                 RefreshEnvelopes();
                 UnionEnvelopes();
             }
         }
 
         /// <summary>
-        /// Appends a line from the current end point, replacing the AddPoint placeholder when it is
+        /// Appends a line from the current end point, replacing the StartAt placeholder when it is
         /// the only segment; ignored on an empty profile.
         /// </summary>
-        public void LineTo(OffsetPath.PuntoDueD point)
+        public void LineTo(PuntoDueD point)
         {
             if (GetListaLineaArco().Count != 0)
             {
-                OffsetPath.Linea line = new OffsetPath.Linea(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point);
-                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is OffsetPath.Linea && GetListaLineaArco()[0].GetLastPoint().AlmostEquals(GetListaLineaArco()[0].GetFirstPoint()))
+                Linea line = new Linea(GetListaLineaArco()[GetListaLineaArco().Count - 1].GetLastPoint(), point);
+                if (GetListaLineaArco().Count == 1 && GetListaLineaArco()[0] is Linea && GetListaLineaArco()[0].GetLastPoint().AlmostEquals(GetListaLineaArco()[0].GetFirstPoint()))
                 {
                     GetListaLineaArco()[0] = line;
                     return;
@@ -170,16 +172,16 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Same wrapping as OffsetToShapes but driven by the base MethodB; shapes are appended to
+        /// Same wrapping as SubtractToShapes but driven by the base Union; shapes are appended to
         /// result.
         /// </summary>
-        public void UnionToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        public void UnionToShapes(PathProfile other, List<ResultShape> result, Precision tolerance)
         {
-            List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
+            List<PolygonalShape> shapes = new List<PolygonalShape>();
             Union(other, shapes, tolerance);
             for (int i = 0; i < shapes.Count; i++)
             {
-                result.Add(new OffsetPath.ResultShape(shapes[i]));
+                result.Add(new ResultShape(shapes[i]));
             }
         }
 
@@ -187,16 +189,16 @@ namespace OffsetPath
         /// Centroid of the chord polygon by the shoelace formula, then corrected by the area and
         /// centroid of each arc segment, weighted by signed area.
         /// </summary>
-        public OffsetPath.PuntoDueD ComputeCentroid()
+        public PuntoDueD ComputeCentroid()
         {
-            OffsetPath.PuntoDueD centroid = new OffsetPath.PuntoDueD(0, 0, false);
+            PuntoDueD centroid = new PuntoDueD(0, 0, false);
             double area = 0.0;
             for (int i = 0; i < GetListaLineaArco().Count; i++)
             {
-                OffsetPath.PuntoDueD start = GetListaLineaArco()[i].GetFirstPoint();
-                OffsetPath.PuntoDueD end = GetListaLineaArco()[i].GetLastPoint();
-                centroid.X = centroid.X + (start.X + end.X) * (start.X * end.Y - end.X * start.Y);
-                centroid.Y = centroid.Y + (start.Y + end.Y) * (start.X * end.Y - end.X * start.Y);
+                PuntoDueD start = GetListaLineaArco()[i].GetFirstPoint();
+                PuntoDueD end = GetListaLineaArco()[i].GetLastPoint();
+                centroid.X += (start.X + end.X) * (start.X * end.Y - end.X * start.Y);
+                centroid.Y += (start.Y + end.Y) * (start.X * end.Y - end.X * start.Y);
                 area += start.X * end.Y - end.X * start.Y;
             }
             // Signed area: positive for counter-clockwise vertex order; a zero area divides by
@@ -204,16 +206,16 @@ namespace OffsetPath
             area /= 2.0;
             // Polygon centroid is the sum of (xi + xi+1) * cross divided by 6A; a unit square
             // gives 0.5, 0.5.
-            centroid.X = centroid.X / (6.0 * area);
-            centroid.Y = centroid.Y / (6.0 * area);
+            centroid.X /= 6.0 * area;
+            centroid.Y /= 6.0 * area;
             List<double> segmentAreas = new List<double>();
             double totalArea = area;
-            List<OffsetPath.PuntoDueD> segmentCentroids = new List<OffsetPath.PuntoDueD>();
+            List<PuntoDueD> segmentCentroids = new List<PuntoDueD>();
             for (int j = 0; j < GetListaLineaArco().Count; j++)
             {
-                if (GetListaLineaArco()[j] is OffsetPath.Arco)
+                if (GetListaLineaArco()[j] is Arco)
                 {
-                    OffsetPath.CircularSegment segment = new OffsetPath.CircularSegment(GetListaLineaArco()[j] as OffsetPath.Arco);
+                    CircularSegment segment = new CircularSegment(GetListaLineaArco()[j] as Arco);
                     double segmentArea = segment.GetSignedArea();
                     totalArea += segmentArea;
                     segmentAreas.Add(segmentArea);
@@ -225,21 +227,21 @@ namespace OffsetPath
             centroid.Scale(area);
             for (int k = 0; k < segmentAreas.Count; k++)
             {
-                centroid.X = centroid.X + segmentCentroids[k].X * segmentAreas[k];
-                centroid.Y = centroid.Y + segmentCentroids[k].Y * segmentAreas[k];
+                centroid.X += segmentCentroids[k].X * segmentAreas[k];
+                centroid.Y += segmentCentroids[k].Y * segmentAreas[k];
             }
             // Divides the summed moments by the total signed area of polygon plus arc segments.
             centroid.Scale(1.0 / totalArea);
             return centroid;
         }
 
-        public void IntersectToShapes(OffsetPath.PathProfile other, System.Collections.Generic.List<OffsetPath.ResultShape> result, OffsetPath.Precision tolerance)
+        public void IntersectToShapes(PathProfile other, List<ResultShape> result, Precision tolerance)
         {
-            List<OffsetPath.PolygonalShape> shapes = new List<OffsetPath.PolygonalShape>();
+            List<PolygonalShape> shapes = new List<PolygonalShape>();
             Intersect(other, shapes, tolerance);
             for (int i = 0; i < shapes.Count; i++)
             {
-                result.Add(new OffsetPath.ResultShape(shapes[i]));
+                result.Add(new ResultShape(shapes[i]));
             }
         }
 
@@ -252,19 +254,19 @@ namespace OffsetPath
             double area = 0.0;
             for (int i = 0; i < GetListaLineaArco().Count; i++)
             {
-                // Reads the arcs field while the loop bound comes from GetListaLineaArco, so both
+                // Reads the segments field while the loop bound comes from GetListaLineaArco, so both
                 // must refer to the same list.
-                OffsetPath.PuntoDueD start = segments[i].GetFirstPoint();
-                OffsetPath.PuntoDueD end = segments[i].GetLastPoint();
+                PuntoDueD start = segments[i].GetFirstPoint();
+                PuntoDueD end = segments[i].GetLastPoint();
                 area += start.X * end.Y - end.X * start.Y;
             }
             area /= 2.0;
             for (int j = 0; j < GetListaLineaArco().Count; j++)
             {
-                if (segments[j] is OffsetPath.Arco)
+                if (segments[j] is Arco)
                 {
-                    OffsetPath.Arco arc = segments[j] as OffsetPath.Arco;
-                    OffsetPath.CircularSegment segment = new OffsetPath.CircularSegment(arc);
+                    Arco arc = segments[j] as Arco;
+                    CircularSegment segment = new CircularSegment(arc);
                     area += segment.GetSignedArea();
                 }
             }

@@ -14,22 +14,22 @@ namespace OffsetPath
         /// Copy constructor. The outline and every hole are duplicated, so the new shape shares no
         /// profile objects with the source.
         /// </summary>
-        public PolygonalShape(PolygonalShape polygonal)
+        public PolygonalShape(PolygonalShape source)
         {
             this.PolygonHoles = new List<OffsetProfilo2D>();
 
-            this.ExternProfile = new OffsetProfilo2D(polygonal.GetExternPolygon());
+            this.ExternProfile = new OffsetProfilo2D(source.GetExternPolygon());
 
-            for (int i = 0; i < polygonal.GetHoleCount(); i++)
+            for (int i = 0; i < source.GetHoleCount(); i++)
             {
-                this.PolygonHoles.Add(new OffsetProfilo2D(polygonal.GetHolesProfileAt(i)));
+                this.PolygonHoles.Add(new OffsetProfilo2D(source.GetHolesProfileAt(i)));
             }
         }
 
-        public PolygonalShape(OffsetProfilo2D p)
+        public PolygonalShape(OffsetProfilo2D outline)
         {
             this.PolygonHoles = new List<OffsetProfilo2D>();
-            this.ExternProfile = new OffsetProfilo2D(p);
+            this.ExternProfile = new OffsetProfilo2D(outline);
         }
 
         public OffsetProfilo2D GetExternPolygon()
@@ -59,7 +59,7 @@ namespace OffsetPath
 
         /// <summary>
         /// A curve belongs to the shape only if the outline accepts it and no hole either meets it
-        /// or contains its point h().
+        /// or contains its first point (GetFirstPoint()).
         /// </summary>
         public bool ContainsCurve(BaseLineaArco curve)
         {
@@ -90,7 +90,7 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Holes are deep-copied, while the outline is handed to ExternProfile.MethodA.
+        /// Holes are deep-copied, while the outline is copied into the existing ExternProfile.
         /// </summary>
         public void CopyFrom(PolygonalShape source)
         {
@@ -154,9 +154,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Intersections with the outline come first in A_1. Each hole's hits are inserted at the
-        /// first position whose distance from classA0.Start, measured by MethodC, is not below the
-        /// distance of that hole's first hit, so the order along the line is kept. This assumes
+        /// Intersections with the outline come first in intersections. Each hole's hits are inserted
+        /// at the first position whose distance from line.Start, measured by DistanceTo, is not below
+        /// the distance of that hole's first hit, so the order along the line is kept. This assumes
         /// each hole's hits arrive already sorted.
         /// </summary>
         public bool FindRayIntersections(Linea line, PointList intersections)
@@ -189,7 +189,7 @@ namespace OffsetPath
                 }
             }
 
-            return (intersections.Count > 0);
+            return intersections.Count > 0;
         }
 
         public bool FindIntersections(BaseLineaArco curve, PointList intersections)
@@ -198,23 +198,12 @@ namespace OffsetPath
 
             ExternProfile.FindIntersections(curve, hits);
 
-            int j;
-
-            for (j = 0; j < this.PolygonHoles.Count; j++)
+            for (int j = 0; j < this.PolygonHoles.Count; j++)
             {
                 this.PolygonHoles[j].FindIntersections(curve, hits);
             }
 
-            bool found;
-
-            if (hits.Count == 0)
-            {
-                found = false;
-            }
-            else
-            {
-                found = true;
-            }
+            bool found = hits.Count != 0;
 
             intersections.TakeAll(hits);
 
@@ -229,7 +218,7 @@ namespace OffsetPath
         /// <summary>
         /// Groups flat profiles into shapes. A profile becomes a hole of the first shape or
         /// candidate that holds its first point, and candidates inside a profile become its holes.
-        /// Profiles left unassigned become one shape each. A_1 is emptied as a side effect.
+        /// Profiles left unassigned become one shape each. profiles is emptied as a side effect.
         /// </summary>
         public static void GroupIntoShapes(List<PolygonalShape> shapes, List<OffsetProfilo2D> profiles)
         {
@@ -246,9 +235,7 @@ namespace OffsetPath
 
                 profiles.RemoveAt(i);
 
-                int shapeIndex;
-
-                for (shapeIndex = 0; shapeIndex < shapesWithHoles.Count; shapeIndex++)
+                for (int shapeIndex = 0; shapeIndex < shapesWithHoles.Count; shapeIndex++)
                 {
                     // Containment is decided by the first point of the first segment only, so
                     // every profile needs at least one segment.
@@ -270,8 +257,8 @@ namespace OffsetPath
 
                     while (candidateIndex < unassigned.Count)
                     {
-                        // Once p has claimed a candidate as its outline (flag2), further tests
-                        // only gather more holes into that same new shape.
+                        // Once profile has become the outline of a new shape (isOutline), further
+                        // tests only gather more holes into that same new shape.
                         if (!isOutline && unassigned[candidateIndex].ContainsPoint(profile.GetListaLineaArco()[0].GetFirstPoint()))
                         {
                             shapesWithHoles.Add(new PolygonalShape());
@@ -313,7 +300,7 @@ namespace OffsetPath
                             else
                             {
                                 // The index moves on only when nothing was removed, because
-                                // RemoveAt already shifts the next candidate into num7.
+                                // RemoveAt already shifts the next candidate into candidateIndex.
                                 candidateIndex++;
                             }
                         }
@@ -372,9 +359,9 @@ namespace OffsetPath
 
         /// <summary>
         /// Returns the smallest absolute distance over the outline and all holes, and writes that
-        /// profile's points back into A_1 and A_2. A return of 0 means contact and ends the search
-        /// early. The sign stays positive only if the outline gave a negative value and no hole
-        /// did.
+        /// profile's points back into nearest and profileNearest. A return of 0 means contact and
+        /// ends the search early. The sign stays positive only if the outline gave a negative value
+        /// and no hole did.
         /// </summary>
         public double SignedDistanceToProfile(OffsetProfilo2D profile, PuntoDueD nearest, PuntoDueD profileNearest)
         {
@@ -389,8 +376,8 @@ namespace OffsetPath
                 return 0.0;
             }
 
-            // The points from the outline are saved, because each hole's call overwrites A_1 and
-            // A_2 even when that hole is not the closest.
+            // The points from the outline are saved, because each hole's call overwrites nearest
+            // and profileNearest even when that hole is not the closest.
             bestNearest.CopyFrom(nearest);
             bestProfileNearest.CopyFrom(profileNearest);
 
@@ -436,20 +423,20 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Core of union, intersection and difference. A_2 and A_3 choose which side of the other
-        /// shape each input keeps; the wrappers pass (false,true), (false,false) and (true,true).
-        /// Nothing is added to A_1 when either outline is empty or the two envelopes do not
-        /// overlap.
+        /// Core of union, intersection and difference. keepThisInside and keepOtherInside choose
+        /// which side of the other shape each input keeps; the wrappers pass (false,false),
+        /// (true,true) and (false,true). Nothing is added to result when either outline is empty or
+        /// the two envelopes do not overlap.
         /// </summary>
         public void CombineShape(PolygonalShape other, List<PolygonalShape> result, bool keepThisInside, bool keepOtherInside, Precision settings)
         {
-            if ((this.ExternProfile.GetListaLineaArco().Count != 0) && (other.GetExternPolygon().GetListaLineaArco().Count != 0))
+            if (this.ExternProfile.GetListaLineaArco().Count != 0 && other.GetExternPolygon().GetListaLineaArco().Count != 0)
             {
                 if (this.ExternProfile.GetEnvelope().Intersects(other.GetExternPolygon().GetEnvelope()))
                 {
-                    // A_4.Mode chooses the strategy. Level0 computes directly, and the other
+                    // settings.Mode chooses the strategy. Level0 computes directly, and the other
                     // levels move the geometry and then run Level0. Each of those levels restores
-                    // its own mode afterwards, so A_4 ends in the state it started in.
+                    // its own mode afterwards, so settings.Mode ends as it started.
                     switch (settings.Mode)
                     {
                         case Precision.Strategy.Level0:
@@ -462,13 +449,13 @@ namespace OffsetPath
 
                                 var otherChains = new ChainList();
 
-                                // Intersection points and open chains from both shapes are
-                                // collected into classV and classV2. Hole profiles that no
-                                // crossing touches go straight into list and list2.
+                                // The open chains cut from both shapes are collected into
+                                // chains and otherChains. Hole profiles that no crossing touches
+                                // go into keptHoles and otherKeptHoles when their side is kept.
                                 PolygonalShape.SplitAtCrossings(this, keepThisInside, other, keepOtherInside, chains, otherChains, keptHoles, otherKeptHoles, settings);
 
                                 // Both shapes' chains must sit in one container before
-                                // ReorderChains can join them into closed loops.
+                                // MergeOpenChains can join them into closed loops.
                                 chains.AppendAndClear(otherChains);
 
                                 if (chains.Count > 0)
@@ -482,7 +469,7 @@ namespace OffsetPath
                                         SegmentChain chain = chains[i];
 
                                         // A chain that does not close into a loop is dropped, and
-                                        // A_4.MethodD is called to record it.
+                                        // settings.IncrementCounter() counts it.
                                         if (chain.IsClosed(true))
                                         {
                                             loops.Add(new OffsetProfilo2D());
@@ -505,7 +492,8 @@ namespace OffsetPath
                                     containerLayers.DistributeProfiles(otherKeptHoles);
 
                                     // With both flags false, only one result shape is accepted as
-                                    // normal. Any other count is reported through A_4.MethodD.
+                                    // normal. Any other count is recorded by
+                                    // settings.IncrementCounter().
                                     if (!keepThisInside && !keepOtherInside && containerLayers.Count != 1)
                                     {
                                         settings.IncrementCounter();
@@ -519,7 +507,7 @@ namespace OffsetPath
                             }
                         case Precision.Strategy.Level1:
                             {
-                                // Works on a copy, so the caller's A_0 is never moved.
+                                // Works on a copy, so other itself is never moved.
                                 var movedOther = new PolygonalShape(other);
 
                                 movedOther.NudgeFromBounds();
@@ -537,9 +525,9 @@ namespace OffsetPath
                             {
                                 var commonBox = new BoundingBox();
 
-                                // The retry runs only when the two envelopes produce an interval.
-                                // That interval is handed to A_4 before the recursion under
-                                // Level3.
+                                // The retry runs only when GetIntersection of the two envelopes
+                                // gives a valid commonBox. That box sets the tolerance of settings
+                                // (SetToleranceFromBox) before the recursion under Level3.
                                 bool isValid = ExternProfile.GetEnvelope().GetIntersection(other.GetExternPolygon().GetEnvelope(), commonBox);
 
                                 if (isValid)
@@ -567,7 +555,7 @@ namespace OffsetPath
                                 // The sign of each component of the vector between the two
                                 // envelope end points decides which way the second shape moves.
                                 // Only the signs are kept; each magnitude is replaced by
-                                // A_4.MethodB().
+                                // settings.GetTolerance().
                                 var shift = new PuntoIncrementale(movedThis.GetExternPolygon().GetEnvelope().GetEndPnt(), movedOther.GetExternPolygon().GetEnvelope().GetEndPnt());
 
                                 double step = settings.GetTolerance();
@@ -589,17 +577,17 @@ namespace OffsetPath
                                 }
 
                                 // The X and Y factors differ, so the move is not along the
-                                // diagonal. For example, with MethodB() = 1 and both signs
+                                // diagonal. For example, with GetTolerance() = 1 and both signs
                                 // positive, the offset is (0.411923, 0.313131).
-                                shift.X = shift.X * 0.411923;
-                                shift.Y = shift.Y * 0.313131;
+                                shift.X *= 0.411923;
+                                shift.Y *= 0.313131;
 
                                 movedOther.Translate(shift);
 
                                 settings.Mode = Precision.Strategy.Level0;
 
                                 // The operation recurses on the moved copies. Tolerance is then
-                                // applied to every shape in A_1, including any that were there
+                                // applied to every shape in result, including any that were there
                                 // before this call.
                                 movedThis.CombineShape(movedOther, result, keepThisInside, keepOtherInside, settings);
 
@@ -615,7 +603,7 @@ namespace OffsetPath
                             {
                                 var movedOther = new PolygonalShape(other);
 
-                                // Same move as Level3, but only A_0's copy is moved and no
+                                // Same move as Level3, but only the copy of other is moved and no
                                 // tolerance is applied beforehand.
                                 var shift = new PuntoIncrementale(this.ExternProfile.GetEnvelope().GetEndPnt(), movedOther.GetExternPolygon().GetEnvelope().GetEndPnt());
 
@@ -638,8 +626,8 @@ namespace OffsetPath
                                     shift.Y = -step;
                                 }
 
-                                shift.X = shift.X * 0.411923;
-                                shift.Y = shift.Y * 0.313131;
+                                shift.X *= 0.411923;
+                                shift.Y *= 0.313131;
 
                                 movedOther.Translate(shift);
 
@@ -663,12 +651,13 @@ namespace OffsetPath
         }
         /// <summary>
         /// Finds every crossing between the outlines and holes of both shapes, then splits each
-        /// profile into chains in A_4 and A_5. Holes that nothing crosses are copied to A_6 and A_7
-        /// only when their inside/outside test matches the keep flag.
+        /// profile into chains in firstChains and secondChains. Holes that nothing crosses are copied
+        /// to firstKeptHoles and secondKeptHoles only when their inside/outside test matches the keep
+        /// flag.
         /// </summary>
         public static void SplitAtCrossings(PolygonalShape first, bool keepFirstInside, PolygonalShape second, bool keepSecondInside, ChainList firstChains, ChainList secondChains, List<OffsetProfilo2D> firstKeptHoles, List<OffsetProfilo2D> secondKeptHoles, Precision settings)
         {
-            if ((first.GetExternPolygon().GetListaLineaArco().Count != 0) && (second.GetExternPolygon().GetListaLineaArco().Count != 0))
+            if (first.GetExternPolygon().GetListaLineaArco().Count != 0 && second.GetExternPolygon().GetListaLineaArco().Count != 0)
             {
                 var crossings = new PointList();
 
@@ -691,12 +680,12 @@ namespace OffsetPath
                 int firstHoleCount = first.GetHoleCount();
                 int secondHoleCount = second.GetHoleCount();
 
-                // Crossing points between the two outer outlines go into list. Their segment
-                // indices on each outline go into list3 and list4.
+                // Crossing points between the two outer outlines go into crossings. Their segment
+                // indices on each outline go into firstIndices and secondIndices.
                 first.GetExternPolygon().GetListaLineaArco().FindIntersections(second.GetExternPolygon().GetListaLineaArco(), crossings, firstIndices, secondIndices, first.GetExternPolygon().GetEnvelope(), second.GetExternPolygon().GetEnvelope());
 
-                // list2 holds copies of the crossings on this shape's outline. classAq receives
-                // the originals, which will split A_2's outline.
+                // firstCrossings holds copies of the crossings on first's outline. secondCrossings
+                // receives the originals, which will split second's outline.
                 firstCrossings.AppendCopies(crossings);
 
                 secondCrossings.TakeAll(crossings);
@@ -706,7 +695,7 @@ namespace OffsetPath
                     secondHoleCrossings.Add(new PointList());
                     secondHoleIndices.Add(new List<int>());
 
-                    // Holes of A_2 whose envelope misses this shape's outline are skipped, but
+                    // Holes of second whose envelope misses first's outline are skipped, but
                     // still get an empty entry so the indices stay aligned with the holes.
                     if (first.GetExternPolygon().GetEnvelope().Intersects(second.GetHolesProfileAt(i).GetEnvelope()))
                     {
@@ -738,7 +727,7 @@ namespace OffsetPath
 
                 bool secondStartsInside = first.ContainsPoint(second.GetExternPolygon().GetListaLineaArco()[0].GetFirstPoint());
 
-                if (((firstCrossings.Count != 0) || (secondCrossings.Count != 0)) || (firstStartsInside || secondStartsInside))
+                if (firstCrossings.Count != 0 || secondCrossings.Count != 0 || firstStartsInside || secondStartsInside)
                 {
                     first.GetExternPolygon().SplitAndKeep(firstCrossings, firstIndices, firstChains, firstStartsInside, keepFirstInside);
 
@@ -746,12 +735,12 @@ namespace OffsetPath
 
                     // Each crossing should enter and leave, so an odd count means a degenerate
                     // touch. It is reported rather than thrown.
-                    if ((firstCrossings.Count % 2) != 0)
+                    if (firstCrossings.Count % 2 != 0)
                     {
                         settings.IncrementCounter();
                     }
 
-                    if ((secondCrossings.Count % 2) != 0)
+                    if (secondCrossings.Count % 2 != 0)
                     {
                         settings.IncrementCounter();
                     }
@@ -780,7 +769,7 @@ namespace OffsetPath
                     {
                         OffsetProfilo2D firstHole = first.GetHolesProfileAt(m);
 
-                        if ((firstHoleCrossings[m].Count % 2) != 0)
+                        if (firstHoleCrossings[m].Count % 2 != 0)
                         {
                             settings.IncrementCounter();
                         }
@@ -810,11 +799,11 @@ namespace OffsetPath
                     {
                         OffsetProfilo2D secondHole = second.GetHolesProfileAt(n);
 
-                        if ((secondHoleCrossings[n].Count % 2) != 0)
+                        if (secondHoleCrossings[n].Count % 2 != 0)
                         {
                             settings.IncrementCounter();
                         }
-                        
+
                         if (secondHole.GetListaLineaArco().Count != 0)
                         {
                             bool holeStartsInside = first.ContainsPoint(secondHole.GetListaLineaArco()[0].GetFirstPoint());
@@ -853,7 +842,6 @@ namespace OffsetPath
 
             return false;
         }
-
 
         public bool ContainsShape(PolygonalShape other)
         {
@@ -956,8 +944,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// The sense is reversed: this checks that this shape's material contains A_0's outline,
-        /// and that no hole of A_0 meets this outline.
+        /// True when this shape's material overlaps the outline of other (see the profile overload)
+        /// and no hole of other fully contains this shape's outline.
         /// </summary>
         public bool Overlaps(PolygonalShape other)
         {
@@ -1040,9 +1028,9 @@ namespace OffsetPath
         public bool HasSelfIntersections()
         {
             var allSegments = new SegmentChain();
-           
+
             allSegments.InsertRange(0, this.ExternProfile.GetListaLineaArco());
-            
+
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
                 allSegments.InsertRange(0, this.PolygonHoles[i].GetListaLineaArco());
@@ -1070,9 +1058,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Moves the shape by a random amount between 10 and 100 times GeometryConstants.e scaled by the
-        /// larger coordinate of the envelope's max corner, with a random sign on each axis. This
-        /// breaks degenerate contacts before the retry.
+        /// Moves the shape by a random amount between 10 and 100 times
+        /// GeometryConstants.RelativeTolerance scaled by the larger coordinate of the envelope's max
+        /// corner, with a random sign on each axis. This breaks degenerate contacts before the retry.
         /// </summary>
         public void NudgeFromBounds()
         {
@@ -1097,6 +1085,10 @@ namespace OffsetPath
             this.Translate(shift);
         }
 
+        /// <summary>
+        /// True when the outline overlaps the profile (OverlapsProfile) and no hole fully contains
+        /// the profile (ContainsProfile).
+        /// </summary>
         public bool Overlaps(OffsetProfilo2D profile)
         {
             if (!this.ExternProfile.OverlapsProfile(profile))
@@ -1127,10 +1119,8 @@ namespace OffsetPath
 
         public int CountSegments()
         {
-            int count = 0;
+            int count = this.ExternProfile.GetListaLineaArco().Count;
 
-            count += this.ExternProfile.GetListaLineaArco().Count;
-            
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
                 count += this.PolygonHoles[i].GetListaLineaArco().Count;
@@ -1151,7 +1141,7 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Every hole must lie inside the outline, and no hole may contain a later one.
+        /// Every hole must lie inside the outline, and no two holes may overlap.
         /// </summary>
         public bool AreHolesValid()
         {
@@ -1172,13 +1162,12 @@ namespace OffsetPath
                     {
                         return false;
                     }
-                   
+
                 }
             }
 
             return true;
         }
-
 
         /// <summary>
         /// This adds each profile's TotalLength; holes are added, not subtracted.
@@ -1186,7 +1175,7 @@ namespace OffsetPath
         public double GetTotalLength()
         {
             double length = this.ExternProfile.TotalLength();
-           
+
             for (int i = 0; i < this.PolygonHoles.Count; i++)
             {
                 length += this.PolygonHoles[i].TotalLength();
@@ -1195,8 +1184,7 @@ namespace OffsetPath
             return length;
         }
 
-            
-        protected List<OffsetProfilo2D> PolygonHoles; 
+        protected List<OffsetProfilo2D> PolygonHoles;
         protected OffsetProfilo2D ExternProfile;
     }
 }

@@ -63,7 +63,7 @@ namespace OffsetPath
         /// </summary>
         public int NextIntegerInRange()
         {
-            OffsetPath.RandomRange range = new OffsetPath.RandomRange(Math.Ceiling(Minimum), Math.Floor(Maximum) + 1.0);
+            RandomRange range = new RandomRange(Math.Ceiling(Minimum), Math.Floor(Maximum) + 1.0);
             double value = range.NextDouble();
             // Guards the upper end of the widened range so the result never exceeds
             // floor(Maximum).
@@ -83,6 +83,6 @@ namespace OffsetPath
         /// System.Random is not thread safe, so concurrent sampling from several threads can
         /// corrupt its state.
         /// </summary>
-        private static System.Random random = new System.Random();
+        private static Random random = new Random();
     }
 }
