@@ -4,16 +4,14 @@ namespace OffsetPath
 {
 
 	/// <summary>
-	/// Descrizione di classV.
+	/// A list of segment chains, with the steps that join open chains sharing an endpoint.
 	/// </summary>
 	public class ChainList : System.Collections.Generic.List<SegmentChain>
 	{
-	// Costruttori
 	public ChainList()
 		{
 		}
 
-		// Metodi
 		public void MergeOpenChains()
 		{
 		// avvicinando e inserendo in ordine i percorsi di forma errata
@@ -24,15 +22,15 @@ namespace OffsetPath
 			{
 			SegmentChain chain = this[this.Count-1];
 			this.RemoveAt(this.Count-1);
-			// verifica direzione percorso
+			// verifica se il percorso è chiuso
 			if(chain.IsClosed(true)==false)
-				// se percorso orientato male si riordinano gli elementi
+				// se il percorso è aperto si cerca un altro percorso aperto a cui unirlo
 				for(int i=0;i<this.Count;i++)
 					{
-					// solo se il percorso è errato...
-					// verifica direzione percorso
-					if(this[i].IsClosed(true)==false) // se il percorso rimane orientato male
-						// fonde al precedente
+					// solo se anche questo percorso è aperto...
+					// verifica se il percorso è chiuso
+					if(this[i].IsClosed(true)==false) // se il percorso è aperto
+						// fonde chain in this[i]
 						if(this[i].TryMerge(chain))
 							{
 							chain = null;
@@ -44,7 +42,8 @@ namespace OffsetPath
 			if(chain != null)
 				kept.Add(chain);
 			}//while
-		// Kept chains come back in reverse order of processing, and classV is emptied.
+		// Kept chains come back in the order they were processed (the reverse of their original
+		// order), and kept is emptied.
 		AppendAndClear(kept);
 		}
 
@@ -64,13 +63,13 @@ namespace OffsetPath
 		{
 		SegmentChain result = this[index];
 		this.RemoveAt(index);
-		return (result);
+		return result;
 		}
 
 
 		/// <summary>
-		/// Each chain from A_0 is merged into an open chain of this list when it can be; the rest
-		/// go back into A_0.
+		/// Each chain from source is merged into an open chain of this list when it can be; the
+		/// rest go back into source.
 		/// </summary>
 		public void MergeFrom(ChainList source)
 		{ 
@@ -80,10 +79,10 @@ namespace OffsetPath
 			{
 			SegmentChain chain = source.TakeAt(source.Count-1);
 			for(int i=0; i<this.Count; i++)
-				// solo se il percorso è errato...
-				// verifica direzione percorso
+				// solo se il percorso è aperto...
+				// verifica se il percorso è chiuso
 				if(this[i].IsClosed(true) == false)
-					// fonde al precedente
+					// fonde chain in this[i]
 					if(this[i].TryMerge(chain))
 						{
 						chain = null;
@@ -101,8 +100,8 @@ namespace OffsetPath
 
 
 		/// <summary>
-		/// Chains of A_0 that pass MethodA(A_1) move to this list; the others stay in A_0 in their
-		/// original order.
+		/// Chains of source that pass IsClosed(endsOnly) move to this list; the others stay in
+		/// source in their original order.
 		/// </summary>
 		public void MoveMatching(ChainList source, bool endsOnly)
 		{ 
@@ -111,7 +110,7 @@ namespace OffsetPath
 			{
 			SegmentChain chain = source.TakeAt(source.Count-1);
 
-			// verifica direzione percorso
+			// verifica se il percorso è chiuso
 			if(chain.IsClosed(endsOnly)==true)
 				this.Add(chain);
 			else
@@ -123,10 +122,9 @@ namespace OffsetPath
 		}
 
 
-		// Distruttori
 		~ChainList()
 			{
 			}
 
-		} // ChainList
+		}
 	}

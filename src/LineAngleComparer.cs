@@ -5,27 +5,26 @@ namespace OffsetPath
 {
 
 	/// <summary>
-	/// Descrizione di classR.
+	/// Orders points by the angle (AngleTo) from the direction of Line to the vector from
+	/// Line.Start to each point.
 	/// </summary>
 	public class LineAngleComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
 	public Linea Line;
 
-	// Costruttori
 	public LineAngleComparer()
 		{
 		}
 
-		// Metodi
 		public int Compare(PuntoDueD P1, PuntoDueD P2)
 		{
 		if( !Object.ReferenceEquals(P1, P2) )
 		{
-			// calcolo punti sulla linea rispetto al punto classA.Start
+			// calcolo vettori dal punto Line.Start ai due punti
 			PuntoIncrementale toP1 = new PuntoIncrementale(Line.Start, P1);
 			PuntoIncrementale toP2 = new PuntoIncrementale(Line.Start, P2);
-			// Same as LineReflexAngleComparer but ranked with AngleTo instead of ReflexAngleTo; classA must be set
-			// before use.
+			// Same as LineReflexAngleComparer but ranked with AngleTo instead of ReflexAngleTo;
+			// Line must be set before use.
 			double angle1=Line.Direction.AngleTo(toP1);
 			double angle2=Line.Direction.AngleTo(toP2);
 

@@ -4,25 +4,24 @@ namespace OffsetPath
 {
 
 	/// <summary>
-	/// Descrizione di classP.
+	/// Orders points by the reflex angle (ReflexAngleTo) from the direction of Line to the
+	/// vector from Line.Start to each point.
 	/// </summary>
 	public class LineReflexAngleComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
 	public Linea Line;
 
-	// Costruttori
 	public LineReflexAngleComparer()
 		{
 		}
 
-		// Metodi
 		public int Compare(PuntoDueD P1, PuntoDueD P2)
 		{
-		// Points are ranked by ReflexAngleTo, from the direction of classA to the vector from
-		// classA.Start to each point; classA must be set before sorting.
+		// Points are ranked by ReflexAngleTo, from the direction of Line to the vector from
+		// Line.Start to each point; Line must be set before sorting.
 		if( !Object.ReferenceEquals(P1, P2) )
 		{
-			// calcolo punti sulla linea rispetto al punto classA.Start
+			// calcolo vettori dal punto Line.Start ai due punti
 			PuntoIncrementale toP1 = new PuntoIncrementale(Line.Start, P1);
 			PuntoIncrementale toP2 = new PuntoIncrementale(Line.Start, P2);
 			double angle1=Line.Direction.ReflexAngleTo(toP1);

@@ -269,8 +269,8 @@ namespace OffsetPath
             {
                 return false;
             }
-            // The vertical gaps change sign across the interval, so the segments cross and the
-            // distance is 0.
+            // The vertical gaps change sign across the interval (or one of them is 0), so the
+            // segments cross or touch and the distance is 0.
             distance = 0.0;
             PointList intersections = new PointList();
             if (this.FindIntersections(other, intersections))
@@ -297,8 +297,8 @@ namespace OffsetPath
             u /= denominator;
             // The intervals are half-open [0,1), so a crossing exactly at either end point of a
             // segment is not counted as on that segment.
-            onThis = (t >= 0.0 && t < 1.0);
-            onOther = (u >= 0.0 && u < 1.0);
+            onThis = t >= 0.0 && t < 1.0;
+            onOther = u >= 0.0 && u < 1.0;
             bool result = onThis && onOther;
             // With always set, the point on the infinite lines is added even when it falls outside
             // one segment; the return value still reports only a real crossing.
@@ -358,16 +358,15 @@ namespace OffsetPath
         }
         public override bool FindIntersections(BaseLineaArco curve, List<PuntoDueD> intersections)
         {
-            if (curve as Linea != null)
+            if (curve is Linea)
             {
-                return this.FindIntersections(curve as Linea, intersections);
+                return this.FindIntersections((Linea)curve, intersections);
             }
-            if (!(curve as Arco != null))
+            if (!(curve is Arco))
             {
                 return false;
             }
-            Arco arc = curve as Arco;
-            return arc.FindLineIntersections(this, intersections);
+            return ((Arco)curve).FindLineIntersections(this, intersections);
         }
         public double PerpendicularDistanceTo(PuntoDueD point, PuntoDueD foot)
         {
@@ -512,16 +511,15 @@ namespace OffsetPath
         }
         public override double DistanceBetween(BaseLineaArco curve, PuntoDueD nearestOnThis, PuntoDueD nearestOnCurve)
         {
-            if (curve as Linea != null)
+            if (curve is Linea)
             {
-                return this.DistanceTo(curve as Linea, nearestOnThis, nearestOnCurve);
+                return this.DistanceTo((Linea)curve, nearestOnThis, nearestOnCurve);
             }
-            if (!(curve as Arco != null))
+            if (!(curve is Arco))
             {
                 return 0.0;
             }
-            Arco arc = curve as Arco;
-            return arc.DistanceToLine(this, nearestOnThis, nearestOnCurve);
+            return ((Arco)curve).DistanceToLine(this, nearestOnThis, nearestOnCurve);
         }
         public override void GetBounds(BoundingBox box)
         {

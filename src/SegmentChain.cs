@@ -4,21 +4,19 @@ using System.Collections.Generic;
 namespace OffsetPath
 {
 	/// <summary>
-	/// Descrizione di classO_List_LineArco.
+	/// An ordered path of profile segments (lines and arcs), end to end.
 	/// </summary>
 	public class SegmentChain : System.Collections.Generic.List<BaseLineaArco>
 	{
-		// Costruttori
 		public SegmentChain()
 			{
 			}
 
 
-		// Metodi
 		public bool HasSelfIntersection()
 		{
-		// Every segment gets a wrapper holding its bounding box, filled by f, so the sort and
-		// pruning below work on boxes rather than on curves.
+		// Every segment gets a wrapper holding its bounding box, filled by GetBounds, so the sort
+		// and pruning below work on boxes rather than on curves.
 		List<SegmentBox> entries = new List<SegmentBox>();
 		int i;
 		SegmentBox entry;
@@ -30,26 +28,22 @@ namespace OffsetPath
 			entries.Add(entry);
 			}
 
-		MinXComparer comparer = new MinXComparer(); // necessario "new"
+		MinXComparer comparer = new MinXComparer();
 
-		// Sorting
 		entries.Sort(comparer);
 
-		// primo for cicla sui percorsi i
-		int i1 = 0; // primo contatore
+		int i1 = 0;
 		List<PuntoDueD> listaInters = new List<PuntoDueD>();
-		object found = false; // bool found
-		// Stops at the first pair that really crosses; found is boxed as object, so each test
-		// unboxes it back to bool.
-		while((i1<entries.Count) && (!(bool)found))
+		bool found = false;
+		// Stops at the first pair that really crosses.
+		while((i1<entries.Count) && (!found))
 			{
-			int i2 = i1+1; // secondo contatore
+			int i2 = i1+1;
 			double maxX = entries[i1].Bounds.GetStartX();
 			// The box's end corner holds its smallest X, so after the sort the inner loop only
 			// advances while a later box starts left of the current box's largest X.
-			while( (!(bool)found) && (i2<entries.Count) && (entries[i2].Bounds.GetEndX()<maxX) )
+			while( (!found) && (i2<entries.Count) && (entries[i2].Bounds.GetEndX()<maxX) )
 				{
-				// qui gestione doppio for
 				if(entries[i1].Bounds.Intersects(entries[i2].Bounds) && entries[i1].Segment.FindIntersections(entries[i2].Segment, listaInters))
 					found = true;
 				i2++;
@@ -57,13 +51,13 @@ namespace OffsetPath
 			i1++;
 			}
 
-		return (bool)found;
+		return found;
 		}
 
 
 		/// <summary>
-		/// Adds a copy rather than the given object; a type that is neither of these two is
-		/// silently ignored.
+		/// Adds a copy of the given line or arc rather than the object itself; a segment of any
+		/// other type is silently ignored.
 		/// </summary>
 		public void AddCopy(BaseLineaArco segment)
 		{
@@ -82,8 +76,8 @@ namespace OffsetPath
 
 
 		/// <summary>
-		/// Replaces the contents with whatever A_0[i].MethodA() returns for each element; an empty
-		/// input leaves this list empty.
+		/// Replaces the contents with whatever segments[i].Copy() returns for each element; an
+		/// empty input leaves this list empty.
 		/// </summary>
 		public void CopyFrom(List<BaseLineaArco> segments)
 		{
@@ -110,30 +104,30 @@ namespace OffsetPath
 		// verifichiamo se gli estremi di uno coincidono
 		if(this[0].GetFirstPoint().AlmostEquals(other[0].GetFirstPoint()))
 			{
-			// Both starts coincide: reversing this path makes its end meet the start of A_0. This
-			// path and A_0 are both changed, and A_0 is emptied on success.
+			// Both starts coincide: reversing this path makes its end meet the start of other. This
+			// path and other are both changed, and other is emptied on success.
 			this.ReverseDirection();
-			// A_0.percorso aggiunto coda a coda
+			// percorso other aggiunto in coda a this
 			this.AggiungiElementiLineaArco(other);
 			return true;
 			}
-		// Start of this meets end of A_0: reversing both keeps them in the same order, tail to
+		// Start of this meets end of other: reversing both keeps them in the same order, tail to
 		// head.
 		if(this[0].GetFirstPoint().AlmostEquals(other[other.Count-1].GetLastPoint()))
 			{
 			this.ReverseDirection();
 			other.ReverseDirection();
-			// A_0.percorso aggiunto coda a coda
+			// percorso other aggiunto in coda a this
 			this.AggiungiElementiLineaArco(other);
 			return true;
 			}
 		if(this[this.Count-1].GetLastPoint().AlmostEquals(other[0].GetFirstPoint()))
 			{
-			// aggiungiamo gli elementi di A_0 a this.percorso
+			// aggiungiamo gli elementi di other a this
 			this.AggiungiElementiLineaArco(other);
 			return true;
 			}
-		// Both ends coincide, so only A_0 is reversed before appending.
+		// Both ends coincide, so only other is reversed before appending.
 		if(this[this.Count-1].GetLastPoint().AlmostEquals(other[other.Count-1].GetLastPoint()))
 			{
 			other.ReverseDirection();
@@ -141,12 +135,13 @@ namespace OffsetPath
 			return true;
 			}
 		return false;
-		}//MethodA
+		}
 
 
 		/// <summary>
-		/// With A_0 true, only the first start and the last end are compared, which tests for a
-		/// closed path; an empty list throws here.
+		/// With endsOnly true, only the first start and the last end are compared, which tests for
+		/// a closed path, and an empty list throws. Otherwise each segment must end where the next
+		/// one starts, the last wrapping to the first, and an empty list passes.
 		/// </summary>
 		public bool IsClosed(bool endsOnly)
 		{
@@ -154,7 +149,7 @@ namespace OffsetPath
 		if(endsOnly)
 			return this[0].GetFirstPoint().AlmostEquals(this[count-1].GetLastPoint());
 
-		// verifica direzione percorso
+		// verifica continuità del percorso
 		int i1;
 		for(i1=0; i1<count; i1++)
 			{
@@ -165,14 +160,14 @@ namespace OffsetPath
 				return false;
 			}
 		return true;
-		}//MethodA
+		}
 
 
 		// elimina raccordi troppo piccoli
 		public void RemoveShorterThan(double minLength)
 		{
-		// Segments whose g() is below A_0 are removed; i is stepped back so the element shifted
-		// into slot i is still checked.
+		// Segments whose GetLength() is below minLength are removed; i is stepped back so the
+		// element shifted into slot i is still checked.
 		int i;
 		for(i=0;i<this.Count;i++)
 			{
@@ -186,19 +181,19 @@ namespace OffsetPath
 
 
 		/// <summary>
-		/// Removes and returns the element at A_0; an index out of range throws.
+		/// Removes and returns the element at index; an index out of range throws.
 		/// </summary>
 		public BaseLineaArco TakeAt(int index)
 		{
 		BaseLineaArco result = this[index];
 		this.RemoveAt(index);
-		return (result);
+		return result;
 		}
 
 
 		/// <summary>
-		/// Each intersection point found is appended to A_0, with the indices of both segments
-		/// added to A_1 and A_2 in step, so the three lists stay parallel.
+		/// Each intersection point found is appended to points, with the indices of both segments
+		/// added to firstIndices and secondIndices in step, so the three lists stay parallel.
 		/// </summary>
 		public void FindSelfIntersections(List<PuntoDueD> points, List<int> firstIndices, List<int> secondIndices)
 		{
@@ -215,21 +210,18 @@ namespace OffsetPath
 			entries.Add(entry);
 			}
 
-		MinXComparer comparer = new MinXComparer(); // necessario "new"
+		MinXComparer comparer = new MinXComparer();
 
-		// Sorting
 		entries.Sort(comparer);
 
-		// primo for cicla sui percorsi i
-		int i1 = 0; // primo contatore
+		int i1 = 0;
 		List<PuntoDueD> listaInters = new List<PuntoDueD>();
 		while(i1<entries.Count)
 			{
-			int i2 = i1+1; // secondo contatore
+			int i2 = i1+1;
 			double maxX = entries[i1].Bounds.GetStartX();
 			while( (i2<entries.Count) && (entries[i2].Bounds.GetEndX()<maxX) )
 				{
-				// qui gestione doppio for
 				if(entries[i1].Bounds.Intersects( entries[i2].Bounds ))
 				 if(entries[i1].Segment.FindIntersections(entries[i2].Segment, listaInters))
 					{
@@ -251,8 +243,9 @@ namespace OffsetPath
 
 
 		/// <summary>
-		/// Segments of this path (subA true) are kept only if they touch box A_5, and those of A_0
-		/// only if they touch A_4; this pre-filters before the pairwise search.
+		/// Segments of this path (InThisChain true) are kept only if they touch box thisBounds,
+		/// and those of other only if they touch otherBounds; this pre-filters before the pairwise
+		/// search.
 		/// </summary>
 		public void FindIntersections(List<BaseLineaArco> other, List<PuntoDueD> points, List<int> thisIndices, List<int> otherIndices, BoundingBox otherBounds, BoundingBox thisBounds)
 		{
@@ -280,21 +273,18 @@ namespace OffsetPath
 				entries.Add(entry);
 			}
 
-		MinXComparer comparer = new MinXComparer(); // necessario "new"
+		MinXComparer comparer = new MinXComparer();
 
-		// Sorting
 		entries.Sort(comparer);
 
-		// primo for cicla sui percorsi i
-		int i1 = 0; // primo contatore
+		int i1 = 0;
 		List<PuntoDueD> listaInters = new List<PuntoDueD>();
 		while(i1<entries.Count)
 			{
-			int i2 = i1+1; // secondo contatore
+			int i2 = i1+1;
 			double maxX = entries[i1].Bounds.GetStartX();
 			while( (i2<entries.Count) && (entries[i2].Bounds.GetEndX()<maxX) )
 				{
-				// qui gestione doppio for
 				if((entries[i1].InThisChain ^ entries[i2].InThisChain) && (entries[i1].Bounds.Intersects(entries[i2].Bounds)) )
 				if(entries[i1].Segment.FindIntersections(entries[i2].Segment, listaInters))
 					{
@@ -302,8 +292,8 @@ namespace OffsetPath
 						{
 						points.Add(listaInters[listaInters.Count-1]);
 						listaInters.RemoveAt(listaInters.Count-1);
-						// A_2 always gets the index from this path and A_3 the index from A_0,
-						// whatever order the sort gave them.
+						// thisIndices always gets the index from this path and otherIndices the
+						// index from other, whatever order the sort gave them.
 						if(entries[i1].InThisChain)
 							thisIndices.Add(entries[i1].Index);
 						else
@@ -322,8 +312,8 @@ namespace OffsetPath
 
 
 		/// <summary>
-		/// Reversing the list alone leaves each segment pointing the old way; m() is called on each
-		/// element so start and end follow the new order.
+		/// Reversing the list alone leaves each segment pointing the old way; Reverse() is called
+		/// on each element so start and end follow the new order.
 		/// </summary>
 		public void ReverseDirection()
 		{
@@ -350,7 +340,7 @@ namespace OffsetPath
 
 
 		/// <summary>
-		/// The appended elements are shared, not copied, and A_0 is emptied afterwards.
+		/// The appended elements are shared, not copied, and segments is emptied afterwards.
 		/// </summary>
 		public void AggiungiElementiLineaArco(List<BaseLineaArco> segments)
 		{
@@ -360,53 +350,50 @@ namespace OffsetPath
 			Add(segments[i]);
 			i++;
 			}
-		//distrugge elementi
+		//svuota la lista sorgente
 		segments.Clear();
 		}
 
 
-		// Distruttori
 		~SegmentChain()
 			{
 			}
 
 
-		//classe interna
+		// A segment with its bounding box and its position, for the sweeps over boxes.
 		public class SegmentBox
 			{
-			public BaseLineaArco Segment; // campo classe
-			public bool InThisChain = true; // campo per distinguere sub-percorso (A)
-			public BoundingBox Bounds = new BoundingBox(); // campo classe
+			public BaseLineaArco Segment;
+			public bool InThisChain = true; // true for a segment of this path, false for the other
+			public BoundingBox Bounds = new BoundingBox();
 			public int Index;
 
-			public SegmentBox() {;}
+			public SegmentBox() {}
 
-			} // SubClassA
+			}
 
 		
-		//classe interna
+		// Orders the boxed segments by the X of their box end corner (the smallest X).
 		public class MinXComparer: IComparer<SegmentBox>
 			{
-			// Costruttori
-			public MinXComparer() {;}
+			public MinXComparer() {}
 
 
-			// Metodi
 			public int Compare(SegmentBox l1, SegmentBox l2)
 			{
 			// The same instance compares equal; otherwise the order is by the X of the box end
 			// point only.
 			if( Object.ReferenceEquals(l1, l2) )
-				return (0);
+				return 0;
 
 			double x1=l1.Bounds.GetEndPnt().X;
 			double x2=l2.Bounds.GetEndPnt().X;
 			if(x1>x2)
-				return (1);
+				return 1;
 			if(x1==x2)
-				return (0);
-			return (-1);
+				return 0;
+			return -1;
 			}
-		} //SubClassB
+		}
 	}
 }

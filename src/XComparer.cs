@@ -4,16 +4,14 @@ namespace OffsetPath
 {
 
 	/// <summary>
-	/// Descrizione di classU.
+	/// Orders points by their X coordinate.
 	/// </summary>
 	public class XComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
-	// Costruttori
 	public XComparer()
 		{
 		}
 
-		// Metodi
 		public int Compare(PuntoDueD A, PuntoDueD B)
 		{
 		if( !Object.ReferenceEquals(A, B) )
