@@ -23,7 +23,7 @@ namespace OffsetPath
 
         public Arco(Arco other)
         {
-            // The line must exist before MethodA copies into it.
+            // The line must exist before CopyFrom copies into it.
             this.line = new Linea();
             this.CopyFrom(other);
         }
@@ -88,11 +88,11 @@ namespace OffsetPath
 
         public bool FindRayIntersections(Linea line, List<PuntoDueD> intersections)
         {
-            // The copy is lengthened from the start-to-centre distance plus the radius, doubled,
+            // The copy's length is set to the start-to-centre distance plus the radius, doubled,
             // so it can reach past the far side of the circle before the hits are filtered.
             double centerDistance = line.Start.DistanceTo(this.GetCenter());
             Linea ray = new Linea(line);
-            ray.Direction.SetLength((double)((centerDistance + this.Radius) * 2.0));
+            ray.Direction.SetLength((centerDistance + this.Radius) * 2.0);
             return this.FindLineIntersections(ray, intersections);
         }
 
@@ -131,8 +131,8 @@ namespace OffsetPath
             {
                 return false;
             }
-            // Kept hits go to the front of the caller's list. A_1 is only touched when at least
-            // one hit survives.
+            // Kept hits go to the front of the caller's list. intersections is only touched when
+            // at least one hit survives.
             intersections.InsertRange(0, hits);
             return true;
         }
@@ -141,8 +141,8 @@ namespace OffsetPath
             double circleDistance = new Circle(this.GetCenter(), this.Radius).DistanceTo(line, nearestOnThis, nearestOnLine);
             double distance = 0.0;
             // If the nearest circle point lies on the arc, the circle distance stands.
-            // Otherwise both arc endpoints are tried against the segment, and when num is negative
-            // the segment's ends are measured back to the arc as well.
+            // Otherwise both arc endpoints are tried against the segment, and when circleDistance is
+            // negative the segment's ends are measured back to the arc as well.
             if (!(this.GetLinea().IsClockwise(nearestOnThis) ^ this.IsReversed))
             {
                 return Math.Abs(circleDistance);
@@ -209,12 +209,11 @@ namespace OffsetPath
 				Start = new PuntoDueD(center),
 				Direction = new PuntoIncrementale(center, otherCenter)
 			};
-			// The line through both centres is stretched to ten times the larger radius, so it
-			// crosses both full circles. The nearest pair of hits on it is the closest pair
-			// between the arcs when both lie on that line.
-			centerLine.Scale((double)(Math.Max(this.Radius, other.Radius) * 10.0));
-            // This starts at double.MaxValue, so the first candidate always wins.
-            double minDistance = 1.7976931348623157E+308;
+			// The centre-to-centre line is scaled about its midpoint by a factor of ten times the
+			// larger radius, meant to reach across both full circles. The nearest pair of hits on
+			// it is the closest pair between the arcs when both lie on that line.
+			centerLine.Scale(Math.Max(this.Radius, other.Radius) * 10.0);
+            double minDistance = double.MaxValue;
             double distance = 0.0;
             int j;
             int k;
@@ -460,26 +459,26 @@ namespace OffsetPath
                     {
                         if (this.IsClockwise ^ this.IsReversed)
                         {
-                            box.SetEndY((double)(center.Y + this.Radius));
+                            box.SetEndY(center.Y + this.Radius);
                         }
                         else
                         {
-                            box.SetStartY((double)(center.Y - this.Radius));
+                            box.SetStartY(center.Y - this.Radius);
                         }
                     }
                     else if (this.IsClockwise ^ this.IsReversed)
                     {
-                        box.SetStartY((double)(center.Y - this.Radius));
+                        box.SetStartY(center.Y - this.Radius);
                     }
                     else
                     {
-                        box.SetEndY((double)(center.Y + this.Radius));
+                        box.SetEndY(center.Y + this.Radius);
                     }
                 }
                 else if (!(this.IsClockwise ^ this.IsReversed))
                 {
-                    box.SetStartY((double)(center.Y - this.Radius));
-                    box.SetEndY((double)(center.Y + this.Radius));
+                    box.SetStartY(center.Y - this.Radius);
+                    box.SetEndY(center.Y + this.Radius);
                 }
                 // Same test for X, using the horizontal through the centre.
                 if ((GetLinea().Start.Y - center.Y) * (end.Y - center.Y) < 0.0)
@@ -488,27 +487,27 @@ namespace OffsetPath
                     {
                         if (this.IsClockwise ^ this.IsReversed)
                         {
-                            box.SetStartX((double)(center.X + this.Radius));
+                            box.SetStartX(center.X + this.Radius);
                             return;
                         }
-                        box.SetEndX((double)(center.X - this.Radius));
+                        box.SetEndX(center.X - this.Radius);
                         return;
                     }
                     else
                     {
                         if (this.IsClockwise ^ this.IsReversed)
                         {
-                            box.SetEndX((double)(center.X - this.Radius));
+                            box.SetEndX(center.X - this.Radius);
                             return;
                         }
-                        box.SetStartX((double)(center.X + this.Radius));
+                        box.SetStartX(center.X + this.Radius);
                         return;
                     }
                 }
                 else if (!(this.IsClockwise ^ this.IsReversed))
                 {
-                    box.SetEndX((double)(center.X - this.Radius));
-                    box.SetStartX((double)(center.X + this.Radius));
+                    box.SetEndX(center.X - this.Radius);
+                    box.SetStartX(center.X + this.Radius);
                 }
             }
         }
@@ -519,8 +518,8 @@ namespace OffsetPath
 
         public override double GetLength()
         {
-            // When the flags differ, the arc spans the angle from MethodC; otherwise it spans
-            // GeometryConstants.ad minus that angle.
+            // When the flags differ, the arc spans the angle from GetChordAngle; otherwise it spans
+            // a full turn (GeometryConstants.FullTurn) minus that angle.
             if (this.IsClockwise ^ this.IsReversed)
             {
                 return this.Radius * GetChordAngle();
@@ -540,8 +539,8 @@ namespace OffsetPath
         public override void Split(List<PuntoDueD> points, List<BaseLineaArco> pieces)
         {
             int count = points.Count;
-            // With no split points, a single copy is added, so A_1 always gains pieces: n points
-            // give n+1 arcs.
+            // With no split points, a single copy is added, so pieces always grows: n points give
+            // n+1 arcs.
             if (count == 0)
             {
                 pieces.Add(new Arco(this));
@@ -549,8 +548,9 @@ namespace OffsetPath
             }
             PointList sorted = new PointList();
             sorted.ReplaceWith(points);
-            // Points are ordered along the arc from a line running from the chord midpoint to the
-            // start. Reversed arcs need the side-based order because their arc wraps the long way.
+            // Points are ordered along the arc by their angle from a line running from the chord
+            // midpoint to the start: clockwise for a normal arc, counterclockwise (the reflex angle)
+            // for a reversed arc, which runs counterclockwise from its start.
             if (count > 1)
             {
                 Linea sortLine;
@@ -573,7 +573,7 @@ namespace OffsetPath
             pieces.Add(new Arco(pieceChord, Radius, pieceChord.IsClockwise(center), IsReversed));
 			for (int i = 1; i < count; i++)
 			{
-				// classA2 is reused between pieces; each earlier piece is built from it before it
+				// pieceChord is reused between pieces; each earlier piece is built from it before it
 				// is overwritten.
 				pieceChord.SetStartAndEnd(sorted[i - 1], sorted[i]);
 				pieces.Add(new Arco(pieceChord, Radius, pieceChord.IsClockwise(center), IsReversed));
@@ -586,9 +586,10 @@ namespace OffsetPath
         {
             Arco rotated = new Arco(this);
             Linea rotatedAxis = new Linea(axis);
-            // The segment is rotated by its own angle and the arc copy by the opposite angle about
-            // the segment start, so the segment lies along X and the arc's Y range gives its
-            // extent across the segment.
+            // GetAngle is measured clockwise from +Y. The segment direction is turned
+            // counterclockwise by it, and RotateClockwise by minus it turns the arc copy the same
+            // way about the segment start, so the segment points along +Y and the copy's Y range,
+            // less the start's Y, gives its extent along the segment.
             double angle = rotatedAxis.Direction.GetAngle();
             rotatedAxis.Direction.Rotate(angle);
             rotated.RotateClockwise(-angle, rotatedAxis.Start);
@@ -596,15 +597,15 @@ namespace OffsetPath
             rotated.GetBounds(box);
             range.Max = box.GetEndY() - rotatedAxis.Start.Y;
             range.Min = range.Max;
-            range.IncludeValue((double)(box.GetStartY() - rotatedAxis.Start.Y));
+            range.IncludeValue(box.GetStartY() - rotatedAxis.Start.Y);
         }
 
         public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
         {
             Arco rotated = new Arco(this);
             PuntoIncrementale rotatedAxis = new PuntoIncrementale(axis);
-            // Same as the segment overload, but the copy is turned about the origin and only the
-            // direction is used.
+            // Same as the segment overload, but the copy is turned about the origin. The turned
+            // vector's Y, about its length, is what is subtracted from the copy's Y range.
             double angle = rotatedAxis.GetAngle();
             rotatedAxis.Rotate(angle);
             rotated.RotateClockwise(-angle, new PuntoDueD(0.0, 0.0, false));
@@ -612,7 +613,7 @@ namespace OffsetPath
             rotated.GetBounds(box);
             range.Max = box.GetEndY() - rotatedAxis.Y;
             range.Min = range.Max;
-            range.IncludeValue((double)(box.GetStartY() - rotatedAxis.Y));
+            range.IncludeValue(box.GetStartY() - rotatedAxis.Y);
         }
 
         public override void Reverse()
@@ -630,16 +631,16 @@ namespace OffsetPath
             double chordLength = GetLinea().Direction.Length();
             if (chordLength > 2.0 * this.Radius)
             {
-                // This makes the radius slightly more than half the chord, so MethodD stays true
-                // and the Sqrt in GetCenter never sees a negative value. A chord of 10 gives a
+                // This makes the radius slightly more than half the chord, so RadiusFitsChord stays
+                // true and the Sqrt in GetCenter never sees a negative value. A chord of 10 gives a
                 // radius of about 5.0000000000025.
                 this.Radius = chordLength / 1.999999999999;
             }
         }
 
-        public override void Scale(double factor, PuntoDueD origin)
+        public override void Scale(double factor, PuntoDueD center)
         {
-            GetLinea().Scale(factor, origin);
+            GetLinea().Scale(factor, center);
             // Only the radius scales here; the chord is handled by the line.
             this.Radius *= factor;
         }

@@ -116,7 +116,7 @@ namespace OffsetPath
 
         /// <summary>
         /// Minor segment area is r^2 (t - sin t) / 2; for r = 1 and t = pi/2 that is about 0.285.
-        /// The other branch subtracts it from the constant GeometryConstants.s times r^2.
+        /// The other branch subtracts it from the full circle area, GeometryConstants.HalfTurn times r^2.
         /// </summary>
         public double GetSegmentArea()
         {
@@ -202,11 +202,11 @@ namespace OffsetPath
             return axis.GetLastPoint();
         }
 
-        public override void ProjectOnAxis(OffsetPath.PuntoIncrementale offset, OffsetPath.Interval range)
+        public override void ProjectOnAxis(OffsetPath.PuntoIncrementale axis, OffsetPath.Interval range)
         {
-            GetArc().ProjectOnAxis(offset, range);
+            GetArc().ProjectOnAxis(axis, range);
             OffsetPath.Interval lineRange = new OffsetPath.Interval();
-            GetArc().GetLinea().ProjectOnAxis(offset, lineRange);
+            GetArc().GetLinea().ProjectOnAxis(axis, lineRange);
             range.ExpandTo(lineRange);
         }
 
@@ -215,13 +215,13 @@ namespace OffsetPath
             return GetArc().GetLength();
         }
 
-        public override void RoundToTolerance(OffsetPath.Precision tolerance)
+        public override void RoundToTolerance(OffsetPath.Precision precision)
         {
-            GetArc().RoundToTolerance(tolerance);
+            GetArc().RoundToTolerance(precision);
         }
 
         /// <summary>
-        /// Zero unless MethodD reports the arc as circular.
+        /// Zero unless IsCircular (the arc's RadiusFitsChord) holds.
         /// </summary>
         public double GetChordAngle()
         {
@@ -232,9 +232,9 @@ namespace OffsetPath
             return GetArc().GetChordAngle();
         }
 
-        public override void Scale(double factor, OffsetPath.PuntoDueD origin)
+        public override void Scale(double factor, OffsetPath.PuntoDueD center)
         {
-            GetArc().Scale(factor, origin);
+            GetArc().Scale(factor, center);
         }
 
         public OffsetPath.Linea GetLineCopy()
