@@ -4,13 +4,12 @@ namespace OffsetPath
 {
 
 	/// <summary>
-	/// Ordina i punti per angolo crescente, in senso antiorario da 0 a 360°, del vettore dal punto a.
+	/// Ordina i punti per angolo crescente, in senso antiorario da 0 a 360°, del vettore dal punto Origin.
 	/// </summary>
 	public class AngleComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
 	public PuntoDueD Origin;
 
-		// Metodi
 		public int Compare(PuntoDueD x, PuntoDueD y)
 		{
 		if( !Object.ReferenceEquals(x, y) )

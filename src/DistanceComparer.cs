@@ -4,13 +4,12 @@ namespace OffsetPath
 {
 
 	/// <summary>
-	/// Ordina i punti per distanza crescente dal punto a: il più vicino per primo.
+	/// Ordina i punti per distanza crescente dal punto Origin: il più vicino per primo.
 	/// </summary>
 	public class DistanceComparer : System.Collections.Generic.IComparer<PuntoDueD>
 	{
 	public PuntoDueD Origin;
 
-		// Metodi
 		public int Compare(PuntoDueD x, PuntoDueD y)
 		{
 		if( !Object.ReferenceEquals(x, y) )

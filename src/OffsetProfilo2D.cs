@@ -43,7 +43,7 @@ namespace OffsetPath
 		public void CopyFrom(OffsetProfilo2D source)
 		{
 			this.ClearAll();
-			this.GetListaLineaArco().CopyFrom((List<BaseLineaArco>)source.GetListaLineaArco());
+			this.GetListaLineaArco().CopyFrom(source.GetListaLineaArco());
 			this.GetEnvelope().CopyFrom(source.GetEnvelope());
 			for (int i = 0; i < source.GetEnvelopes().Count; i++)
 			{
@@ -54,10 +54,10 @@ namespace OffsetPath
 		{
 			double distance = line.Start.DistanceTo(this.GetEnvelope().GetCenter());
 			Linea ray = new Linea(line);
-			// The line is stretched by its distance to the envelope plus width plus height, so the
-			// resulting segment reaches across the whole profile from any start point.
+			// The line is stretched to its start's distance from the envelope centre plus width plus
+			// height, so the resulting segment reaches across the whole profile from any start point.
 			ray.Direction.SetLength(distance + this.GetEnvelope().Width() + this.GetEnvelope().Height());
-			return this.FindIntersections((BaseLineaArco)ray, intersections);
+			return this.FindIntersections(ray, intersections);
 		}
 		public bool FindIntersections(BaseLineaArco element, List<PuntoDueD> intersections)
 		{
@@ -103,8 +103,8 @@ namespace OffsetPath
 		}
 		/// <summary>
 		/// Returns true when the point is within the tolerance of the boundary or lies inside. The
-		/// first segment's start point is tried first; then every segment is tested by its full
-		/// distance.
+		/// first segment's start point is tried first, then the inside test, then every segment is
+		/// tested by its full distance.
 		/// </summary>
 		public bool IsInsideOrNear(PuntoDueD point, double tolerance)
 		{
@@ -225,8 +225,8 @@ namespace OffsetPath
 		/// <summary>
 		/// Splits this profile at the given points into open chains and keeps the pieces whose
 		/// inside state matches keepInside. The state flips at each split point, starting from
-		/// startInside. The points and elementIndices must be the same length and must be grouped
-		/// by ascending segment index, because they are consumed in order.
+		/// startInside. The points and elementIndices must be the same length, or nothing is done;
+		/// both are sorted together in place by segment index and then consumed in order.
 		/// </summary>
 		public void SplitAndKeep(PointList points, List<int> elementIndices, ChainList chains, bool startInside, bool keepInside)
 		{
@@ -307,8 +307,8 @@ namespace OffsetPath
 					ChainList thisChains = new ChainList();
 					ChainList otherChains = new ChainList();
 					// Level0 works directly on the exact geometry. The other modes move or snap a
-					// copy and come back through Level0; the mode is restored afterwards so the
-					// caller's options are left unchanged.
+					// copy and come back through Level0; each restores the mode afterwards, but Level2
+					// leaves the tolerance it set in options.
 					OffsetProfilo2D.SplitAtCrossings(this, thisInside, other, otherInside, thisChains, otherChains);
 					thisChains.AppendAndClear(otherChains);
 					if (thisChains.Count > 0)
@@ -387,10 +387,10 @@ namespace OffsetPath
 					thisCopy.RoundToTolerance(options);
 					otherCopy.RoundToTolerance(options);
 					// The shift direction follows the sign of the difference between the two
-					// envelope end points, with a magnitude of options.MethodB() on each axis. The
-					// X and Y factors differ, so the move is never along an exact diagonal; for
-					// example, with MethodB() equal to 1 and both components positive, the shift
-					// is (0.411923, 0.313131).
+					// envelope end points, with a magnitude of options.GetTolerance() on each axis.
+					// The X and Y factors differ, so the move is never along an exact diagonal; for
+					// example, with GetTolerance() equal to 1 and both components positive, the
+					// shift is (0.411923, 0.313131).
 					PuntoIncrementale shift = new PuntoIncrementale(thisCopy.GetEnvelope().GetEndPnt(), otherCopy.GetEnvelope().GetEndPnt());
 					double step = options.GetTolerance();
 					if (shift.X > 0.0)
@@ -640,8 +640,8 @@ namespace OffsetPath
 			{
 				return false;
 			}
-			// Returns true if either profile's first point lies inside the other, or if their
-			// boundaries cross.
+			// Returns true if the last point of either profile's first segment lies inside the
+			// other, or if their boundaries cross.
 			return other.ContainsPoint(this.GetListaLineaArco()[0].GetLastPoint()) || this.IntersectsProfile(other) || this.ContainsPoint(other.GetListaLineaArco()[0].GetLastPoint());
 		}
 		public bool ContainsPoint(PuntoDueD point)
@@ -654,7 +654,7 @@ namespace OffsetPath
 			// The ray length equals the envelope width, which from any point inside the envelope
 			// is enough to reach past its right edge.
 			Linea ray = new Linea(point, new PuntoIncrementale(this.GetEnvelope().Width(), 0.000001));
-			if (!this.FindIntersections((BaseLineaArco)ray, crossings))
+			if (!this.FindIntersections(ray, crossings))
 			{
 				return false;
 			}
@@ -704,23 +704,23 @@ namespace OffsetPath
 				}
 			}
 		}
-		public override void RoundToTolerance(Precision options)
+		public override void RoundToTolerance(Precision precision)
 		{
 			for (int i = 0; i < this.segments.Count; i++)
 			{
-				this.segments[i].RoundToTolerance(options);
+				this.segments[i].RoundToTolerance(precision);
 			}
 			for (int j = 0; j < this.segmentEnvelopes.Count; j++)
 			{
-				this.segmentEnvelopes[j].RoundToTolerance(options);
+				this.segmentEnvelopes[j].RoundToTolerance(precision);
 			}
-			this.GetEnvelope().RoundToTolerance(options);
+			this.GetEnvelope().RoundToTolerance(precision);
 		}
 		/// <summary>
 		/// The transform methods do nothing when the envelope list is out of step with the
 		/// segments, so they never index past the end of either list.
 		/// </summary>
-		public override void Scale(double angle, PuntoDueD center)
+		public override void Scale(double factor, PuntoDueD center)
 		{
 			if (this.GetListaLineaArco().Count != this.GetEnvelopes().Count)
 			{
@@ -728,10 +728,10 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].Scale(angle, center);
+				this.GetListaLineaArco()[i].Scale(factor, center);
 				this.GetListaLineaArco()[i].GetBounds(this.GetEnvelopes()[i]);
 			}
-			this.GetEnvelope().Scale(angle, center);
+			this.GetEnvelope().Scale(factor, center);
 		}
 		public override void Translate(PuntoIncrementale offset)
 		{
@@ -772,7 +772,7 @@ namespace OffsetPath
 			this.Reverse();
 			this.GetEnvelope().ReflectAbout(point);
 		}
-		public override void RotateClockwise(double value, PuntoDueD point)
+		public override void RotateClockwise(double angle, PuntoDueD center)
 		{
 			if (this.GetListaLineaArco().Count != this.GetEnvelopes().Count)
 			{
@@ -780,7 +780,7 @@ namespace OffsetPath
 			}
 			for (int i = 0; i < this.GetListaLineaArco().Count; i++)
 			{
-				this.GetListaLineaArco()[i].RotateClockwise(value, point);
+				this.GetListaLineaArco()[i].RotateClockwise(angle, center);
 				this.GetListaLineaArco()[i].GetBounds(this.GetEnvelopes()[i]);
 			}
 			this.UnionEnvelopes();
@@ -800,8 +800,8 @@ namespace OffsetPath
 		public void ApplyRandomOffset()
 		{
 			PuntoDueD size = this.GetEnvelope().MaxCorner();
-			// The offset scale is relative to the size of the profile, so the nudge stays small at
-			// any scale. Each axis then gets a random sign.
+			// The offset scale is relative to the envelope's coordinates of largest magnitude
+			// (MaxCorner), so the nudge stays small at any scale. Each axis then gets a random sign.
 			double scale = Math.Max(size.X, size.Y) * GeometryConstants.RelativeTolerance;
 			RandomRange random = new RandomRange(10.0 * scale, 100.0 * scale);
 			PuntoIncrementale offset = new PuntoIncrementale(random.NextDouble(), random.NextDouble());

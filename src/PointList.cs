@@ -341,7 +341,7 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Removes later points that MethodB reports as coinciding with an earlier one, keeping the
+        /// Removes later points that AlmostEquals reports as coinciding with an earlier one, keeping the
         /// first of each group; j is not advanced after a removal because the next point moves into
         /// its slot.
         /// </summary>
@@ -387,7 +387,7 @@ namespace OffsetPath
         /// <summary>
         /// Builds a hull-like chain from the leftmost point, stepping through points by distance
         /// and dropping the last vertex when the turn angle falls. The input list is consumed and
-        /// left holding only the rejected vertices; four or fewer points are all taken unchanged.
+        /// left holding only the rejected vertices; fewer than four points are all taken unchanged.
         /// </summary>
         public void ComputeConvexHull(OffsetPath.PointList points)
         {

@@ -28,19 +28,16 @@ namespace OffsetPath
                 while (changed && pass < 5)
                 {
                     ++pass;
-                    // Only inner nodes are tried. Because node1 never equals Last, node1.Next is
+                    // Only inner nodes are tried. Because current never equals Last, current.Next is
                     // never null inside the loop.
                     LinkedListNode<PuntoDueD> current = First.Next;
                     LinkedListNode<PuntoDueD> end = Last;
                     changed = false;
                     while (current != end)
                     {
-                        LinkedListNode<PuntoDueD> target = current;
-                        target = target.Previous;
+                        LinkedListNode<PuntoDueD> target = current.Previous;
                         int backSteps = 1;
                         bool moved = false;
-                        double oldCost;
-                        double newCost;
                         // The scan stops at First, so a point is never placed before the first
                         // point.
                         for (; backSteps < 10 && target != First; target = target.Previous)
@@ -48,20 +45,20 @@ namespace OffsetPath
                             LinkedListNode<PuntoDueD> previous = current.Previous;
                             LinkedListNode<PuntoDueD> next = current.Next;
                             LinkedListNode<PuntoDueD> beforeTarget = target.Previous;
-                            // Cost of the three edges the move breaks: both edges around node1,
+                            // Cost of the three edges the move breaks: both edges around current,
                             // and the edge into the insertion point.
-                            oldCost = previous.Value.DistanceTo(current.Value) + current.Value.DistanceTo(next.Value) + beforeTarget.Value.DistanceTo(target.Value);
+                            double oldCost = previous.Value.DistanceTo(current.Value) + current.Value.DistanceTo(next.Value) + beforeTarget.Value.DistanceTo(target.Value);
                             // Cost of the three edges the move creates: the bridge over the
                             // removed point and the two edges around its new place.
-                            newCost = previous.Value.DistanceTo(next.Value) + beforeTarget.Value.DistanceTo(current.Value) + current.Value.DistanceTo(target.Value);
+                            double newCost = previous.Value.DistanceTo(next.Value) + beforeTarget.Value.DistanceTo(current.Value) + current.Value.DistanceTo(target.Value);
                             if (newCost < oldCost)
                             {
                                 PuntoDueD point = current.Value;
                                 Remove(current);
                                 AddBefore(target, point);
                                 moved = true;
-                                // node5 is read before the move, so the scan resumes at the point
-                                // that followed node1.
+                                // next is read before the move, so the scan resumes at the point
+                                // that followed current.
                                 current = next;
                                 break;
                             }
@@ -69,7 +66,7 @@ namespace OffsetPath
                         }
                         int forwardSteps = 2;
                         // The forward scan starts two nodes ahead, because inserting before
-                        // node1.Next would leave the order unchanged.
+                        // current.Next would leave the order unchanged.
                         target = current.Next;
                         if (target != null)
                             target = target.Next;
@@ -133,7 +130,7 @@ namespace OffsetPath
                 PuntoDueD previous = First.Value;
                 PuntoDueD next = First.Next.Value;
                 LinkedListNode<PuntoDueD> bestNode = First.Next;
-                // Added length if the point goes between val1 and val2.
+                // Added length if the point goes between previous and next.
                 double bestIncrease = previous.DistanceTo(point) + point.DistanceTo(next) - previous.DistanceTo(next);
                 for (LinkedListNode<PuntoDueD> node = First.Next.Next; node != null; node = node.Next)
                 {
@@ -151,7 +148,7 @@ namespace OffsetPath
         }
  
         /// <summary>
-        /// Swaps neighbouring inner pairs when the order node, node2, node1, node3 is shorter. It
+        /// Swaps neighbouring inner pairs when the order node, third, second, fourth is shorter. It
         /// makes at most 5 passes.
         /// </summary>
         public void SwapAdjacentPairs()
@@ -159,9 +156,9 @@ namespace OffsetPath
             int count = Count;
             if (count < 4)
                 return;
-            LinkedListNode<PuntoDueD> node = First;
-            int step = 0;
-            // Stops three short of the end, so node3 always exists and the last point is never
+            LinkedListNode<PuntoDueD> node;
+            int step;
+            // Stops three short of the end, so fourth always exists and the last point is never
             // moved.
             int stepCount = count - 3;
             bool changed = true;
@@ -174,12 +171,9 @@ namespace OffsetPath
                 step = 0;
                 for (; step < stepCount; ++step)
                 {
-                    LinkedListNode<PuntoDueD> second = node;
-                    second = second.Next;
-                    LinkedListNode<PuntoDueD> third = node;
-                    third = third.Next.Next;
-                    LinkedListNode<PuntoDueD> fourth = node;
-                    fourth = fourth.Next.Next.Next;
+                    LinkedListNode<PuntoDueD> second = node.Next;
+                    LinkedListNode<PuntoDueD> third = node.Next.Next;
+                    LinkedListNode<PuntoDueD> fourth = node.Next.Next.Next;
                     double currentLength = node.Value.DistanceTo(second.Value) + second.Value.DistanceTo(third.Value) + third.Value.DistanceTo(fourth.Value);
                     double swappedLength = node.Value.DistanceTo(third.Value) + third.Value.DistanceTo(second.Value) + second.Value.DistanceTo(fourth.Value);
                     if (currentLength > swappedLength)
@@ -208,7 +202,7 @@ namespace OffsetPath
  
         /// <summary>
         /// Keeps the two end points fixed and re-inserts every inner point in angle order around
-        /// the first one. Paths with fewer than 4 points are left unchanged.
+        /// the midpoint of the two end points. Paths with fewer than 4 points are left unchanged.
         /// </summary>
         public void ReinsertByAngle()
         {
@@ -220,7 +214,7 @@ namespace OffsetPath
             RemoveLast();
             PointList points = new PointList();
             // Drains the inner points, so the path is empty before the ends are restored.
-            DrainInto((List<PuntoDueD>) points);
+            DrainInto(points);
             // The ends must be back before inserting, since single-point insertion needs at least
             // two points to place the point between them.
             AddFirst(first);
@@ -258,12 +252,9 @@ namespace OffsetPath
                     }
                     else
                     {
-                        LinkedListNode<PuntoDueD> previous = current;
-                        previous = previous.Previous;
-                        LinkedListNode<PuntoDueD> next = current;
-                        next = next.Next;
-                        LinkedListNode<PuntoDueD> beforeTarget = target;
-                        beforeTarget = beforeTarget.Previous;
+                        LinkedListNode<PuntoDueD> previous = current.Previous;
+                        LinkedListNode<PuntoDueD> next = current.Next;
+                        LinkedListNode<PuntoDueD> beforeTarget = target.Previous;
                         double oldCost = previous.Value.DistanceTo(current.Value) + current.Value.DistanceTo(next.Value) + beforeTarget.Value.DistanceTo(target.Value);
                         double newCost = previous.Value.DistanceTo(next.Value) + beforeTarget.Value.DistanceTo(current.Value) + current.Value.DistanceTo(target.Value);
                         if (newCost < oldCost)
