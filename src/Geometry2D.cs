@@ -1,8 +1,10 @@
 namespace OffsetPath
 {
     /// <summary>
-    /// Common shape contract for boxes and triangles: distance, bounding box, projection onto a
-    /// line or offset, tolerance, rotation-style transform, translation and reflection.
+    /// Base of the 2D shapes (points, lines, arcs, circular segments, profiles, boxes and
+    /// triangles): distance to a point, bounds, projection onto a line or an axis, rounding to a
+    /// tolerance grid, scaling about a point, translation, mirroring across a line, point
+    /// reflection and clockwise rotation about a point.
     /// </summary>
     public abstract class Geometry2D
     {

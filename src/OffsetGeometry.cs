@@ -4,7 +4,7 @@ namespace OffsetPath
     using System.Collections.Generic;
 
     /// <summary>
-    /// Classe <see cref="OffsetGeometry" /> : funzioni geometriche di supporto per il calcolo degli offset.
+    /// Funzioni geometriche di supporto per il calcolo degli offset.
     /// </summary>
     public static class OffsetGeometry
     {
@@ -16,21 +16,21 @@ namespace OffsetPath
         private static double minimumDistance = 0.1;
 
         /// <summary>
-        /// Limite di confronto tra due numeri b.
+        /// Tolleranza numerica assoluta nei confronti fra valori (per esempio il test di parallelismo).
         /// </summary>
         private static double numericTolerance = GeometryConstants.RelativeTolerance;
 
         /// <summary>
-        /// Limite di confronto tra due numeri a.
+        /// Tolleranza sulle distanze: due punti più vicini di essa contano come coincidenti.
         /// </summary>
         private static double distanceTolerance = 0.0001;
 
         #endregion
 
         /// <summary>
-        /// Recupera il limite di confronto tra due numeri a.
+        /// Recupera la tolleranza sulle distanze.
         /// </summary>
-        /// <returns>Limite.</returns>
+        /// <returns>Tolleranza.</returns>
         public static double GetDistanceTolerance()
         {
             return distanceTolerance;
@@ -50,9 +50,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Imposta il limite di confronto tra due numeri a.
+        /// Imposta la tolleranza sulle distanze.
         /// </summary>
-        /// <param name="limit">Limite.</param>
+        /// <param name="limit">Tolleranza (se ne usa il valore assoluto).</param>
         public static void SetDistanceTolerance(double limit)
         {
             // Both limits are stored as absolute values, so a negative argument sets the same
@@ -61,12 +61,12 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Restituisce l'intersezione tra due linee .
+        /// Restituisce l'intersezione fra le semirette delle due linee (da Start lungo Direction).
         /// </summary>
         /// <param name="first">Linea 1.</param>
         /// <param name="second">Linea 2.</param>
         /// <returns>
-        /// The <see cref="PuntoDueD" />.
+        /// Il punto di intersezione, o null se non c'è.
         /// </returns>
         public static PuntoDueD IntersectRays(Linea first, Linea second)
         {
@@ -80,7 +80,7 @@ namespace OffsetPath
         /// <param name="line">Linea.</param>
         /// <param name="point">Punto.</param>
         /// <returns>
-        /// The <see cref="double" />.
+        /// La distanza dalla retta per Start lungo Direction; 0 se la direzione è nulla.
         /// </returns>
         public static double DistanceToLine(Linea line, PuntoDueD point)
         {
@@ -105,7 +105,7 @@ namespace OffsetPath
         /// <param name="segment">Linea o arco.</param>
         /// <param name="endPoint">Punto finale.</param>
         /// <returns>
-        /// The <see cref="bool" />.
+        /// Vero se il punto è stato impostato; falso se nessun arco dello stesso raggio passa per la nuova corda (l'arco resta invariato).
         /// </returns>
         /// <exception cref="ArgumentException">Argomento non corretto.</exception>
         public static bool SetEndPoint(BaseLineaArco segment, PuntoDueD endPoint)
@@ -198,7 +198,7 @@ namespace OffsetPath
         /// <param name="second">Linea 2.</param>
         /// <param name="result">Output punto intersezione.</param>
         /// <returns>
-        /// The <see cref="bool" />.
+        /// Vero se le rette si intersecano; altrimenti <paramref name="result" /> resta invariato.
         /// </returns>
         public static bool TryIntersectLines(Linea first, Linea second, PuntoDueD result)
         {
@@ -214,9 +214,9 @@ namespace OffsetPath
         /// <summary>
         /// Restituisce vero se il punto <paramref name="point" /> si trova a sinistra della linea <paramref name="line" />, se la flag <paramref name="includeOnLine" /> è vera include un punto che si trova sulla linea come fosse a sinistra.
         /// </summary>
-        /// <param name="line">Linea .</param>
-        /// <param name="point">Punto .</param>
-        /// <param name="includeOnLine">Flag.</param>
+        /// <param name="line">Linea di riferimento (la sinistra è rispetto a Direction).</param>
+        /// <param name="point">Punto da verificare.</param>
+        /// <param name="includeOnLine">Vero per contare come a sinistra un punto sulla linea.</param>
         /// <returns>
         ///   <c>true</c> se il punto è a sinistra della linea, <c>false</c> altrimenti.
         /// </returns>
@@ -309,7 +309,7 @@ namespace OffsetPath
         /// Taglia <paramref name="shape" /> con <paramref name="profile" />, inserendo il risultato in <paramref name="results" /> (restituisce un valore se il taglio è avvenuto).
         /// </summary>
         /// <param name="shape">Forma poligonale.</param>
-        /// <param name="profile">Offset 2D.</param>
+        /// <param name="profile">Profilo di taglio.</param>
         /// <param name="results">Forme risultanti.</param>
         /// <returns>Esito operazione.</returns>
         public static bool CutShape(PolygonalShape shape, OffsetProfilo2D profile, List<PolygonalShape> results)
@@ -320,7 +320,7 @@ namespace OffsetPath
                 return false;
             }
 
-            // The cut goes ahead only if the outer polygon meets the profile through MethodC or
+            // The cut goes ahead only if the outer polygon meets the profile (IntersectsProfile) or
             // contains the profile's first point.
             if (!shape.GetExternPolygon().IntersectsProfile(profile) && !shape.GetExternPolygon().ContainsPoint(profile.GetListaLineaArco()[0].GetFirstPoint()))
             {
@@ -348,7 +348,7 @@ namespace OffsetPath
                 return;
             }
 
-            double sweep = 0d;
+            double sweep;
             var center = arc.GetCenter();
             var startPoint = arc.GetFirstPoint();
             var endPoint = arc.GetLastPoint();
@@ -404,7 +404,7 @@ namespace OffsetPath
         /// <param name="x">Coordinata x del punto.</param>
         /// <param name="y">Coordinata y del punto.</param>
         /// <returns>
-        /// The <see cref="bool" />.
+        /// Vero se le rette si intersecano; altrimenti <paramref name="x" /> e <paramref name="y" /> valgono 0.
         /// </returns>
         public static bool TryIntersectLines(Linea first, Linea second, out double x, out double y)
         {
@@ -418,8 +418,8 @@ namespace OffsetPath
             var y4 = y3 + second.Direction.Y;
             var numerator = (x4 - x3) * (y1 - y3) - (y4 - y3) * (x1 - x3);
             var denominator = (y4 - y3) * (x2 - x1) - (x4 - x3) * (y2 - y1);
-            // Nearly parallel lines, within limitB, count as having no intersection, and the
-            // outputs are zeroed.
+            // Nearly parallel lines, within GetNumericTolerance(), count as having no intersection,
+            // and the outputs are zeroed.
             if (Math.Abs(denominator) <= GetNumericTolerance())
             {
                 x = 0d;
@@ -489,12 +489,12 @@ namespace OffsetPath
         /// <summary>
         /// Restituisce l'intersezione fra due semirette.
         /// </summary>
-        /// <param name="firstStart">Punto segmento 1.</param>
-        /// <param name="firstDirection">Versore segmento 1.</param>
-        /// <param name="secondStart">Punto segmento 2.</param>
-        /// <param name="secondDirection">Versore segmento 2.</param>
+        /// <param name="firstStart">Punto iniziale semiretta 1.</param>
+        /// <param name="firstDirection">Direzione semiretta 1 (di lunghezza qualsiasi).</param>
+        /// <param name="secondStart">Punto iniziale semiretta 2.</param>
+        /// <param name="secondDirection">Direzione semiretta 2 (di lunghezza qualsiasi).</param>
         /// <returns>
-        /// The <see cref="PuntoDueD" />.
+        /// Il punto di intersezione, o null se non c'è.
         /// </returns>
         public static PuntoDueD IntersectRays(PuntoDueD firstStart, PuntoIncrementale firstDirection, PuntoDueD secondStart, PuntoIncrementale secondDirection)
         {
@@ -539,7 +539,7 @@ namespace OffsetPath
                 if (!double.IsInfinity(x) && !double.IsNaN(x) && !double.IsInfinity(y) && !double.IsNaN(y))
                 {
                     // The point must also lie ahead of the second start, checked per axis with the
-                    // limitB tolerance.
+                    // GetNumericTolerance() tolerance.
                     if ((x - x3) * secondDirection.X > -GetNumericTolerance() && (y - y3) * secondDirection.Y > -GetNumericTolerance())
                     {
                         return new PuntoDueD(x, y, false);
@@ -584,7 +584,7 @@ namespace OffsetPath
 
                 if (index == secondIndex)
                 {
-                    // The boundary segments are copies from MethodA(), so trimming them leaves the
+                    // The boundary segments are copies from Copy(), so trimming them leaves the
                     // input profile untouched. Middle segments are shared, not copied.
                     var startSegment = profile[secondIndex].Copy();
                     SetStartPoint(startSegment, point);
@@ -650,9 +650,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Recupera il limite di confronto tra due numeri b.
+        /// Recupera la tolleranza numerica assoluta.
         /// </summary>
-        /// <returns>Limite.</returns>
+        /// <returns>Tolleranza.</returns>
         public static double GetNumericTolerance()
         {
             return numericTolerance;
@@ -663,7 +663,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="profile">Lista dei lati.</param>
         /// <returns>
-        /// The <see cref="double" />.
+        /// L'area con segno: negativa se il profilo è orario.
         /// </returns>
         public static double GetSignedArea(SegmentChain profile)
         {
@@ -680,9 +680,8 @@ namespace OffsetPath
             area /= 2d;
             for (var j = 0; j < profile.Count; j++)
             {
-                if (profile[j] is Arco)
+                if (profile[j] is Arco arc)
                 {
-                    var arc = profile[j] as Arco;
                     var arcArea = new CircularSegment(arc);
                     area += arcArea.GetSignedArea();
                 }
@@ -692,9 +691,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Imposta il limite di confronto tra due numeri b.
+        /// Imposta la tolleranza numerica assoluta.
         /// </summary>
-        /// <param name="limit">Limite.</param>
+        /// <param name="limit">Tolleranza (se ne usa il valore assoluto).</param>
         public static void SetNumericTolerance(double limit)
         {
             numericTolerance = Math.Abs(limit);
@@ -706,7 +705,7 @@ namespace OffsetPath
         /// <param name="first">Linea 1.</param>
         /// <param name="second">Linea 2.</param>
         /// <returns>
-        /// The <see cref="PuntoDueD" />.
+        /// Il punto di intersezione, o null se non c'è.
         /// </returns>
         public static PuntoDueD IntersectLines(Linea first, Linea second)
         {

@@ -28,12 +28,9 @@ namespace OffsetPath
 
         public PuntoDueD(float x, float y, bool angleStart = false)
         {
-            X = x;
-            Y = y;
-            // The float inputs are widened and rounded to 11 decimal places; these values replace
-            // the ones assigned just above.
-            X = Math.Round((double)x, 11);
-            Y = Math.Round((double)y, 11);
+            // The float inputs are widened and rounded to 11 decimal places.
+            X = Math.Round(x, 11);
+            Y = Math.Round(y, 11);
             AngleStart = angleStart;
         }
 
@@ -46,31 +43,25 @@ namespace OffsetPath
 
         public void MoveOntoLine(Linea line)
         {
-            // Moves this point onto the infinite line through Start along Direction. t is
-            // MethodB(Direction) over |Direction|², and the point becomes Start + t·Direction.
-            // With Start (0,0), Direction (2,0) and point (1,3): t = 2/4 = 0.5, giving (1,0). A
-            // zero-length Direction gives 0/0, so both coordinates become NaN.
-            PuntoIncrementale projection = null;
-
+            // Moves this point onto the infinite line through Start along Direction. fraction is
+            // toPoint.Dot(Direction) over |Direction|², and the point becomes
+            // Start + fraction·Direction. With Start (0,0), Direction (2,0) and point (1,3):
+            // fraction = 2/4 = 0.5, giving (1,0). A zero-length Direction gives 0/0, so both
+            // coordinates become NaN.
             PuntoIncrementale toPoint = new PuntoIncrementale(line.Start, this);
             
             double fraction = toPoint.Dot(line.Direction) / (line.Direction.X * line.Direction.X + line.Direction.Y * line.Direction.Y);
-            PuntoIncrementale along = new PuntoIncrementale(line.Direction)
-            {
-                X = line.Direction.X * fraction,
-                Y = line.Direction.Y * fraction
-            };
-            projection = along;
-            Set((line.Start.X + projection.X), (line.Start.Y + projection.Y));
+            PuntoIncrementale along = new PuntoIncrementale(line.Direction.X * fraction, line.Direction.Y * fraction);
+            Set(line.Start.X + along.X, line.Start.Y + along.Y);
         }
 
         public double ProjectOnAxis(PuntoIncrementale axis)
         {
-            // Treats this point as a vector from the origin and divides MethodB(A_0) by A_0's
-            // length; a zero-length A_0 divides by zero.
+            // Treats this point as a vector from the origin and divides its dot product with axis by
+            // axis's length; a zero-length axis divides by zero.
             PuntoIncrementale position = new PuntoIncrementale(X, Y);
             double dot = position.Dot(axis);
-            return (dot / axis.Length());
+            return dot / axis.Length();
         }
 
         public void Scale(double factor)
@@ -98,8 +89,8 @@ namespace OffsetPath
 
         /// <summary>
         /// Clamped projection onto the segment Start..Start+Direction. Before the start it returns
-        /// false with A_2 false. Past the end it returns false with A_2 true. Otherwise A_1 gets
-        /// the foot point and A_2 is left as it was.
+        /// false with pastEnd false. Past the end it returns false with pastEnd true. Otherwise it
+        /// returns true, foot gets the foot point and pastEnd is left as it was.
         /// </summary>
         public bool TryProjectOnSegment(Linea segment, PuntoDueD foot, ref bool pastEnd)
         {
@@ -113,7 +104,7 @@ namespace OffsetPath
             }
 
             double length = segment.Direction.Length();
-            // item becomes a length along the segment and is compared with the segment's length. A
+            // along becomes a length along the segment and is compared with the segment's length. A
             // point projecting exactly onto the end still counts as on the segment.
             along /= length;
             
@@ -123,12 +114,12 @@ namespace OffsetPath
                 return false;
             }
 
-            // Fraction of Direction. With Start (0,0), Direction (4,0) and point (1,2): item 4/4 =
-            // 1, fraction 0.25, so A_1 = (1,0).
+            // Fraction of Direction. With Start (0,0), Direction (4,0) and point (1,2): along 4/4 =
+            // 1, fraction 0.25, so foot = (1,0).
             double fraction = along / length;
             PuntoIncrementale offset = new PuntoIncrementale(segment.Direction);
             offset.Scale(fraction);
-            foot.Set((segment.Start.X + offset.X), (segment.Start.Y + offset.Y));
+            foot.Set(segment.Start.X + offset.X, segment.Start.Y + offset.Y);
             return true;
         }
 
@@ -142,12 +133,12 @@ namespace OffsetPath
             PuntoIncrementale toPoint = new PuntoIncrementale(line.Start, this);
             double dot = toPoint.Dot(line.Direction);
 
-            return (dot / line.Direction.Length());
+            return dot / line.Direction.Length();
         }
 
         public PuntoDueD Add(PuntoIncrementale vector)
         {
-            return new PuntoDueD((X + vector.X), (Y + vector.Y));
+            return new PuntoDueD(X + vector.X, Y + vector.Y);
         }
 
         public void Divide(double divisor)
@@ -161,15 +152,15 @@ namespace OffsetPath
             bool sameX;
 
             // Each coordinate is compared by difference relative to this point's value, so
-            // a.MethodB(b) and b.MethodB(a) can differ. A zero coordinate here needs an exact zero
-            // in A_0. For X = 2 and A_0.X = 2.02 the relative difference is 0.01.
+            // a.AlmostEquals(b) and b.AlmostEquals(a) can differ. A zero coordinate here needs an
+            // exact zero in other. For X = 2 and other.X = 2.02 the relative difference is 0.01.
             if (X == 0.0)
             {
-                sameX = other.X == 0;
+                sameX = other.X == 0.0;
             }
             else
             {
-                sameX = (Math.Abs(((other.X - X) / X)) < GeometryConstants.RelativeTolerance);
+                sameX = Math.Abs((other.X - X) / X) < GeometryConstants.RelativeTolerance;
             }
 
             if (!sameX)
@@ -182,7 +173,7 @@ namespace OffsetPath
                 return other.Y == 0.0;
             }
 
-            return (Math.Abs(((other.Y - Y) / Y)) < GeometryConstants.RelativeTolerance);
+            return Math.Abs((other.Y - Y) / Y) < GeometryConstants.RelativeTolerance;
         }
 
         public static PuntoDueD Add(PuntoDueD first, PuntoDueD second)
@@ -199,7 +190,7 @@ namespace OffsetPath
         {
             double dx = X - other.X;
             double dy = Y - other.Y;
-            return Math.Sqrt((dx * dx) + (dy * dy));
+            return Math.Sqrt(dx * dx + dy * dy);
         }
 
         public PuntoIncrementale VectorTo(PuntoDueD other)
@@ -235,13 +226,13 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Snaps each coordinate to the nearest multiple of A_0.MethodB(), rounding halves away
-        /// from zero. With a step of 0.5, X = -1.3 gives floor(2.6 + 0.5) = 3, so X = -1.5; X =
+        /// Snaps each coordinate to the nearest multiple of precision.GetTolerance(), rounding halves
+        /// away from zero. With a step of 0.5, X = -1.3 gives floor(2.6 + 0.5) = 3, so X = -1.5; X =
         /// 0.25 gives 0.5.
         /// </summary>
         public override void RoundToTolerance(Precision precision)
         {
-            double stepsX = Math.Abs((X / precision.GetTolerance()));
+            double stepsX = Math.Abs(X / precision.GetTolerance());
             stepsX += 0.5;
             stepsX = Math.Floor(stepsX);
             if (X < 0.0)
@@ -253,7 +244,7 @@ namespace OffsetPath
                 X = stepsX * precision.GetTolerance();
             }
 
-            double stepsY = Math.Abs((Y / precision.GetTolerance()));
+            double stepsY = Math.Abs(Y / precision.GetTolerance());
             stepsY += 0.5;
             stepsY = Math.Floor(stepsY);
 
@@ -267,8 +258,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Scales this point's offset from A_1 by A_0 around A_1. A_0 = 1 leaves the point in place
-        /// and 0 moves it onto A_1.
+        /// Scales this point's offset from <paramref name="center" /> by <paramref name="factor" />.
+        /// A factor of 1 leaves the point in place and 0 moves it onto the centre.
         /// </summary>
         public override void Scale(double factor, PuntoDueD center)
         {
@@ -297,14 +288,14 @@ namespace OffsetPath
             PuntoIncrementale offset = new PuntoIncrementale(line.Direction);
 
             offset.Scale(fraction);
-            PuntoDueD foot = new PuntoDueD(line.Start.Add(offset));
+            PuntoDueD foot = line.Start.Add(offset);
             ReflectAbout(foot);
         }
 
         public override void ReflectAbout(PuntoDueD center)
         {
-            // Point reflection through A_0, giving 2·A_0 − this; AngleStart is taken from the new
-            // point built from A_0.
+            // Point reflection through center, giving 2·center − this; AngleStart becomes false, as
+            // CopyFrom takes it from the new point that Add builds.
             PuntoIncrementale toCenter = new PuntoIncrementale(this, center);
             CopyFrom(center.Add(toCenter));
         }
@@ -314,8 +305,8 @@ namespace OffsetPath
             PuntoIncrementale fromCenter = new PuntoIncrementale(center, this);
 
             fromCenter.RotateClockwise(angle);
-            X = (center.X + fromCenter.X);
-            Y = (center.Y + fromCenter.Y);
+            X = center.X + fromCenter.X;
+            Y = center.Y + fromCenter.Y;
         }
     }
 }

@@ -3,7 +3,7 @@ namespace OffsetPath
     using System;
 
     /// <summary>
-    /// Classe PuntoIncrementale.
+    /// Vettore 2D (spostamento) con le coordinate X e Y.
     /// </summary>
     public class PuntoIncrementale
     {
@@ -23,7 +23,7 @@ namespace OffsetPath
         #region Costruttori
 
         /// <summary>
-        /// Crea un oggetto anonimo di classe PuntoIncrementale.
+        /// Crea il vettore nullo (0, 0).
         /// </summary>
         public PuntoIncrementale()
         {
@@ -88,11 +88,11 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Restituisce vero se le due coordinate dei vettori sono uguali.
+        /// Restituisce vero se le due coordinate dei vettori sono uguali entro la tolleranza relativa.
         /// </summary>
         /// <param name="other">Vettore da confrontare.</param>
         /// <returns>
-        /// The <see cref="bool" />.
+        /// Vero se i vettori coincidono entro la tolleranza relativa.
         /// </returns>
         public bool AlmostEquals(PuntoIncrementale other)
         {
@@ -103,8 +103,8 @@ namespace OffsetPath
             }
             else
             {
-                // The relative tolerance GeometryConstants.e is used for non-zero values. A zero coordinate
-                // must be exactly zero in the other vector.
+                // The relative tolerance GeometryConstants.RelativeTolerance is used for non-zero
+                // values. A zero coordinate must be exactly zero in the other vector.
                 sameX = Math.Abs((other.X - this.X) / this.X) < GeometryConstants.RelativeTolerance;
             }
 
@@ -155,7 +155,7 @@ namespace OffsetPath
         /// <param name="first">Vettore 1.</param>
         /// <param name="second">Vettore 2.</param>
         /// <returns>
-        /// The <see cref="PuntoIncrementale" />.
+        /// Il nuovo vettore differenza.
         /// </returns>
         public static PuntoIncrementale Subtract(PuntoIncrementale first, PuntoIncrementale second)
         {
@@ -199,7 +199,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="other">Altro vettore.</param>
         /// <returns>
-        /// The <see cref="double" />.
+        /// Il prodotto scalare.
         /// </returns>
         public double Dot(PuntoIncrementale other)
         {
@@ -212,8 +212,8 @@ namespace OffsetPath
         /// <param name="angle">Angolo di rotazione.</param>
         public void RotateClockwise(double angle)
         {
-            // A clockwise turn by angle is done as a counterclockwise turn by GeometryConstants.ad minus
-            // angle.
+            // A clockwise turn by angle is done as a counterclockwise turn by GeometryConstants.FullTurn
+            // minus angle.
             this.Rotate(GeometryConstants.FullTurn - angle);
         }
 
@@ -223,7 +223,7 @@ namespace OffsetPath
         /// <param name="first">Vettore 1.</param>
         /// <param name="second">Vettore 2.</param>
         /// <returns>
-        /// The <see cref="PuntoIncrementale" />.
+        /// Il nuovo vettore somma.
         /// </returns>
         public static PuntoIncrementale Add(PuntoIncrementale first, PuntoIncrementale second)
         {
@@ -234,7 +234,7 @@ namespace OffsetPath
         /// Calcola la lunghezza del vettore.
         /// </summary>
         /// <returns>
-        /// The <see cref="double" />.
+        /// La lunghezza del vettore.
         /// </returns>
         public double Length()
         {
@@ -246,12 +246,12 @@ namespace OffsetPath
         /// </summary>
         /// <param name="other">Vettore di riferimento.</param>
         /// <returns>
-        /// The <see cref="double" />.
+        /// L'angolo in radianti, da 0 a 2π.
         /// </returns>
         public double AngleTo(PuntoIncrementale other)
         {
-            // The result is wrapped into the range from 0 up to GeometryConstants.ad by adding GeometryConstants.ad once
-            // when the difference is negative.
+            // The result is wrapped into the range from 0 up to GeometryConstants.FullTurn by adding
+            // GeometryConstants.FullTurn once when the difference is negative.
             double angle = other.GetAngle() - this.GetAngle();
             if (angle < 0d)
             {
@@ -286,12 +286,12 @@ namespace OffsetPath
         /// </summary>
         /// <param name="other">Vettore di riferimento.</param>
         /// <returns>
-        /// The <see cref="double" />.
+        /// L'angolo in radianti, 2π meno <see cref="AngleTo" />.
         /// </returns>
         public double ReflexAngleTo(PuntoIncrementale other)
         {
-            // This is the complement of AngleTo within GeometryConstants.ad, giving the angle measured the
-            // other way round.
+            // This is the complement of AngleTo within GeometryConstants.FullTurn, giving the angle
+            // measured the other way round.
             return GeometryConstants.FullTurn - this.AngleTo(other);
         }
 
@@ -320,7 +320,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="other">Vettore di confronto.</param>
         /// <returns>
-        /// The <see cref="double" />.
+        /// L'angolo in radianti, da 0 a π; NaN se uno dei vettori è nullo.
         /// </returns>
         public double AngleBetween(PuntoIncrementale other)
         {
@@ -334,7 +334,7 @@ namespace OffsetPath
         /// Restituisce l'angolo da 0 a 360° a partire dalla coordinata x e dalla coordinata y.
         /// </summary>
         /// <returns>
-        /// The <see cref="double" />.
+        /// L'angolo in radianti, misurato in senso orario dall'asse Y positivo.
         /// </returns>
         public double GetAngle()
         {
@@ -391,7 +391,7 @@ namespace OffsetPath
         /// </summary>
         /// <param name="other">Altro vettore.</param>
         /// <returns>
-        /// The <see cref="double" />.
+        /// La componente z del prodotto vettoriale: X · other.Y − Y · other.X.
         /// </returns>
         public double Cross(PuntoIncrementale other)
         {
