@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace OffsetPath
 {
@@ -25,8 +24,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Copy constructor. Values are copied through e into new corner objects, so later edits to
-        /// either box do not affect the other.
+        /// Copy constructor. Values are copied through CopyFrom into new corner objects, so later
+        /// edits to either box do not affect the other.
         /// </summary>
         public BoundingBox(BoundingBox other)
         {
@@ -150,20 +149,16 @@ namespace OffsetPath
         /// </summary>
         public void Scale(PuntoDueD factors)
         {
-            PuntoDueD endForX = this.GetEndPnt();
-            endForX.X *= factors.X;
-            PuntoDueD endForY = this.GetEndPnt();
-            endForY.Y *= factors.Y;
-            PuntoDueD startForX = this.GetStartPoint();
-            startForX.X *= factors.X;
-            PuntoDueD startForY = this.GetStartPoint();
-            startForY.Y *= factors.Y;
+            this.GetEndPnt().X *= factors.X;
+            this.GetEndPnt().Y *= factors.Y;
+            this.GetStartPoint().X *= factors.X;
+            this.GetStartPoint().Y *= factors.Y;
         }
 
         /// <summary>
-        /// Writes the per-axis hull of both boxes (smallest min, largest max) into intersection,
-        /// even though the method is named for intersection. The return is true only when that
-        /// result has positive width and height.
+        /// Writes the intersection of both boxes (per axis, the larger min and the smaller max) into
+        /// intersection, even when the boxes do not overlap. The return is true only when that
+        /// intersection has positive width and height.
         /// </summary>
         public bool GetIntersection(BoundingBox other, BoundingBox intersection)
         {
@@ -192,8 +187,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Returns the value of MethodA on the two corners. ScaleY, ScaleAboutCenter,
-        /// ExpandAlongLine and the rotate-about method all use it as the box centre.
+        /// Returns a new point at the midpoint of the two corners. ScaleX, ScaleY, ScaleAboutCenter,
+        /// Mirror and RotateClockwise all use it as the box centre.
         /// </summary>
         public PuntoDueD GetCenter()
         {
@@ -214,7 +209,7 @@ namespace OffsetPath
         /// </summary>
         public void ScaleX(double factor)
         {
-            PuntoDueD center = new PuntoDueD(this.GetCenter());
+            PuntoDueD center = this.GetCenter();
             this.GetStartPoint().X = (this.GetStartPoint().X - center.X) * factor + center.X;
             this.GetEndPnt().X = (this.GetEndPnt().X - center.X) * factor + center.X;
         }
@@ -373,15 +368,14 @@ namespace OffsetPath
 
         /// <summary>
         /// Both axes use strict overlap, so boxes that only touch return false, and
-        /// MethodA(BoundingBox) then measures a gap of 0 through its other branches.
+        /// DistanceTo(BoundingBox) then measures a gap of 0 through its other branches.
         /// </summary>
         public bool Intersects(BoundingBox other)
         {
             bool intersects;
             if (other.GetEndX() < this.GetStartPoint().X && other.GetStartX() > this.GetEndPnt().X)
             {
-                bool overlapsY = other.GetStartY() < this.GetEndPnt().Y && other.GetEndY() > this.GetStartPoint().Y;
-                intersects = overlapsY;
+                intersects = other.GetStartY() < this.GetEndPnt().Y && other.GetEndY() > this.GetStartPoint().Y;
             }
             else
             {
@@ -392,7 +386,7 @@ namespace OffsetPath
 
         public void ScaleY(double factor)
         {
-            PuntoDueD center = new PuntoDueD(this.GetCenter());
+            PuntoDueD center = this.GetCenter();
             this.GetStartPoint().Y = (this.GetStartPoint().Y - center.Y) * factor + center.Y;
             this.GetEndPnt().Y = (this.GetEndPnt().Y - center.Y) * factor + center.Y;
         }
@@ -444,7 +438,7 @@ namespace OffsetPath
         /// </summary>
         public void ScaleAboutCenter(double factor)
         {
-            PuntoDueD center = new PuntoDueD(this.GetCenter());
+            PuntoDueD center = this.GetCenter();
             this.GetStartPoint().X = (this.GetStartPoint().X - center.X) * factor + center.X;
             this.GetStartPoint().Y = (this.GetStartPoint().Y - center.Y) * factor + center.Y;
             this.GetEndPnt().X = (this.GetEndPnt().X - center.X) * factor + center.X;
@@ -479,14 +473,10 @@ namespace OffsetPath
         /// </summary>
         public void Inflate(double amount)
         {
-            PuntoDueD startForX = this.GetStartPoint();
-            startForX.X += amount;
-            PuntoDueD startForY = this.GetStartPoint();
-            startForY.Y -= amount;
-            PuntoDueD endForX = this.GetEndPnt();
-            endForX.X -= amount;
-            PuntoDueD endForY = this.GetEndPnt();
-            endForY.Y += amount;
+            this.GetStartPoint().X += amount;
+            this.GetStartPoint().Y -= amount;
+            this.GetEndPnt().X -= amount;
+            this.GetEndPnt().Y += amount;
         }
 
         /// <summary>
@@ -512,8 +502,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Projects all four corners onto the line and widens range to cover them. The first call
-        /// through k sets up range, so it must run before the MethodB widenings.
+        /// Projects all four corners onto the line and widens range to cover them. The first call,
+        /// PuntoDueD.ProjectOnLine(Linea, Interval), sets up range, so it must run before the
+        /// IncludeValue widenings.
         /// </summary>
         public override void ProjectOnLine(Linea line, Interval range)
         {
@@ -533,17 +524,17 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Same pattern as ProjectOnLine, using the point-offset projection; l comes first for the
-        /// same reason.
+        /// Same pattern as ProjectOnLine, using the projection on an axis;
+        /// PuntoDueD.ProjectOnAxis(PuntoIncrementale, Interval) comes first for the same reason.
         /// </summary>
-        public override void ProjectOnAxis(PuntoIncrementale offset, Interval range)
+        public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
         {
-            this.GetEndPnt().ProjectOnAxis(offset, range);
-            range.IncludeValue(this.GetStartPoint().ProjectOnAxis(offset));
+            this.GetEndPnt().ProjectOnAxis(axis, range);
+            range.IncludeValue(this.GetStartPoint().ProjectOnAxis(axis));
             PuntoDueD corner1 = new PuntoDueD(this.GetStartPoint().X, this.GetEndPnt().Y, false);
             PuntoDueD corner2 = new PuntoDueD(this.GetEndPnt().X, this.GetStartPoint().Y, false);
-            range.IncludeValue(corner1.ProjectOnAxis(offset));
-            range.IncludeValue(corner2.ProjectOnAxis(offset));
+            range.IncludeValue(corner1.ProjectOnAxis(axis));
+            range.IncludeValue(corner2.ProjectOnAxis(axis));
         }
 
         public double Height()
@@ -562,10 +553,10 @@ namespace OffsetPath
             return this.GetStartPoint().X;
         }
 
-        public override void Scale(double angle, PuntoDueD center)
+        public override void Scale(double factor, PuntoDueD center)
         {
-            this.GetStartPoint().Scale(angle, center);
-            this.GetEndPnt().Scale(angle, center);
+            this.GetStartPoint().Scale(factor, center);
+            this.GetEndPnt().Scale(factor, center);
         }
 
         public PuntoDueD MinCorner()
@@ -606,12 +597,12 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Moves the whole box by the displacement q gives the centre, instead of applying q to
-        /// each corner. This keeps the box axis-aligned and the same size.
+        /// Moves the whole box by the displacement that Mirror gives the centre, instead of
+        /// mirroring each corner. This keeps the box axis-aligned and the same size.
         /// </summary>
         public override void Mirror(Linea line)
         {
-            PuntoDueD center = new PuntoDueD(this.GetCenter());
+            PuntoDueD center = this.GetCenter();
             PuntoDueD moved = new PuntoDueD(center);
             moved.Mirror(line);
             PuntoIncrementale offset = new PuntoIncrementale(center, moved);
@@ -648,12 +639,12 @@ namespace OffsetPath
         /// with the original width and height. The box therefore stays axis-aligned and unchanged
         /// in size; it is not rotated corner by corner.
         /// </summary>
-        public override void RotateClockwise(double value, PuntoDueD origin)
+        public override void RotateClockwise(double angle, PuntoDueD origin)
         {
             double halfWidth = this.Width() / 2.0;
             double halfHeight = this.Height() / 2.0;
-            PuntoDueD center = new PuntoDueD(this.GetCenter());
-            center.RotateClockwise(value, origin);
+            PuntoDueD center = this.GetCenter();
+            center.RotateClockwise(angle, origin);
             this.GetEndPnt().X = center.X - halfWidth;
             this.GetEndPnt().Y = center.Y + halfHeight;
             this.GetStartPoint().X = center.X + halfWidth;

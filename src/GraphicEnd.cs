@@ -31,8 +31,8 @@ namespace OffsetPath
 				else if (profile.GetListaLineaArco()[i] as Arco != null)
 				{
 					BoundingBox bounds = new BoundingBox();
-					int startAngle = 0;
-					int sweepAngle = 0;
+					int startAngle;
+					int sweepAngle;
 					this.GetArcGeometry(profile.GetListaLineaArco()[i] as Arco, bounds, out startAngle, out sweepAngle);
 					// Sizes and sweeps are truncated to int, so tiny arcs can round to 0. They are
 					// forced to 1 so that GDI+ receives a non-empty rectangle and sweep.
@@ -188,8 +188,8 @@ namespace OffsetPath
 		public void RiempiSegmentoCircolare(CircularSegment segment, Graphics graphics, Brush brush)
 		{
 			BoundingBox bounds = new BoundingBox();
-			int startAngle = 0;
-			int sweepAngle = 0;
+			int startAngle;
+			int sweepAngle;
 			this.GetArcGeometry(segment.GetArc(), bounds, out startAngle, out sweepAngle);
 			if (sweepAngle == 0)
 			{
@@ -247,8 +247,8 @@ namespace OffsetPath
 		public void DisegnaArco(Arco arco, Graphics graphics, Pen pen)
 		{
 			BoundingBox bounds = new BoundingBox();
-			int startAngle = 0;
-			int sweepAngle = 0;
+			int startAngle;
+			int sweepAngle;
 			this.GetArcGeometry(arco, bounds, out startAngle, out sweepAngle);
 			if (sweepAngle == 0)
 			{
@@ -321,7 +321,7 @@ namespace OffsetPath
 			// The start angle is measured on screen from the +x axis, after the mapping, so it
 			// already reflects any axis flip.
 			double startDegrees = xAxis.ReflexAngleTo(toStart) * GeometryConstants.RadiansToDegrees;
-			double sweepDegrees = 0.0;
+			double sweepDegrees;
 			// Mirroring exactly one axis reverses the turning direction on screen. The arc's own
 			// IsReversed flag is XORed with this to choose a positive or negative sweep.
 			bool mirrored = this.Scale.X * this.Scale.Y < 0.0;

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace OffsetPath
 {
@@ -100,7 +99,7 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Inclusive, unlike the two-interval MethodA: touching endpoints count as overlapping
+        /// Inclusive, unlike GetIntersection: touching endpoints count as overlapping
         /// here.
         /// </summary>
         public bool Overlaps(Interval other)

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace OffsetPath
 {
@@ -49,9 +48,10 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Derives a tolerance from the box magnitude (MaxCorner) times GeometryConstants.e times 1000,
-        /// falling back to 1000 for an empty box. With rounding, it returns the smallest power of
-        /// ten not below that value, starting from 0.0001.
+        /// Derives a tolerance from the box magnitude (MaxCorner) times
+        /// GeometryConstants.RelativeTolerance times 1000, falling back to 1000 when that product is
+        /// 0, as for a box at the origin. With rounding, it returns the smallest power of ten not
+        /// below that value, starting from 0.0001.
         /// </summary>
         public static double ComputeTolerance(BoundingBox box, bool roundToPowerOfTen)
         {
@@ -96,7 +96,7 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Counter reset, increment and read: MethodC, MethodD and MethodE.
+        /// Counter reset, increment and read: ResetCounter, IncrementCounter and GetCounter.
         /// </summary>
         public void ResetCounter()
         {

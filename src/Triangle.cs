@@ -291,7 +291,7 @@ namespace OffsetPath
 
         /// <summary>
         /// Builds a line from p0 along side p0-p1 with the length of p0-p2, then a line from p0
-        /// through the result of MethodA on p2 and that line's end; the same construction is
+        /// through the midpoint of p2 and that line's end; the same construction is
         /// repeated from p1. The two lines are intersected. intersections[0] is read with no count
         /// check, so this throws when the lines do not meet.
         /// </summary>
@@ -322,8 +322,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Handles the case where the angle at a vertex is at least GeometryConstants.ae by returning that
-        /// vertex. Otherwise it turns two sides by GeometryConstants.ac toward the inside (the side is chosen
+        /// Handles the case where the angle at a vertex is at least GeometryConstants.ThirdTurn by returning that
+        /// vertex. Otherwise it turns two sides by GeometryConstants.SixthTurn toward the inside (the side is chosen
         /// by which side of p0-p1 p2 lies on), anchors them at the opposite vertices, and
         /// intersects them. It returns the origin when the intersection fails.
         /// </summary>
@@ -348,7 +348,7 @@ namespace OffsetPath
                         result = new PuntoDueD(p2);
                         return result;
                     }
-                    // The third interior angle is GeometryConstants.s minus the other two, so p0 needs no
+                    // The third interior angle is GeometryConstants.HalfTurn minus the other two, so p0 needs no
                     // AngleBetween call of its own.
                     if (GeometryConstants.HalfTurn - angle1 - angle2 >= GeometryConstants.ThirdTurn)
                     {
@@ -389,8 +389,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Intersects lines through the midpoints of sides p0-p1 and p1-p2, with directions changed
-        /// by MethodB. Returns the origin unless exactly one intersection is found, for example
+        /// Intersects lines through the midpoints of sides p0-p1 and p1-p2, with directions turned
+        /// 90 degrees clockwise. Returns the origin unless exactly one intersection is found, for example
         /// when the points are collinear.
         /// </summary>
         public static PuntoDueD ComputeCircumcenter(PuntoDueD p0, PuntoDueD p1, PuntoDueD p2)
@@ -474,7 +474,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// The first projection through k initialises range; B and C then only widen it.
+        /// The first projection, PuntoDueD.ProjectOnLine(Linea, Interval), initialises range; B and C
+        /// then only widen it.
         /// </summary>
         public override void ProjectOnLine(Linea line, Interval range)
         {
@@ -488,11 +489,11 @@ namespace OffsetPath
             return this.VertexA;
         }
 
-        public override void ProjectOnAxis(PuntoIncrementale offset, Interval range)
+        public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
         {
-            this.GetVertexA().ProjectOnAxis(offset, range);
-            range.IncludeValue(this.GetVertexB().ProjectOnAxis(offset));
-            range.IncludeValue(this.GetVertexC().ProjectOnAxis(offset));
+            this.GetVertexA().ProjectOnAxis(axis, range);
+            range.IncludeValue(this.GetVertexB().ProjectOnAxis(axis));
+            range.IncludeValue(this.GetVertexC().ProjectOnAxis(axis));
         }
 
         public bool IsDegenerate()
@@ -512,11 +513,11 @@ namespace OffsetPath
             return this.VertexB;
         }
 
-        public override void Scale(double angle, PuntoDueD center)
+        public override void Scale(double factor, PuntoDueD center)
         {
-            this.GetVertexA().Scale(angle, center);
-            this.GetVertexB().Scale(angle, center);
-            this.GetVertexC().Scale(angle, center);
+            this.GetVertexA().Scale(factor, center);
+            this.GetVertexB().Scale(factor, center);
+            this.GetVertexC().Scale(factor, center);
         }
 
         public double SignedArea()
@@ -545,11 +546,11 @@ namespace OffsetPath
             this.GetVertexC().ReflectAbout(point);
         }
 
-        public override void RotateClockwise(double value, PuntoDueD origin)
+        public override void RotateClockwise(double angle, PuntoDueD center)
         {
-            this.GetVertexA().RotateClockwise(value, origin);
-            this.GetVertexB().RotateClockwise(value, origin);
-            this.GetVertexC().RotateClockwise(value, origin);
+            this.GetVertexA().RotateClockwise(angle, center);
+            this.GetVertexB().RotateClockwise(angle, center);
+            this.GetVertexC().RotateClockwise(angle, center);
         }
     }
 }

@@ -3,11 +3,12 @@ using System.Drawing;
 namespace OffsetPath
 {
 	/// <summary>
-	/// Descrizione di classT.
+	/// Maps drawing coordinates to screen pixels: pixel = (point - Origin) * Scale. FitToViewport
+	/// sets Scale and Origin so that Source fits Viewport, centred, and Target is the drawing area
+	/// shown.
 	/// </summary>
 	public class ViewTransform
 	{
-	// Attributi
 	public bool FlipX = false;
 	/// <summary>
 	/// FlipY defaults to true so that drawing Y grows upward while screen Y grows downward.
@@ -23,13 +24,11 @@ namespace OffsetPath
 	public PuntoDueD Scale = new PuntoDueD(0, 0, false);
 	public Rectangle Viewport = new Rectangle(0, 0, 0, 0);
 
-	// Costruttori
 	public ViewTransform()
 		{
 		}
 
 
-	// Metodi
 	public void FitToViewport()
 	{
 	float viewportWidth = Viewport.Width;
@@ -40,26 +39,26 @@ namespace OffsetPath
 	// questa è l'area finestra in unità delle distanze
 	Target.CopyFrom(Source);
 
-	// d3 e d4 sono il width e height dell'immagine definitiva
+	// viewportWidth e viewportHeight sono il width e height dell'immagine definitiva
 	// Scale.X,Scale.Y servono per la trasformazione INCREMENTALE
 
-	// res è il rapporto d'aspetto dell'area di partenza in unità delle distanze
+	// sourceAspect è il rapporto d'aspetto dell'area di partenza in unità delle distanze
 	float sourceAspect = (float)Source.Width() / (float)Source.Height();
 	// The fit is decided by the wider aspect; e.g. a Source of 200x100 (2.0) in a 400x400 viewport
 	// (1.0) gives Scale 2 and grows Target in Y by a factor of 2.
-	if (sourceAspect >= viewportAspect) // d5 rapp. aspetto immagine definitiva
+	if (sourceAspect >= viewportAspect) // viewportAspect: rapp. aspetto immagine definitiva
 		{
-		// High will fit, determine how much to increase the width in order to maintain the aspect ratio
+		// Width will fit, determine how much to increase the height in order to maintain the aspect ratio
 		Scale.X = viewportWidth / (float)Source.Width();
 		Scale.Y = Scale.X;
-		Target.ScaleY((double)(sourceAspect / viewportAspect));
+		Target.ScaleY(sourceAspect / viewportAspect);
 		}
 	else
 		{
-		// Width will fit, determine how much to increase the height in order to maintain the aspect ratio
+		// Height will fit, determine how much to increase the width in order to maintain the aspect ratio
 		Scale.Y = viewportHeight / (float)Source.Height();
 		Scale.X = Scale.Y;
-		Target.ScaleX((double)(viewportAspect / sourceAspect));
+		Target.ScaleX(viewportAspect / sourceAspect);
 		}
 
 	if(FlipX)
@@ -74,17 +73,17 @@ namespace OffsetPath
 	// centro dell'area grafica dello schermo
 	Point viewportCenter = new Point(Viewport.X+Viewport.Width/2, Viewport.Y+Viewport.Height/2);
 
-	// posiziona CentPunRif (punto centr.rif.) dati i fatt. Z.I.
-	Origin.X = sourceCenter.X - (double)viewportCenter.X/Scale.X;
+	// posiziona Origin (punto centr.rif.) dati i fatt. Z.I.
+	Origin.X = sourceCenter.X - viewportCenter.X/Scale.X;
 
 	// Origin is placed so that the Source centre maps to the viewport centre; the scale sign is
 	// already included here, so flips move Origin too.
-	Origin.Y = sourceCenter.Y - (double)viewportCenter.Y/Scale.Y;
+	Origin.Y = sourceCenter.Y - viewportCenter.Y/Scale.Y;
 	}
 
 
 	/// <summary>
-	/// A_0 is a pixel offset, turned into drawing units through Scale before the Source is moved.
+	/// pixelOffset is a pixel offset, turned into drawing units through Scale before the Source is moved.
 	/// </summary>
 	public void TranslateByPixels(PuntoIncrementale pixelOffset)
 	{
@@ -101,8 +100,8 @@ namespace OffsetPath
 	public PuntoDueD FromScreen(Point pixel)
 	{
 	// Inverse of the mapping below: pixel / Scale + Origin.
-	PuntoDueD point = new PuntoDueD(this.Origin.X+(double)pixel.X/this.Scale.X, this.Origin.Y+(double)pixel.Y/this.Scale.Y, false);
-	return (point);
+	PuntoDueD point = new PuntoDueD(this.Origin.X+pixel.X/this.Scale.X, this.Origin.Y+pixel.Y/this.Scale.Y, false);
+	return point;
 	}
 
 
@@ -110,7 +109,7 @@ namespace OffsetPath
 	{
 	// Casting to int truncates toward zero, so values are not rounded to the nearest pixel.
 	Point pixel = new Point((int)((point.X - this.Origin.X)*this.Scale.X), (int)((point.Y - this.Origin.Y)*this.Scale.Y));
-	return (pixel);
+	return pixel;
 	}
 
 
@@ -120,9 +119,8 @@ namespace OffsetPath
 	}
 
 
-	// Distruttori
 	~ViewTransform()
 		{
 		}
-	}//ViewTransform
+	}
 }
