@@ -1,7 +1,7 @@
 namespace OffsetPath
 {
     /// <summary>
-    /// Classe BoneAttachment : aggancio di un osso a un segmento di scheletro.
+    /// Aggancio di un osso a un segmento di scheletro.
     /// </summary>
     public class BoneAttachment
     {

@@ -4,19 +4,19 @@ namespace OffsetPath
     using System.Collections.Generic;
 
     /// <summary>
-    /// Classe BoneRing : rappresenta il contorno .
+    /// Contorno chiuso di ossa dello scheletro, collegate ad anello.
     /// </summary>
     public class BoneRing
     {
         #region Attributi privati
 
         /// <summary>
-        /// Chiave di accesso al nodo di lista associato a ogni segmento.
+        /// Chiave di accesso al nodo di lista associato a ogni osso.
         /// </summary>
         private static SkeletonBone.SlotKey nodeKey = new SkeletonBone.SlotKey();
 
         /// <summary>
-        /// Parent.
+        /// Scheletro che contiene il contorno.
         /// </summary>
         private Skeleton parent;
 
@@ -41,7 +41,7 @@ namespace OffsetPath
         /// <param name="reversed">Vero se la linea di riferimento è invertita.</param>
         public BoneRing(IEnumerable<SkeletonBone> sides, bool reversed)
         {
-            // The flag is stored before SetSegments runs, so it is already set when segments are
+            // The flag is stored before SetBones runs, so it is already set when bones are
             // linked to this contour.
             this.isReversed = reversed;
             this.SetBones(sides);
@@ -52,11 +52,11 @@ namespace OffsetPath
         #region Metodi pubblici
 
         /// <summary>
-        /// Propaga il flag dei segmenti lungo il contorno a partire dal primo segmento senza flag; se tutti hanno il flag, lo imposta su tutti.
+        /// Propaga il flag delle ossa lungo il contorno a partire dal primo osso senza flag; se tutte hanno il flag, lo imposta su tutte.
         /// </summary>
         public void PropagateFlags()
         {
-            // Finds the first segment whose flag is false; the propagation loop below needs such
+            // Finds the first bone whose flag is false; the propagation loop below needs such
             // an anchor to stop on.
             SkeletonBone first = null;
             LinkedListNode<SkeletonBone> node;
@@ -70,7 +70,7 @@ namespace OffsetPath
                 }
             }
 
-            // Every segment already carries the flag, so there is no anchor; the flag is set again
+            // Every bone already carries the flag, so there is no anchor; the flag is set again
             // on all of them.
             if (first == null)
             {
@@ -86,8 +86,8 @@ namespace OffsetPath
                 // forever.
                 for (var current = first.GetNext(); !object.ReferenceEquals(current, first); current = current.GetNext())
                 {
-                    // Only flagged segments are recomputed. Each takes its value from the previous
-                    // segment's MethodF, negated when MethodT is true.
+                    // Only flagged bones are recomputed. Each takes its value from the previous
+                    // bone's GetOutgoingFlag(), negated when its own IsBridge() is true.
                     if (current.GetFlag())
                     {
                         if (current.IsBridge())
@@ -104,26 +104,26 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Sostituisce tutti i segmenti del contorno con il solo segmento indicato.
+        /// Sostituisce tutte le ossa del contorno con il solo osso indicato, registrato come loro sostituto.
         /// </summary>
-        /// <param name="bone">Segmento da aggiungere.</param>
+        /// <param name="bone">Osso che resta nel contorno.</param>
         public void CollapseTo(SkeletonBone bone)
         {
-            // Only contours with at most three segments may collapse into one segment; larger ones
+            // Only contours with at most three bones may collapse into one bone; larger ones
             // throw.
             if (this.GetBoneCount() > 3)
             {
                 throw new InvalidOperationException();
             }
 
-            // The dictionary gathers each endpoint object once, so MethodD is called one time per
-            // distinct endpoint even when neighbours share it.
+            // The dictionary gathers each skeleton segment once, so AddReplacementBone is called one
+            // time per distinct segment even when neighbouring bones share it.
             var segments = new Dictionary<SkeletonLine, bool>();
             foreach (var oldBone in this.bones)
             {
-                // Each old segment is detached from this contour and its node key is cleared
-                // before the list is emptied, so no old segment keeps a stale list node.
-                oldBone.SetRing((BoneRing)null);
+                // Each old bone is detached from this contour and its node key is cleared
+                // before the list is emptied, so no old bone keeps a stale list node.
+                oldBone.SetRing(null);
                 oldBone.SetReplacement(bone);
                 oldBone.SetSlot(nodeKey, null);
                 segments[oldBone.GetStartSegment()] = true;
@@ -136,41 +136,39 @@ namespace OffsetPath
             }
 
             this.bones.Clear();
-            {
-                // The single remaining segment is linked to itself as both next and previous,
-                // which keeps the ring invariant with a count of one.
-                LinkedListNode<SkeletonBone> node = this.bones.AddLast(bone);
-                bone.SetSlot(nodeKey, node);
-                bone.SetPrevious(bone);
-                bone.SetNext(bone);
-                bone.SetRing(this);
-            }
+            // The single remaining bone is linked to itself as both next and previous,
+            // which keeps the ring invariant with a count of one.
+            LinkedListNode<SkeletonBone> node = this.bones.AddLast(bone);
+            bone.SetSlot(nodeKey, node);
+            bone.SetPrevious(bone);
+            bone.SetNext(bone);
+            bone.SetRing(this);
         }
 
         /// <summary>
-        /// Imposta l'oggetto <paramref name="owner" /> come parent di questo oggetto.
+        /// Imposta lo scheletro <paramref name="owner" /> che contiene il contorno (null lo stacca).
         /// </summary>
-        /// <param name="owner">Parent.</param>
+        /// <param name="owner">Scheletro.</param>
         public void SetSkeleton(Skeleton owner)
         {
             this.parent = owner;
         }
 
         /// <summary>
-        /// Inserisce un segmento immediatamente dopo <paramref name="reference" />.
+        /// Inserisce l'osso <paramref name="added" /> immediatamente dopo <paramref name="reference" />.
         /// </summary>
-        /// <param name="reference">Segmento di riferimento.</param>
-        /// <param name="added">Segmento da inserire.</param>
+        /// <param name="reference">Osso di riferimento.</param>
+        /// <param name="added">Osso da inserire.</param>
         public void InsertAfter(SkeletonBone reference, SkeletonBone added)
         {
-            // The added segment must be a different, unowned segment, and the reference must
+            // The added bone must be a different bone not in any contour, and the reference must
             // belong to this contour; otherwise the linked list and the ring links would disagree.
             if (reference == null || added == null || ReferenceEquals(added, reference) || added.GetRing() != null || !ReferenceEquals(reference.GetRing(), this))
             {
                 throw new ArgumentException();
             }
 
-            // The list node is kept on the segment under nodeKey. Without it, the insertion
+            // The list node is kept on the bone under nodeKey. Without it, the insertion
             // position cannot be found in constant time.
             var referenceNode = reference.GetSlot(nodeKey) as LinkedListNode<SkeletonBone>;
             if (referenceNode == null)
@@ -191,13 +189,13 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Unisce questo contorno con quello di <paramref name="target" />, collegandoli con i nuovi segmenti <paramref name="firstSide" /> e <paramref name="secondSide" />.
+        /// Unisce questo contorno con quello di <paramref name="target" />, collegandoli con le nuove ossa <paramref name="firstSide" /> e <paramref name="secondSide" /> al posto di <paramref name="start" />.
         /// </summary>
-        /// <param name="start">Segmento di inizio.</param>
-        /// <param name="target">Segmento di fine.</param>
-        /// <param name="firstSide">Segmento di collegamento 1.</param>
-        /// <param name="secondSide">Segmento di collegamento 2.</param>
-        /// <returns>Esito operazione.</returns>
+        /// <param name="start">Osso di questo contorno, tolto dal contorno.</param>
+        /// <param name="target">Osso di arrivo, nell'altro contorno.</param>
+        /// <param name="firstSide">Primo lato di collegamento creato.</param>
+        /// <param name="secondSide">Secondo lato di collegamento creato.</param>
+        /// <returns>Sempre <c>true</c>.</returns>
         public bool Join(SkeletonBone start, SkeletonBone target, out SkeletonBone firstSide, out SkeletonBone secondSide)
         {
             if (start == null || target == null)
@@ -205,24 +203,21 @@ namespace OffsetPath
                 throw new ArgumentException();
             }
 
-            // The segment returned by start.MethodA(0) must belong to this contour. It is the one
-            // replaced by the two new connecting sides.
+            // The bone returned by start.GetBoneAhead(0) (start itself) must belong to this contour.
+            // It is the one replaced by the two new connecting sides.
             var removed = start.GetBoneAhead(0);
             if (!ReferenceEquals(removed.GetRing(), this))
             {
                 throw new InvalidOperationException();
             }
 
-            firstSide = null;
-            secondSide = null;
             var owner = this.GetSkeleton();
-            var end = target;
-            var otherContour = end.GetRing();
+            var otherContour = target.GetRing();
             // The two new sides form a bridge between the contours: first from start's end to
             // target's start, second from target's start back to start's start.
-            firstSide = new SkeletonBone(start.GetSkeleton(), start.GetEndSegment(), end.GetStartSegment(), true);
-            secondSide = new SkeletonBone(start.GetSkeleton(), end.GetStartSegment(), start.GetStartSegment(), true);
-            // The value from MethodH is copied onto the new sides only when start reports MethodT.
+            firstSide = new SkeletonBone(start.GetSkeleton(), start.GetEndSegment(), target.GetStartSegment(), true);
+            secondSide = new SkeletonBone(start.GetSkeleton(), target.GetStartSegment(), start.GetStartSegment(), true);
+            // The value from GetEventOffset() is copied onto the new sides only when start reports IsBridge().
             if (start.IsBridge())
             {
                 firstSide.SetEventOffset(start.GetEventOffset());
@@ -233,7 +228,7 @@ namespace OffsetPath
                 secondSide.SetEventOffset(start.GetEventOffset());
             }
 
-            // A new side whose MethodF is false gets its MethodE flag set to true.
+            // A new side whose GetOutgoingFlag() is false gets its flag set to true.
             if (!firstSide.GetOutgoingFlag())
             {
                 firstSide.SetFlag(true);
@@ -245,31 +240,29 @@ namespace OffsetPath
             }
 
             // After the join, the other contour is removed from the owner and the owner runs
-            // MethodC. The removed segment is then fully unlinked so it does not point into the
-            // merged ring.
-            this.JoinWith(removed, firstSide, secondSide, otherContour, end);
+            // UpdateHasReversedRing. The removed bone is then fully unlinked so it does not point
+            // into the merged ring.
+            this.JoinWith(removed, firstSide, secondSide, otherContour, target);
             owner.RemoveRing(otherContour);
             owner.UpdateHasReversedRing();
-            removed.SetRing((BoneRing)null);
-            removed.SetPrevious((SkeletonBone)null);
-            removed.SetNext((SkeletonBone)null);
+            removed.SetRing(null);
+            removed.SetPrevious(null);
+            removed.SetNext(null);
             return true;
         }
 
         /// <summary>
-        /// Divide il contorno in due contorni collegando <paramref name="start" /> e <paramref name="target" /> con due nuovi segmenti.
+        /// Divide il contorno in due contorni collegando <paramref name="start" /> e <paramref name="target" /> con due nuove ossa al posto di <paramref name="start" />.
         /// </summary>
-        /// <param name="start">Segmento di inizio.</param>
-        /// <param name="target">Segmento di fine.</param>
-        /// <param name="firstSide">Segmento di collegamento 1.</param>
-        /// <param name="secondSide">Segmento di collegamento 2.</param>
+        /// <param name="start">Osso di questo contorno, tolto dal contorno.</param>
+        /// <param name="target">Osso di arrivo, nello stesso contorno.</param>
+        /// <param name="firstSide">Primo lato di collegamento creato.</param>
+        /// <param name="secondSide">Secondo lato di collegamento creato.</param>
         /// <param name="firstContour">Primo contorno generato.</param>
         /// <param name="secondContour">Secondo contorno generato.</param>
-        /// <returns>
-        /// The <see cref="bool" />.
-        /// </returns>
-        /// <exception cref="ArgumentException">Argomento errato.</exception>
-        /// <exception cref="InvalidOperationException">Operazione errata.</exception>
+        /// <returns>Sempre <c>true</c>.</returns>
+        /// <exception cref="ArgumentException"><paramref name="start" /> o <paramref name="target" /> è null.</exception>
+        /// <exception cref="InvalidOperationException"><paramref name="start" /> non appartiene a questo contorno, o il contorno non è nel suo scheletro.</exception>
         public bool Split(SkeletonBone start, SkeletonBone target, out SkeletonBone firstSide, out SkeletonBone secondSide, out BoneRing firstContour, out BoneRing secondContour)
         {
             if (start == null || target == null)
@@ -277,7 +270,7 @@ namespace OffsetPath
                 throw new ArgumentException();
             }
 
-            // This has the same preconditions as the join overload, but target lies in this same
+            // This has the same preconditions as Join, but target lies in this same
             // contour. The contour is cut in two rather than merged.
             var removed = start.GetBoneAhead(0);
             if (!ReferenceEquals(removed.GetRing(), this))
@@ -285,16 +278,11 @@ namespace OffsetPath
                 throw new InvalidOperationException();
             }
 
-            firstSide = null;
-            secondSide = null;
-            firstContour = null;
-            secondContour = null;
             var owner = this.GetSkeleton();
-            var end = target;
             // These are the same bridge sides as in the join: each new contour gets one of them as
             // its closing edge.
-            firstSide = new SkeletonBone(start.GetSkeleton(), start.GetEndSegment(), end.GetStartSegment(), true);
-            secondSide = new SkeletonBone(start.GetSkeleton(), end.GetStartSegment(), start.GetStartSegment(), true);
+            firstSide = new SkeletonBone(start.GetSkeleton(), start.GetEndSegment(), target.GetStartSegment(), true);
+            secondSide = new SkeletonBone(start.GetSkeleton(), target.GetStartSegment(), start.GetStartSegment(), true);
             if (start.IsBridge())
             {
                 firstSide.SetEventOffset(start.GetEventOffset());
@@ -317,13 +305,13 @@ namespace OffsetPath
 
             // The owner drops this contour and gains the two new ones. This contour is left out of
             // the owner after the split.
-            this.SplitInto(removed, firstSide, secondSide, end, out firstContour, out secondContour);
+            this.SplitInto(removed, firstSide, secondSide, target, out firstContour, out secondContour);
             owner.RemoveRing(this);
             owner.AddRing(firstContour);
             owner.AddRing(secondContour);
-            removed.SetRing((BoneRing)null);
-            removed.SetPrevious((SkeletonBone)null);
-            removed.SetNext((SkeletonBone)null);
+            removed.SetRing(null);
+            removed.SetPrevious(null);
+            removed.SetNext(null);
             return true;
         }
 
@@ -339,19 +327,19 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Rimuove il segmento dal contorno.
+        /// Rimuove l'osso dal contorno.
         /// </summary>
-        /// <param name="bone">Segmento da rimuovere.</param>
+        /// <param name="bone">Osso da rimuovere.</param>
         public void RemoveBone(SkeletonBone bone)
         {
-            // Only a segment owned by this contour can be removed; anything else throws before the
+            // Only a bone owned by this contour can be removed; anything else throws before the
             // list changes.
             if (bone == null || !ReferenceEquals(bone.GetRing(), this))
             {
                 throw new ArgumentException();
             }
 
-            // The ring is closed around the gap (previous to next) before the segment's own links
+            // The ring is closed around the gap (previous to next) before the bone's own links
             // are cleared. Clearing first would lose the neighbours.
             LinkedListNode<SkeletonBone> node = bone.GetSlot(nodeKey) as LinkedListNode<SkeletonBone>;
             this.bones.Remove(node);
@@ -360,20 +348,20 @@ namespace OffsetPath
             var next = bone.GetNext();
             previous.SetNext(next);
             next.SetPrevious(previous);
-            bone.SetRing((BoneRing)null);
-            bone.SetPrevious((SkeletonBone)null);
-            bone.SetNext((SkeletonBone)null);
+            bone.SetRing(null);
+            bone.SetPrevious(null);
+            bone.SetNext(null);
             bone.Detach();
         }
 
         /// <summary>
-        /// Aggiunge il segmento <paramref name="added" /> immediatamente prima di <paramref name="reference" />.
+        /// Aggiunge l'osso <paramref name="added" /> immediatamente prima di <paramref name="reference" />.
         /// </summary>
-        /// <param name="reference">Segmento di riferimento.</param>
-        /// <param name="added">Segmento da aggiungere.</param>
+        /// <param name="reference">Osso di riferimento.</param>
+        /// <param name="added">Osso da aggiungere.</param>
         public void InsertBefore(SkeletonBone reference, SkeletonBone added)
         {
-            // These checks mirror the insert-after case; the added segment must not already belong
+            // These checks mirror the insert-after case; the added bone must not already belong
             // to any contour.
             if (reference == null || added == null || ReferenceEquals(reference, added) || added.GetRing() != null || !ReferenceEquals(reference.GetRing(), this))
             {
@@ -399,9 +387,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Recupera la lista dei segmenti.
+        /// Restituisce la lista delle ossa.
         /// </summary>
-        /// <returns>Segmenti.</returns>
+        /// <returns>Ossa.</returns>
         public IEnumerable<SkeletonBone> GetBones()
         {
             // The live linked list is returned, so callers see later changes. Changing the contour
@@ -410,9 +398,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Get del numero di segmenti.
+        /// Restituisce il numero di ossa.
         /// </summary>
-        /// <returns>Numero di segmenti.</returns>
+        /// <returns>Numero di ossa.</returns>
         public int GetBoneCount()
         {
             return this.bones.Count;
@@ -422,17 +410,17 @@ namespace OffsetPath
         #region Metodi privati
 
         /// <summary>
-        /// Sostituisce i segmenti del contorno con <paramref name="sides" />, collegandoli ad anello.
+        /// Sostituisce le ossa del contorno con <paramref name="sides" />, collegandole ad anello.
         /// </summary>
-        /// <param name="sides">Nuovi segmenti.</param>
+        /// <param name="sides">Nuove ossa.</param>
         private void SetBones(IEnumerable<SkeletonBone> sides)
         {
-            // Old segments lose their node key and their owner before the list is cleared, so they
+            // Old bones lose their node key and their ring before the list is cleared, so they
             // cannot reach this contour's list any more.
             foreach (var oldBone in this.bones)
             {
                 oldBone.SetSlot(nodeKey, null);
-                oldBone.SetRing((BoneRing)null);
+                oldBone.SetRing(null);
             }
 
             this.bones.Clear();
@@ -442,8 +430,8 @@ namespace OffsetPath
                 side.SetSlot(nodeKey, node);
             }
 
-            // Each segment is linked to its predecessor. The first wraps to the last, closing the
-            // ring; a single segment becomes its own neighbour.
+            // Each bone is linked to its predecessor. The first wraps to the last, closing the
+            // ring; a single bone becomes its own neighbour.
             if (this.bones.Count != 0)
             {
                 for (var current = this.bones.First; current != null; current = current.Next)
@@ -464,14 +452,14 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Unisce i segmenti di questo contorno e di <paramref name="other" /> in un unico anello.
+        /// Unisce le ossa di questo contorno e di <paramref name="other" /> in un unico anello.
         /// </summary>
-        /// <param name="removed">Segmento rimosso da questo contorno.</param>
-        /// <param name="firstSide">Primo segmento di collegamento.</param>
-        /// <param name="secondSide">Secondo segmento di collegamento.</param>
+        /// <param name="removed">Osso rimosso da questo contorno.</param>
+        /// <param name="firstSide">Primo lato di collegamento.</param>
+        /// <param name="secondSide">Secondo lato di collegamento.</param>
         /// <param name="other">Altro contorno.</param>
-        /// <param name="target">Segmento di arrivo nell'altro contorno.</param>
-        /// <exception cref="CustomException">Numero di segmenti incoerente.</exception>
+        /// <param name="target">Osso di arrivo nell'altro contorno.</param>
+        /// <exception cref="CustomException">Numero di ossa incoerente.</exception>
         private void JoinWith(SkeletonBone removed, SkeletonBone firstSide, SkeletonBone secondSide, BoneRing other, SkeletonBone target)
         {
             // The merged ring is firstSide, then the other contour from after target round to
@@ -504,7 +492,7 @@ namespace OffsetPath
             }
 
             // The merged count must be both counts plus one: two new sides added, one removed
-            // segment dropped. For example, 4 and 5 segments give 10.
+            // bone dropped. For example, 4 and 5 bones give 10.
             if (joined.Count != this.GetBoneCount() + other.GetBoneCount() + 1)
             {
                 throw new CustomException(StringLookup.bj(21684695));
@@ -520,22 +508,21 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Divide i segmenti del contorno in due nuovi contorni.
+        /// Divide le ossa del contorno in due nuovi contorni.
         /// </summary>
-        /// <param name="removed">Segmento rimosso dal contorno.</param>
-        /// <param name="firstSide">Segmento di chiusura del primo contorno.</param>
-        /// <param name="secondSide">Segmento di chiusura del secondo contorno.</param>
-        /// <param name="target">Segmento di arrivo.</param>
+        /// <param name="removed">Osso rimosso dal contorno.</param>
+        /// <param name="firstSide">Osso di chiusura del primo contorno.</param>
+        /// <param name="secondSide">Osso di chiusura del secondo contorno.</param>
+        /// <param name="target">Osso di arrivo.</param>
         /// <param name="firstContour">Primo contorno generato.</param>
         /// <param name="secondContour">Secondo contorno generato.</param>
-        /// <exception cref="CustomException">Numero di segmenti incoerente.</exception>
+        /// <exception cref="CustomException">Numero di ossa incoerente.</exception>
         private void SplitInto(SkeletonBone removed, SkeletonBone firstSide, SkeletonBone secondSide, SkeletonBone target, out BoneRing firstContour, out BoneRing secondContour)
         {
-            firstContour = null;
-            secondContour = null;
             var firstList = new List<SkeletonBone>();
-            // The first part runs from after target up to removed, then is closed by firstSide.
-            // The second runs from after removed up to target, starting with secondSide.
+            // The first part runs from after target up to (not including) removed, then is closed
+            // by firstSide. The second starts with secondSide and runs from after removed up to and
+            // including target.
             for (var current = target.GetNext(); !ReferenceEquals(current, removed); current = current.GetNext())
             {
                 firstList.Add(current);
@@ -558,7 +545,7 @@ namespace OffsetPath
 
             secondList.Add(target);
             // The two parts together must hold the original count plus one: two new sides added,
-            // removed dropped. For example, 6 segments give parts totalling 7.
+            // removed dropped. For example, 6 bones give parts totalling 7.
             if (firstList.Count + secondList.Count != this.GetBoneCount() + 1)
             {
                 throw new CustomException(StringLookup.bj(21684695));
@@ -571,9 +558,9 @@ namespace OffsetPath
 
         #endregion
         /// <summary>
-        /// Restituisce il riferimento al parent di questa classe.
+        /// Restituisce lo scheletro che contiene il contorno.
         /// </summary>
-        /// <returns>Parent.</returns>
+        /// <returns>Scheletro.</returns>
         public Skeleton GetSkeleton()
         {
             return this.parent;

@@ -1,28 +1,28 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 namespace OffsetPath
 {
     /// <summary>
-    /// Classe di scopo
+    /// Scheletro: contorni di ossa, ossa da elaborare ordinate per offset dell'evento, ossa in attesa
+    /// di aggiornamento e connessioni.
     /// </summary>
     public class Skeleton
     {
         /// <summary>
-        /// valore flag
+        /// Vero se le ossa vanno riordinate alla prossima chiamata di RiordinaOssa.
         /// </summary>
         private bool needsSort;
         /// <summary>
-        /// valore flag
+        /// Vero se almeno un contorno ha la linea di riferimento invertita (calcolato da UpdateHasReversedRing).
         /// </summary>
         private bool hasReversedRing;
         /// <summary>
-        /// collection of ring
+        /// Contorni dello scheletro.
         /// </summary>
         private List<BoneRing> rings = new List<BoneRing>();
         /// <summary>
-        /// Presunto skeletro
+        /// Ossa da elaborare, ordinate con CompareBones: la prossima è l'ultima.
         /// </summary>
         private List<SkeletonBone> bones = new List<SkeletonBone>();
         /// <summary>
@@ -30,21 +30,21 @@ namespace OffsetPath
         /// </summary>
         private LinkedList<SkeletonBone> pendingBones = new LinkedList<SkeletonBone>();
         /// <summary>
-        /// bbox
+        /// Riquadro di ingombro.
         /// </summary>
         private BoundingBox boundingBox = new BoundingBox(double.MinValue, double.MaxValue,
             double.MaxValue, double.MinValue);
         /// <summary>
-        /// valore di copertura massima
+        /// Offset corrente: l'ultimo passato a UpdateEvents.
         /// </summary>
         private double currentOffset = double.MinValue;
         /// <summary>
-        /// connessioni ritorto presunto
+        /// Connessioni dello scheletro.
         /// </summary>
         private List<SkeletonConnection> connections = new List<SkeletonConnection>();
 
         /// <summary>
-        /// Inizializza una nuova istanza della <see cref="Skeleton"/> class.
+        /// Crea uno scheletro vuoto.
         /// </summary>
         public Skeleton() { }
 
@@ -54,13 +54,13 @@ namespace OffsetPath
         /// </summary>
         private static SkeletonBone.SlotKey pendingKey = new SkeletonBone.SlotKey();
         /// <summary>
-        /// Metodo () restituisce 
+        /// Restituisce l'offset corrente una volta elaborate tutte le ossa.
         /// </summary>
-        /// <returns>valore</returns>
+        /// <returns>Offset corrente, double.MinValue finché resta qualche osso.</returns>
         public double GetCompletedOffset()
         {
             // While any bone is still in bones this reports double.MinValue; the offset last
-            // passed to MethodA(double) is returned only once bones is empty.
+            // passed to UpdateEvents(double) is returned only once bones is empty.
             if (bones.Count > 0)
             {
                 return double.MinValue;
@@ -70,50 +70,51 @@ namespace OffsetPath
 
         private void EnqueueBone(SkeletonBone bone)
         {
-            // Queue a bone only when MethodAa holds and its slot is empty, so a bone touched by
+            // Queue a bone only when IsActive() holds and its slot is empty, so a bone touched by
             // several updates appears at most once in pendingBones.
-            if (bone.IsActive() && (bone.GetSlot(pendingKey) == null))
+            if (bone.IsActive() && bone.GetSlot(pendingKey) == null)
             {
                 LinkedListNode<SkeletonBone> node = this.pendingBones.AddLast(bone);
                 // Store the node on the bone so the slot check above sees it as queued until
-                // MethodA(double) or MethodI clears it.
+                // UpdateEvents(double) or Reset clears it.
                 bone.SetSlot(pendingKey, node);
             }
         }
         /// <summary>
-        /// Metodo (ab) non restituisce nulla
+        /// Copia i limiti di <paramref name="bounds" /> nel riquadro di ingombro.
         /// </summary>
-        /// <param name="bounds">parametro bbox</param>
+        /// <param name="bounds">Riquadro da copiare.</param>
         public void SetBounds(BoundingBox bounds)
         {
-            // Copies values into the existing box, so a reference obtained earlier from MethodE
+            // Copies values into the existing box, so a reference obtained earlier from GetBounds
             // sees the new bounds.
             this.boundingBox.CopyFrom(bounds);
         }
 
         /// <summary>
-        /// Metodo (ar) non restituisce nulla
+        /// Aggiunge il contorno <paramref name="ring" /> e lo collega a questo scheletro.
         /// </summary>
-        /// <param name="ring">parametro</param>
+        /// <param name="ring">Contorno.</param>
         public void AddRing(BoneRing ring)
         {
             this.rings.Add(ring);
-            // The ring gets this instance as its owner; MethodB(BoneRing) passes null to detach it.
+            // The ring gets this instance as its owner; RemoveRing(BoneRing) passes null to detach it.
             ring.SetSkeleton(this);
         }
         /// <summary>
-        /// metodo non restituisce nulla
+        /// Aggiunge una connessione.
         /// </summary>
-        /// <param name="connection">parametro</param>
+        /// <param name="connection">Connessione.</param>
         public void AddConnection(SkeletonConnection connection)
         {
             this.connections.Add(connection);
         }
 
         /// <summary>
-        /// Metodo (double) non restituisce nulla
+        /// Imposta l'offset corrente; se ci sono ossa in attesa, ne ricalcola l'evento, svuota la coda
+        /// e riordina le ossa se serve.
         /// </summary>
-        /// <param name="offset">parametro</param>
+        /// <param name="offset">Offset corrente.</param>
         public void UpdateEvents(double offset)
         {
             // The new offset is stored before the queued bones are recomputed against it.
@@ -141,21 +142,23 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo (int) restituisce SkeletonConnection
+        /// Restituisce la connessione di indice <paramref name="index" />.
         /// </summary>
-        /// <param name="index">parametro</param>
-        /// <returns>valore</returns>
+        /// <param name="index">Indice.</param>
+        /// <returns>Connessione.</returns>
         public SkeletonConnection GetConnection(int index)
         {
             return this.connections[index];
         }
 
         /// <summary>
-        /// Metodo compare restituisce int
+        /// Confronta due ossa per l'ordinamento: prima quelle senza evento (offset NaN o infinito),
+        /// poi per offset dell'evento decrescente; a pari offset vanno dopo gli eventi da aggancio e
+        /// i lati di collegamento, prima gli eventi dall'incrocio dei segmenti dell'osso.
         /// </summary>
-        /// <param name="a">compara a </param>
-        /// <param name="b">compare b</param>
-        /// <returns>valore</returns>
+        /// <param name="a">Primo osso.</param>
+        /// <param name="b">Secondo osso.</param>
+        /// <returns>Negativo se <paramref name="a" /> va prima, positivo se va dopo, 0 se equivalenti.</returns>
         private static int CompareBones(SkeletonBone a, SkeletonBone b)
         {
             // The same reference always compares equal.
@@ -173,8 +176,8 @@ namespace OffsetPath
                 {
                     return 1;
                 }
-                bool aHasNoEvent = (double.IsNaN(a.GetEventOffset()) || double.IsInfinity(a.GetEventOffset()));
-                bool bHasNoEvent = (double.IsNaN(b.GetEventOffset()) || double.IsInfinity(b.GetEventOffset()));
+                bool aHasNoEvent = double.IsNaN(a.GetEventOffset()) || double.IsInfinity(a.GetEventOffset());
+                bool bHasNoEvent = double.IsNaN(b.GetEventOffset()) || double.IsInfinity(b.GetEventOffset());
                 if (aHasNoEvent && bHasNoEvent)
                 {
                     return 0;
@@ -187,9 +190,9 @@ namespace OffsetPath
                 {
                     return 1;
                 }
-                // Differences up to OffsetGeometry.MethodB() count as a tie and fall through to the
-                // flag tie-breaks below. A MethodG or MethodT true sorts later; a MethodD true
-                // sorts earlier.
+                // Differences up to OffsetGeometry.GetNumericTolerance() count as a tie and fall
+                // through to the flag tie-breaks below. An IsEventFromAttachment() or IsBridge()
+                // true sorts later; an IsEventFromSegments() true sorts earlier.
                 if (Math.Abs(a.GetEventOffset() - b.GetEventOffset()) > OffsetGeometry.GetNumericTolerance())
                 {
                     if (a.GetEventOffset() > b.GetEventOffset())
@@ -229,25 +232,27 @@ namespace OffsetPath
             return 0;
         }
         /// <summary>
-        /// Metodo (double) non restituisce nulla
+        /// Aggiorna il segmento iniziale di <paramref name="bone" /> e dei suoi vicini nel contorno.
         /// </summary>
-        /// <param name="bone">parametro</param>
-        /// <param name="offset">parametro double</param>
+        /// <param name="bone">Osso.</param>
+        /// <param name="offset">Offset corrente.</param>
         public void UpdateNeighbours(SkeletonBone bone, double offset)
         {
-            // Each bone from A_0.methodY() has its W segment refreshed, which also queues every
-            // bone that segment owns.
+            // Each bone from bone.GetAffectedBones() has its start segment refreshed, which also
+            // queues every bone that segment owns.
             foreach (SkeletonBone neighbour in bone.GetAffectedBones())
             {
                 this.UpdateSegment(neighbour.GetStartSegment(), offset, true);
             }
         }
         /// <summary>
-        /// Metodo (skelbaselineai) non restituisce nulla
+        /// Ricalcola l'evento delle ossa agganciate al segmento <paramref name="segment" /> e mette in coda
+        /// quelle il cui evento cambia; con <paramref name="queueOwnedBones" /> mette in coda anche le
+        /// ossa del segmento.
         /// </summary>
-        /// <param name="segment">parametro</param>
-        /// <param name="offset">parametro double</param>
-        /// <param name="queueOwnedBones">parametro bool</param>
+        /// <param name="segment">Segmento di scheletro.</param>
+        /// <param name="offset">Offset corrente.</param>
+        /// <param name="queueOwnedBones">Vero per mettere in coda anche le ossa del segmento.</param>
         private void UpdateSegment(SkeletonLine segment, double offset, bool queueOwnedBones)
         {
             if (queueOwnedBones)
@@ -274,16 +279,17 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo (ossaskel) non restituisce nulla
+        /// Aggiorna il segmento iniziale di <paramref name="bone" /> ed entrambi i segmenti dei lati
+        /// <paramref name="firstSide" /> e <paramref name="secondSide" />, poi mette in coda i vicini dei due lati.
         /// </summary>
-        /// <param name="bone">agomento principale</param>
-        /// <param name="firstSide">agomento inizio</param>
-        /// <param name="secondSide">agomento fine</param>
-        /// <param name="offset">parametro</param>
+        /// <param name="bone">Osso.</param>
+        /// <param name="firstSide">Primo lato di collegamento.</param>
+        /// <param name="secondSide">Secondo lato di collegamento.</param>
+        /// <param name="offset">Offset corrente.</param>
         public void UpdateSides(SkeletonBone bone, SkeletonBone firstSide, SkeletonBone secondSide, double offset)
         {
-            // Refreshes the W segment of A_0 and both segments of A_1 and A_2. It then queues the
-            // MethodN and Method neighbours of A_1 and A_2.
+            // Refreshes the start segment of bone and both segments of firstSide and secondSide. It
+            // then queues the previous and next neighbours of firstSide and secondSide.
             this.UpdateSegment(bone.GetStartSegment(), offset, true);
             this.UpdateSegment(firstSide.GetEndSegment(), offset, true);
             this.UpdateSegment(firstSide.GetStartSegment(), offset, true);
@@ -296,17 +302,17 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo (ossaskel, ossaskel, ossaskel, BoneRing, BoneRing, double) non restituisce nulla
+        /// Come l'overload a quattro argomenti; <paramref name="firstRing" /> e <paramref name="secondRing" /> non sono letti.
         /// </summary>
-        /// <param name="bone">parametro</param>
-        /// <param name="firstSide">parametro</param>
-        /// <param name="secondSide">parametro</param>
-        /// <param name="firstRing">parametro</param>
-        /// <param name="secondRing">parametro</param>
-        /// <param name="offset">parametro</param>
+        /// <param name="bone">Osso.</param>
+        /// <param name="firstSide">Primo lato di collegamento.</param>
+        /// <param name="secondSide">Secondo lato di collegamento.</param>
+        /// <param name="firstRing">Primo contorno (non letto).</param>
+        /// <param name="secondRing">Secondo contorno (non letto).</param>
+        /// <param name="offset">Offset corrente.</param>
         public void UpdateSides(SkeletonBone bone, SkeletonBone firstSide, SkeletonBone secondSide, BoneRing firstRing, BoneRing secondRing, double offset)
         {
-            // Same updates as the four-argument overload; A_3 and A_4 are not read here.
+            // Same updates as the four-argument overload; firstRing and secondRing are not read here.
             this.UpdateSegment(bone.GetStartSegment(), offset, true);
             this.UpdateSegment(firstSide.GetEndSegment(), offset, true);
             this.UpdateSegment(firstSide.GetStartSegment(), offset, true);
@@ -319,18 +325,18 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo () restituisce int
+        /// Restituisce il numero di ossa da elaborare.
         /// </summary>
-        /// <returns>valore</returns>
+        /// <returns>Numero di ossa.</returns>
         public int GetBoneCount()
         {
             return this.bones.Count;
         }
 
         /// <summary>
-        /// metodo (ossasckel) non restituisce nulla
+        /// Aggiunge un osso da elaborare e segna le ossa da riordinare.
         /// </summary>
-        /// <param name="bone">parametro</param>
+        /// <param name="bone">Osso.</param>
         public void AddBone(SkeletonBone bone)
         {
             this.bones.Add(bone);
@@ -339,9 +345,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// metodo (BoneRing) non restituisce nulla
+        /// Rimuove il contorno <paramref name="ring" /> e lo stacca da questo scheletro.
         /// </summary>
-        /// <param name="ring">parametro</param>
+        /// <param name="ring">Contorno.</param>
         public void RemoveRing(BoneRing ring)
         {
             // A null ring throws ArgumentNullException, and a ring not held here throws
@@ -355,41 +361,42 @@ namespace OffsetPath
             {
                 throw new InvalidOperationException();
             }
-            ring.SetSkeleton((Skeleton)null);
+            ring.SetSkeleton(null);
         }
 
         /// <summary>
-        /// metodo (int) restituisce SkeletonBone
+        /// Restituisce l'osso da elaborare di indice <paramref name="index" />.
         /// </summary>
-        /// <param name="index">parametro</param>
-        /// <returns>valore</returns>
+        /// <param name="index">Indice.</param>
+        /// <returns>Osso.</returns>
         public SkeletonBone GetBone(int index)
         {
             return this.bones[index];
         }
         /// <summary>
-        /// Metodo (ossaskel, double) non restituisce nulla
+        /// Ricalcola l'evento delle ossa agganciate al segmento iniziale di <paramref name="bone" />.
         /// </summary>
-        /// <param name="bone">parametro</param>
-        /// <param name="offset">parametro</param>
+        /// <param name="bone">Osso.</param>
+        /// <param name="offset">Offset corrente.</param>
         public void UpdateAttachments(SkeletonBone bone, double offset)
         {
-            // With c false the owned bones are not queued; only attachments whose update returns
-            // true are.
+            // With queueOwnedBones false the owned bones are not queued; only the bones of
+            // attachments whose update returns true are.
             this.UpdateSegment(bone.GetStartSegment(), offset, false);
         }
 
         /// <summary>
-        /// Metodo (ossaskel, ossaskel, ossaskel, double) non restituisce nulla
+        /// Aggiorna i segmenti attorno a <paramref name="bone" /> e i segmenti iniziali di <paramref name="first" />
+        /// e <paramref name="second" />, poi mette in coda i due vicini di <paramref name="bone" />.
         /// </summary>
-        /// <param name="bone">parametro</param>
-        /// <param name="first">parametro</param>
-        /// <param name="second">parametro</param>
-        /// <param name="offset">parametro</param>
+        /// <param name="bone">Osso centrale.</param>
+        /// <param name="first">Primo altro osso.</param>
+        /// <param name="second">Secondo altro osso.</param>
+        /// <param name="offset">Offset corrente.</param>
         public void UpdateAroundBone(SkeletonBone bone, SkeletonBone first, SkeletonBone second, double offset)
         {
-            // Refreshes the W segments of A_1 and A_2, both segments of A_0, and the facing
-            // segments of A_0's two neighbours. It then queues those neighbours.
+            // Refreshes the start segments of first and second, both segments of bone, and the
+            // facing segments of bone's two neighbours. It then queues those neighbours.
             this.UpdateSegment(first.GetStartSegment(), offset, true);
             this.UpdateSegment(second.GetStartSegment(), offset, true);
             this.UpdateSegment(bone.GetEndSegment(), offset, true);
@@ -401,12 +408,12 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo () non restituisce nulla
+        /// Ricalcola se almeno un contorno ha la linea di riferimento invertita.
         /// </summary>
         public void UpdateHasReversedRing()
         {
-            // hasActiveRing is cached here; MethodJ returns only the cached value, so call this
-            // after rings change.
+            // hasReversedRing is cached here; HasReversedRing() returns only the cached value, so
+            // call this after rings change.
             foreach (BoneRing ring in this.rings)
             {
                 if (ring.IsReversed())
@@ -419,34 +426,34 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo () restituisce int
+        /// Restituisce il numero di connessioni.
         /// </summary>
-        /// <returns>valore</returns>
+        /// <returns>Numero di connessioni.</returns>
         public int GetConnectionCount()
         {
             return this.connections.Count;
         }
 
         /// <summary>
-        /// Metodo () restituisce ab
+        /// Restituisce il riquadro di ingombro (lo stesso oggetto aggiornato da SetBounds).
         /// </summary>
-        /// <returns>valore</returns>
+        /// <returns>Riquadro di ingombro.</returns>
         public BoundingBox GetBounds()
         {
             return this.boundingBox;
         }
 
         /// <summary>
-        /// metodo () restituisce ritorto
+        /// Restituisce i contorni dello scheletro.
         /// </summary>
-        /// <returns>valore</returns>
+        /// <returns>Contorni.</returns>
         public IEnumerable<BoneRing> GetRings()
         {
             return this.rings;
         }
 
         /// <summary>
-        /// Metodo () non restituisce nulla
+        /// Aggiunge alle ossa da elaborare le ossa che sostituiscono quelle dei contorni, poi le riordina.
         /// </summary>
         public void AddReplacementBones()
         {
@@ -454,7 +461,7 @@ namespace OffsetPath
             {
                 foreach (SkeletonBone bone in ring.GetBones())
                 {
-                    // For each ring bone with a MethodK successor, the successor's start inherits
+                    // For each ring bone with a GetReplacement() successor, the successor's start inherits
                     // the AngleStart flag and the successor joins bones. A null successor is
                     // skipped.
                     SkeletonBone replacement = bone.GetReplacement();
@@ -471,9 +478,9 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo () restituisce ossaskel
+        /// Toglie dalle ossa da elaborare e restituisce la prossima, cioè l'ultima nell'ordine di CompareBones.
         /// </summary>
-        /// <returns>valore</returns>
+        /// <returns>Osso, null se non ne restano.</returns>
         public SkeletonBone TakeNextBone()
         {
             // Returns null when no bones remain; otherwise removes and returns the last element,
@@ -488,7 +495,7 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo () non restituisce nulla
+        /// Svuota lo scheletro: contorni, ossa, coda di attesa e connessioni.
         /// </summary>
         public void Reset()
         {
@@ -505,16 +512,16 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Metodo () restituisce bool
+        /// Indica se almeno un contorno ha la linea di riferimento invertita, come calcolato dall'ultimo UpdateHasReversedRing.
         /// </summary>
-        /// <returns>valore</returns>
+        /// <returns><c>true</c> in tal caso.</returns>
         public bool HasReversedRing()
         {
             return this.hasReversedRing;
         }
 
         /// <summary>
-        /// Metodo () non restituisce nulla
+        /// Riordina le ossa da elaborare con CompareBones, se qualcosa le ha segnate da riordinare.
         /// </summary>
         public void RiordinaOssa()
         {

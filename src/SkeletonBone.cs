@@ -4,7 +4,7 @@ namespace OffsetPath
     using System.Collections.Generic;
 
     /// <summary>
-    /// Classe SkeletonBone : osso dello scheletro, un lato del fronte compreso fra due segmenti di scheletro.
+    /// Osso dello scheletro: un lato del fronte compreso fra due segmenti di scheletro.
     /// </summary>
     public class SkeletonBone
     {
@@ -180,8 +180,8 @@ namespace OffsetPath
         {
             var old = this.ring;
             this.ring = owner;
-            // A bone in a ring is held by its two segments: SkeletonLine.MethodC takes
-            // it only while MethodS is set, and MethodB lets it go only once MethodS is null.
+            // A bone in a ring is held by its two segments: SkeletonLine.AddOwnedBone takes
+            // it only while GetRing() is set, and RemoveOwnedBone lets it go only once GetRing() is null.
             // Moving from one ring to another keeps it held once.
             if (old == null && owner != null)
             {
@@ -250,9 +250,9 @@ namespace OffsetPath
         /// <param name="bone">Osso sostitutivo.</param>
         public void SetReplacement(SkeletonBone bone)
         {
-            // BoneRing.MethodA(bone) detaches the bone from its ring first, which already releases
-            // it from its segments, and then tells each segment of the replacement through
-            // SkeletonLine.MethodD once; so only the replacement is recorded here.
+            // BoneRing.CollapseTo(bone) detaches the bone from its ring first, which already releases
+            // it from its segments, and then tells each segment of the replaced bones through
+            // SkeletonLine.AddReplacementBone once; so only the replacement is recorded here.
             this.replacement = bone;
         }
 
@@ -343,7 +343,7 @@ namespace OffsetPath
         /// <summary>
         /// Restituisce l'offset dell'evento.
         /// </summary>
-        /// <returns>Offset (infinito se non c'è evento).</returns>
+        /// <returns>Offset (NaN se non è ancora calcolato né impostato, infinito se non c'è evento).</returns>
         public double GetEventOffset()
         {
             return this.eventOffset;
@@ -440,7 +440,7 @@ namespace OffsetPath
         /// </summary>
         public void Detach()
         {
-            this.SetRing((BoneRing)null);
+            this.SetRing(null);
             this.next = null;
             this.previous = null;
         }

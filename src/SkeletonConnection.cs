@@ -1,12 +1,12 @@
 namespace OffsetPath
 {
     /// <summary>
-    /// Classe SkeletonConnection : connessione dello scheletro, appartenente a un gruppo.
+    /// Connessione dello scheletro, appartenente a un gruppo.
     /// </summary>
     public class SkeletonConnection
     {
         /// <summary>
-        /// Gruppo della connessione.
+        /// Gruppo della connessione (scritto da SetGroup, mai letto).
         /// </summary>
         private SkeletonGroup group;
 

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace OffsetPath
 {
     /// <summary>
-    /// Groups nodes and items that belong together, with at most one main node and its flag.
+    /// Groups profiles and skeleton connections that belong together, with at most one main profile
+    /// and its flag.
     /// </summary>
     public class SkeletonGroup
     {
@@ -27,12 +28,12 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Merges another group into this one and marks it absorbed; each moved item is pointed
+        /// Merges another group into this one and marks it absorbed; each moved connection is pointed
         /// back at this group.
         /// </summary>
         public void Absorb(SkeletonGroup other)
         {
-            // Only one of the two groups may own a main node; two main nodes throw.
+            // Only one of the two groups may own a main profile; two main profiles throw.
             if (mainProfile == null)
             {
                 mainProfile = other.mainProfile;
@@ -55,7 +56,8 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Setting the same main node again only updates the flag; a different node throws.
+        /// Sets the main profile and its flag. Setting the same main profile again only updates the
+        /// flag; a different profile throws.
         /// </summary>
         public void SetMainProfile(Profile profile, bool flag)
         {

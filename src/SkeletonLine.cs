@@ -3,6 +3,10 @@ using System.Collections.Generic;
 
 namespace OffsetPath
 {
+    /// <summary>
+    /// Skeleton segment: a line that also records the bones it holds, the bones that replaced them,
+    /// the attachments on it, its neighbouring segments and its connection.
+    /// </summary>
     public class SkeletonLine : Linea
     {
         /// <summary>
@@ -10,16 +14,17 @@ namespace OffsetPath
         /// </summary>
         private LinkedList<BoneAttachment> attachments;
         /// <summary>
-        /// Holds bones added through MethodC, which requires MethodS() to be set. MethodB removes a
-        /// bone only once MethodS() is null again; removing a bone not in the list does nothing.
+        /// Holds bones added through AddOwnedBone, which requires the bone's GetRing() to be set.
+        /// RemoveOwnedBone removes a bone only once its GetRing() is null again; removing a bone not
+        /// in the list does nothing.
         /// </summary>
         private List<SkeletonBone> ownedBones;
         private int? hashCode;
         private SkeletonLine nextSegment;
         private SkeletonLine previousSegment;
         /// <summary>
-        /// Separate from ownedBones; filled through MethodD(bone) and read through MethodA(int) and
-        /// MethodJ.
+        /// Separate from ownedBones; filled through AddReplacementBone(bone) and read through
+        /// GetReplacementBone(int) and GetReplacementBoneCount.
         /// </summary>
         private List<SkeletonBone> replacementBones;
         private Linea baseLine;
@@ -31,7 +36,6 @@ namespace OffsetPath
             : base(line)
         {
             ownedBones = new List<SkeletonBone>();
-            hashCode = null;
             replacementBones = new List<SkeletonBone>();
         }
 
@@ -39,7 +43,6 @@ namespace OffsetPath
             : base(start, end)
         {
             ownedBones = new List<SkeletonBone>();
-            hashCode = null;
             replacementBones = new List<SkeletonBone>();
         }
 
@@ -71,7 +74,7 @@ namespace OffsetPath
 
         public void AddAttachment(BoneAttachment attachment)
         {
-            // An attachment must point back at this segment through MethodA().
+            // An attachment must point back at this segment through GetSegment().
             if (attachment == null || attachment.GetSegment() != this)
             {
 
@@ -127,7 +130,7 @@ namespace OffsetPath
         }
 
         /// <summary>
-        /// Enumerates ownedBones, not the list filled by MethodD(bone).
+        /// Enumerates ownedBones, not the list filled by AddReplacementBone(bone).
         /// </summary>
         public IEnumerable<SkeletonBone> GetOwnedBones()
         {
@@ -161,7 +164,7 @@ namespace OffsetPath
             // vary from run to run.
             if (!hashCode.HasValue)
             {
-                hashCode = new int?(Guid.NewGuid().GetHashCode());
+                hashCode = Guid.NewGuid().GetHashCode();
             }
             return hashCode.Value;
         }
