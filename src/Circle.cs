@@ -159,7 +159,7 @@ namespace OffsetPath
         }
 
         /// <summary>Il riquadro del cerchio.</summary>
-        public void CopyTo(BoundingBox box)
+        public void GetBounds(BoundingBox box)
         {
             box.SetCorners(this.center.X - this.radius, this.center.Y + this.radius, this.center.X + this.radius, this.center.Y - this.radius);
         }

@@ -225,7 +225,7 @@ namespace OffsetPath
 		public void RiempiCerchio(Circle circle, Graphics graphics, Brush brush)
 		{
 			BoundingBox bounds = new BoundingBox();
-			circle.CopyTo(bounds);
+			circle.GetBounds(bounds);
 			this.ToScreen(bounds.GetStartPoint());
 			this.ToScreen(bounds.GetEndPnt());
 			try
@@ -239,7 +239,7 @@ namespace OffsetPath
 		public void DisegnaCerchio(Circle circle, Graphics graphics, Pen pen)
 		{
 			BoundingBox bounds = new BoundingBox();
-			circle.CopyTo(bounds);
+			circle.GetBounds(bounds);
 			this.ToScreen(bounds.GetStartPoint());
 			this.ToScreen(bounds.GetEndPnt());
 			graphics.DrawEllipse(pen, (float)bounds.GetEndPnt().X, (float)bounds.GetStartPoint().Y, (float)bounds.Width(), (float)bounds.Height());
