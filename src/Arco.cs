@@ -142,7 +142,8 @@ namespace OffsetPath
             double distance = 0.0;
             // If the nearest circle point lies on the arc, the circle distance stands.
             // Otherwise both arc endpoints are tried against the segment, and when circleDistance is
-            // negative the segment's ends are measured back to the arc as well.
+            // negative or 0 (the segment inside the circle, or crossing it off the arc) the
+            // segment's ends are measured back to the arc as well.
             if (!(this.GetLinea().IsClockwise(nearestOnThis) ^ this.IsReversed))
             {
                 return Math.Abs(circleDistance);
@@ -158,7 +159,7 @@ namespace OffsetPath
                 nearestOnThis.CopyFrom(arcPoint);
                 nearestOnLine.CopyFrom(linePoint);
             }
-            if (circleDistance < 0.0)
+            if (circleDistance <= 0.0)
             {
                 double lineStartDistance = this.DistanceTo(line.Start, arcPoint);
                 if (lineStartDistance < distance)
@@ -209,10 +210,10 @@ namespace OffsetPath
 				Start = new PuntoDueD(center),
 				Direction = new PuntoIncrementale(center, otherCenter)
 			};
-			// The centre-to-centre line is scaled about its midpoint by a factor of ten times the
-			// larger radius, meant to reach across both full circles. The nearest pair of hits on
+			// The centre-to-centre line is scaled about its midpoint so that it reaches twice the
+			// larger radius past each centre, across both full circles. The nearest pair of hits on
 			// it is the closest pair between the arcs when both lie on that line.
-			centerLine.Scale(Math.Max(this.Radius, other.Radius) * 10.0);
+			centerLine.Scale(Math.Max(this.Radius, other.Radius) * 4.0 / Math.Max(centerLine.GetLength(), OffsetGeometry.GetDistanceTolerance()) + 2.0);
             double minDistance = double.MaxValue;
             double distance = 0.0;
             int j;
@@ -413,7 +414,7 @@ namespace OffsetPath
             // This is half the chord. With chord 6 and radius 5, the half chord is 3 and the
             // centre lies 4 from the midpoint along the chord normal.
             double halfChord = midpoint.DistanceTo(GetLinea().Start);
-            double centerDistance = Math.Sqrt(this.Radius * this.Radius - halfChord * halfChord);
+            double centerDistance = Math.Sqrt(Math.Max(0.0, this.Radius * this.Radius - halfChord * halfChord));
             PuntoIncrementale normal;
             normal = new PuntoIncrementale(GetLinea().Direction);
             // The clockwise flag picks which side of the chord the centre is on.
@@ -455,24 +456,15 @@ namespace OffsetPath
                 GetLinea().GetBounds(box);
                 if ((GetLinea().Start.X - center.X) * (end.X - center.X) < 0.0)
                 {
-                    if (GetLinea().GetMidPoint().Y > center.Y)
+                    // The arc passes the top or the bottom of the circle on the side of its own
+                    // middle; the chord's middle can't tell for a half circle, whose centre is on it.
+                    if (this.GetMidPoint().Y > center.Y)
                     {
-                        if (this.IsClockwise ^ this.IsReversed)
-                        {
-                            box.SetEndY(center.Y + this.Radius);
-                        }
-                        else
-                        {
-                            box.SetStartY(center.Y - this.Radius);
-                        }
-                    }
-                    else if (this.IsClockwise ^ this.IsReversed)
-                    {
-                        box.SetStartY(center.Y - this.Radius);
+                        box.SetEndY(center.Y + this.Radius);
                     }
                     else
                     {
-                        box.SetEndY(center.Y + this.Radius);
+                        box.SetStartY(center.Y - this.Radius);
                     }
                 }
                 else if (!(this.IsClockwise ^ this.IsReversed))
@@ -483,26 +475,13 @@ namespace OffsetPath
                 // Same test for X, using the horizontal through the centre.
                 if ((GetLinea().Start.Y - center.Y) * (end.Y - center.Y) < 0.0)
                 {
-                    if (GetLinea().GetMidPoint().X > center.X)
+                    if (this.GetMidPoint().X > center.X)
                     {
-                        if (this.IsClockwise ^ this.IsReversed)
-                        {
-                            box.SetStartX(center.X + this.Radius);
-                            return;
-                        }
-                        box.SetEndX(center.X - this.Radius);
-                        return;
-                    }
-                    else
-                    {
-                        if (this.IsClockwise ^ this.IsReversed)
-                        {
-                            box.SetEndX(center.X - this.Radius);
-                            return;
-                        }
                         box.SetStartX(center.X + this.Radius);
                         return;
                     }
+                    box.SetEndX(center.X - this.Radius);
+                    return;
                 }
                 else if (!(this.IsClockwise ^ this.IsReversed))
                 {
@@ -604,16 +583,16 @@ namespace OffsetPath
         {
             Arco rotated = new Arco(this);
             PuntoIncrementale rotatedAxis = new PuntoIncrementale(axis);
-            // Same as the segment overload, but the copy is turned about the origin. The turned
-            // vector's Y, about its length, is what is subtracted from the copy's Y range.
+            // Same as the segment overload, but the copy is turned about the origin, which the axis
+            // passes through, so the copy's Y range is the projection itself.
             double angle = rotatedAxis.GetAngle();
             rotatedAxis.Rotate(angle);
             rotated.RotateClockwise(-angle, new PuntoDueD(0.0, 0.0, false));
             BoundingBox box = new BoundingBox();
             rotated.GetBounds(box);
-            range.Max = box.GetEndY() - rotatedAxis.Y;
+            range.Max = box.GetEndY();
             range.Min = range.Max;
-            range.IncludeValue(box.GetStartY() - rotatedAxis.Y);
+            range.IncludeValue(box.GetStartY());
         }
 
         public override void Reverse()

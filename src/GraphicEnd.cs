@@ -84,14 +84,14 @@ namespace OffsetPath
 			this.ToScreen(corner1);
 			this.ToScreen(corner2);
 			float left = (float)corner1.X;
-			// With a mirrored axis, the corners swap roles, so the other corner gives the left and
-			// top edges. Width and height are taken as absolute values.
+			// A mirrored axis swaps the corners' roles: the other corner gives the left edge when X
+			// is mirrored, and the top edge when Y is. Width and height are taken as absolute values.
 			if (this.Scale.X < 0.0)
 			{
 				left = (float)corner2.X;
 			}
 			float top = (float)corner2.Y;
-			if (this.Scale.X < 0.0)
+			if (this.Scale.Y < 0.0)
 			{
 				top = (float)corner1.Y;
 			}
@@ -115,7 +115,7 @@ namespace OffsetPath
 				left = (float)corner2.X;
 			}
 			float top = (float)corner2.Y;
-			if (this.Scale.X < 0.0)
+			if (this.Scale.Y < 0.0)
 			{
 				top = (float)corner1.Y;
 			}

@@ -245,7 +245,11 @@ namespace OffsetPath
         public static bool Elaborate(Profile profile, double offsetDistance, int numberOffset, double angleToChamfer, IList<ContenitoreLivello> resultPathContainer)
         {
             if (profile == null || resultPathContainer == null) { throw new ArgumentNullException(); }
-            if (offsetDistance < 0) { return OffsetEngine.Offset(profile, Math.Abs(offsetDistance), numberOffset, angleToChamfer, resultPathContainer); }
+            if (offsetDistance < 0) { resultPathContainer.Clear(); return OffsetEngine.Offset(profile, Math.Abs(offsetDistance), numberOffset, angleToChamfer, resultPathContainer); }
+            // Outward levels never run out, so a non-positive count is raised to one, as for the
+            // profile with holes.
+            if (numberOffset <= 0)
+                numberOffset = 1;
             // The frame is inflated for the total distance of all repetitions, so the last offset
             // still fits inside it.
             ProfileWithHoles frame = BuildFrame(profile, offsetDistance * numberOffset, angleToChamfer);

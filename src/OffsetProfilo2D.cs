@@ -651,9 +651,10 @@ namespace OffsetPath
 				return false;
 			}
 			PointList crossings = new PointList();
-			// The ray length equals the envelope width, which from any point inside the envelope
-			// is enough to reach past its right edge.
-			Linea ray = new Linea(point, new PuntoIncrementale(this.GetEnvelope().Width(), 0.000001));
+			// The ray is twice the envelope width long, so from any point inside the envelope it
+			// reaches past the right edge. Its rise is a share of its length, so a joint level
+			// with the point is passed by more than the tolerance of large coordinates.
+			Linea ray = new Linea(point, new PuntoIncrementale(2.0 * this.GetEnvelope().Width(), 0.000246 * this.GetEnvelope().Width()));
 			if (!this.FindIntersections(ray, crossings))
 			{
 				return false;
@@ -757,7 +758,7 @@ namespace OffsetPath
 				this.GetListaLineaArco()[i].Mirror(line);
 			}
 			this.Reverse();
-			this.GetEnvelope().Mirror(line);
+			this.UnionEnvelopes();
 		}
 		public override void ReflectAbout(PuntoDueD point)
 		{

@@ -167,6 +167,24 @@ namespace OffsetPath.Tests
                 AssertBox(circle, -radius, radius);
             }
 
+            // A circle of two half arcs grows by 1 (as Dimezza offsets it), and one far from the
+            // origin keeps a hole whose side is level with the joints of its arcs.
+            SegmentChain halves = new SegmentChain();
+            halves.Add(new Arco(new PuntoDueD(100, 0), new PuntoDueD(-100, 0), 100, false, true));
+            halves.Add(new Arco(new PuntoDueD(-100, 0), new PuntoDueD(100, 0), 100, false, true));
+            OffsetProfilo2D halvesProfile = new OffsetProfilo2D();
+            halvesProfile.SetListaLineaArco(halves);
+            ContenitoreLivello grown = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(new ProfileWithHoles(new Profile(halvesProfile)), 1, Angle, grown));
+            Assert.Equal(Math.PI * 101 * 101, Area(Assert.Single(grown).GetHolesProfileAt(0)), 1);
+            Profile far = Circle(50);
+            far.Translate(new PuntoIncrementale(1000, 1000));
+            ProfileWithHoles plate = new ProfileWithHoles(far);
+            plate.AddHole(Polygon(990, 995, 1010, 995, 1010, 1005, 990, 1005));
+            ContenitoreLivello shrunk = new ContenitoreLivello();
+            Assert.True(OffsetPathMainClass.Elaborate(plate, -1, Angle, shrunk));
+            Assert.Equal(1, Assert.Single(shrunk).GetHoleCount());
+
             // Broken border: an arc's key is its chord.
             Profile source = Circle(50);
             Dictionary<Linea, IList<Profile>> broken = new Dictionary<Linea, IList<Profile>>();
@@ -274,6 +292,12 @@ namespace OffsetPath.Tests
 
             Assert.True(OffsetPathMainClass.Elaborate(new ProfileWithHoles(Square(0, 100)), 10, 2, Angle, levels));
             Assert.Equal(new[] { 120.0, 140 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 3)));
+
+            // A plain profile: the old levels are replaced inward too, and outward a count of 0 is one level.
+            Assert.True(OffsetPathMainClass.Elaborate(Square(0, 100), -20, 2, Angle, levels));
+            Assert.Equal(new[] { 60.0, 20 }, levels.Select(l => Math.Round(Width(Assert.Single(l).GetExternPolygon()), 6)));
+            Assert.True(OffsetPathMainClass.Elaborate(Square(0, 100), 10, 0, Angle, levels));
+            Assert.Equal(120, Width(Assert.Single(Assert.Single(levels)).GetExternPolygon()), 3);
 
             // A ring 30 wide: at 20 the grown hole swallows the shrunk outline, so one level.
             ProfileWithHoles ring = new ProfileWithHoles(Square(0, 100));

@@ -69,7 +69,12 @@ namespace OffsetPath.Tests
 
                 PanelCustom loaded = new PanelCustom();
                 loaded.PlotPolygon(new ProfileWithHoles(shape.GetExternPolygon()));
+                loaded.finalPolygonList.Add(new ContenitoreLivello { shape });
+                loaded.additionalPolygonList.Add(shape);
                 loaded.LoadProfiles(path);
+                // The results of the old inputs go with them.
+                Assert.Empty(loaded.finalPolygonList);
+                Assert.Empty(loaded.additionalPolygonList);
                 Assert.Equal(2, loaded.GetInputCount());
                 Assert.Equal(1, loaded.GetInputProfile(0).GetHoleCount());
                 Assert.Equal(0, loaded.GetInputProfile(1).GetHoleCount());
@@ -148,6 +153,22 @@ namespace OffsetPath.Tests
 
             panel.RefreshView(true);
             Assert.Equal(new Point(210, 140), view.ToScreen(new PuntoDueD(10, 10)));
+        }
+
+        [Fact]
+        public void RectangleIsFilledWhereItsBoxIsWithYUp()
+        {
+            // The panel's start view on 400 x 300: origin at the centre, Y up.
+            GraphicEnd drawing = new GraphicEnd { Origin = new PuntoDueD(-200, 150, false), Scale = new PuntoDueD(1, -1, false) };
+            using (Bitmap bitmap = new Bitmap(400, 300))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.Clear(Color.White);
+                drawing.RiempiRettangolo(new BoundingBox(0, 50, 50, 0), graphics, Brushes.Black);
+                // (25, 25) is the pixel (225, 125); (25, -25) is (225, 175).
+                Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(225, 125).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(225, 175).ToArgb());
+            }
         }
 
         [Fact]

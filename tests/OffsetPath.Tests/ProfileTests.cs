@@ -44,6 +44,14 @@ namespace OffsetPath.Tests
             Assert.False(halfDisc.ContainsPoint(new PuntoDueD(9, 1)));
             Assert.False(halfDisc.ContainsPoint(new PuntoDueD(0, -1)));
 
+            // An L seen from the left edge of its box, outside it under the upper arm.
+            Assert.False(Polygon(50, 100, 50, 150, 150, 150, 150, 50, 100, 50, 100, 100).ContainsPoint(new PuntoDueD(50, 70)));
+
+            // Mirrored about y = x, the 10 x 2 rectangle stands 2 x 10, and so does its box.
+            var mirrored = Polygon(0, 0, 10, 0, 10, 2, 0, 2);
+            mirrored.Mirror(new Linea(new PuntoDueD(0, 0), new PuntoDueD(1, 1)));
+            Assert.True(mirrored.ContainsPoint(new PuntoDueD(1, 8)));
+
             // Within the tolerance of the first segment's middle, just outside, and of another segment.
             Assert.True(square.IsInsideOrNear(new PuntoDueD(5, -0.05), 0.1));
             Assert.True(square.IsInsideOrNear(new PuntoDueD(10.05, 5), 0.1));
@@ -177,7 +185,32 @@ namespace OffsetPath.Tests
         }
 
         [Fact]
-        public void ArcToLineDistanceDoesNotDependOnTheLineDirection()
+        public void HalfCircleBoxCentreAndArcProjection()
+        {
+            // Upper half of the circle of radius 5 about the origin, and its right half with the chord going north.
+            var box = new BoundingBox();
+            new Arco(new PuntoDueD(5, 0), new PuntoDueD(-5, 0), 5, false, true).GetBounds(box);
+            Assert.Equal(0, box.GetStartY(), 9);
+            Assert.Equal(5, box.GetEndY(), 9);
+            new Arco(new PuntoDueD(0, -5), new PuntoDueD(0, 5), 5, false, true).GetBounds(box);
+            Assert.Equal(0, box.GetEndX(), 9);
+            Assert.Equal(5, box.GetStartX(), 9);
+
+            // Radius half the chord, as a node drag leaves an arc: the centre is the chord's middle.
+            PuntoDueD a = new PuntoDueD(23.69, 67.32), b = new PuntoDueD(71.29, 54.74);
+            var centre = new Arco(a, b, a.DistanceTo(b) / 2, false, true).GetCenter();
+            Assert.Equal(47.49, centre.X, 9);
+            Assert.Equal(61.03, centre.Y, 9);
+
+            // The quarter arc from (10,0) to (0,10) about the origin spans 0..10 along X.
+            var range = new Interval();
+            new Arco(new PuntoDueD(10, 0), new PuntoDueD(0, 10), 10, false, true).ProjectOnAxis(new PuntoIncrementale(2, 0), range);
+            Assert.Equal(0, range.Min, 9);
+            Assert.Equal(10, range.Max, 9);
+        }
+
+        [Fact]
+        public void ArcDistanceToLinesAndArcs()
         {
             // A flat arc over the chord (-10,0)-(10,0), radius 20, 2.68 high at x = 0.
             var arc = new Arco(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true);
@@ -186,6 +219,15 @@ namespace OffsetPath.Tests
             // A segment under the chord, inside the circle: nearest to the arc are its ends.
             foreach (var line in new[] { new Linea(new PuntoDueD(-5, -5), new PuntoDueD(5, -5)), new Linea(new PuntoDueD(5, -5), new PuntoDueD(-5, -5)) })
                 Assert.Equal(20 - new PuntoDueD(5, -5).DistanceTo(new PuntoDueD(0, -Math.Sqrt(300))), arc.DistanceBetween(line, new PuntoDueD(), new PuntoDueD()), 9);
+            // A segment that crosses the circle off the arc: its end under the arc's middle is nearest.
+            double s = 10 * Math.Sin(Math.PI / 18), k = 10 * Math.Cos(Math.PI / 18);
+            var top = new Arco(new PuntoDueD(s, k), new PuntoDueD(-s, k), 10, false, true);
+            Assert.Equal(0.5, top.DistanceBetween(new Linea(new PuntoDueD(0, 9.5), new PuntoDueD(0, -20)), new PuntoDueD(), new PuntoDueD()), 9);
+            // Arcs of radius 10 and 9 facing +x, centres 0.1 apart: nearest at (10,0) and (9.1,0).
+            double c = Math.Sqrt(0.5);
+            var outer = new Arco(new PuntoDueD(10 * c, -10 * c), new PuntoDueD(10 * c, 10 * c), 10, false, true);
+            var inner = new Arco(new PuntoDueD(0.1 + 9 * c, -9 * c), new PuntoDueD(0.1 + 9 * c, 9 * c), 9, false, true);
+            Assert.Equal(0.9, outer.DistanceBetween(inner, new PuntoDueD(), new PuntoDueD()), 9);
         }
 
         [Fact]
