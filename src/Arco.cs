@@ -586,7 +586,6 @@ namespace OffsetPath
             // Same as the segment overload, but the copy is turned about the origin, which the axis
             // passes through, so the copy's Y range is the projection itself.
             double angle = rotatedAxis.GetAngle();
-            rotatedAxis.Rotate(angle);
             rotated.RotateClockwise(-angle, new PuntoDueD(0.0, 0.0, false));
             BoundingBox box = new BoundingBox();
             rotated.GetBounds(box);
