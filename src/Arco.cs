@@ -582,10 +582,9 @@ namespace OffsetPath
         public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
         {
             Arco rotated = new Arco(this);
-            PuntoIncrementale rotatedAxis = new PuntoIncrementale(axis);
             // Same as the segment overload, but the copy is turned about the origin, which the axis
             // passes through, so the copy's Y range is the projection itself.
-            double angle = rotatedAxis.GetAngle();
+            double angle = axis.GetAngle();
             rotated.RotateClockwise(-angle, new PuntoDueD(0.0, 0.0, false));
             BoundingBox box = new BoundingBox();
             rotated.GetBounds(box);
