@@ -435,7 +435,7 @@ namespace OffsetPath
                 if (this.ExternProfile.GetEnvelope().Intersects(other.GetExternPolygon().GetEnvelope()))
                 {
                     // settings.Mode chooses the strategy. Level0 computes directly, and the other
-                    // levels move the geometry and then run Level0. Each of those levels restores
+                    // levels adjust the geometry or tolerance and then run Level0. Each restores
                     // its own mode afterwards, so settings.Mode ends as it started.
                     switch (settings.Mode)
                     {
@@ -603,7 +603,7 @@ namespace OffsetPath
                             {
                                 var movedOther = new PolygonalShape(other);
 
-                                // Same move as Level3, but only the copy of other is moved and no
+                                // Same move as Level3, but this shape is not copied and no
                                 // tolerance is applied beforehand.
                                 var shift = new PuntoIncrementale(this.ExternProfile.GetEnvelope().GetEndPnt(), movedOther.GetExternPolygon().GetEnvelope().GetEndPnt());
 
