@@ -270,7 +270,7 @@ namespace AnotherPackage
             for (int k = 0; k < offset.Count; k++)
             {
                 int next = (k + 1) % offset.Count;
-                // The vertex at the end of segment k, then those of the arcs skipped after it.
+                // The vertex at the end of segment k, then those of the segments skipped after it.
                 List<PuntoDueD> vertices = new List<PuntoDueD> { loop[index[k]].GetLastPoint() };
                 for (int j = (index[k] + 1) % loop.Count; j != index[next]; j = (j + 1) % loop.Count)
                 {
@@ -300,7 +300,7 @@ namespace AnotherPackage
 
         /// <summary>
         /// Unisce il segmento spostato first al successivo second (vertici tra i due: uno, o più se
-        /// archi troppo piccoli sono saltati):
+        /// dei segmenti sono saltati):
         /// se si incrociano sono tagliati sull'incrocio; se si separano l'angolo fuori dal materiale
         /// decide tra spigolo vivo (prolungati fino all'incrocio) e smusso perpendicolare alla
         /// bisettrice a distance dal vertice. Restituisce i segmenti da inserire tra i due.
@@ -800,7 +800,7 @@ namespace AnotherPackage
 
         /// <summary>
         /// Vero se il pezzo passa più vicino di distance al contorno (segments), provato nell'inizio
-        /// e nel punto medio di al più samples suoi segmenti, a passo fisso.
+        /// e nel punto medio di almeno samples suoi segmenti (o di tutti, se meno), a passo fisso.
         /// </summary>
         private static bool PassesNear(SegmentChain loop, SegmentIndex segments, double distance, int samples)
         {
@@ -924,7 +924,7 @@ namespace AnotherPackage
 
         /// <summary>
         /// Bordo spezzato: ogni contorno delle forme diviso dove cambia il segmento d'origine (il
-        /// pezzo grezzo più vicino al punto medio, o uno dei seguenti entro tolerance); chiave il
+        /// pezzo grezzo più vicino al punto medio, o uno attorno all'ultimo entro tolerance); chiave il
         /// segmento (la corda per un arco).
         /// I pezzi del bordo esterno della cornice (chiavi sotto frameKeys) sono saltati.
         /// </summary>
@@ -947,7 +947,7 @@ namespace AnotherPackage
                     {
                         PuntoDueD middle = Midpoint(segments[i]);
                         int found = -1;
-                        // Pieces follow the raw contour, so its next few pieces are tried first.
+                        // Pieces follow the raw contour, so the last match and its neighbours go first.
                         for (int step = 0; step < 5 && found < 0; step++)
                         {
                             int r = (last + (step % 2 == 0 ? step / 2 : -(step + 1) / 2) + raw.Count) % raw.Count;
