@@ -70,8 +70,7 @@ namespace OffsetPath
         /// </returns>
         public static PuntoDueD IntersectRays(Linea first, Linea second)
         {
-            var intersection = IntersectRays(first.Start, first.Direction, second.Start, second.Direction);
-            return intersection;
+            return IntersectRays(first.Start, first.Direction, second.Start, second.Direction);
         }
 
         /// <summary>
@@ -294,14 +293,14 @@ namespace OffsetPath
 
             startVector.SetLength(radius);
             endVector.SetLength(radius);
-            var estremo = new PuntoDueD(centro);
-            estremo.Translate(startVector);
+            var startPoint = new PuntoDueD(centro);
+            startPoint.Translate(startVector);
             var endPoint = new PuntoDueD(centro);
             endPoint.Translate(endVector);
             // The radius is raised to at least half the chord so the arc can still pass through
             // both endpoints.
-            radius = Math.Max(radius, estremo.DistanceTo(endPoint) / 2d);
-            arc.SetFromPoints(estremo, endPoint, radius, arc.IsClockwise, arc.IsReversed);
+            radius = Math.Max(radius, startPoint.DistanceTo(endPoint) / 2d);
+            arc.SetFromPoints(startPoint, endPoint, radius, arc.IsClockwise, arc.IsReversed);
             return true;
         }
 
@@ -574,15 +573,15 @@ namespace OffsetPath
             var firstPart = new SegmentChain();
             // The first part goes from secondIndex forward, wrapping round, to firstIndex. Its
             // start is moved onto the crossing point and its end is cut there.
-            var index = secondIndex;
+            var firstPartIndex = secondIndex;
             while (true)
             {
-                if (index >= profile.Count)
+                if (firstPartIndex >= profile.Count)
                 {
-                    index = 0;
+                    firstPartIndex = 0;
                 }
 
-                if (index == secondIndex)
+                if (firstPartIndex == secondIndex)
                 {
                     // The boundary segments are copies from Copy(), so trimming them leaves the
                     // input profile untouched. Middle segments are shared, not copied.
@@ -592,7 +591,7 @@ namespace OffsetPath
                 }
                 else
                 {
-                    if (index == firstIndex)
+                    if (firstPartIndex == firstIndex)
                     {
                         var endSegment = profile[firstIndex].Copy();
                         SetEndPoint(endSegment, point);
@@ -600,10 +599,10 @@ namespace OffsetPath
                         break;
                     }
 
-                    firstPart.Add(profile[index]);
+                    firstPart.Add(profile[firstPartIndex]);
                 }
 
-                index++;
+                firstPartIndex++;
             }
 
             // Parts with fewer than three segments are dropped as degenerate loops.
@@ -613,15 +612,15 @@ namespace OffsetPath
             }
 
             var secondPart = new SegmentChain();
-            var index2 = firstIndex;
+            var secondPartIndex = firstIndex;
             while (true)
             {
-                if (index2 >= profile.Count)
+                if (secondPartIndex >= profile.Count)
                 {
-                    index2 = 0;
+                    secondPartIndex = 0;
                 }
 
-                if (index2 == firstIndex)
+                if (secondPartIndex == firstIndex)
                 {
                     var startSegment = profile[firstIndex].Copy();
                     SetStartPoint(startSegment, point);
@@ -629,7 +628,7 @@ namespace OffsetPath
                 }
                 else
                 {
-                    if (index2 == secondIndex)
+                    if (secondPartIndex == secondIndex)
                     {
                         var endSegment = profile[secondIndex].Copy();
                         SetEndPoint(endSegment, point);
@@ -637,10 +636,10 @@ namespace OffsetPath
                         break;
                     }
 
-                    secondPart.Add(profile[index2]);
+                    secondPart.Add(profile[secondPartIndex]);
                 }
 
-                index2++;
+                secondPartIndex++;
             }
 
             if (secondPart.Count >= 3)
@@ -682,8 +681,8 @@ namespace OffsetPath
             {
                 if (profile[j] is Arco arc)
                 {
-                    var arcArea = new CircularSegment(arc);
-                    area += arcArea.GetSignedArea();
+                    var segment = new CircularSegment(arc);
+                    area += segment.GetSignedArea();
                 }
             }
 
