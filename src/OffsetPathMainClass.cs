@@ -62,7 +62,7 @@ namespace OffsetPath
         /// returns, so at most one entry changes. If none yields results, the shape is appended
         /// unchanged.
         /// </summary>
-        private static void AddShapeToLevel(ContenitoreLivello container, PolygonalShape shape, bool firstOption, bool secondOption)
+        private static void AddShapeToLevel(ContenitoreLivello container, PolygonalShape shape, bool keepThisInside, bool keepOtherInside)
         {
             List<PolygonalShape> results = new List<PolygonalShape>();
             for (int i = container.Count - 1; i >= 0; i--)
@@ -71,7 +71,7 @@ namespace OffsetPath
                 // A fresh option object with Level2 mode is used for each attempt.
                 Precision precision = new Precision();
                 precision.Mode = Precision.Strategy.Level2;
-                container[i].CombineShape(shape, results, firstOption, secondOption, precision);
+                container[i].CombineShape(shape, results, keepThisInside, keepOtherInside, precision);
                 if (results.Count > 0) { container.RemoveAt(i); container.InsertRange(i, results); return; }
             }
             container.Add(shape);
