@@ -372,7 +372,6 @@ namespace OffsetPath
 					BoundingBox commonBox = new BoundingBox();
 					if (this.GetEnvelope().GetIntersection(other.GetEnvelope(), commonBox))
 					{
-						options.GetTolerance();
 						options.SetToleranceFromBox(commonBox, false);
 						options.Mode = Precision.Strategy.Level3;
 						this.Combine(other, result, thisInside, otherInside, options);
