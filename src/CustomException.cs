@@ -3,7 +3,7 @@ using System;
 namespace OffsetPath
 {
     /// <summary>
-    /// Raised when two groups with their own main node are merged.
+    /// Raised when a skeleton group would get a second main profile, or a joined or split bone ring has the wrong bone count.
     /// </summary>
     public class CustomException : Exception
     {
