@@ -50,7 +50,7 @@ namespace OffsetPath
 					{
 						height = 1;
 					}
-					graphicsPath.AddArc((float)bounds.GetEndPnt().X, (float)bounds.GetStartPoint().Y, (float)width, (float)height, (float)startAngle, (float)sweepAngle);
+					graphicsPath.AddArc((float)bounds.GetEndPnt().X, (float)bounds.GetStartPoint().Y, width, height, startAngle, sweepAngle);
 				}
 			}
 			graphicsPath.CloseFigure();
@@ -208,7 +208,7 @@ namespace OffsetPath
 			GraphicsPath graphicsPath = new GraphicsPath();
 			// The arc is closed by the straight line from its end back to its start, so the filled
 			// region is the circular segment.
-			graphicsPath.AddArc((float)bounds.GetEndPnt().X, (float)bounds.GetStartPoint().Y, (float)width, (float)height, (float)startAngle, (float)sweepAngle);
+			graphicsPath.AddArc((float)bounds.GetEndPnt().X, (float)bounds.GetStartPoint().Y, width, height, startAngle, sweepAngle);
 			PuntoDueD start = segment.GetArc().GetLinea().GetFirstPoint();
 			PuntoDueD end = segment.GetArc().GetLinea().GetLastPoint();
 			this.ToScreen(start);
@@ -266,7 +266,7 @@ namespace OffsetPath
 			}
 			try
 			{
-				graphics.DrawArc(pen, (float)bounds.GetEndPnt().X, (float)bounds.GetStartPoint().Y, (float)width, (float)height, (float)startAngle, (float)sweepAngle);
+				graphics.DrawArc(pen, (float)bounds.GetEndPnt().X, (float)bounds.GetStartPoint().Y, width, height, startAngle, sweepAngle);
 			}
 			catch (Exception)
 			{
