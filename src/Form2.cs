@@ -8,7 +8,7 @@ namespace OffsetPath
 {
     /// <summary>
     /// Main window: left panel holds the inputs, right panel hosts panelCustom1, which draws and
-    /// stores the profiles. Every handler reads the last input profile from panelCustom1 and writes
+    /// stores the profiles. The offset handlers read the last input profile from panelCustom1 and write
     /// results back into its lists.
     /// </summary>
     public class Form2 : Form
@@ -719,7 +719,7 @@ namespace OffsetPath
             BoundingBox rectangleToInscribeEllipse = new BoundingBox(-windowsize.Width / 2, -windowsize.Height / 2, windowsize.Width / 2, windowsize.Height / 2);
             Profile ellipse = new Profile();
             int segmentsPerQuarter;
-            // A failed parse makes the step 0. That value is passed on for both step arguments.
+            // A failed parse makes the count 0. That value is passed on for both count arguments.
             int.TryParse(txbCordX.Text, out segmentsPerQuarter);
             ellipse.SetEllipse(rectangleToInscribeEllipse, segmentsPerQuarter, segmentsPerQuarter);
 
