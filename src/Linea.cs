@@ -295,7 +295,7 @@ namespace OffsetPath
             }
             t /= denominator;
             u /= denominator;
-            // The intervals are half-open [0,1), so a crossing exactly at either end point of a
+            // The intervals are half-open [0,1), so a crossing exactly at the last point of a
             // segment is not counted as on that segment.
             onThis = t >= 0.0 && t < 1.0;
             onOther = u >= 0.0 && u < 1.0;
