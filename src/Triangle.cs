@@ -237,7 +237,6 @@ namespace OffsetPath
             double distance = this.DistanceTo(other.GetVertexA(), closestOnThis);
             closestOnOther.CopyFrom(other.GetVertexA());
             double current = this.DistanceTo(other.GetVertexB(), candidate);
-            double result;
             if (current < distance)
             {
                 closestOnOther.CopyFrom(other.GetVertexB());
@@ -272,8 +271,7 @@ namespace OffsetPath
                 closestOnThis.CopyFrom(this.GetVertexC());
                 distance = current;
             }
-            result = distance;
-            return result;
+            return distance;
         }
 
         /// <summary>
@@ -345,15 +343,13 @@ namespace OffsetPath
                     double angle2 = GeometryConstants.HalfTurn - side12.Direction.AngleBetween(side20.Direction);
                     if (angle2 >= GeometryConstants.ThirdTurn)
                     {
-                        result = new PuntoDueD(p2);
-                        return result;
+                        return new PuntoDueD(p2);
                     }
                     // The third interior angle is GeometryConstants.HalfTurn minus the other two, so p0 needs no
                     // AngleBetween call of its own.
                     if (GeometryConstants.HalfTurn - angle1 - angle2 >= GeometryConstants.ThirdTurn)
                     {
-                        result = new PuntoDueD(p0);
-                        return result;
+                        return new PuntoDueD(p0);
                     }
                 }
                 if (side01.IsClockwise(p2))
