@@ -39,7 +39,7 @@ namespace OffsetPath
         /// Moves all points from source, leaving source empty; the same point objects are shared,
         /// not copied.
         /// </summary>
-        public void TakeAll(OffsetPath.PointList source)
+        public void TakeAll(PointList source)
         {
             for (int i = 0; i < source.Count; i++)
             {
@@ -52,7 +52,7 @@ namespace OffsetPath
         /// An empty list resets the bounds; otherwise the first point sets them and the rest widen
         /// them.
         /// </summary>
-        public void GetBounds(OffsetPath.BoundingBox bounds)
+        public void GetBounds(BoundingBox bounds)
         {
             if (Count == 0)
             {
@@ -66,18 +66,18 @@ namespace OffsetPath
             }
         }
 
-        public void ReplaceWith(System.Collections.Generic.List<OffsetPath.PuntoDueD> points)
+        public void ReplaceWith(System.Collections.Generic.List<PuntoDueD> points)
         {
             Clear();
             for (int i = 0; i < points.Count; i++)
             {
-                Add(new OffsetPath.PuntoDueD(points[i]));
+                Add(new PuntoDueD(points[i]));
             }
         }
 
-        public void SortByLineAngle(OffsetPath.Linea line)
+        public void SortByLineAngle(Linea line)
         {
-            OffsetPath.LineAngleComparer comparer = new OffsetPath.LineAngleComparer();
+            LineAngleComparer comparer = new LineAngleComparer();
             comparer.Line = line;
 
             Sort(comparer);
@@ -88,7 +88,7 @@ namespace OffsetPath
         /// circle at the first outside point, then swaps in each further outside point for its
         /// nearest anchor in one pass. An empty list leaves the circle untouched.
         /// </summary>
-        public void FindEnclosingCircle(OffsetPath.Circle circle)
+        public void FindEnclosingCircle(Circle circle)
         {
             if (Count >= 3)
             {
@@ -103,7 +103,7 @@ namespace OffsetPath
                 {
                     if (i != first && i != second)
                     {
-                        OffsetPath.PuntoDueD point = this[i];
+                        PuntoDueD point = this[i];
                         if (!circle.Contains(point))
                         {
                             third = i;
@@ -119,7 +119,7 @@ namespace OffsetPath
                     {
                         if (j != first && j != second && j != third)
                         {
-                            OffsetPath.PuntoDueD point = this[j];
+                            PuntoDueD point = this[j];
                             if (!circle.Contains(point))
                             {
                                 double toFirst = this[j].DistanceTo(this[first]);
@@ -158,16 +158,16 @@ namespace OffsetPath
             }
         }
 
-        public OffsetPath.PuntoDueD TakeAt(int index)
+        public PuntoDueD TakeAt(int index)
         {
-            OffsetPath.PuntoDueD result = this[index];
+            PuntoDueD result = this[index];
             RemoveAt(index);
             return result;
         }
 
-        public void AddCopy(OffsetPath.PuntoDueD point)
+        public void AddCopy(PuntoDueD point)
         {
-            Add(new OffsetPath.PuntoDueD(point));
+            Add(new PuntoDueD(point));
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace OffsetPath
                     int key = keys[low];
                     keys[low] = keys[high];
                     keys[high] = key;
-                    OffsetPath.PuntoDueD point = this[low];
+                    PuntoDueD point = this[low];
                     this[low] = this[high];
                     this[high] = point;
                 }
@@ -237,7 +237,7 @@ namespace OffsetPath
             int pivot = keys[middle];
             keys[middle] = keys[high];
             keys[high] = pivot;
-            OffsetPath.PuntoDueD pivotPoint = this[middle];
+            PuntoDueD pivotPoint = this[middle];
             this[middle] = this[high];
             this[high] = pivotPoint;
             while (low < high)
@@ -255,7 +255,7 @@ namespace OffsetPath
                     int key = keys[low];
                     keys[low] = keys[high];
                     keys[high] = key;
-                    OffsetPath.PuntoDueD point = this[low];
+                    PuntoDueD point = this[low];
                     this[low] = this[high];
                     this[high] = point;
                 }
@@ -277,15 +277,15 @@ namespace OffsetPath
         public void FindDiametricPair(ref int first, ref int second, ref double distance)
         {
             FindFarthestPairFrom(ref first, ref second, ref distance, 0);
-            OffsetPath.PuntoIncrementale halfSpan = new OffsetPath.PuntoIncrementale(this[first], this[second]);
+            PuntoIncrementale halfSpan = new PuntoIncrementale(this[first], this[second]);
             halfSpan.Scale(0.5);
             // Circle centered halfway between the pair with radius half their distance.
-            OffsetPath.Circle circle = new OffsetPath.Circle(OffsetPath.PuntoDueD.Add(this[first], new OffsetPath.PuntoDueD(halfSpan)), distance / 2.0);
+            Circle circle = new Circle(PuntoDueD.Add(this[first], new PuntoDueD(halfSpan)), distance / 2.0);
             for (int i = 0; i < Count; i++)
             {
                 if (i != first && i != second)
                 {
-                    OffsetPath.PuntoDueD point = this[i];
+                    PuntoDueD point = this[i];
                     if (!circle.Contains(point))
                     {
                         double farthestDistance = 0.0;
@@ -368,19 +368,19 @@ namespace OffsetPath
             }
         }
 
-        public void SortByLineReflexAngle(OffsetPath.Linea line)
+        public void SortByLineReflexAngle(Linea line)
         {
-            OffsetPath.LineReflexAngleComparer comparer = new OffsetPath.LineReflexAngleComparer();
+            LineReflexAngleComparer comparer = new LineReflexAngleComparer();
             comparer.Line = line;
 
             Sort(comparer);
         }
 
-        public void AppendCopies(System.Collections.Generic.List<OffsetPath.PuntoDueD> points)
+        public void AppendCopies(System.Collections.Generic.List<PuntoDueD> points)
         {
             for (int i = 0; i < points.Count; i++)
             {
-                Add(new OffsetPath.PuntoDueD(points[i]));
+                Add(new PuntoDueD(points[i]));
             }
         }
 
@@ -389,7 +389,7 @@ namespace OffsetPath
         /// and dropping the last vertex when the turn angle falls. The input list is consumed and
         /// left holding only the rejected vertices; fewer than four points are all taken unchanged.
         /// </summary>
-        public void ComputeConvexHull(OffsetPath.PointList points)
+        public void ComputeConvexHull(PointList points)
         {
             Clear();
             if (points.Count < 4)
@@ -397,11 +397,11 @@ namespace OffsetPath
                 TakeAll(points);
                 return;
             }
-            OffsetPath.PuntoDueD leftmost = points[0];
+            PuntoDueD leftmost = points[0];
             int leftmostIndex = 0;
             for (int i = 1; i < points.Count; i++)
             {
-                OffsetPath.PuntoDueD candidate = points[i];
+                PuntoDueD candidate = points[i];
                 if (candidate.X < leftmost.X)
                 {
                     leftmost = candidate;
@@ -414,7 +414,7 @@ namespace OffsetPath
             points.SortByDistanceTo(this[0]);
             Add(points.TakeAt(0));
             int next = 0;
-            OffsetPath.PointList rejected = new OffsetPath.PointList();
+            PointList rejected = new PointList();
             while (next < points.Count)
             {
                 int index = Count - 1;
@@ -424,8 +424,8 @@ namespace OffsetPath
                     Add(points.TakeAt(next));
                     continue;
                 }
-                OffsetPath.Linea lastEdge = new OffsetPath.Linea(this[index - 1], this[index]);
-                OffsetPath.PuntoIncrementale step = new OffsetPath.PuntoIncrementale(this[index], points[next]);
+                Linea lastEdge = new Linea(this[index - 1], this[index]);
+                PuntoIncrementale step = new PuntoIncrementale(this[index], points[next]);
                 // A step angle below the previous edge angle drops the last vertex and retries the
                 // same candidate against the shorter chain.
                 if (step.GetAngle() < lastEdge.Direction.GetAngle())
@@ -440,17 +440,17 @@ namespace OffsetPath
             points.TakeAll(rejected);
         }
 
-        public void SortByDistanceTo(OffsetPath.PuntoDueD origin)
+        public void SortByDistanceTo(PuntoDueD origin)
         {
-            OffsetPath.DistanceComparer comparer = new OffsetPath.DistanceComparer();
+            DistanceComparer comparer = new DistanceComparer();
             comparer.Origin = origin;
 
             Sort(comparer);
         }
 
-        public void SortByAngleFrom(OffsetPath.PuntoDueD origin)
+        public void SortByAngleFrom(PuntoDueD origin)
         {
-            OffsetPath.AngleComparer comparer = new OffsetPath.AngleComparer();
+            AngleComparer comparer = new AngleComparer();
             comparer.Origin = origin;
 
             Sort(comparer);
