@@ -243,11 +243,11 @@ namespace OffsetPath
 
 
 		/// <summary>
-		/// Segments of this path (InThisChain true) are kept only if they touch box thisBounds,
-		/// and those of other only if they touch otherBounds; this pre-filters before the pairwise
-		/// search.
+		/// Segments of this path (InThisChain true) are kept only if they touch otherBounds, the
+		/// box of other, and those of other only if they touch thisBounds; this pre-filters before
+		/// the pairwise search.
 		/// </summary>
-		public void FindIntersections(List<BaseLineaArco> other, List<PuntoDueD> points, List<int> thisIndices, List<int> otherIndices, BoundingBox otherBounds, BoundingBox thisBounds)
+		public void FindIntersections(List<BaseLineaArco> other, List<PuntoDueD> points, List<int> thisIndices, List<int> otherIndices, BoundingBox thisBounds, BoundingBox otherBounds)
 		{
 		List<SegmentBox> entries = new List<SegmentBox>();
 		int i;
@@ -259,7 +259,7 @@ namespace OffsetPath
 			entry.Segment.GetBounds(entry.Bounds);
 			entry.Index = i;
 			entry.InThisChain = true;
-			if(thisBounds.Intersects(entry.Bounds))
+			if(otherBounds.Intersects(entry.Bounds))
 				entries.Add(entry);
 			}
 		for(i=0; i<other.Count;i++)
@@ -269,7 +269,7 @@ namespace OffsetPath
 			entry.Segment.GetBounds(entry.Bounds);
 			entry.Index = i;
 			entry.InThisChain = false;
-			if(otherBounds.Intersects(entry.Bounds))
+			if(thisBounds.Intersects(entry.Bounds))
 				entries.Add(entry);
 			}
 
