@@ -4,7 +4,7 @@ namespace OffsetPath
 {
 
 	/// <summary>
-	/// Orders points by the reflex angle (ReflexAngleTo) from the direction of Line to the
+	/// Orders points by the counterclockwise angle (ReflexAngleTo) from the direction of Line to the
 	/// vector from Line.Start to each point.
 	/// </summary>
 	public class LineReflexAngleComparer : System.Collections.Generic.IComparer<PuntoDueD>
