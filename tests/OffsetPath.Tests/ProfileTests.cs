@@ -38,11 +38,11 @@ namespace OffsetPath.Tests
             var list = new SegmentChain();
             list.Add(new Linea(new PuntoDueD(-10, 0), new PuntoDueD(10, 0)));
             list.Add(new Arco(new PuntoDueD(10, 0), new PuntoDueD(-10, 0), 20, false, true));
-            var halfDisc = new OffsetProfilo2D();
-            halfDisc.SetListaLineaArco(list);
-            Assert.True(halfDisc.ContainsPoint(new PuntoDueD(0, 2)));
-            Assert.False(halfDisc.ContainsPoint(new PuntoDueD(9, 1)));
-            Assert.False(halfDisc.ContainsPoint(new PuntoDueD(0, -1)));
+            var discSegment = new OffsetProfilo2D();
+            discSegment.SetListaLineaArco(list);
+            Assert.True(discSegment.ContainsPoint(new PuntoDueD(0, 2)));
+            Assert.False(discSegment.ContainsPoint(new PuntoDueD(9, 1)));
+            Assert.False(discSegment.ContainsPoint(new PuntoDueD(0, -1)));
 
             // An L seen from the left edge of its box, outside it under the upper arm.
             Assert.False(Polygon(50, 100, 50, 150, 150, 150, 150, 50, 100, 50, 100, 100).ContainsPoint(new PuntoDueD(50, 70)));

@@ -19,16 +19,16 @@ namespace OffsetPath.Tests
                 cy += xy[2 * i + 1] / n;
             }
 
-            var arcs = new List<SkeletonLine>();
+            var segments = new List<SkeletonLine>();
             for (var i = 0; i < n; i++)
             {
                 var corner = new PuntoDueD(xy[2 * i], xy[2 * i + 1]);
                 var dx = System.Math.Sign(cx - corner.X);
                 var dy = System.Math.Sign(cy - corner.Y);
-                arcs.Add(new SkeletonLine(corner, new PuntoDueD(corner.X + dx, corner.Y + dy)));
+                segments.Add(new SkeletonLine(corner, new PuntoDueD(corner.X + dx, corner.Y + dy)));
             }
 
-            return Enumerable.Range(0, n).Select(i => new SkeletonBone(skeleton, arcs[i], arcs[(i + 1) % n], false)).ToList();
+            return Enumerable.Range(0, n).Select(i => new SkeletonBone(skeleton, segments[i], segments[(i + 1) % n], false)).ToList();
         }
 
         private static void AssertCircle(BoneRing ring)
