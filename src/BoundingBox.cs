@@ -483,7 +483,7 @@ namespace OffsetPath
         /// Same X test as OverlapsXRange plus a single Y condition: this box's bottom lies below
         /// other's top.
         /// </summary>
-        public bool OverlapsXRangeAboveBottom(BoundingBox other)
+        public bool IsOverXRange(BoundingBox other)
         {
             return other.GetEndX() < this.GetStartPoint().X && other.GetStartX() > this.GetEndPnt().X && this.GetStartPoint().Y < other.GetEndY();
         }
