@@ -6,38 +6,38 @@ namespace OffsetPath
     /// Circular segment: an arc with its chord, giving area, centroid, containment and distance for
     /// the closed region between them.
     /// </summary>
-    public class CircularSegment : OffsetPath.Geometry2D
+    public class CircularSegment : Geometry2D
     {
         public CircularSegment()
         {
-            Arc = new OffsetPath.Arco();
+            Arc = new Arco();
         }
 
-        public CircularSegment(OffsetPath.Arco arc)
+        public CircularSegment(Arco arc)
         {
-            Arc = new OffsetPath.Arco();
+            Arc = new Arco();
             GetArc().CopyFrom(arc);
         }
 
-        public CircularSegment(OffsetPath.Linea chord, double radius, bool clockwise, bool reversed)
+        public CircularSegment(Linea chord, double radius, bool clockwise, bool reversed)
         {
-            Arc = new OffsetPath.Arco();
+            Arc = new Arco();
             GetArc().Set(chord, radius, clockwise, reversed);
         }
 
-        public CircularSegment(OffsetPath.PuntoDueD start, OffsetPath.PuntoIncrementale direction, double radius, bool clockwise, bool reversed)
+        public CircularSegment(PuntoDueD start, PuntoIncrementale direction, double radius, bool clockwise, bool reversed)
         {
-            Arc = new OffsetPath.Arco();
+            Arc = new Arco();
             GetArc().Set(start, direction, radius, clockwise, reversed);
         }
 
-        public CircularSegment(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
+        public CircularSegment(PuntoDueD start, PuntoDueD end, double radius, bool clockwise, bool reversed)
         {
-            Arc = new OffsetPath.Arco();
+            Arc = new Arco();
             GetArc().SetFromPoints(start, end, radius, clockwise, reversed);
         }
 
-        public void CopyComplementTo(OffsetPath.CircularSegment target)
+        public void CopyComplementTo(CircularSegment target)
         {
             // Writes the same arc with the reversed flag flipped into the target, giving the
             // complementary segment on the same chord.
@@ -48,9 +48,9 @@ namespace OffsetPath
         /// A point inside the circle is in the segment when its side of the chord matches the
         /// reversed flag; points beyond the radius are always outside.
         /// </summary>
-        public bool Contains(OffsetPath.PuntoDueD point)
+        public bool Contains(PuntoDueD point)
         {
-            OffsetPath.PuntoDueD center = new OffsetPath.PuntoDueD(GetCenter());
+            PuntoDueD center = new PuntoDueD(GetCenter());
             if (point.DistanceTo(center) > GetArc().Radius)
             {
                 return false;
@@ -62,17 +62,17 @@ namespace OffsetPath
             return !GetArc().IsReversed;
         }
 
-        public void Set(OffsetPath.Linea chord, double radius, bool clockwise, bool reversed)
+        public void Set(Linea chord, double radius, bool clockwise, bool reversed)
         {
             GetArc().Set(chord, radius, clockwise, reversed);
         }
 
-        public void Set(OffsetPath.PuntoDueD start, OffsetPath.PuntoIncrementale direction, double radius, bool clockwise, bool reversed)
+        public void Set(PuntoDueD start, PuntoIncrementale direction, double radius, bool clockwise, bool reversed)
         {
             GetArc().Set(start, direction, radius, clockwise, reversed);
         }
 
-        public void SetFromPoints(OffsetPath.PuntoDueD start, OffsetPath.PuntoDueD end, double radius, bool clockwise, bool reversed)
+        public void SetFromPoints(PuntoDueD start, PuntoDueD end, double radius, bool clockwise, bool reversed)
         {
             GetArc().SetFromPoints(start, end, radius, clockwise, reversed);
         }
@@ -93,7 +93,7 @@ namespace OffsetPath
         /// <summary>
         /// Zero for points inside the segment, otherwise the nearer of arc and chord distance.
         /// </summary>
-        public override double DistanceTo(OffsetPath.PuntoDueD point)
+        public override double DistanceTo(PuntoDueD point)
         {
             if (Contains(point))
             {
@@ -104,12 +104,12 @@ namespace OffsetPath
             return Math.Min(arcDistance, lineDistance);
         }
 
-        public OffsetPath.PuntoDueD GetLineStart()
+        public PuntoDueD GetLineStart()
         {
             return GetArc().GetLinea().GetFirstPoint();
         }
 
-        public OffsetPath.PuntoDueD GetCenter()
+        public PuntoDueD GetCenter()
         {
             return GetArc().GetCenter();
         }
@@ -126,10 +126,10 @@ namespace OffsetPath
             {
                 return radius * radius * (chordAngle - Math.Sin(chordAngle)) / 2.0;
             }
-            return radius * radius * (OffsetPath.GeometryConstants.HalfTurn - (chordAngle - Math.Sin(chordAngle)) / 2.0);
+            return radius * radius * (GeometryConstants.HalfTurn - (chordAngle - Math.Sin(chordAngle)) / 2.0);
         }
 
-        public override void GetBounds(OffsetPath.BoundingBox bounds)
+        public override void GetBounds(BoundingBox bounds)
         {
             GetArc().GetBounds(bounds);
         }
@@ -138,12 +138,12 @@ namespace OffsetPath
         {
         }
 
-        public OffsetPath.Arco GetArc()
+        public Arco GetArc()
         {
             return Arc;
         }
 
-        public OffsetPath.PuntoDueD GetLineEnd()
+        public PuntoDueD GetLineEnd()
         {
             return GetArc().GetLinea().GetLastPoint();
         }
@@ -151,10 +151,10 @@ namespace OffsetPath
         /// <summary>
         /// The projected range of the arc is widened to also cover its chord.
         /// </summary>
-        public override void ProjectOnLine(OffsetPath.Linea line, OffsetPath.Interval range)
+        public override void ProjectOnLine(Linea line, Interval range)
         {
             GetArc().ProjectOnLine(line, range);
-            OffsetPath.Interval lineRange = new OffsetPath.Interval();
+            Interval lineRange = new Interval();
             GetArc().GetLinea().ProjectOnLine(line, lineRange);
             range.ExpandTo(lineRange);
         }
@@ -163,20 +163,20 @@ namespace OffsetPath
         /// Centroid of the segment region. The minor segment centroid lies on the chord's normal
         /// through the center; a major segment is found as circle minus minor segment.
         /// </summary>
-        public OffsetPath.PuntoDueD GetSegmentCentroid()
+        public PuntoDueD GetSegmentCentroid()
         {
             double chordAngle = GetArc().GetChordAngle();
             bool majorSegment = GetArc().IsReversed == GetArc().IsClockwise;
             double radius = GetArc().Radius;
             double radiusSquared = radius * radius;
-            double circleArea = radiusSquared * OffsetPath.GeometryConstants.HalfTurn;
+            double circleArea = radiusSquared * GeometryConstants.HalfTurn;
             double segmentArea = radiusSquared * ((chordAngle - Math.Sin(chordAngle)) / 2.0);
             double chordLength = GetArc().GetLinea().GetLength();
             // The minor segment centroid lies chord cubed over twelve times its area from the
             // center.
             double distance = chordLength * chordLength * chordLength / (12.0 * segmentArea);
-            OffsetPath.PuntoDueD center = new OffsetPath.PuntoDueD(GetArc().GetCenter());
-            OffsetPath.Linea axis = new OffsetPath.Linea(center, GetArc().GetLinea().Direction);
+            PuntoDueD center = new PuntoDueD(GetArc().GetCenter());
+            Linea axis = new Linea(center, GetArc().GetLinea().Direction);
             // The chord turned away from the side GetCenter puts the center on, toward the minor
             // segment; this holds for a half circle too, whose center is the chord middle.
             if (GetArc().IsClockwise)
@@ -192,20 +192,20 @@ namespace OffsetPath
             // centroid) divided by the remaining area.
             if (majorSegment)
             {
-                OffsetPath.PuntoDueD minorCentroid = new OffsetPath.PuntoDueD(axis.GetLastPoint());
+                PuntoDueD minorCentroid = new PuntoDueD(axis.GetLastPoint());
                 center.Scale(circleArea);
                 minorCentroid.Scale(segmentArea);
-                OffsetPath.PuntoDueD result = PuntoDueD.Subtract(center, minorCentroid);
+                PuntoDueD result = PuntoDueD.Subtract(center, minorCentroid);
                 result.Scale(1.0 / (circleArea - segmentArea));
                 return result;
             }
             return axis.GetLastPoint();
         }
 
-        public override void ProjectOnAxis(OffsetPath.PuntoIncrementale axis, OffsetPath.Interval range)
+        public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
         {
             GetArc().ProjectOnAxis(axis, range);
-            OffsetPath.Interval lineRange = new OffsetPath.Interval();
+            Interval lineRange = new Interval();
             GetArc().GetLinea().ProjectOnAxis(axis, lineRange);
             range.ExpandTo(lineRange);
         }
@@ -215,7 +215,7 @@ namespace OffsetPath
             return GetArc().GetLength();
         }
 
-        public override void RoundToTolerance(OffsetPath.Precision precision)
+        public override void RoundToTolerance(Precision precision)
         {
             GetArc().RoundToTolerance(precision);
         }
@@ -232,17 +232,17 @@ namespace OffsetPath
             return GetArc().GetChordAngle();
         }
 
-        public override void Scale(double factor, OffsetPath.PuntoDueD center)
+        public override void Scale(double factor, PuntoDueD center)
         {
             GetArc().Scale(factor, center);
         }
 
-        public OffsetPath.Linea GetLineCopy()
+        public Linea GetLineCopy()
         {
-            return new OffsetPath.Linea(GetArc().GetLinea());
+            return new Linea(GetArc().GetLinea());
         }
 
-        public override void Translate(OffsetPath.PuntoIncrementale offset)
+        public override void Translate(PuntoIncrementale offset)
         {
             GetArc().Translate(offset);
         }
@@ -260,21 +260,21 @@ namespace OffsetPath
             return -GetSegmentArea();
         }
 
-        public override void Mirror(OffsetPath.Linea line)
+        public override void Mirror(Linea line)
         {
             GetArc().Mirror(line);
         }
 
-        public override void ReflectAbout(OffsetPath.PuntoDueD point)
+        public override void ReflectAbout(PuntoDueD point)
         {
             GetArc().ReflectAbout(point);
         }
 
-        public override void RotateClockwise(double angle, OffsetPath.PuntoDueD center)
+        public override void RotateClockwise(double angle, PuntoDueD center)
         {
             GetArc().RotateClockwise(angle, center);
         }
 
-        protected OffsetPath.Arco Arc;
+        protected Arco Arc;
     }
 }
