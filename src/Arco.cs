@@ -81,7 +81,7 @@ namespace OffsetPath
                 startRadius.Direction.RotateClockwise(clockwiseAngle);
                 return startRadius.GetLastPoint();
             }
-            double counterClockwiseAngle = startRadius.Direction.ReflexAngleTo(endRadius.Direction) * fraction;
+            double counterClockwiseAngle = startRadius.Direction.CounterClockwiseAngleTo(endRadius.Direction) * fraction;
             startRadius.Direction.Rotate(counterClockwiseAngle);
             return startRadius.GetLastPoint();
         }
@@ -528,7 +528,7 @@ namespace OffsetPath
             PointList sorted = new PointList();
             sorted.ReplaceWith(points);
             // Points are ordered along the arc by their angle from a line running from the chord
-            // midpoint to the start: clockwise for a normal arc, counterclockwise (the reflex angle)
+            // midpoint to the start: clockwise for a normal arc, counterclockwise
             // for a reversed arc, which runs counterclockwise from its start.
             if (count > 1)
             {
@@ -536,7 +536,7 @@ namespace OffsetPath
                 sortLine = new Linea(GetLinea().GetMidPoint(), GetLinea().Start);
                 if (IsReversed)
                 {
-                    sorted.SortByLineReflexAngle(sortLine);
+                    sorted.SortByLineCounterClockwiseAngle(sortLine);
                 }
                 else
                 {

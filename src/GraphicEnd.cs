@@ -320,14 +320,14 @@ namespace OffsetPath
 			PuntoIncrementale xAxis = new PuntoIncrementale(100.0, 0.0);
 			// The start angle is measured on screen from the +x axis, after the mapping, so it
 			// already reflects any axis flip.
-			double startDegrees = xAxis.ReflexAngleTo(toStart) * GeometryConstants.RadiansToDegrees;
+			double startDegrees = xAxis.CounterClockwiseAngleTo(toStart) * GeometryConstants.RadiansToDegrees;
 			double sweepDegrees;
 			// Mirroring exactly one axis reverses the turning direction on screen. The arc's own
 			// IsReversed flag is XORed with this to choose a positive or negative sweep.
 			bool mirrored = this.Scale.X * this.Scale.Y < 0.0;
 			if (arc.IsReversed ^ mirrored)
 			{
-				sweepDegrees = toStart.ReflexAngleTo(toEnd) * GeometryConstants.RadiansToDegrees;
+				sweepDegrees = toStart.CounterClockwiseAngleTo(toEnd) * GeometryConstants.RadiansToDegrees;
 			}
 			else
 			{

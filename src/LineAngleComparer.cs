@@ -23,7 +23,7 @@ namespace OffsetPath
 			// calcolo vettori dal punto Line.Start ai due punti
 			PuntoIncrementale toP1 = new PuntoIncrementale(Line.Start, P1);
 			PuntoIncrementale toP2 = new PuntoIncrementale(Line.Start, P2);
-			// Same as LineReflexAngleComparer but ranked with AngleTo instead of ReflexAngleTo;
+			// Same as LineCounterClockwiseAngleComparer but ranked with AngleTo instead of CounterClockwiseAngleTo;
 			// Line must be set before use.
 			double angle1=Line.Direction.AngleTo(toP1);
 			double angle2=Line.Direction.AngleTo(toP2);

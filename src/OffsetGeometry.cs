@@ -357,7 +357,7 @@ namespace OffsetPath
             {
                 // Reversed arcs measure their sweep the other way round, as 2π minus the clockwise
                 // angle.
-                sweep = startVector.ReflexAngleTo(endVector);
+                sweep = startVector.CounterClockwiseAngleTo(endVector);
             }
             else
             {

@@ -368,9 +368,9 @@ namespace OffsetPath
             }
         }
 
-        public void SortByLineReflexAngle(Linea line)
+        public void SortByLineCounterClockwiseAngle(Linea line)
         {
-            LineReflexAngleComparer comparer = new LineReflexAngleComparer();
+            LineCounterClockwiseAngleComparer comparer = new LineCounterClockwiseAngleComparer();
             comparer.Line = line;
 
             Sort(comparer);

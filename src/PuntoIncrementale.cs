@@ -288,7 +288,7 @@ namespace OffsetPath
         /// <returns>
         /// L'angolo in radianti, 2π meno <see cref="AngleTo" />.
         /// </returns>
-        public double ReflexAngleTo(PuntoIncrementale other)
+        public double CounterClockwiseAngleTo(PuntoIncrementale other)
         {
             // This is the complement of AngleTo within GeometryConstants.FullTurn, giving the angle
             // measured the other way round.
