@@ -564,19 +564,16 @@ namespace OffsetPath
         public override void ProjectOnLine(Linea axis, Interval range)
         {
             Arco rotated = new Arco(this);
-            Linea rotatedAxis = new Linea(axis);
-            // GetAngle is measured clockwise from +Y. The segment direction is turned
-            // counterclockwise by it, and RotateClockwise by minus it turns the arc copy the same
-            // way about the segment start, so the segment points along +Y and the copy's Y range,
-            // less the start's Y, gives its extent along the segment.
-            double angle = rotatedAxis.Direction.GetAngle();
-            rotatedAxis.Direction.Rotate(angle);
-            rotated.RotateClockwise(-angle, rotatedAxis.Start);
+            // GetAngle is measured clockwise from +Y. RotateClockwise by minus it turns the arc
+            // copy counterclockwise about the segment start, as the segment would turn to point
+            // along +Y, so the copy's Y range, less the start's Y, gives its extent along the segment.
+            double angle = axis.Direction.GetAngle();
+            rotated.RotateClockwise(-angle, axis.Start);
             BoundingBox box = new BoundingBox();
             rotated.GetBounds(box);
-            range.Max = box.GetEndY() - rotatedAxis.Start.Y;
+            range.Max = box.GetEndY() - axis.Start.Y;
             range.Min = range.Max;
-            range.IncludeValue(box.GetStartY() - rotatedAxis.Start.Y);
+            range.IncludeValue(box.GetStartY() - axis.Start.Y);
         }
 
         public override void ProjectOnAxis(PuntoIncrementale axis, Interval range)
